@@ -1,0 +1,45 @@
+using System;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Data;
+using Welririx.UI.SS;
+using Welririx.UI.Web.Controls;
+using Welririx.SS.Lib.Criteria;
+
+namespace Welririx.CDR.Planning
+{
+	/// <summary>
+	/// Summary description for PlanApplicationViewerDetail.
+	/// </summary>
+	public class PlanApplicationViewerDetail : InfoViewerPage
+	{
+		protected NavigationBar nbDetail;
+		protected TabPane tpApplicationDetail;
+
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+		}
+
+		#region Web Form Designer generated code
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,88 @@
+using System;
+using System.Web;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Mapping;
+using Welririx.Utility;
+using Welririx.Core;
+using Welririx.Http.Session;
+using Welririx.UI.Web.Result;
+
+#region Welririx Custom Code
+// DO NOT DELETE OR MODIFY CODE BETWEEN THIS AND #endregion OR YOU WILL BREAK CUSTOM CODE SCRIPTS
+
+
+#endregion
+
+namespace Welririx.CDR.Planning
+{
+	/// <summary>
+	/// This class provides the logic for the UserControl.
+	/// </summary>
+	public class StartPlanJobDescriptionTab : System.Web.UI.UserControl
+    {
+        
+        #region Generated Code
+        #region Control Declarations
+        protected Welririx.UI.Web.Controls.EditBox WorkTypeEditBox;
+        protected Welririx.UI.Web.Controls.EditBox OccupancyTypeEditBox;
+        protected Welririx.UI.Web.Controls.EditBox SquareFtEditBox;
+        protected Welririx.UI.Web.Controls.EditBox APNameEditBox;
+        protected Welririx.UI.Web.Controls.EditBox PriorityEditBox;
+        protected Welririx.UI.Web.Controls.EditBox NoOfPlanEditBox;
+        protected Welririx.UI.Web.Controls.EditBox NoOfPgEditBox;
+        protected Welririx.UI.Web.Controls.EditBox DeclaredValEditBox;
+        protected Welririx.UI.Web.Controls.Button button1;
+        protected Welririx.UI.Web.Controls.Button button2;
+        protected Welririx.UI.Web.Controls.Button btHome;
+        protected Welririx.UI.Web.Controls.Button button3;
+        protected Welririx.UI.Web.Controls.Button button4;
+        protected Welririx.UI.Web.Controls.HTMLComments HTMLDescOfWork;
+        protected Welririx.UI.Web.Controls.EditBox ebCalculatedVal;
+        protected Welririx.UI.Web.Controls.Button button5;
+        protected Welririx.UI.Web.Controls.NavigationBar nbPlanApplicationEdit;
+        protected Welririx.UI.Web.Controls.Button btSummary;
+        protected Welririx.UI.Web.Controls.EditBox ebEstimateName;
+        protected Welririx.UI.Web.Controls.TextTemplate ttChangeCopyInfo;
+        protected Welririx.UI.Web.Controls.GroupBox gbAppInfo;
+        protected Welririx.UI.Web.Controls.GroupBox gbOuter;
+        protected Welririx.UI.Web.Controls.GroupBox gbComments;
+        protected Welririx.UI.Web.Controls.AttachmentsCtl acPlanAttachment;
+        protected Welririx.UI.Web.Controls.EditBox APTypeEditBox;
+        #endregion
+
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+		}
+
+		#region Web Form Designer generated code
+
+        override protected void OnInit(EventArgs e)
+        {
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		/// Required method for Designer support - do not modify
+		/// the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{   
+            this.Load += new System.EventHandler(this.Page_Load);
+		}
+		
+		private void Page_Unload(object sender, System.EventArgs e)
+		{
+            
+		}
+
+		#endregion
+
+        #endregion
+
+	}
+}

@@ -1,0 +1,52 @@
+using System;
+using System.ComponentModel;
+using System.Web;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using Welririx.UI.Web.Controls;
+
+namespace Welririx.CDR.Planning
+{
+    public class PlanPlanCopyLog : Welririx.UI.Web.Controls.Page
+    {
+        protected Welririx.UI.Web.Controls.NavigationBar nbPlanCopyEdit;
+        protected Welririx.UI.Web.Controls.Button button1;
+        protected Welririx.UI.Web.Controls.Button button2;
+        protected Welririx.UI.Web.Controls.Button button3;
+        protected Welririx.UI.Web.Controls.DropDownItem ddiCheckedIn;
+        protected Welririx.UI.Web.Controls.DropDownItem ddiReviewer;
+        protected Welririx.UI.Web.Controls.DropDownItem ddiApplicant;
+        protected Welririx.UI.Web.Controls.DropDownItem ddiOutsource;
+        protected Welririx.UI.Web.Controls.GridColumn gcPlanCopyId;
+        protected Welririx.UI.Web.Controls.GridColumn gcLogHistory;
+        protected Welririx.UI.Web.Controls.Grid gPlanCopyLog;
+        protected Welririx.UI.Web.Controls.GridColumn gcPlanCopy;
+        protected Welririx.UI.Web.Controls.GroupBox PageGroupBox;
+
+        private void Page_Load(object sender, System.EventArgs e)
+        {
+        }
+
+        #region Web Form Designer generated code
+        override protected void OnInit(EventArgs e)
+        {
+            //
+            // CODEGEN: This call is required by the ASP.NET Web Form Designer.
+            //
+            InitializeComponent();
+            base.OnInit(e);
+        }
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.Load += new System.EventHandler(this.Page_Load);
+        }
+        #endregion
+	}
+}

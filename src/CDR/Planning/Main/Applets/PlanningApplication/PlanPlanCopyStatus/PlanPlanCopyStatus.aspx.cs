@@ -1,0 +1,50 @@
+namespace Welririx.CDR.Planning
+{
+	using System;
+	using System.Web.UI;
+	using System.Web.UI.WebControls;
+	using System.Web;
+	using Welririx.Core;
+	using Welririx.Core.Diag;
+	using Welririx.Core.Data;
+	using Welririx.Core.Business;
+	using Welririx.UI.Web;
+	using Welririx.UI.Web.Controls;
+	using Welririx.UI.Web.Events;
+
+	public class PlanPlanCopyStatus : Welririx.UI.Web.Controls.Page
+	{
+		protected Welririx.UI.Web.Controls.NavigationBar nbPlanCopyEdit;
+		protected Welririx.UI.Web.Controls.Grid gPlanCopy;
+		protected Welririx.UI.Web.Controls.Button button1;
+		protected Welririx.UI.Web.Controls.Button button2;
+		protected Welririx.UI.Web.Controls.Button button3;
+		protected Welririx.UI.Web.Controls.DropDownItem ddiCheckedIn;
+		protected Welririx.UI.Web.Controls.DropDownItem ddiReviewer;
+		protected Welririx.UI.Web.Controls.DropDownItem ddiApplicant;
+		protected Welririx.UI.Web.Controls.DropDownItem ddiOutsource;
+		protected Welririx.UI.Web.Controls.GridColumn gcPlanCopyId;
+		protected Welririx.UI.Web.Controls.GridColumn gcLogHistory;
+		protected Welririx.UI.Web.Controls.GroupBox PageGroupBox;
+
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+			// Put user code to initialize the page here
+		}
+
+		#region Web Form Designer generated code
+
+		protected override void OnInit(EventArgs e)
+		{
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			InitializeComponent ();
+			base.OnInit (e);
+		}		
+		
+		private void InitializeComponent()
+		{
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion		
+	}
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Web;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using Welririx.CDR;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Welririx.Users;
+using Welririx.Core;
+using Welririx.Core.Utility;
+using Welririx.Applets;
+
+namespace Welririx.CDR.Planning
+{
+	public class PlanApplViewerTabStatusBlank : System.Web.UI.UserControl
+	{
+		protected Welririx.UI.Web.Controls.EditBox ebIssuedDate;
+		protected Welririx.UI.Web.Controls.Grid gEmployees;
+		protected Welririx.UI.Web.Controls.EditBox ebAPNo;
+		protected Welririx.UI.Web.Controls.Label labelNoAccess;
+		protected Welririx.UI.Web.Controls.GroupBox GBInformation;
+		protected Welririx.UI.Web.Controls.Grid gEventLog;
+
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+		}
+
+		#region Web Form Designer generated code
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}
