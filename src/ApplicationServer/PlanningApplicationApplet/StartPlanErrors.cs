@@ -12,7 +12,6 @@ using Welririx.UI.Web.Mapping;
 using Welririx.Utility;
 using Welririx.Core;
 using Welririx.Http.Session;
-using Welririx.UI.Web.Result;
 using Welririx.UI.Parameters;
 
 #region Welririx Custom Code

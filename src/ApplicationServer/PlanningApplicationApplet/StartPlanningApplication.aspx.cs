@@ -9,7 +9,6 @@ using Welririx.UI.Web.Mapping;
 using Welririx.Utility;
 using Welririx.Core;
 using Welririx.Http.Session;
-using Welririx.UI.Web.Result;
 
 #region Welririx Custom Code
 // DO NOT DELETE OR MODIFY CODE BETWEEN THIS AND #endregion OR YOU WILL BREAK CUSTOM CODE SCRIPTS

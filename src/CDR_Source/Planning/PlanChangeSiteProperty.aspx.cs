@@ -13,7 +13,6 @@ using Welririx.Web.Encoders;
 using Welririx.Common;
 using Welririx.Common.BizComponents;
 using Welririx.Logging;
-using Welririx.Exception;
 using Welririx.CDR.CDRCommon;
 
 

@@ -6,7 +6,6 @@ using Welririx.Core.Business;
 using Welririx.UI.Web.Controls;
 using Welririx.CDR.Planning;
 using Welririx.Core.Query;
-using Welririx.UI.Web.System;
 using Welririx.CDR.SmartFormSchema;
 using CDRCommon;
 

@@ -1,0 +1,169 @@
+// Stand-in for the Welririx host framework (see README.md): business components persisted
+// in the in-memory Store, the signed-in user and the server application.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using Welririx.Core.Data;
+
+namespace Welririx.Core.Business
+{
+	public interface IReadOnlyComponent
+	{
+		Result Load();
+	}
+
+	public interface IComponent : IReadOnlyComponent
+	{
+		Result LoadByKey();
+		Result LoadByID();
+		Result Save();
+		Result Delete();
+	}
+
+	public interface IComponentCollection : IReadOnlyComponent, IEnumerable
+	{
+		int Count { get; }
+		int Add(object item);
+	}
+
+	/// <summary>
+	/// A component kept in the Store: its table is its class name, its key the integer field
+	/// KeyField (given the next number on its first save) and its code the field IDField.
+	/// </summary>
+	[Serializable]
+	public abstract class Component : IComponent
+	{
+		[NonSerialized] private UserContext user;
+
+		public UserContext User { get { return user; } set { user = value; } }
+
+		protected virtual string TableName { get { return GetType().Name; } }
+		protected virtual string KeyField { get { return TableName + "Key"; } }
+		protected virtual string IDField { get { return "Code"; } }
+
+		protected object FieldValue(string field) { return Store.GetValue(this, field); }
+
+		protected bool HasKey
+		{
+			get { object k = FieldValue(KeyField); return k != null && Convert.ToInt64(k) > 0; }
+		}
+
+		public virtual Result LoadByKey()
+		{
+			return Store.Load(TableName, KeyField, FieldValue(KeyField), this) ? Result.Success : Result.NoDataFound;
+		}
+
+		public virtual Result LoadByID()
+		{
+			return Store.Load(TableName, IDField, FieldValue(IDField), this) ? Result.Success : Result.NoDataFound;
+		}
+
+		public virtual Result Load() { return HasKey ? LoadByKey() : LoadByID(); }
+
+		public virtual Result Save()
+		{
+			if (!HasKey) Store.SetValue(this, KeyField, Store.NextKey(TableName));
+			Store.Save(TableName, KeyField, this);
+			return Result.Success;
+		}
+
+		public virtual Result Delete()
+		{
+			return Store.Delete(TableName, KeyField, FieldValue(KeyField)) ? Result.Success : Result.NoDataFound;
+		}
+	}
+
+	/// <summary>A list of components, loaded by the criteria in Where.</summary>
+	[Serializable]
+	public class ComponentCollection<T> : List<T>, IComponentCollection
+	{
+		[NonSerialized] public DBOperativeCollection Where;
+
+		public int Add(object item) { base.Add((T)item); return Count - 1; }
+
+		public virtual Result Load()
+		{
+			Clear();
+			AddRange(Store.Find(typeof(T).Name.TrimStart('I'), Where).Cast<T>());
+			return Count == 0 ? Result.NoDataFound : Result.Success;
+		}
+	}
+}
+
+namespace Welririx.Core
+{
+	/// <summary>The one signed-in user, named in the site's settings, with every access right and no licence.</summary>
+	[Serializable]
+	public class UserContext
+	{
+		public string UserName = ConfigurationManager.AppSettings["Welririx.UserName"] ?? "planner";
+		public string UsersDefaultProvider = "Memory";
+
+		public UserContext UserInfo { get { return this; } }
+		public string Employee { get { return UserName; } }
+
+		public bool HaveAccRight(string path) { return true; }
+		public bool HasAccess(params object[] path) { return true; }
+		public string GetAccessPath(params object[] parts) { return string.Join("/", parts); }
+		public int GetAccessId(params object[] parts) { return 1; }
+
+		/// <summary>Licences are never granted by the stand-in.</summary>
+		public bool HasLicense(params object[] license) { return false; }
+		/// <summary>Licences are never granted by the stand-in.</summary>
+		public bool HasPurchasedServerLicense(params object[] license) { return false; }
+	}
+
+	public static class ServerApplication
+	{
+		private static Dictionary<string, string> strings;
+
+		/// <summary>Creates a component by its full type name; null when no loaded assembly has it.</summary>
+		public static object NewComponent(string typeName, object key = null, object user = null)
+		{
+			Type t = FindType(typeName);
+			if (t == null || t.IsAbstract) return null;
+			object o = Activator.CreateInstance(t);
+			Business.Component c = o as Business.Component;
+			if (c != null) c.User = user as UserContext;
+			return o;
+		}
+
+		public static Type FindType(string typeName)
+		{
+			foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type t = a.GetType(typeName, false);
+				if (t != null) return t;
+			}
+			return null;
+		}
+
+		public static DateTime GetDateNow() { return DateTime.Now; }
+		public static DateTime GetDateToday() { return DateTime.Today; }
+
+		/// <summary>The local strings of the Strings.xml files beside the assemblies, by id.</summary>
+		public static Dictionary<string, string> Strings
+		{
+			get
+			{
+				if (strings == null)
+				{
+					Dictionary<string, string> s = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+					foreach (string dir in new[] { AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.RelativeSearchPath, Path.GetDirectoryName(typeof(ServerApplication).Assembly.Location) }.Where(d => !string.IsNullOrEmpty(d) && Directory.Exists(d)).Distinct())
+						foreach (string file in Directory.GetFiles(dir, "*Strings.xml"))
+						{
+							XmlDocument doc = new XmlDocument();
+							doc.Load(file);
+							foreach (XmlElement e in doc.DocumentElement.SelectNodes("String")) s[e.GetAttribute("id")] = e.InnerText;
+						}
+					strings = s;
+				}
+				return strings;
+			}
+		}
+	}
+}

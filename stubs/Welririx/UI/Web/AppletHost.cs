@@ -1,0 +1,294 @@
+// Stand-in for the Welririx host framework (see README.md): creates applets by type name,
+// keeps the applets of a session on a stack, runs their events by name and closes children.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Data;
+using Welririx.UI.Web.Controls;
+
+namespace Welririx.UI.Web
+{
+	public delegate Result EventProc(params object[] args);
+
+	/// <summary>The parent's method that a child applet calls back when it closes.</summary>
+	public class EventDelegate
+	{
+		private readonly EventProc proc;
+		public EventDelegate(EventProc proc) { this.proc = proc; }
+		public object Target { get { return proc == null ? null : proc.Target; } }
+		public string Moniker { get { return Target == null ? "" : Target.GetType().FullName; } }
+		public string AppletID { get { VisualApplet a = Target as VisualApplet; return a == null ? "" : a.InstanceId; } }
+		public Result Invoke(params object[] args) { return proc == null ? Result.Success : proc(args) ?? Result.Success; }
+	}
+
+	/// <summary>The components of an applet, by id.</summary>
+	public class ComponentList
+	{
+		private readonly Dictionary<string, object> items = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+		public Result Add(object component, string id) { items[id] = component; return Result.Success; }
+		public object GetByID(string id) { object o; return id != null && items.TryGetValue(id, out o) ? o : null; }
+		public object GetById(string id) { return GetByID(id); }
+		public Result RemoveByID(string id) { return items.Remove(id) ? Result.Success : Result.NoDataFound; }
+		public Result Remove(string id) { return RemoveByID(id); }
+		public void Clear() { items.Clear(); }
+		public int Count { get { return items.Count; } }
+	}
+
+	/// <summary>A user's applets: the stack of open screens and every applet by instance id.</summary>
+	public class AppletSession : Hashtable
+	{
+		public readonly List<VisualApplet> Stack = new List<VisualApplet>();
+		public readonly Dictionary<string, VisualApplet> Applets = new Dictionary<string, VisualApplet>();
+		public readonly UserContext User = new UserContext();
+		private int next;
+		internal string NewId() { return "A" + (++next); }
+		public VisualApplet Top { get { return Stack.Count == 0 ? null : Stack[Stack.Count - 1]; } }
+	}
+
+	public static class AppletHost
+	{
+		public static string NotInstalled(string typeName) { return typeName + " is not installed"; }
+
+		private static VisualApplet Create(AppletSession session, string typeName)
+		{
+			Type t = ServerApplication.FindType(typeName);
+			if (t == null || t.IsAbstract || !typeof(VisualApplet).IsAssignableFrom(t)) return null;
+			VisualApplet a = (VisualApplet)Activator.CreateInstance(t);
+			a.VContext.Session = session;
+			a.VContext.CurrentUser = session.User;
+			a.VContext.InstanceId = session.NewId();
+			a.VContext.Applet = a;
+			session.Applets[a.InstanceId] = a;
+			return a;
+		}
+
+		/// <summary>Starts an applet at the top of the session (a start of the start page).</summary>
+		public static Result Start(AppletSession session, string typeName, out VisualApplet applet, params object[] args)
+		{
+			applet = Create(session, typeName);
+			if (applet == null) return new Result(404, ResultSeverity.Error, NotInstalled(typeName));
+			session.Stack.Add(applet);
+			Result r = Open(applet, args);
+			if (!r.IsSuccess && session.Stack.Contains(applet) && applet.ViewPage == null) session.Stack.Remove(applet);
+			return r;
+		}
+
+		private static Result Open(VisualApplet applet, object[] args)
+		{
+			Result r = applet.RunSetDefaultValues();
+			if (r.IsSuccess) r += Invoke(applet, "InitView", args ?? new object[0]);
+			if (r.IsSuccess && applet.VContext.Session.Stack.Contains(applet)) r += applet.RunInitialLoad(null);
+			return r;
+		}
+
+		internal static Result CallChild(VisualApplet parent, string typeName, EventDelegate onClose, object[] args)
+		{
+			VisualApplet child = Create(parent.VContext.Session, typeName);
+			if (child == null) return new Result(404, ResultSeverity.Error, NotInstalled(typeName));
+			child.Parent = parent;
+			child.ParentDelegate = onClose ?? new EventDelegate(null);
+			parent.VContext.Session.Stack.Add(child);
+			Result r = Open(child, args);
+			if (!r.IsSuccess && child.ViewPage == null) parent.VContext.Session.Stack.Remove(child);
+			return r;
+		}
+
+		internal static Result Embed(VisualApplet parent, object key, string typeName, string containerId, object[] args)
+		{
+			VisualApplet child = Create(parent.VContext.Session, typeName);
+			if (child == null) return new Result(404, ResultSeverity.Error, NotInstalled(typeName));
+			child.Parent = parent;
+			child.ContainerID = containerId;
+			parent.ChildDelegates.RemoveAll(d => d.Target.ContainerID == containerId);
+			parent.ChildDelegates.Add(new VisualDelegate { Moniker = typeName, AppletID = child.InstanceId, Target = child, Bind = args != null && args.Length > 0 ? args[0] as string : null });
+			Result r = child.RunSetDefaultValues();
+			object[] initArgs = new object[] { key, containerId }.Concat(args ?? new object[0]).ToArray();
+			if (r.IsSuccess) r += FindMethod(child, "InitViewEx", initArgs) != null ? Invoke(child, "InitViewEx", initArgs) : Invoke(child, "InitViewEx", key, containerId);
+			if (r.IsSuccess) r += child.RunInitialLoad(containerId);
+			return r;
+		}
+
+		/// <summary>Closes an applet: takes it off the stack, cleans it up and calls its parent's delegate with what it returns.</summary>
+		internal static Result Close(VisualApplet applet, object[] returned)
+		{
+			AppletSession s = applet.VContext.Session;
+			s.Stack.Remove(applet);
+			s.Applets.Remove(applet.InstanceId);
+			Result r = applet.CleanUp();
+			if (applet.ParentDelegate != null)
+				r += applet.ParentDelegate.Invoke(returned ?? new object[0]);
+			return r;
+		}
+
+		internal static MethodInfo FindMethod(object target, string name, object[] args)
+		{
+			args = args ?? new object[0];
+			foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(x => x.Name == name).OrderByDescending(x => x.DeclaringType == target.GetType()))
+			{
+				ParameterInfo[] ps = m.GetParameters();
+				if (ps.Length == 1 && ps[0].ParameterType == typeof(object[])) return m;
+				if (ps.Length != args.Length) continue;
+				bool ok = true;
+				for (int i = 0; i < ps.Length && ok; i++)
+					ok = args[i] == null ? !ps[i].ParameterType.IsValueType : ps[i].ParameterType.IsInstanceOfType(args[i]);
+				if (ok) return m;
+			}
+			return null;
+		}
+
+		/// <summary>Calls a method of the applet by name with the arguments; a method taking params object[] gets them all.</summary>
+		public static Result Invoke(VisualApplet applet, string name, params object[] args)
+		{
+			if (applet == null) return Result.NoDataFound;
+			args = args ?? new object[0];
+			MethodInfo m = FindMethod(applet, name, args);
+			if (m == null) return new Result(405, ResultSeverity.Error, applet.Moniker + " has no event " + name);
+			object[] callArgs = m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(object[])
+				&& !(args.Length == 1 && args[0] is object[]) ? new object[] { args } : args;
+			try
+			{
+				object r = m.Invoke(applet, callArgs);
+				return r as Result ?? Result.Success;
+			}
+			catch (TargetInvocationException e)
+			{
+				return new Result(500, ResultSeverity.Error, e.InnerException.Message, e.InnerException);
+			}
+		}
+
+		/// <summary>
+		/// A user's action on the applet's view: the posted control values are kept, bound ones
+		/// copied into the components, and the event method is called by name.
+		/// </summary>
+		public static Result Post(VisualApplet applet, IDictionary values, string eventName, string sourceId = null, params object[] args)
+		{
+			applet.Messages.Clear();
+			Dictionary<string, object> posted = Apply(applet, values);
+			applet.VContext.SourceID = sourceId ?? "";
+			Result r = Result.Success;
+			if (!string.IsNullOrEmpty(eventName))
+			{
+				GridState grid = applet.VContext.ControlValues[sourceId ?? ""] as GridState;
+				int row;
+				if (grid != null && args.Length == 1 && int.TryParse(Convert.ToString(args[0]), out row) && row >= 0 && row < grid.Rows.Count)
+				{
+					grid.SelectedRows.Clear();
+					grid.SelectedRows.Add(grid.Rows[row]);
+					args = new object[0];
+				}
+				r = Invoke(applet, eventName, args);
+				if (!r.IsSuccess && r.Description.Length > 0) applet.OpenMessageBox(r.Description);
+			}
+			// a bound control shows its component's value again, unless the event set the control
+			foreach (KeyValuePair<string, object> p in posted)
+				if (ReferenceEquals(applet.VContext.ControlValues[p.Key], p.Value)) applet.VContext.ControlValues.Remove(p.Key);
+			return r;
+		}
+
+		/// <summary>
+		/// Keeps the values a user entered (text as typed, or typed values) as the applet's control
+		/// values, converted to what the view declares, and copies the bound ones into the components.
+		/// Returns the bound ones.
+		/// </summary>
+		public static Dictionary<string, object> Apply(VisualApplet applet, IDictionary values)
+		{
+			Dictionary<string, object> bound = new Dictionary<string, object>();
+			if (values == null) return bound;
+			foreach (DictionaryEntry e in values)
+			{
+				string id = (string)e.Key;
+				ControlInfo c;
+				applet.Declared.TryGetValue(id, out c);
+				object v = e.Value;
+				string tag = c == null ? "" : c.Tag;
+				if (tag == "Grid" && v is string)
+				{
+					GridState g = applet.GetControlValue(id) as GridState;
+					if (g == null) continue;
+					g.SelectedRows.Clear();
+					foreach (string i in ((string)v).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+						g.SelectedRows.Add(g.Rows[int.Parse(i)]);
+					continue;
+				}
+				if (v is string && c != null)
+				{
+					string type = (c["DataType"] ?? "").ToLowerInvariant();
+					string text = ((string)v).Trim();
+					if (tag == "CheckBox") v = Store.ConvertTo(text, typeof(bool));
+					else if (type == "number" || type == "integer")
+					{
+						int n;
+						if (text.Length > 0 && !int.TryParse(text, out n)) { applet.SetValidationMessage(id, "A whole number is required."); continue; }
+						v = text.Length == 0 ? 0 : int.Parse(text);
+					}
+					else if (type == "decimal" || type == "money") { decimal d; v = decimal.TryParse(text, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out d) ? d : 0m; }
+					else if (type == "date" || type == "datetime") { DateTime d; v = DateTime.TryParse(text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out d) ? d : DateTime.MinValue; }
+				}
+				applet.VContext.ControlValues[id] = v;
+				if (c != null && c["Bind"] != null)
+				{
+					int dot = c["Bind"].IndexOf('.');
+					object comp = dot < 0 ? null : applet.CompList.GetByID(c["Bind"].Substring(0, dot));
+					if (comp != null) Store.SetPath(comp, c["Bind"].Substring(dot + 1), v);
+					bound[id] = v;
+				}
+			}
+			return bound;
+		}
+
+		/// <summary>The value a binding "ComponentId.Path" names in the applet's component list.</summary>
+		public static object BoundValue(VisualApplet applet, string bind)
+		{
+			int dot = bind.IndexOf('.');
+			object comp = dot < 0 ? null : applet.CompList.GetByID(bind.Substring(0, dot));
+			return comp == null ? null : Store.GetPath(comp, bind.Substring(dot + 1));
+		}
+
+		/// <summary>Learns the controls a view declares: their bindings, required ones, and a first value for grids and check boxes.</summary>
+		public static void Register(VisualApplet applet, string path)
+		{
+			foreach (ControlInfo c in ViewInfo.Controls(path))
+			{
+				applet.Declared[c.ID] = c;
+				if (string.Equals(c["Required"], "true", StringComparison.OrdinalIgnoreCase)) applet.RequiredControls.Add(c.ID);
+				if (applet.VContext.ControlValues.ContainsKey(c.ID) || c["Bind"] != null && c.Tag != "Grid") continue;
+				if (c.Tag == "Grid")
+					applet.VContext.ControlValues[c.ID] = new GridState(c.ID, c.Columns.Select(x => new GridColumn(x.ID, x["Header"], x["DataField"])
+						{ Bind = x["Bind"], Key = x["Key"] == "true", HideAlways = x["HideAlways"] == "true" }));
+				else if (c.Tag == "CheckBox") applet.VContext.ControlValues[c.ID] = c["Checked"] == "true";
+				else if (c.Tag == "EditBox" || c.Tag == "HTMLComments" || c.Tag == "DropDownBox" || c.Tag == "SearchRange")
+					applet.VContext.ControlValues[c.ID] = c["Text"] ?? c["SelectedValue"] ?? "";
+			}
+		}
+
+		/// <summary>What a control shows: its control value, else its binding's value; a bound grid is filled from its collection.</summary>
+		public static object DisplayValue(VisualApplet applet, string id)
+		{
+			object v = applet.GetControlValue(id);
+			GridState g = v as GridState;
+			ControlInfo c;
+			if (g != null && applet.Declared.TryGetValue(id, out c) && c["Bind"] != null)
+			{
+				IEnumerable items = BoundValue(applet, c["Bind"]) as IEnumerable;
+				List<object> selected = g.SelectedRows.Select(r => r.Key).ToList();
+				g.ClearData();
+				if (items != null) g.AddItems(items);
+				foreach (GridState.GridRow r in g.Rows) if (selected.Any(k => Store.ValuesEqual(k, r.Key))) g.SelectedRows.Add(r);
+			}
+			return v;
+		}
+
+		/// <summary>The address of the session's current screen: the top applet's view, or the start page.</summary>
+		public static string Url(AppletSession session)
+		{
+			VisualApplet top = session.Top;
+			while (top != null && top.ViewPage == null) { session.Stack.Remove(top); top = session.Top; }
+			if (top == null) return "~/Default.aspx";
+			return (top.ViewPage.EndsWith(".ascx", StringComparison.OrdinalIgnoreCase) ? "~/Host/View.aspx" : "~" + top.ViewPage) + "?aid=" + top.InstanceId;
+		}
+	}
+}

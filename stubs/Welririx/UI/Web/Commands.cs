@@ -1,0 +1,19 @@
+// Stand-in for the Welririx host framework (see README.md): commands an applet queues for
+// its view; the page applies the ones that change a control (Visible, Enabled, disabled).
+using System;
+
+namespace Welririx.UI.Web
+{
+	public class Command
+	{
+		public string ControlID;
+		public string Attribute;
+		public object Value;
+		public Command(string controlId, string attribute, object value) { ControlID = controlId; Attribute = attribute; Value = value; }
+	}
+
+	public class CmdSetControlAttribute : Command
+	{
+		public CmdSetControlAttribute(string controlId, string attribute, object value) : base(controlId, attribute, value) { }
+	}
+}

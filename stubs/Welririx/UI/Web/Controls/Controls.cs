@@ -1,0 +1,261 @@
+// Stand-in for the Welririx host framework (see README.md): the Welririx controls, thin
+// subclasses of System.Web controls that render plain HTML. A control may name a binding
+// (Bind="Component.Property") and an event (Event="OnSaveClick", a public method of its applet).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Web;
+using System.Web.UI;
+using WC = System.Web.UI.WebControls;
+
+namespace Welririx.UI.Web.Controls
+{
+	public enum DataType { String, Text = String, Number, Integer = Number, Decimal, Money = Decimal, Date, DateTime = Date, Boolean }
+
+	/// <summary>A control whose value the host keeps for its applet.</summary>
+	public interface IAppletControl
+	{
+		string ID { get; }
+		string Bind { get; set; }
+		string Event { get; set; }
+		string OwnerId { get; set; }
+		/// <summary>What the browser posted for the control, null when nothing.</summary>
+		object Posted(HttpRequest request);
+		void Show(object value);
+	}
+
+	public static class Html
+	{
+		/// <summary>A submit button that raises an applet event: owner|event|source|argument.</summary>
+		public static void EventButton(HtmlTextWriter w, string ownerId, string eventName, string source, string arg, string text, string cssClass)
+		{
+			w.Write("<button type=\"submit\" name=\"__wxevt\" class=\"" + cssClass + "\" value=\"" + HttpUtility.HtmlAttributeEncode(ownerId + "|" + eventName + "|" + source + "|" + arg) + "\">" + HttpUtility.HtmlEncode(text) + "</button>");
+		}
+
+		public static string Text(object v)
+		{
+			if (v == null || v is DBNull) return "";
+			if (v is DateTime) { DateTime d = (DateTime)v; return d == DateTime.MinValue ? "" : d.TimeOfDay == TimeSpan.Zero ? d.ToString("yyyy-MM-dd") : d.ToString("yyyy-MM-dd HH:mm"); }
+			return Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
+		}
+	}
+
+	public class EditBox : WC.TextBox, IAppletControl
+	{
+		public string Bind { get; set; }
+		public string Event { get; set; }
+		public string OwnerId { get; set; }
+		public string Caption { get; set; }
+		public DataType DataType { get; set; }
+		public bool Required { get; set; }
+		public bool Multiline { get { return TextMode == WC.TextBoxMode.MultiLine; } set { TextMode = value ? WC.TextBoxMode.MultiLine : WC.TextBoxMode.SingleLine; } }
+		public object Posted(HttpRequest request) { return request.Form[UniqueID]; }
+		public void Show(object value) { Text = Html.Text(value); }
+
+		protected override void Render(HtmlTextWriter w)
+		{
+			if (!string.IsNullOrEmpty(Caption)) w.Write("<label for=\"" + ClientID + "\">" + HttpUtility.HtmlEncode(Caption) + (Required ? " *" : "") + "</label> ");
+			base.Render(w);
+			if (!string.IsNullOrEmpty(Event)) Html.EventButton(w, OwnerId, Event, ID, "", "...", "wx-lookup");
+		}
+	}
+
+	public class HTMLComments : EditBox
+	{
+		public HTMLComments() { Multiline = true; Rows = 5; Columns = 60; }
+	}
+
+	public class Button : WC.Button, IAppletControl
+	{
+		public string Bind { get; set; }
+		public string Event { get; set; }
+		public string OwnerId { get; set; }
+		public object Posted(HttpRequest request) { return null; }
+		public void Show(object value) { }
+		protected override void Render(HtmlTextWriter w)
+		{
+			if (string.IsNullOrEmpty(Event)) base.Render(w);
+			else if (Enabled) Html.EventButton(w, OwnerId, Event, ID, "", Text, "wx-button");
+			else w.Write("<button type=\"button\" disabled>" + HttpUtility.HtmlEncode(Text) + "</button>");
+		}
+	}
+
+	public class TextButton : Button { }
+
+	public class MenuCommand : Button { }
+
+	public class CheckBox : WC.CheckBox, IAppletControl
+	{
+		public string Bind { get; set; }
+		public string Event { get; set; }
+		public string OwnerId { get; set; }
+		public object Posted(HttpRequest request) { return request.Form["__wxpost"] == null ? null : (object)(request.Form[UniqueID] != null); }
+		public void Show(object value) { Checked = value is bool ? (bool)value : Html.Text(value) == "1" || Html.Text(value).ToLower() == "true"; }
+	}
+
+	public class Label : WC.Label, IAppletControl
+	{
+		public string Bind { get; set; }
+		public string Event { get; set; }
+		public string OwnerId { get; set; }
+		public object Posted(HttpRequest request) { return null; }
+		public void Show(object value) { if (value != null) Text = HttpUtility.HtmlEncode(Html.Text(value)); }
+	}
+
+	public class TextTemplate : Label { }
+
+	public class GroupBox : WC.Panel
+	{
+		public string Title { get { return GroupingText; } set { GroupingText = value; } }
+	}
+
+	public class GroupArea : GroupBox { }
+	public class SearchGridLayout : GroupBox { }
+	public class NavigationBar : WC.Panel { public string Title { get; set; } }
+	public class TabPane : WC.Panel { }
+
+	public class TabPage : WC.Panel
+	{
+		public string Title { get; set; }
+	}
+
+	/// <summary>Stand-ins for controls whose client side is not rebuilt: they render their children only.</summary>
+	public class AttachmentsCtl : WC.Panel { }
+	public class MapDrawer : WC.Panel { }
+	public class GridMapCoordinatorControl : WC.Panel { }
+	public class AssetControl : WC.Panel { }
+	public class UCCBindOverride : WC.Panel { }
+
+	[ParseChildren(false)]
+	public class DropDownItem : Control
+	{
+		public string Value { get; set; }
+		public string Text { get; set; }
+	}
+
+	/// <summary>A select list of its DropDownItem children.</summary>
+	[ParseChildren(false)]
+	public class DropDownBox : WC.WebControl, IAppletControl
+	{
+		public string Bind { get; set; }
+		public string Event { get; set; }
+		public string OwnerId { get; set; }
+		public string Caption { get; set; }
+		public string SelectedValue { get; set; }
+		public object Posted(HttpRequest request) { return request.Form[UniqueID]; }
+		public void Show(object value) { SelectedValue = Html.Text(value); }
+
+		protected override void Render(HtmlTextWriter w)
+		{
+			if (!string.IsNullOrEmpty(Caption)) w.Write("<label for=\"" + ClientID + "\">" + HttpUtility.HtmlEncode(Caption) + "</label> ");
+			w.Write("<select id=\"" + ClientID + "\" name=\"" + UniqueID + "\">");
+			foreach (DropDownItem i in Controls.OfType<DropDownItem>())
+				w.Write("<option value=\"" + HttpUtility.HtmlAttributeEncode(i.Value ?? "") + "\"" + ((i.Value ?? "") == (SelectedValue ?? "") ? " selected" : "") + ">" + HttpUtility.HtmlEncode(i.Text ?? i.Value) + "</option>");
+			w.Write("</select>");
+		}
+	}
+
+	/// <summary>Two boxes, from and to; its value is "from|to".</summary>
+	public class SearchRange : WC.WebControl, IAppletControl
+	{
+		public string Bind { get; set; }
+		public string Event { get; set; }
+		public string OwnerId { get; set; }
+		public string Caption { get; set; }
+		private string from = "", to = "";
+		public object Posted(HttpRequest request) { string f = request.Form[UniqueID + "$from"]; return f == null ? null : f + "|" + request.Form[UniqueID + "$to"]; }
+		public void Show(object value) { string[] p = Html.Text(value).Split('|'); from = p[0]; to = p.Length > 1 ? p[1] : ""; }
+		protected override void Render(HtmlTextWriter w)
+		{
+			w.Write("<span class=\"wx-range\">" + HttpUtility.HtmlEncode(Caption) + " <input name=\"" + UniqueID + "$from\" value=\"" + HttpUtility.HtmlAttributeEncode(from) + "\"> - <input name=\"" + UniqueID + "$to\" value=\"" + HttpUtility.HtmlAttributeEncode(to) + "\"></span>");
+		}
+	}
+
+	/// <summary>Where the host shows another view: a view the applet swapped in, or the view of an embedded child applet.</summary>
+	public class UserControlContainer : WC.PlaceHolder
+	{
+		public string Src { get; set; }
+		public string LoadedPath;
+	}
+
+	/// <summary>A column of a grid: Bind names its value on each row's item, DataField its column in a data table.</summary>
+	[ParseChildren(false)]
+	public class GridColumn : Control
+	{
+		public string Bind { get; set; }
+		public string DataField { get; set; }
+		public string Header { get; set; }
+		public DataType DataType { get; set; }
+		public bool Key { get; set; }
+		public bool HideAlways { get; set; }
+		public int Width { get; set; }
+		public string Zoom { get; set; }
+		public string ZoomColumn { get; set; }
+		public string ZoomDelegate { get; set; }
+
+		public GridColumn() { }
+		public GridColumn(string id, string header, string dataField) { ID = id; Header = header; DataField = dataField; }
+	}
+
+	/// <summary>
+	/// A table of the rows of its GridState. Rows are chosen with their check boxes; a grid with an
+	/// Event gives each row a button that selects the row and raises the event.
+	/// </summary>
+	[ParseChildren(false)]
+	public class Grid : WC.WebControl, IAppletControl
+	{
+		public string Bind { get; set; }
+		public string Event { get; set; }
+		public string EventText { get; set; }
+		public string OwnerId { get; set; }
+		public string Caption { get; set; }
+		public bool CanAdd { get; set; }
+		public bool CanEdit { get; set; }
+		public bool CanDelete { get; set; }
+		public GridState State;
+
+		public IEnumerable<GridColumn> Columns { get { return Controls.OfType<GridColumn>(); } }
+
+		public object Posted(HttpRequest request)
+		{
+			if (request.Form["__wxpost"] == null) return null;
+			return string.Join(",", request.Form.GetValues(UniqueID + "$sel") ?? new string[0]);
+		}
+
+		public void Show(object value) { State = value as GridState; }
+
+		protected override void Render(HtmlTextWriter w)
+		{
+			GridState s = State ?? new GridState(ID, Columns);
+			if (!s.Visible) return;
+			List<GridColumn> cols = s.Columns.Where(c => !c.HideAlways && c.Visible).ToList();
+			w.Write("<table class=\"wx-grid\" id=\"" + ClientID + "\">");
+			if (!string.IsNullOrEmpty(Caption)) w.Write("<caption>" + HttpUtility.HtmlEncode(Caption) + "</caption>");
+			w.Write("<tr><th></th>");
+			foreach (GridColumn c in cols) w.Write("<th>" + HttpUtility.HtmlEncode(c.Header ?? c.ID) + "</th>");
+			if (!string.IsNullOrEmpty(Event)) w.Write("<th></th>");
+			w.Write("</tr>");
+			for (int i = 0; i < s.Rows.Count; i++)
+			{
+				GridState.GridRow row = s.Rows[i];
+				w.Write("<tr" + (row.ForeColor.IsEmpty ? "" : " style=\"color:" + row.ForeColor.Name + "\"") + "><td><input type=\"checkbox\" name=\"" + UniqueID + "$sel\" value=\"" + i + "\"" + (s.SelectedRows.Contains(row) ? " checked" : "") + "></td>");
+				foreach (GridColumn c in cols)
+				{
+					GridState.GridCell cell = row[c.ID];
+					w.Write("<td" + (cell == null || cell.ForeColor.IsEmpty ? "" : " style=\"color:" + cell.ForeColor.Name + "\"") + ">" + HttpUtility.HtmlEncode(cell == null || !cell.Visible ? "" : Html.Text(cell.Value)) + "</td>");
+				}
+				if (!string.IsNullOrEmpty(Event))
+				{
+					w.Write("<td>");
+					Html.EventButton(w, OwnerId, Event, ID, i.ToString(), EventText ?? "Open", "wx-row");
+					w.Write("</td>");
+				}
+				w.Write("</tr>");
+			}
+			if (s.Rows.Count == 0) w.Write("<tr><td colspan=\"" + (cols.Count + 2) + "\" class=\"wx-empty\">No rows</td></tr>");
+			w.Write("</table>");
+		}
+	}
+}
