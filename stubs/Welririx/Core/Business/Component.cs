@@ -132,6 +132,19 @@ namespace Welririx.Core
 			return o;
 		}
 
+		private static bool binLoaded;
+
+		/// <summary>Where the application's assemblies and data files are: its base folder and bin/.</summary>
+		public static IEnumerable<string> BinDirectories
+		{
+			get
+			{
+				return new[] { AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.RelativeSearchPath, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "bin") }
+					.Where(d => !string.IsNullOrEmpty(d) && Directory.Exists(d)).Select(d => Path.GetFullPath(d).TrimEnd('/', '\\')).Distinct();
+			}
+		}
+
+		/// <summary>The type of that full name in the loaded assemblies, or in the assemblies beside them.</summary>
 		public static Type FindType(string typeName)
 		{
 			foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
@@ -139,7 +152,12 @@ namespace Welririx.Core
 				Type t = a.GetType(typeName, false);
 				if (t != null) return t;
 			}
-			return null;
+			if (binLoaded) return null;
+			binLoaded = true;
+			foreach (string dir in BinDirectories)
+				foreach (string file in Directory.GetFiles(dir, "Welririx*.dll"))
+					try { System.Reflection.Assembly.LoadFrom(file); } catch (BadImageFormatException) { }
+			return FindType(typeName);
 		}
 
 		public static DateTime GetDateNow() { return DateTime.Now; }
@@ -153,7 +171,7 @@ namespace Welririx.Core
 				if (strings == null)
 				{
 					Dictionary<string, string> s = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-					foreach (string dir in new[] { AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.RelativeSearchPath, Path.GetDirectoryName(typeof(ServerApplication).Assembly.Location) }.Where(d => !string.IsNullOrEmpty(d) && Directory.Exists(d)).Distinct())
+					foreach (string dir in BinDirectories)
 						foreach (string file in Directory.GetFiles(dir, "*Strings.xml"))
 						{
 							XmlDocument doc = new XmlDocument();

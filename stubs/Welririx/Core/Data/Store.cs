@@ -34,7 +34,7 @@ namespace Welririx.Core.Data
 					if (tables == null)
 					{
 						tables = new Dictionary<string, List<object>>(StringComparer.OrdinalIgnoreCase);
-						foreach (string dir in new[] { AppDomain.CurrentDomain.BaseDirectory, AppDomain.CurrentDomain.RelativeSearchPath, Path.GetDirectoryName(typeof(Store).Assembly.Location) }.Where(d => !string.IsNullOrEmpty(d) && Directory.Exists(d)).Distinct())
+						foreach (string dir in ServerApplication.BinDirectories)
 							foreach (string file in Directory.GetFiles(dir, "*CodeTables.xml"))
 								LoadCodeTables(file);
 					}

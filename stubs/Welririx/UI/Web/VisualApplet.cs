@@ -29,7 +29,7 @@ namespace Welririx.UI.Web
 		public string Moniker;
 		public string AppletID;
 		public string Bind;
-		internal VisualApplet Target;
+		public VisualApplet Target;
 	}
 
 	/// <summary>Queues client-side commands for the applet's current view.</summary>
