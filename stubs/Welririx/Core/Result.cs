@@ -13,7 +13,7 @@ namespace Welririx.Core
 
 	/// <summary>Code, severity and text of an operation; results add up to the worst of them.</summary>
 	[Serializable]
-	public class Result
+	public partial class Result
 	{
 		public const long NoDataFoundCode = 1403;
 

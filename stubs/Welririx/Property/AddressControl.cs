@@ -2,5 +2,5 @@
 // control, whose client side is not rebuilt: it renders its children only.
 namespace Welririx.Property
 {
-	public class AddressControl : System.Web.UI.WebControls.Panel { }
+	public partial class AddressControl : System.Web.UI.WebControls.Panel { }
 }

@@ -35,7 +35,7 @@ namespace Welririx.Core.Business
 	/// KeyField (given the next number on its first save) and its code the field IDField.
 	/// </summary>
 	[Serializable]
-	public abstract class Component : IComponent
+	public abstract partial class Component : IComponent
 	{
 		[NonSerialized] private UserContext user;
 
@@ -79,7 +79,7 @@ namespace Welririx.Core.Business
 
 	/// <summary>A list of components, loaded by the criteria in Where.</summary>
 	[Serializable]
-	public class ComponentCollection<T> : List<T>, IComponentCollection
+	public partial class ComponentCollection<T> : List<T>, IComponentCollection
 	{
 		[NonSerialized] public DBOperativeCollection Where;
 
@@ -98,7 +98,7 @@ namespace Welririx.Core
 {
 	/// <summary>The one signed-in user, named in the site's settings, with every access right and no licence.</summary>
 	[Serializable]
-	public class UserContext
+	public partial class UserContext
 	{
 		public string UserName = ConfigurationManager.AppSettings["Welririx.UserName"] ?? "planner";
 		public string UsersDefaultProvider = "Memory";
@@ -117,7 +117,7 @@ namespace Welririx.Core
 		public bool HasPurchasedServerLicense(params object[] license) { return false; }
 	}
 
-	public static class ServerApplication
+	public static partial class ServerApplication
 	{
 		private static Dictionary<string, string> strings;
 

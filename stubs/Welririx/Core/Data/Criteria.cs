@@ -19,7 +19,7 @@ namespace Welririx.Core.Data
 
 	public enum Concatinator { AND, And = AND, ADD = AND, OR, Or = OR }
 
-	public class ProductFamilyAndTable
+	public partial class ProductFamilyAndTable
 	{
 		public string sProductFamily;
 		public string sTable;
@@ -27,7 +27,7 @@ namespace Welririx.Core.Data
 	}
 
 	/// <summary>One condition of a search, or a nested group of them.</summary>
-	public abstract class IDOperative
+	public abstract partial class IDOperative
 	{
 		public Concatinator Concat = Concatinator.AND;
 		public object Value;
@@ -35,7 +35,7 @@ namespace Welririx.Core.Data
 		public abstract bool Matches(string table, object record);
 	}
 
-	public class IDOperativeByCommonID : IDOperative
+	public partial class IDOperativeByCommonID : IDOperative
 	{
 		public string CommonID;
 		public ComparisonOperator Operator;
@@ -107,7 +107,7 @@ namespace Welririx.Core.Data
 	}
 
 	/// <summary>A bracketed group: its members joined by Inner, the group joined to the previous by Concat.</summary>
-	public class IDOpNestCollection : IDOperative
+	public partial class IDOpNestCollection : IDOperative
 	{
 		public DBOperativeCollection Collection;
 		public Concatinator Inner;
@@ -121,9 +121,20 @@ namespace Welririx.Core.Data
 		public override bool Matches(string table, object record) { return Collection.Matches(table, record); }
 	}
 
-	public class DBOperativeCollection : List<IDOperative>
+	/// <summary>Conditions joined by their Concat; itself a condition, so that collections nest.</summary>
+	public partial class DBOperativeCollection : IDOperative, IEnumerable<IDOperative>
 	{
-		public bool Matches(string table, object record)
+		private readonly List<IDOperative> items = new List<IDOperative>();
+
+		public int Count { get { return items.Count; } }
+		public IDOperative this[int index] { get { return items[index]; } set { items[index] = value; } }
+		public void Add(IDOperative op) { items.Add(op); }
+		public void RemoveAt(int index) { items.RemoveAt(index); }
+		public void Clear() { items.Clear(); }
+		public IEnumerator<IDOperative> GetEnumerator() { return items.GetEnumerator(); }
+		IEnumerator IEnumerable.GetEnumerator() { return items.GetEnumerator(); }
+
+		public override bool Matches(string table, object record)
 		{
 			bool result = true;
 			for (int i = 0; i < Count; i++)

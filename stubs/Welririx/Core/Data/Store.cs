@@ -14,12 +14,12 @@ namespace Welririx.Core.Data
 {
 	/// <summary>A code-table row: field name to value.</summary>
 	[Serializable]
-	public class Record : Dictionary<string, object>
+	public partial class Record : Dictionary<string, object>
 	{
 		public Record() : base(StringComparer.OrdinalIgnoreCase) { }
 	}
 
-	public static class Store
+	public static partial class Store
 	{
 		private static readonly object Sync = new object();
 		private static Dictionary<string, List<object>> tables;

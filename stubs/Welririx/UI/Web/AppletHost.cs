@@ -15,7 +15,7 @@ namespace Welririx.UI.Web
 	public delegate Result EventProc(params object[] args);
 
 	/// <summary>The parent's method that a child applet calls back when it closes.</summary>
-	public class EventDelegate
+	public partial class EventDelegate
 	{
 		private readonly EventProc proc;
 		public EventDelegate(EventProc proc) { this.proc = proc; }
@@ -26,7 +26,7 @@ namespace Welririx.UI.Web
 	}
 
 	/// <summary>The components of an applet, by id.</summary>
-	public class ComponentList
+	public partial class ComponentList
 	{
 		private readonly Dictionary<string, object> items = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 		public Result Add(object component, string id) { items[id] = component; return Result.Success; }
@@ -39,7 +39,7 @@ namespace Welririx.UI.Web
 	}
 
 	/// <summary>A user's applets: the stack of open screens and every applet by instance id.</summary>
-	public class AppletSession : Hashtable
+	public partial class AppletSession : Hashtable
 	{
 		public readonly List<VisualApplet> Stack = new List<VisualApplet>();
 		public readonly Dictionary<string, VisualApplet> Applets = new Dictionary<string, VisualApplet>();
@@ -49,7 +49,7 @@ namespace Welririx.UI.Web
 		public VisualApplet Top { get { return Stack.Count == 0 ? null : Stack[Stack.Count - 1]; } }
 	}
 
-	public static class AppletHost
+	public static partial class AppletHost
 	{
 		public static string NotInstalled(string typeName) { return typeName + " is not installed"; }
 

@@ -4,7 +4,7 @@ using System;
 
 namespace Welririx.UI.Web
 {
-	public class Command
+	public partial class Command
 	{
 		public string ControlID;
 		public string Attribute;
@@ -12,7 +12,7 @@ namespace Welririx.UI.Web
 		public Command(string controlId, string attribute, object value) { ControlID = controlId; Attribute = attribute; Value = value; }
 	}
 
-	public class CmdSetControlAttribute : Command
+	public partial class CmdSetControlAttribute : Command
 	{
 		public CmdSetControlAttribute(string controlId, string attribute, object value) : base(controlId, attribute, value) { }
 	}

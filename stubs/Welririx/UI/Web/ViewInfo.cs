@@ -10,7 +10,7 @@ using System.Text.RegularExpressions;
 
 namespace Welririx.UI.Web
 {
-	public class ControlInfo
+	public partial class ControlInfo
 	{
 		public string Tag;
 		public string ID;
@@ -19,7 +19,7 @@ namespace Welririx.UI.Web
 		public string this[string name] { get { string v; return Attributes.TryGetValue(name, out v) ? v : null; } }
 	}
 
-	public static class ViewInfo
+	public static partial class ViewInfo
 	{
 		private static readonly Regex Tag = new Regex(@"<(/?)wx:(\w+)((?:\s+[\w:-]+\s*=\s*""[^""]*"")*)\s*(/?)>", RegexOptions.Compiled);
 		private static readonly Regex Attr = new Regex(@"([\w:-]+)\s*=\s*""([^""]*)""", RegexOptions.Compiled);

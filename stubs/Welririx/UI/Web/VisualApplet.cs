@@ -12,7 +12,7 @@ using Welririx.UI.Web.Controls;
 namespace Welririx.UI.Web
 {
 	/// <summary>The applet's side of a request: its id, the control that raised the event, control values and session.</summary>
-	public class AppletContext
+	public partial class AppletContext
 	{
 		public string InstanceId;
 		public string SourceID = "";
@@ -24,7 +24,7 @@ namespace Welririx.UI.Web
 	}
 
 	/// <summary>A reference to an applet: its type name (Moniker), its instance id and the method to call back.</summary>
-	public class VisualDelegate
+	public partial class VisualDelegate
 	{
 		public string Moniker;
 		public string AppletID;
@@ -33,13 +33,13 @@ namespace Welririx.UI.Web
 	}
 
 	/// <summary>Queues client-side commands for the applet's current view.</summary>
-	public class PageCommands
+	public partial class PageCommands
 	{
 		internal readonly List<Command> Commands = new List<Command>();
 		public Result AddCommand(Command cmd) { Commands.Add(cmd); return Result.Success; }
 	}
 
-	public abstract class VisualApplet
+	public abstract partial class VisualApplet
 	{
 		public AppletContext VContext = new AppletContext();
 		public ComponentList CompList = new ComponentList();
@@ -260,12 +260,12 @@ namespace Welririx.UI.Web
 	}
 
 	/// <summary>An applet with a page of its own.</summary>
-	public abstract class ChildVisualApplet : VisualApplet
+	public abstract partial class ChildVisualApplet : VisualApplet
 	{
 	}
 
 	/// <summary>An applet whose view is embedded in a UserControlContainer of another view.</summary>
-	public abstract class ContainedVisualApplet : VisualApplet
+	public abstract partial class ContainedVisualApplet : VisualApplet
 	{
 		protected virtual string PageUrl { get { return ViewPage; } }
 

@@ -26,7 +26,7 @@ namespace Welririx.UI.Web.Controls
 		void Show(object value);
 	}
 
-	public static class Html
+	public static partial class Html
 	{
 		/// <summary>A submit button that raises an applet event: owner|event|source|argument.</summary>
 		public static void EventButton(HtmlTextWriter w, string ownerId, string eventName, string source, string arg, string text, string cssClass)
@@ -42,7 +42,7 @@ namespace Welririx.UI.Web.Controls
 		}
 	}
 
-	public class EditBox : WC.TextBox, IAppletControl
+	public partial class EditBox : WC.TextBox, IAppletControl
 	{
 		public string Bind { get; set; }
 		public string Event { get; set; }
@@ -62,12 +62,12 @@ namespace Welririx.UI.Web.Controls
 		}
 	}
 
-	public class HTMLComments : EditBox
+	public partial class HTMLComments : EditBox
 	{
 		public HTMLComments() { Multiline = true; Rows = 5; Columns = 60; }
 	}
 
-	public class Button : WC.Button, IAppletControl
+	public partial class Button : WC.Button, IAppletControl
 	{
 		public string Bind { get; set; }
 		public string Event { get; set; }
@@ -82,11 +82,11 @@ namespace Welririx.UI.Web.Controls
 		}
 	}
 
-	public class TextButton : Button { }
+	public partial class TextButton : Button { }
 
-	public class MenuCommand : Button { }
+	public partial class MenuCommand : Button { }
 
-	public class CheckBox : WC.CheckBox, IAppletControl
+	public partial class CheckBox : WC.CheckBox, IAppletControl
 	{
 		public string Bind { get; set; }
 		public string Event { get; set; }
@@ -95,7 +95,7 @@ namespace Welririx.UI.Web.Controls
 		public void Show(object value) { Checked = value is bool ? (bool)value : Html.Text(value) == "1" || Html.Text(value).ToLower() == "true"; }
 	}
 
-	public class Label : WC.Label, IAppletControl
+	public partial class Label : WC.Label, IAppletControl
 	{
 		public string Bind { get; set; }
 		public string Event { get; set; }
@@ -104,32 +104,32 @@ namespace Welririx.UI.Web.Controls
 		public void Show(object value) { if (value != null) Text = HttpUtility.HtmlEncode(Html.Text(value)); }
 	}
 
-	public class TextTemplate : Label { }
+	public partial class TextTemplate : Label { }
 
-	public class GroupBox : WC.Panel
+	public partial class GroupBox : WC.Panel
 	{
 		public string Title { get { return GroupingText; } set { GroupingText = value; } }
 	}
 
-	public class GroupArea : GroupBox { }
-	public class SearchGridLayout : GroupBox { }
-	public class NavigationBar : WC.Panel { public string Title { get; set; } }
-	public class TabPane : WC.Panel { }
+	public partial class GroupArea : GroupBox { }
+	public partial class SearchGridLayout : GroupBox { }
+	public partial class NavigationBar : WC.Panel { public string Title { get; set; } }
+	public partial class TabPane : WC.Panel { }
 
-	public class TabPage : WC.Panel
+	public partial class TabPage : WC.Panel
 	{
 		public string Title { get; set; }
 	}
 
 	/// <summary>Stand-ins for controls whose client side is not rebuilt: they render their children only.</summary>
-	public class AttachmentsCtl : WC.Panel { }
-	public class MapDrawer : WC.Panel { }
-	public class GridMapCoordinatorControl : WC.Panel { }
-	public class AssetControl : WC.Panel { }
-	public class UCCBindOverride : WC.Panel { }
+	public partial class AttachmentsCtl : WC.Panel { }
+	public partial class MapDrawer : WC.Panel { }
+	public partial class GridMapCoordinatorControl : WC.Panel { }
+	public partial class AssetControl : WC.Panel { }
+	public partial class UCCBindOverride : WC.Panel { }
 
 	[ParseChildren(false)]
-	public class DropDownItem : Control
+	public partial class DropDownItem : Control
 	{
 		public string Value { get; set; }
 		public string Text { get; set; }
@@ -137,7 +137,7 @@ namespace Welririx.UI.Web.Controls
 
 	/// <summary>A select list of its DropDownItem children.</summary>
 	[ParseChildren(false)]
-	public class DropDownBox : WC.WebControl, IAppletControl
+	public partial class DropDownBox : WC.WebControl, IAppletControl
 	{
 		public string Bind { get; set; }
 		public string Event { get; set; }
@@ -158,7 +158,7 @@ namespace Welririx.UI.Web.Controls
 	}
 
 	/// <summary>Two boxes, from and to; its value is "from|to".</summary>
-	public class SearchRange : WC.WebControl, IAppletControl
+	public partial class SearchRange : WC.WebControl, IAppletControl
 	{
 		public string Bind { get; set; }
 		public string Event { get; set; }
@@ -174,7 +174,7 @@ namespace Welririx.UI.Web.Controls
 	}
 
 	/// <summary>Where the host shows another view: a view the applet swapped in, or the view of an embedded child applet.</summary>
-	public class UserControlContainer : WC.PlaceHolder
+	public partial class UserControlContainer : WC.PlaceHolder
 	{
 		public string Src { get; set; }
 		public string LoadedPath;
@@ -182,7 +182,7 @@ namespace Welririx.UI.Web.Controls
 
 	/// <summary>A column of a grid: Bind names its value on each row's item, DataField its column in a data table.</summary>
 	[ParseChildren(false)]
-	public class GridColumn : Control
+	public partial class GridColumn : Control
 	{
 		public string Bind { get; set; }
 		public string DataField { get; set; }
@@ -204,7 +204,7 @@ namespace Welririx.UI.Web.Controls
 	/// Event gives each row a button that selects the row and raises the event.
 	/// </summary>
 	[ParseChildren(false)]
-	public class Grid : WC.WebControl, IAppletControl
+	public partial class Grid : WC.WebControl, IAppletControl
 	{
 		public string Bind { get; set; }
 		public string Event { get; set; }

@@ -12,9 +12,9 @@ using Welririx.Core.Data;
 namespace Welririx.UI.Web.Controls
 {
 	[Serializable]
-	public class GridState
+	public partial class GridState
 	{
-		public class GridCell
+		public partial class GridCell
 		{
 			public GridColumn Column;
 			public object Value;
@@ -22,7 +22,7 @@ namespace Welririx.UI.Web.Controls
 			public Color ForeColor = Color.Empty;
 		}
 
-		public class GridRow
+		public partial class GridRow
 		{
 			public readonly List<GridCell> Cells = new List<GridCell>();
 			public DataRow DataRow;
@@ -34,7 +34,7 @@ namespace Welririx.UI.Web.Controls
 			public object Key { get { GridCell c = Owner == null || Owner.KeyColumn == null ? Cells.FirstOrDefault() : this[Owner.KeyColumn.ID]; return c == null ? null : c.Value; } }
 		}
 
-		public class GridRowCollection : List<GridRow> { }
+		public partial class GridRowCollection : List<GridRow> { }
 
 		public string ID;
 		public readonly List<GridColumn> Columns = new List<GridColumn>();

@@ -11,7 +11,7 @@ using Welririx.Core;
 
 namespace Welririx.UI.Web.Controls
 {
-	public class Page : System.Web.UI.Page
+	public partial class Page : System.Web.UI.Page
 	{
 		/// <summary>The type name of the applet the page belongs to.</summary>
 		public string Applet { get; set; }
@@ -162,5 +162,5 @@ namespace Welririx.UI.Web.Controls
 		}
 	}
 
-	public class InfoViewerPage : Page { }
+	public partial class InfoViewerPage : Page { }
 }

@@ -12,7 +12,7 @@ using Welririx.UI.Web.Controls;
 namespace Welririx.UI.Web.Host
 {
 	/// <summary>Starts the applet named in the query (applet=type name, key=its argument) and shows its view.</summary>
-	public class StartPage : System.Web.UI.Page
+	public partial class StartPage : System.Web.UI.Page
 	{
 		protected override void OnLoad(EventArgs e)
 		{
@@ -32,7 +32,7 @@ namespace Welririx.UI.Web.Host
 	}
 
 	/// <summary>Stand-in for the host's batch-task maintenance: embeds the configuration applet of a task and validates it.</summary>
-	public class TaskMaintenanceApplet : ChildVisualApplet
+	public partial class TaskMaintenanceApplet : ChildVisualApplet
 	{
 		public override Result InitView()
 		{
