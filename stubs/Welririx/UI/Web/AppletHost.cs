@@ -9,8 +9,9 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
 
-namespace Welririx.UI.Web
+namespace Welririx.UI.Web.Events
 {
 	public delegate Result EventProc(params object[] args);
 
@@ -24,7 +25,10 @@ namespace Welririx.UI.Web
 		public string AppletID { get { VisualApplet a = Target as VisualApplet; return a == null ? "" : a.InstanceId; } }
 		public Result Invoke(params object[] args) { return proc == null ? Result.Success : proc(args) ?? Result.Success; }
 	}
+}
 
+namespace Welririx.UI.Web
+{
 	/// <summary>The components of an applet, by id.</summary>
 	public partial class ComponentList
 	{

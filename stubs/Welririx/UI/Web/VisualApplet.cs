@@ -8,6 +8,7 @@ using System.Reflection;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
 
 namespace Welririx.UI.Web
 {

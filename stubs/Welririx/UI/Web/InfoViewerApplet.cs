@@ -1,0 +1,141 @@
+// Stand-in for the Welririx host framework (see README.md): the info viewer, an applet that
+// shows one record of a list of keys with next/previous and tab pages, and the browser
+// detail applet, an info viewer embedded in another view.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.UI.Web.Controls;
+
+namespace Welririx.UI.Web
+{
+	public enum PageValidationMode { Normal, Silent, DeferredValidation }
+
+	public abstract partial class InfoViewerApplet : ContainedVisualApplet
+	{
+		protected InfoViewerApplet() { Page.Applet = this; }
+
+		public PageValidationMode PageValidationMode { get; set; }
+		public bool IsClean { get; set; }
+
+		/// <summary>The keys the viewer steps through and the one shown.</summary>
+		protected List<object> InfoKeys
+		{
+			get { return (List<object>)GetStateValue("InfoKeys") ?? new List<object>(); }
+			set { SaveStateValue("InfoKeys", value); }
+		}
+
+		protected int InfoIndex
+		{
+			get { return GetStateValue("InfoIndex") == null ? 0 : (int)GetStateValue("InfoIndex"); }
+			set { SaveStateValue("InfoIndex", value); }
+		}
+
+		/// <summary>Keeps the keys to view (one key or a list) and the component they load.</summary>
+		public Result InitInfoViewer(object keys, string compId)
+		{
+			List<object> list = new List<object>();
+			object k = UnwrapArray(keys);
+			if (keys is IEnumerable && !(keys is string)) foreach (object o in (IEnumerable)keys) list.Add(o);
+			else if (k != null) list.Add(k);
+			InfoKeys = list;
+			InfoIndex = 0;
+			SaveStateValue("InfoCompID", compId);
+			return Result.Success;
+		}
+
+		/// <summary>The one element of a one-element array, else the object itself.</summary>
+		public static object UnwrapArray(object o)
+		{
+			object[] a = o as object[];
+			return a != null && a.Length == 1 ? UnwrapArray(a[0]) : o;
+		}
+
+		/// <summary>Loads the viewed component with the key.</summary>
+		protected Result LoadInfoKey(object key)
+		{
+			IComponent comp = CompList.GetByID((string)GetStateValue("InfoCompID")) as IComponent;
+			if (comp == null || key == null) return Result.NoDataFound;
+			Component c = comp as Component;
+			if (c != null) { c.Clear(); c.PrimaryKey = Convert.ToInt32(key); }
+			return comp.LoadByKey();
+		}
+
+		/// <summary>Shows the previous record: val is its key, empty when there is none.</summary>
+		public virtual Result InfoPreviousButtonClicked(object val, bool windowClosed)
+		{
+			if (val == null || val.ToString().Length == 0) return Result.Success;
+			InfoIndex = Math.Max(0, InfoIndex - 1);
+			return LoadInfoKey(val);
+		}
+
+		/// <summary>Shows the next record: val is its key, empty when there is none.</summary>
+		public virtual Result InfoNextButtonClicked(object val, bool windowClosed)
+		{
+			if (val == null || val.ToString().Length == 0) return Result.Success;
+			InfoIndex = Math.Min(InfoKeys.Count - 1, InfoIndex + 1);
+			return LoadInfoKey(val);
+		}
+
+		/// <summary>The navigation bar's Previous button.</summary>
+		public Result OnInfoPrevious()
+		{
+			List<object> keys = InfoKeys;
+			if (InfoIndex <= 0 || keys.Count == 0) { OpenMessageBox("This is the first record."); return Result.Success; }
+			return InfoPreviousButtonClicked(keys[InfoIndex - 1], false);
+		}
+
+		/// <summary>The navigation bar's Next button.</summary>
+		public Result OnInfoNext()
+		{
+			List<object> keys = InfoKeys;
+			if (InfoIndex >= keys.Count - 1) { OpenMessageBox("This is the last record."); return Result.Success; }
+			return InfoNextButtonClicked(keys[InfoIndex + 1], false);
+		}
+
+		/// <summary>Shows a view in the tab pane's content (the container named after the pane).</summary>
+		public Result FillTab(string tabPaneId, string tabId, string path)
+		{
+			SaveStateValue("InfoTabPane", tabPaneId);
+			SetControlValue(tabPaneId + "$page", tabId);
+			return SwapView(tabPaneId + "_tab", path);
+		}
+
+		/// <summary>Writes the components' values to the view: the host shows bound values on each render.</summary>
+		public Result ToWindow(object data) { return Result.Success; }
+
+		/// <summary>Saves the viewed component.</summary>
+		public Result DefaultSaveRule()
+		{
+			IComponent comp = CompList.GetByID((string)GetStateValue("InfoCompID")) as IComponent;
+			return comp == null ? Result.Success : comp.Save();
+		}
+	}
+
+	public abstract partial class BrowserDetailApplet : ContainedVisualApplet
+	{
+		public int PrimaryKey { get; set; }
+	}
+
+	public partial class PageCommands
+	{
+		public VisualApplet Applet;
+		/// <summary>The applet's current view.</summary>
+		public string ViewPage { get { return Applet == null ? "" : Applet.ViewPage ?? ""; } }
+	}
+
+	public abstract partial class VisualApplet
+	{
+		public T GetControlValue<T>(string id) { object v = GetControlValue(id); return v is T ? (T)v : default(T); }
+		public T GetControlValContaining<T>(string part) { object v = GetControlValueContaining(part); return v is T ? (T)v : default(T); }
+		public T FindControl<T>(string id) where T : System.Web.UI.Control { return FindControl(id) as T; }
+		public T NewComponent<T>() { return (T)NewComponent(typeof(T).Namespace + "." + typeof(T).Name.Substring(1)); }
+		public string LoadLocalString(string id) { string s = null; LoadLocalString(ref s, id); return s; }
+		public Result OpenMessageBox(string text, CmdShowMessageBox.MessageBoxType type) { return OpenMessageBox(text); }
+		public Result ShowControl(string id, bool show) { return Page.AddCommand(new CmdSetControlAttribute(id, "Visible", show)); }
+		public Result EnableControl(string id, bool enable) { return Page.AddCommand(new CmdSetControlAttribute(id, "enabled", enable)); }
+		public Result SetControlAttribute(string id, string attribute, string value, bool on) { return Page.AddCommand(new CmdSetControlAttribute(id, attribute, on ? value : "")); }
+	}
+}
