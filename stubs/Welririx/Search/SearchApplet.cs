@@ -112,16 +112,14 @@ namespace Welririx.Search
 		}
 
 		// ---- searching ----
-		public virtual Result PerformSearch() { return PerformSearch(CriteriaFromControls(), false); }
+		public virtual Result PerformSearch() { return PerformSearch(new DBOperativeCollection(), false); }
 
 		public Result PerformSearchAddingWhereOps(DBOperativeCollection wheres)
 		{
-			DBOperativeCollection all = CriteriaFromControls();
-			if (wheres != null) foreach (IDOperative w in wheres) all.Add(w);
-			return PerformSearch(all, false);
+			return PerformSearch(wheres, false);
 		}
 
-		/// <summary>Runs the criteria (with the ones the view was opened with, unless substitute) and fills the grid.</summary>
+		/// <summary>Runs the criteria with the bound controls' (and the ones the view was opened with, unless substitute) and fills the grid.</summary>
 		protected virtual Result PerformSearch(DBOperativeCollection wheres, bool substitute)
 		{
 			return PerformSearch(wheres, substitute, null);
@@ -129,7 +127,7 @@ namespace Welririx.Search
 
 		public Result PerformSearch(DBOperativeCollection wheres, bool substitute, SqlBuilder sql)
 		{
-			DBOperativeCollection all = new DBOperativeCollection();
+			DBOperativeCollection all = CriteriaFromControls();
 			if (!substitute && BaseWheres != null) foreach (IDOperative w in BaseWheres) all.Add(w);
 			if (wheres != null) foreach (IDOperative w in wheres) all.Add(w);
 			string table = TableOf(all, sql);
@@ -141,8 +139,10 @@ namespace Welririx.Search
 		{
 			List<object> rows = null;
 			string table = null;
-			foreach (DBOperativeCollection wheres in listOfWheres)
+			foreach (DBOperativeCollection list in listOfWheres)
 			{
+				DBOperativeCollection wheres = CriteriaFromControls();
+				wheres.Add(list);
 				table = table ?? TableOf(wheres, sql);
 				List<object> found = table == null ? new List<object>() : Store.Find(table, wheres);
 				if (rows == null) rows = found;
@@ -198,15 +198,18 @@ namespace Welririx.Search
 			{
 				object v = GetControlValue(c.ID);
 				if (c.Tag == "Grid") { GridState g = v as GridState; if (g != null) g.ClearData(); continue; }
-				if (c.Tag == "Button" || c.Tag == "Label" || !OnClearingControlValue(c.ID, v)) continue;
+				if (c.Tag == "Button" || c.Tag == "Label" || OnClearingControlValue(c.ID, v)) continue;
 				SetControlValue(c.ID, c.Tag == "CheckBox" ? (object)false : "");
 			}
+			foreach (VisualDelegate d in ChildDelegates)
+				foreach (ControlInfo c in d.Target.Declared.Values.Where(x => x.Tag == "EditBox")) d.Target.SetControlValue(c.ID, "");
 			return Result.Success;
 		}
 
 		public Result OnClear() { return ClearForm(); }
 
-		protected virtual bool OnClearingControlValue(string sControlID, object objCurrentValue) { return true; }
+		/// <summary>True when the applet has set the control's cleared value itself.</summary>
+		protected virtual bool OnClearingControlValue(string sControlID, object objCurrentValue) { return false; }
 
 		/// <summary>Closes the search and hands the grid, with its selected rows, to the caller.</summary>
 		public Result OnSelect()

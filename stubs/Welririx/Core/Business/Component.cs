@@ -22,6 +22,8 @@ namespace Welririx.Core.Business
 		Result LoadByID();
 		Result Save();
 		Result Delete();
+		bool IsLoaded { get; }
+		Result Clear();
 	}
 
 	public interface IComponentCollection : IReadOnlyComponent, IEnumerable
@@ -106,7 +108,7 @@ namespace Welririx.Core
 		public UserContext UserInfo { get { return this; } }
 		public string Employee { get { return UserName; } }
 
-		public bool HaveAccRight(string path) { return true; }
+		public bool HaveAccRight(params string[] paths) { return true; }
 		public bool HasAccess(params object[] path) { return true; }
 		public string GetAccessPath(params object[] parts) { return string.Join("/", parts); }
 		public int GetAccessId(params object[] parts) { return 1; }

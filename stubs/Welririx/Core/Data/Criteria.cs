@@ -27,12 +27,15 @@ namespace Welririx.Core.Data
 	}
 
 	/// <summary>One condition of a search, or a nested group of them.</summary>
-	public abstract partial class IDOperative
+	public partial class IDOperative
 	{
 		public Concatinator Concat = Concatinator.AND;
 		public object Value;
 		public List<ProductFamilyAndTable> ProductFamilyAndTableArray = new List<ProductFamilyAndTable>();
-		public abstract bool Matches(string table, object record);
+		public IDOperative() { }
+		/// <summary>A column named for ordering; as a condition it matches every record.</summary>
+		public IDOperative(string productFamily, string column) { ProductFamilyAndTableArray.Add(new ProductFamilyAndTable(productFamily, column)); }
+		public virtual bool Matches(string table, object record) { return true; }
 	}
 
 	public partial class IDOperativeByCommonID : IDOperative

@@ -26,7 +26,7 @@ namespace Welririx.UI.Web
 	}
 
 	/// <summary>The components of an applet, by id.</summary>
-	public partial class ComponentList
+	public partial class ComponentList : IEnumerable<object>
 	{
 		private readonly Dictionary<string, object> items = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 		public Result Add(object component, string id) { items[id] = component; return Result.Success; }
@@ -36,6 +36,8 @@ namespace Welririx.UI.Web
 		public Result Remove(string id) { return RemoveByID(id); }
 		public void Clear() { items.Clear(); }
 		public int Count { get { return items.Count; } }
+		public IEnumerator<object> GetEnumerator() { return items.Values.GetEnumerator(); }
+		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 	}
 
 	/// <summary>A user's applets: the stack of open screens and every applet by instance id.</summary>
@@ -91,6 +93,10 @@ namespace Welririx.UI.Web
 			if (child == null) return new Result(404, ResultSeverity.Error, NotInstalled(typeName));
 			child.Parent = parent;
 			child.ParentDelegate = onClose ?? new EventDelegate(null);
+			// the child sees the control that opened it, with its value
+			child.VContext.SourceID = parent.VContext.SourceID;
+			object source = parent.VContext.SourceID.Length == 0 ? null : parent.VContext.ControlValues[parent.VContext.SourceID];
+			if (source != null && !(source is GridState)) child.VContext.ControlValues[parent.VContext.SourceID] = source;
 			parent.VContext.Session.Stack.Add(child);
 			Result r = Open(child, args);
 			if (!r.IsSuccess && child.ViewPage == null) parent.VContext.Session.Stack.Remove(child);
@@ -233,8 +239,7 @@ namespace Welririx.UI.Web
 				{
 					int dot = c["Bind"].IndexOf('.');
 					object comp = dot < 0 ? null : applet.CompList.GetByID(c["Bind"].Substring(0, dot));
-					if (comp != null) Store.SetPath(comp, c["Bind"].Substring(dot + 1), v);
-					bound[id] = v;
+					if (comp != null) { Store.SetPath(comp, c["Bind"].Substring(dot + 1), v); bound[id] = v; }
 				}
 			}
 			return bound;
@@ -258,11 +263,14 @@ namespace Welririx.UI.Web
 				if (applet.VContext.ControlValues.ContainsKey(c.ID) || c["Bind"] != null && c.Tag != "Grid") continue;
 				if (c.Tag == "Grid")
 					applet.VContext.ControlValues[c.ID] = new GridState(c.ID, c.Columns.Select(x => new GridColumn(x.ID, x["Header"], x["DataField"])
-						{ Bind = x["Bind"], Key = x["Key"] == "true", HideAlways = x["HideAlways"] == "true" }));
+						{ Bind = x["Bind"], Key = x["Key"] == "true", HideAlways = x["HideAlways"] == "true", Zoom = x["Zoom"], ZoomColumn = x["ZoomColumn"] }));
 				else if (c.Tag == "CheckBox") applet.VContext.ControlValues[c.ID] = c["Checked"] == "true";
 				else if (c.Tag == "EditBox" || c.Tag == "HTMLComments" || c.Tag == "DropDownBox" || c.Tag == "SearchRange")
 					applet.VContext.ControlValues[c.ID] = c["Text"] ?? c["SelectedValue"] ?? "";
 			}
+			// a container that names an applet shows that applet, embedded
+			foreach (ControlInfo c in ViewInfo.Controls(path).Where(x => x.Tag == "UserControlContainer" && x["Applet"] != null))
+				if (!applet.ChildDelegates.Any(d => d.Target.ContainerID == c.ID)) Embed(applet, null, c["Applet"], c.ID, null);
 		}
 
 		/// <summary>What a control shows: its control value, else its binding's value; a bound grid is filled from its collection.</summary>
