@@ -5,8 +5,8 @@ namespace Welririx.Core
 {
 	public enum ResultSeverity
 	{
-		Success = 0, Information = 1, Warning = 2, Cancel = 3, Failure = 4,
-		Error = 5, Err = 5, SevError = 5, Critical = 6, Fatal = 7
+		Success = 0, Information = 1, Info = 1, Warning = 2, Cancel = 3, Failure = 4,
+		Error = 5, Err = 5, SevError = 5, Critical = 6, Crit = 6, Fatal = 7
 	}
 
 	public enum ResultEnum { Success = 0, NoDataFound = 1, Failed = 2 }

@@ -82,6 +82,7 @@ namespace Welririx.UI.Web
 			Result r = applet.RunSetDefaultValues();
 			if (r.IsSuccess) r += Invoke(applet, "InitView", args ?? new object[0]);
 			if (r.IsSuccess && applet.VContext.Session.Stack.Contains(applet)) r += applet.RunInitialLoad(null);
+			applet.LoadedView = applet.ViewPage;
 			return r;
 		}
 
@@ -115,6 +116,17 @@ namespace Welririx.UI.Web
 		/// <summary>Closes an applet: takes it off the stack, cleans it up and calls its parent's delegate with what it returns.</summary>
 		internal static Result Close(VisualApplet applet, object[] returned)
 		{
+			returned = returned ?? new object[0];
+			if (applet.ModalViews.Count > 0)
+			{
+				// closes the modal window: the view under it comes back and the named method of the applet is called
+				applet.ShowView(applet.ModalViews.Pop(), applet.ModalViews.Count > 0);
+				object[] rest = returned.Skip(1).ToArray();
+				string method = returned.Length > 0 ? returned[0] as string : null;
+				return method != null && FindMethod(applet, method, rest) != null ? Invoke(applet, method, rest) : Result.Success;
+			}
+			// a leading flag before the returned values is not one of them
+			if (returned.Length > 1 && returned[0] is bool) returned = returned.Skip(1).ToArray();
 			AppletSession s = applet.VContext.Session;
 			s.Stack.Remove(applet);
 			s.Applets.Remove(applet.InstanceId);
@@ -174,14 +186,27 @@ namespace Welririx.UI.Web
 			{
 				GridState grid = applet.VContext.ControlValues[sourceId ?? ""] as GridState;
 				int row;
-				if (grid != null && args.Length == 1 && int.TryParse(Convert.ToString(args[0]), out row) && row >= 0 && row < grid.Rows.Count)
+				string arg = args.Length == 1 ? Convert.ToString(args[0]) : "";
+				bool delete = arg.StartsWith("d");
+				if (grid != null && args.Length == 1 && int.TryParse(delete ? arg.Substring(1) : arg, out row) && row >= 0 && row < grid.Rows.Count)
 				{
 					grid.SelectedRows.Clear();
 					grid.SelectedRows.Add(grid.Rows[row]);
-					args = new object[0];
+					grid.DeletedKeys.Clear();
+					if (delete) grid.DeletedKeys.Add(grid.Rows[row].Key);
+					// a method that takes the row's key gets it
+					MethodInfo m = delete ? null : FindMethod(applet, eventName, new[] { grid.Rows[row].Key });
+					args = m != null && m.GetParameters().Length == 1 ? new[] { grid.Rows[row].Key } : new object[0];
 				}
 				r = Invoke(applet, eventName, args);
 				if (!r.IsSuccess && r.Description.Length > 0) applet.OpenMessageBox(r.Description);
+				// a new view of the screen's applet is loaded: its InitialLoad runs for it
+				VisualApplet top = applet.VContext.Session.Top;
+				if (top != null && top.ViewPage != null && top.LoadedView != top.ViewPage)
+				{
+					top.LoadedView = top.ViewPage;
+					r += top.RunInitialLoad(null);
+				}
 			}
 			// a bound control shows its component's value again, unless the event set the control
 			foreach (KeyValuePair<string, object> p in posted)
@@ -288,7 +313,8 @@ namespace Welririx.UI.Web
 			VisualApplet top = session.Top;
 			while (top != null && top.ViewPage == null) { session.Stack.Remove(top); top = session.Top; }
 			if (top == null) return "~/Default.aspx";
-			return (top.ViewPage.EndsWith(".ascx", StringComparison.OrdinalIgnoreCase) ? "~/Host/View.aspx" : "~" + top.ViewPage) + "?aid=" + top.InstanceId;
+			string page = top.ViewPage.Split('?')[0].EndsWith(".ascx", StringComparison.OrdinalIgnoreCase) ? "~/Host/View.aspx" : "~" + top.ViewPage;
+			return page + (page.Contains("?") ? "&" : "?") + "aid=" + top.InstanceId;
 		}
 	}
 }

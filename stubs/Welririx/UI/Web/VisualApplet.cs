@@ -186,9 +186,14 @@ namespace Welririx.UI.Web
 		}
 
 		// ---- views ----
-		public Result SetViewPage(string path) { ViewPage = path; IsModal = false; AppletHost.Register(this, path); return Result.Success; }
+		public Result SetViewPage(string path) { ModalViews.Clear(); return ShowView(path, false); }
 		public Result OpenWindow(string path, int width, int height) { return SetViewPage(path); }
-		public Result OpenModalWindow(string path, int width, int height) { SetViewPage(path); IsModal = true; return Result.Success; }
+		/// <summary>Shows the view as a modal window over the applet's current view, which comes back when it closes.</summary>
+		public Result OpenModalWindow(string path, int width, int height) { if (ViewPage != null) ModalViews.Push(ViewPage); return ShowView(path, true); }
+		internal Result ShowView(string path, bool modal) { ViewPage = path; IsModal = modal; AppletHost.Register(this, path); return Result.Success; }
+		/// <summary>The applet's views under its open modal windows; the view InitialLoad last ran for.</summary>
+		public readonly Stack<string> ModalViews = new Stack<string>();
+		internal string LoadedView;
 		public Result OpenModalWindow(string path, int width, int height, string title) { return OpenModalWindow(path, width, height); }
 
 		public Result SwapView(string containerId, string path)

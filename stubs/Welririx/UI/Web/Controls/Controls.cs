@@ -214,6 +214,8 @@ namespace Welririx.UI.Web.Controls
 		public bool CanAdd { get; set; }
 		public bool CanEdit { get; set; }
 		public bool CanDelete { get; set; }
+		/// <summary>The event a row's Delete button raises, with the row's key in DeletedKeys.</summary>
+		public string DeleteEvent { get; set; }
 		public GridState State;
 
 		public IEnumerable<GridColumn> Columns { get { return Controls.OfType<GridColumn>(); } }
@@ -236,6 +238,7 @@ namespace Welririx.UI.Web.Controls
 			w.Write("<tr><th></th>");
 			foreach (GridColumn c in cols) w.Write("<th>" + HttpUtility.HtmlEncode(c.Header ?? c.ID) + "</th>");
 			if (!string.IsNullOrEmpty(Event)) w.Write("<th></th>");
+			if (!string.IsNullOrEmpty(DeleteEvent)) w.Write("<th></th>");
 			w.Write("</tr>");
 			for (int i = 0; i < s.Rows.Count; i++)
 			{
@@ -250,6 +253,12 @@ namespace Welririx.UI.Web.Controls
 				{
 					w.Write("<td>");
 					Html.EventButton(w, OwnerId, Event, ID, i.ToString(), EventText ?? "Open", "wx-row");
+					w.Write("</td>");
+				}
+				if (!string.IsNullOrEmpty(DeleteEvent))
+				{
+					w.Write("<td>");
+					Html.EventButton(w, OwnerId, DeleteEvent, ID, "d" + i, "Delete", "wx-row");
 					w.Write("</td>");
 				}
 				w.Write("</tr>");
