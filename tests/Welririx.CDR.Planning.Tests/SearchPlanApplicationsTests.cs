@@ -1,6 +1,5 @@
 using System.Linq;
 using Welririx.Core;
-using Welririx.Resources;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Xunit;
@@ -13,8 +12,10 @@ namespace Welririx.CDR.Planning.Tests
 		{
 			PlanningApplication a = new PlanningApplication { ApplicationNumber = number };
 			a.ApplicationType.ApplicationType = type;
-			a.Address.StreetName = street;
-			a.Applicants.Add(new Applicant { ApplicantType = role, IsPrimaryApplicant = true, Contact = new Contact { LastName = lastName } });
+			a.Address = new Welririx.Property.Address { StreetName = street };
+			Applicant applicant = new Applicant { ApplicantType = role, IsPrimaryApplicant = true };
+			applicant.Contact.Identity.LastName = lastName;
+			a.Applicants.Add(applicant);
 			a.Save();
 		}
 

@@ -1,6 +1,5 @@
-// Stand-in for the host's common CDR components (see README.md): product families, filter
-// code groups, constraint settings, the template setup, the common application record, fees
-// and application group links, as the Planning search applets call them.
+// Stand-in for the host's common CDR components (see README.md): filter code groups, the
+// common application record, fees and application group links, as the Planning search applets call them.
 using System;
 using System.Linq;
 using Welririx.Core;
@@ -9,34 +8,10 @@ using Welririx.Core.Data;
 
 namespace Welririx.CDR
 {
-	public enum CDRProductFamily { None = 0, Building = 1, Planning = 2, PLANNING = Planning, PlanningAndDevelopment = Planning, Project = 3, AssetManagement = 4, PLANNINGRESULTS = Planning }
-
 	public enum CDRFilterCodeGroupType
 	{
 		ApplicationTypeAndWorkType, WORK_TYPE = ApplicationTypeAndWorkType, WorkTypeAndOccupancyType, OCCUPANCY_TYPE = WorkTypeAndOccupancyType,
 		AppTypeAndOccupancyType, WorkType, OccupancyType, OccupancyClass
-	}
-
-	public enum CDRConstraintsEnum { NA = 0, Optional = 1, Mandatory = 2, Required = Mandatory, Hidden = 3, Nothing = 4, OK = 5, WARNING = 6, ERROR = 7 }
-
-	public enum CDRConstraintControlEnum
-	{
-		PrimarySite = 1, AssocSite, Applicant, WorkType, OccupancyType, SqrFootage, Priority,
-		NumberOfPlans, NumberOfPages, DeclaredValuation, CalculatedValuation, DescriptionOfPlanning, PLANNINGCHANGEAPPLICANT
-	}
-
-	public partial interface ITemplateSetup : IComponent
-	{
-		CDRProductFamily CDRProductFamily { get; set; }
-		bool ShowAsset { get; set; }
-	}
-
-	[Serializable]
-	public partial class TemplateSetup : Component, ITemplateSetup
-	{
-		public int TemplateSetupKey { get; set; }
-		public CDRProductFamily CDRProductFamily { get; set; }
-		public bool ShowAsset { get; set; }
 	}
 
 	/// <summary>The common record of an application of any CDR product.</summary>

@@ -10,7 +10,7 @@
 <wx:DropDownItem Value="3" Text="Owner" runat="server" />
 <wx:DropDownItem Value="4" Text="Other" runat="server" />
 </wx:DropDownBox>
-<wx:EditBox id="ebLastName" Caption="Applicant last name" Bind="PlanningApplication.Applicants.Contact.LastName" runat="server" /></p>
+<wx:EditBox id="ebLastName" Caption="Applicant last name" Bind="PlanningApplication.Applicants.Contact.Identity.LastName" runat="server" /></p>
 </wx:GroupBox>
 <wx:GroupBox id="gbSite" Title="Site" runat="server">
 <p><wx:DropDownBox id="ddbLocationType" Caption="Search" SelectedValue="Y" runat="server">
@@ -27,6 +27,6 @@
 <wx:GridColumn id="gcApplKey" Bind="PlanningApplication.PlanningApplicationKey" HideAlways="true" runat="server" />
 <wx:GridColumn id="gridColumn2" Bind="PlanningApplication.ApplicationType.ApplicationType" Header="Type" runat="server" />
 <wx:GridColumn id="gridColumn3" Bind="PlanningApplication.PlanApplicationStatus.Code" Header="Status" runat="server" />
-<wx:GridColumn id="gridColumn5" Bind="PlanningApplication.Address.StreetNumber" Header="Street #" runat="server" />
+<wx:GridColumn id="gridColumn5" Bind="PlanningApplication.Address.HouseNumber" Header="Street #" runat="server" />
 <wx:GridColumn id="gridColumn10" Bind="PlanningApplication.Address.StreetName" Header="Street" runat="server" />
 </wx:Grid>

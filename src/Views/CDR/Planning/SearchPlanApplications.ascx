@@ -15,8 +15,8 @@
 <wx:DropDownItem Value="2" Text="Agent" runat="server" />
 <wx:DropDownItem Value="3" Text="Owner" runat="server" />
 </wx:DropDownBox>
-<wx:EditBox id="ebLastName" Caption="Last name" Bind="PlanningApplication.Applicants.Contact.LastName" runat="server" />
-<wx:EditBox id="ebFirstName" Caption="First name" Bind="PlanningApplication.Applicants.Contact.FirstName" runat="server" />
+<wx:EditBox id="ebLastName" Caption="Last name" Bind="PlanningApplication.Applicants.Contact.Identity.LastName" runat="server" />
+<wx:EditBox id="ebFirstName" Caption="First name" Bind="PlanningApplication.Applicants.Contact.Identity.FirstName" runat="server" />
 <wx:CheckBox id="cbPrimaryOnly" Text="Primary applicant only" runat="server" /></p>
 </wx:GroupBox>
 <wx:GroupBox id="gbSite" Title="Site" runat="server">
@@ -37,7 +37,7 @@
 <wx:GridColumn id="gridColumn2" Bind="PlanningApplication.ApplicationType.ApplicationType" Header="Type" runat="server" />
 <wx:GridColumn id="gridColumn3" Bind="PlanningApplication.PlanApplicationStatus.Code" Header="Status" runat="server" />
 <wx:GridColumn id="gridColumn4" Bind="PlanningApplication.ProcessState.Code" Header="Milestone" runat="server" />
-<wx:GridColumn id="gridColumn5" Bind="PlanningApplication.Address.StreetNumber" Header="Street #" runat="server" />
+<wx:GridColumn id="gridColumn5" Bind="PlanningApplication.Address.HouseNumber" Header="Street #" runat="server" />
 <wx:GridColumn id="gridColumn10" Bind="PlanningApplication.Address.StreetName" Header="Street" runat="server" />
 </wx:Grid>
 <p>With the selected rows:

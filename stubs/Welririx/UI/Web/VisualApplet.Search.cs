@@ -29,20 +29,6 @@ namespace Welririx.UI.Web
 	{
 		protected VisualApplet() { Page.Owner = this; }
 
-		/// <summary>A new component of the class an interface names (IX → X, same namespace).</summary>
-		public T NewComponent<T>()
-		{
-			System.Type t = typeof(T);
-			return (T)NewComponent(t.Namespace + "." + (t.IsInterface && t.Name.StartsWith("I") ? t.Name.Substring(1) : t.Name));
-		}
-
-		public string LoadLocalString(string id)
-		{
-			string s = null;
-			LoadLocalString(ref s, id);
-			return s;
-		}
-
 		/// <summary>The applet of the context's instance id, in the session of the context's page.</summary>
 		public static Result GetAppletInstance(out VisualApplet applet, VisualContext context)
 		{
