@@ -74,6 +74,22 @@ namespace Welririx.CDR.Planning
 		}
 	}
 
+	/// <summary>The details of one planning application.</summary>
+	public partial interface IApplicationDetailCollection : IComponentCollection { }
+
+	[Serializable]
+	public partial class ApplicationDetailCollection : ComponentCollection<IApplicationDetail>, IApplicationDetailCollection
+	{
+		public int PlanningApplication { get; set; }
+
+		public override Result Load()
+		{
+			Where = new DBOperativeCollection();
+			Where.Add(new IDOperativeByCommonID("ApplicationDetail.PlanningApplication.PlanningApplicationKey", PlanningApplication));
+			return base.Load();
+		}
+	}
+
 	/// <summary>A change of an application detail.</summary>
 	[Serializable]
 	public partial class ApplicationDetailLog : Component

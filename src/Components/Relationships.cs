@@ -67,7 +67,7 @@ namespace Welririx.CDR.Planning
 	}
 
 	/// <summary>The parent links of an application (ChildApplication set) or its child links (ParentApplication set).</summary>
-	public partial interface IParentChildRelationshipCollection : IComponentCollection
+	public partial interface IParentChildRelationshipCollection : IComponentCollection, IComponent
 	{
 		int ParentApplication { get; set; }
 		int ChildApplication { get; set; }
@@ -80,6 +80,12 @@ namespace Welririx.CDR.Planning
 	{
 		public int ParentApplication { get; set; }
 		public int ChildApplication { get; set; }
+		public bool IsLoaded { get { return Count > 0; } }
+
+		public Result LoadByKey() { return LoadByID(); }
+		public Result Save() { Result r = Result.Success; foreach (IParentChildRelationship x in this) r += x.Save(); return r; }
+		public Result Delete() { Result r = Result.Success; foreach (IParentChildRelationship x in this) r += x.Delete(); return r; }
+		Result IComponent.Clear() { Clear(); return Result.Success; }
 
 		public Result LoadByID()
 		{

@@ -1,50 +1,13 @@
 // Stand-in for other modules of the host (see README.md): the components the planning
-// viewer reads or links: contacts, addresses, parcels, properties, assets, building and
-// project applications, billing accounts. Plain records kept in the Store.
+// viewer reads or links: assets, building and project applications, billing accounts,
+// access items. Plain records kept in the Store.
 using System;
 using Welririx.Core;
 using Welririx.Core.Business;
 
-namespace Welririx.Resources
-{
-	/// <summary>A contact (person or company) of the resources module.</summary>
-	public partial interface IContact : IComponent
-	{
-		int ContactKey { get; set; }
-		Result Clear();
-		Result CopyFrom(object other);
-	}
-
-	[Serializable]
-	public partial class Contact : Component, IContact
-	{
-		public int ContactKey { get; set; }
-	}
-}
-
-namespace Welririx.Property
-{
-	public partial interface IAddress : IComponent
-	{
-		int AddressKey { get; set; }
-	}
-
-	[Serializable]
-	public partial class Address : Component, IAddress
-	{
-		public int AddressKey { get; set; }
-	}
-
-	public partial interface IParcel : IComponent { int ParcelKey { get; set; } }
-	[Serializable] public partial class Parcel : Component, IParcel { public int ParcelKey { get; set; } }
-
-	public partial interface IPropertyInformation : IComponent { int PropertyKey { get; set; } }
-	[Serializable] public partial class PropertyInformation : Component, IPropertyInformation { public int PropertyKey { get; set; } }
-}
-
 namespace Welririx.AssetManagement
 {
-	public partial interface IAsset : IComponent { int AssetKey { get; set; } }
+	public partial interface IAsset : IBaseAsset { }
 	[Serializable] public partial class Asset : Component, IAsset { public int AssetKey { get; set; } }
 }
 
@@ -95,4 +58,65 @@ namespace Welririx.Core.AccessControl
 	/// <summary>An item of the access tree, by its id.</summary>
 	public partial interface IAccessItem { int AccessId { get; set; } }
 	[Serializable] public partial class AccessItem : IAccessItem { public int AccessId { get; set; } }
+}
+
+namespace Welririx.Resources
+{
+	/// <summary>An employee, by id.</summary>
+	public partial interface IEmployee { string EmployeeID { get; set; } }
+	[Serializable] public partial class Employee : IEmployee { public string EmployeeID { get; set; } }
+}
+
+namespace Welririx.CDR.Building
+{
+	/// <summary>A link of a building application to a planning application.</summary>
+	public partial interface IBuildingPlanningApplication : IComponent
+	{
+		int BuildingPlanningApplicationKey { get; set; }
+		IBuildingApplication BuildingApplication { get; }
+		IPlanningLink PlanningApplication { get; }
+		Result CopyFrom(object other);
+		int GetInheritedPlanningConditionCount();
+		Result AddBuildingPlanningApplication();
+		Result UpdateBuildingPlanningApplication();
+		Result DeleteBuildingPlanningApplication();
+	}
+
+	/// <summary>The planning application of a link, by its key.</summary>
+	public partial interface IPlanningLink { int PlanningApplicationKey { get; set; } }
+	[Serializable] public partial class PlanningLink : IPlanningLink { public int PlanningApplicationKey { get; set; } }
+
+	[Serializable]
+	public partial class BuildingPlanningApplication : Component, IBuildingPlanningApplication
+	{
+		private readonly BuildingApplication building = new BuildingApplication();
+		private readonly PlanningLink planning = new PlanningLink();
+		public int BuildingPlanningApplicationKey { get; set; }
+		public IBuildingApplication BuildingApplication { get { return building; } }
+		public IPlanningLink PlanningApplication { get { return planning; } }
+
+		/// <summary>Finds the link of the same two applications.</summary>
+		public override Result LoadByID()
+		{
+			object row = Core.Data.Store.Table(TableName).Find(r => Core.Data.Store.ValuesEqual(Core.Data.Store.GetPath(r, "BuildingApplication.BuildingApplicationKey"), building.BuildingApplicationKey)
+				&& Core.Data.Store.ValuesEqual(Core.Data.Store.GetPath(r, "PlanningApplication.PlanningApplicationKey"), planning.PlanningApplicationKey));
+			if (row == null) return Result.NoDataFound;
+			Core.Data.Store.CopyInto(row, this);
+			return Result.Success;
+		}
+
+		/// <summary>The building module keeps the conditions inherited through a link; the stand-in has none.</summary>
+		public int GetInheritedPlanningConditionCount() { return 0; }
+		public Result AddBuildingPlanningApplication() { BuildingPlanningApplicationKey = 0; return Save(); }
+		public Result UpdateBuildingPlanningApplication() { return Save(); }
+		public Result DeleteBuildingPlanningApplication() { return Delete(); }
+	}
+}
+
+namespace Welririx.AssetManagement
+{
+	public partial interface IFloorDetail : IComponent { int FloorDetailKey { get; set; } }
+	[Serializable] public partial class FloorDetail : Component, IFloorDetail { public int FloorDetailKey { get; set; } }
+	public partial interface IRoomDetail : IComponent { int RoomDetailKey { get; set; } }
+	[Serializable] public partial class RoomDetail : Component, IRoomDetail { public int RoomDetailKey { get; set; } }
 }

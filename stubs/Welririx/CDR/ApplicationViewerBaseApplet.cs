@@ -78,6 +78,9 @@ namespace Welririx.CDR
 			return r.IsSuccess ? r + InitialLoad(containerId) : r;
 		}
 
+		/// <summary>The initial load of a view swapped into a container: the viewer's own rules do the work.</summary>
+		protected override Result InitialLoad(string id) { return id == null ? InitialLoad() : Result.Success; }
+
 		/// <summary>Records a shown tab: its title, page and rule; it becomes the pane's current tab.</summary>
 		public Result AddTabId(string title, string clientId, string rule)
 		{
@@ -112,13 +115,12 @@ namespace Welririx.CDR
 		}
 
 		/// <summary>The constraints (application requirements) of a milestone.</summary>
-		public T GetConstraints<T>(int milestoneKey) where T : IConstraintCollection
+		public T GetConstraints<T>(int milestoneKey) where T : IComponentCollection
 		{
-			ConstraintCollection list = new ConstraintCollection();
-			list.Where = new DBOperativeCollection();
-			list.Where.Add(new IDOperativeByCommonID("Constraint.ProcessStateKey", milestoneKey));
+			T list = NewComponent<T>();
+			Store.SetValue(list, "Milestone", milestoneKey);
 			list.Load();
-			return (T)(IConstraintCollection)list;
+			return list;
 		}
 
 		/// <summary>Loads the billing account of the application into the component "Account", when there is one.</summary>
@@ -132,7 +134,7 @@ namespace Welririx.CDR
 
 		public string GetResponsibleAccountHolderName() { return ""; }
 
-		public Result ShowHideRespAccountHolderGridColumn(GridState grid, CommonApplicationType type, string primaryColumnId, string accountHolderColumnId)
+		public Result ShowHideRespAccountHolderGridColumn(GridState grid, ICommonApplicationType type, string primaryColumnId, string accountHolderColumnId)
 		{
 			if (grid == null) return Result.Success;
 			GridColumn c = grid.Columns.FirstOrDefault(x => x.ID == accountHolderColumnId);

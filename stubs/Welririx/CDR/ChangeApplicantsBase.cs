@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using Welririx.Core;
+using Welririx.UI.Web.Events;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.UI.Web;

@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Welririx.Core;
+using Welririx.UI.Web.Events;
 using Welririx.Core.Data;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;

@@ -1,5 +1,5 @@
 // Stand-in for the Welririx host framework (see README.md): what the viewers use of every
-// business component: its key under one name, clearing it, copying another into it.
+// business component: its key under one name, copying another into it.
 using System;
 using Welririx.Core.Data;
 
@@ -14,19 +14,7 @@ namespace Welririx.Core.Business
 			set { Store.SetValue(this, KeyField, value); }
 		}
 
-		/// <summary>True once the component has its key (it was loaded or saved).</summary>
-		public bool IsLoaded { get { return HasKey; } }
-
 		public bool ProcessCollectionsRecursively { get; set; }
-
-		/// <summary>Empties the component: every field back to the value of a new one.</summary>
-		public virtual Result Clear()
-		{
-			UserContext u = User;
-			Store.CopyInto(Activator.CreateInstance(GetType()), this);
-			User = u;
-			return Result.Success;
-		}
 
 		/// <summary>Takes the values of another component of the same kind.</summary>
 		public virtual Result CopyFrom(object other)

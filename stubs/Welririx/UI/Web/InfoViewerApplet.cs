@@ -15,8 +15,6 @@ namespace Welririx.UI.Web
 
 	public abstract partial class InfoViewerApplet : ContainedVisualApplet
 	{
-		protected InfoViewerApplet() { Page.Applet = this; }
-
 		public PageValidationMode PageValidationMode { get; set; }
 		public bool IsClean { get; set; }
 
@@ -121,19 +119,13 @@ namespace Welririx.UI.Web
 
 	public partial class PageCommands
 	{
-		public VisualApplet Applet;
 		/// <summary>The applet's current view.</summary>
-		public string ViewPage { get { return Applet == null ? "" : Applet.ViewPage ?? ""; } }
+		public string ViewPage { get { return Owner == null ? "" : Owner.ViewPage ?? ""; } }
 	}
 
 	public abstract partial class VisualApplet
 	{
-		public T GetControlValue<T>(string id) { object v = GetControlValue(id); return v is T ? (T)v : default(T); }
-		public T GetControlValContaining<T>(string part) { object v = GetControlValueContaining(part); return v is T ? (T)v : default(T); }
-		public T FindControl<T>(string id) where T : System.Web.UI.Control { return FindControl(id) as T; }
-		public T NewComponent<T>() { return (T)NewComponent(typeof(T).Namespace + "." + typeof(T).Name.Substring(1)); }
-		public string LoadLocalString(string id) { string s = null; LoadLocalString(ref s, id); return s; }
-		public Result OpenMessageBox(string text, CmdShowMessageBox.MessageBoxType type) { return OpenMessageBox(text); }
+		public object GetControlValContaining(string part) { return GetControlValueContaining(part); }
 		public Result ShowControl(string id, bool show) { return Page.AddCommand(new CmdSetControlAttribute(id, "Visible", show)); }
 		public Result EnableControl(string id, bool enable) { return Page.AddCommand(new CmdSetControlAttribute(id, "enabled", enable)); }
 		public Result SetControlAttribute(string id, string attribute, string value, bool on) { return Page.AddCommand(new CmdSetControlAttribute(id, attribute, on ? value : "")); }

@@ -107,7 +107,7 @@ namespace Welririx.CDR.Planning
                         l_result += templateSetup.LoadByKey();
 
                         if (l_result.IsSuccess && !l_result.IsNoDataFound && templateSetup.IsAutomaticConfirmationOn)
-                            l_result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("labelConfirmPaymentLink"), "Visible", false));
+                            l_result += Page.AddCommand(new Welririx.UI.Web.CmdSetControlAttribute(GetDecoratedName("labelConfirmPaymentLink"), "Visible", false));
                     }
                 }
 

@@ -105,3 +105,31 @@ namespace Welririx.UI.Web.Controls
 		void IAttributeAccessor.SetAttribute(string key, string value) { Attributes[key] = value; }
 	}
 }
+
+namespace Welririx.UI.Web.Controls
+{
+	public partial class SearchRange
+	{
+		public IEnumerable<Control> Items { get { return Controls.Cast<Control>(); } }
+	}
+
+	/// <summary>A panel that shows a block of text (the standard operating procedure of an application type).</summary>
+	public partial class ScrollPanel : WC.Panel
+	{
+		public string Inner { get; set; }
+		protected override void RenderContents(HtmlTextWriter w) { w.Write(HttpUtility.HtmlEncode(Inner ?? "").Replace("\n", "<br>")); base.RenderContents(w); }
+	}
+
+	public partial class GridState
+	{
+		/// <summary>The position of the key column.</summary>
+		public int PrimaryColumn { get { return Math.Max(0, Columns.IndexOf(KeyColumn)); } }
+
+		public Welririx.Core.Result ClearSelections() { SelectedRows.Clear(); return Welririx.Core.Result.Success; }
+
+		public partial class GridRowCollection
+		{
+			public static implicit operator ArrayList(GridRowCollection rows) { return new ArrayList(rows); }
+		}
+	}
+}

@@ -218,7 +218,7 @@ namespace Welririx.UI.Web.Controls
 		public string DeleteEvent { get; set; }
 		public GridState State;
 
-		public IEnumerable<GridColumn> Columns { get { return Controls.OfType<GridColumn>(); } }
+		public List<GridColumn> Columns { get { return Controls.OfType<GridColumn>().ToList(); } }
 
 		public object Posted(HttpRequest request)
 		{

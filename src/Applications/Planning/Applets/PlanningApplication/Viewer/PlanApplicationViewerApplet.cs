@@ -16,6 +16,7 @@ using Welririx.AssetManagement;
 
 namespace Welririx.CDR.Planning
 {
+    using UI = Welririx.UI.Web.Controls;
     public partial class PlanApplicationViewerApplet : ApplicationViewerBaseApplet
     {
         //00308

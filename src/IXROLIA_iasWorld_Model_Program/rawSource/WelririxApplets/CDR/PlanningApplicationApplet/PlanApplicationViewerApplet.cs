@@ -437,7 +437,7 @@ namespace Welririx.CDR.Planning
 
                 if (planApp != null)
                 {
-                    PlanApplViewerSOP sop = Page as PlanApplViewerSOP;
+                    PlanApplViewerSOP sop = LiveView as PlanApplViewerSOP;
                     if (sop != null)
                     {
                         sop.spbStdOpProc.Inner = planApp.ApplicationType.StandardOperatingProcedure;

@@ -2,11 +2,10 @@
 // for their views; the page applies the ones that hide, show, enable or disable a control.
 using System;
 
-namespace Welririx.UI.Web
+namespace Welririx.UI.Web.Controls
 {
 	public partial class CmdSetInternalButtonDisabled : Command
 	{
-		public CmdSetInternalButtonDisabled(string buttonId, bool disabled) : base(buttonId, "disabled", disabled) { }
 		public CmdSetInternalButtonDisabled(string barId, string buttonId, bool disabled) : base(buttonId, "disabled", disabled) { }
 	}
 
@@ -18,11 +17,6 @@ namespace Welririx.UI.Web
 	public partial class CmdShowTab : Command
 	{
 		public CmdShowTab(string tabPaneId, string title, bool show) : base(tabPaneId, "ShowTab:" + title, show) { }
-	}
-
-	public partial class CmdSetCurrentTab : Command
-	{
-		public CmdSetCurrentTab(string tabPaneId, string title) : base(tabPaneId, "CurrentTab", title) { }
 	}
 
 	public partial class CmdSetGroupTitle : Command
@@ -38,12 +32,6 @@ namespace Welririx.UI.Web
 	public partial class CmdRenderScript : Command
 	{
 		public CmdRenderScript(string script) : base("", "Script", script) { }
-	}
-
-	public partial class CmdShowMessageBox : Command
-	{
-		public enum MessageBoxType { Information, Exclamation, Error, Question }
-		public CmdShowMessageBox(string text) : base("", "Message", text) { }
 	}
 
 	public static partial class ControlUtils
