@@ -93,6 +93,13 @@ namespace Welririx.Search
 			foreach (ControlInfo c in Declared.Values.Where(x => x.Tag != "Grid" && x["Bind"] != null))
 			{
 				object v = GetControlValue(c.ID);
+				if (c.Tag == "SearchRange" && v is string)
+				{
+					string[] range = ((string)v).Split('|');
+					if (range[0].Trim().Length > 0) wheres.Add(new IDOperativeByCommonID("", c["Bind"], ComparisonOperator.GreaterThanOrEqual, range[0].Trim()));
+					if (range.Length > 1 && range[1].Trim().Length > 0) wheres.Add(new IDOperativeByCommonID("", c["Bind"], ComparisonOperator.LessThanOrEqual, range[1].Trim()));
+					continue;
+				}
 				if (v == null || v is bool && !(bool)v || v.ToString().Trim().Length == 0 || v is int && (int)v == 0) continue;
 				wheres.Add(new IDOperativeByCommonID("", c["Bind"], v is string ? ComparisonOperator.StartsWith : ComparisonOperator.Equal, v is string ? ((string)v).Trim() : v));
 			}

@@ -262,6 +262,7 @@ namespace Welririx.UI.Web
 	/// <summary>An applet with a page of its own.</summary>
 	public abstract partial class ChildVisualApplet : VisualApplet
 	{
+		protected virtual string PageUrl { get { return ViewPage; } }
 	}
 
 	/// <summary>An applet whose view is embedded in a UserControlContainer of another view.</summary>

@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 
 namespace Welririx.CDR.Planning
 {
-    public partial class PlanBulkChangeState : System.Web.UI.Page
+    public partial class PlanBulkChangeState : Welririx.UI.Web.Controls.Page
     {
         private void Page_Load(object sender, EventArgs e)
         {

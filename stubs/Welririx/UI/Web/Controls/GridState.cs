@@ -24,7 +24,7 @@ namespace Welririx.UI.Web.Controls
 
 		public partial class GridRow
 		{
-			public readonly List<GridCell> Cells = new List<GridCell>();
+			public readonly GridCellCollection Cells = new GridCellCollection();
 			public DataRow DataRow;
 			public object DataItem;
 			public Color ForeColor = Color.Empty;
@@ -35,6 +35,12 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		public partial class GridRowCollection : List<GridRow> { }
+
+		/// <summary>The cells of a row, also by their column's id.</summary>
+		public partial class GridCellCollection : List<GridCell>
+		{
+			public GridCell this[string columnId] { get { return Find(c => string.Equals(c.Column.ID, columnId, StringComparison.OrdinalIgnoreCase)); } }
+		}
 
 		public string ID;
 		public readonly List<GridColumn> Columns = new List<GridColumn>();
