@@ -9,7 +9,6 @@ namespace Welririx.CDR.Planning
 {
 	public partial interface IPlanningApplication
 	{
-		IApplication Application { get; }
 		DateTime ExpireDateTime { get; set; }
 		/// <summary>The links where this application is the parent.</summary>
 		IParentChildRelationshipCollection ChildRelationships { get; }
@@ -19,9 +18,6 @@ namespace Welririx.CDR.Planning
 
 	public partial class PlanningApplication
 	{
-		private IApplication application = new Welririx.CDR.Application { CDRProductFamily = CDRProductFamily.Planning };
-
-		public IApplication Application { get { return application; } }
 		public DateTime ExpireDateTime { get; set; }
 
 		public IParentChildRelationshipCollection ChildRelationships

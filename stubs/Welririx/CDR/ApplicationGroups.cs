@@ -1,6 +1,6 @@
-// Stand-in for the host's common CDR components (see README.md): the common application
-// record every product's application has, application groups and the links of applications
-// to groups, kept in the in-memory Store.
+// Stand-in for the host's common CDR components (see README.md): what application groups
+// and their links offer besides SearchHost.cs: the groups of an application, a group found by
+// its name within its product, and taking an application out of a group.
 using System;
 using System.Linq;
 using Welririx.Core;
@@ -9,18 +9,14 @@ using Welririx.Core.Data;
 
 namespace Welririx.CDR
 {
-	/// <summary>The common record of an application of any product: its key across products.</summary>
-	public partial interface IApplication : IComponent
+	public partial interface IApplication
 	{
-		int ApplicationKey { get; set; }
 		CDRProductFamily CDRProductFamily { get; set; }
 		IApplicationGroupLinkCollection ApplicationGroupLinks { get; }
 	}
 
-	[Serializable]
-	public partial class Application : Component, IApplication
+	public partial class Application
 	{
-		public int ApplicationKey { get; set; }
 		public CDRProductFamily CDRProductFamily { get; set; }
 
 		/// <summary>The links of this application to its groups, as the store has them.</summary>
@@ -38,18 +34,15 @@ namespace Welririx.CDR
 	}
 
 	/// <summary>A named group of applications of one product.</summary>
-	public partial interface IApplicationGroup : IComponent
+	public partial interface IApplicationGroup
 	{
-		int ApplicationGroupKey { get; set; }
 		string ApplicationGroupName { get; set; }
 		CDRProductFamily CDRProductFamily { get; set; }
 	}
 
-	[Serializable]
-	public partial class ApplicationGroup : Component, IApplicationGroup
+	public partial class ApplicationGroup
 	{
 		protected override string IDField { get { return "ApplicationGroupName"; } }
-		public int ApplicationGroupKey { get; set; }
 		public string ApplicationGroupName { get; set; }
 		public CDRProductFamily CDRProductFamily { get; set; }
 
@@ -68,64 +61,28 @@ namespace Welririx.CDR
 		}
 	}
 
-	/// <summary>The link of an application (its common record) to a group.</summary>
-	public partial interface IApplicationGroupLink : IComponent
+	public partial interface IApplicationGroupLink
 	{
-		int ApplicationGroupLinkKey { get; set; }
-		IApplication Application { get; set; }
-		IApplicationGroup ApplicationGroup { get; set; }
-		bool CheckForDuplicate();
-		Result AddApplicationGroupLink();
 		Result DeleteApplicationGroupLink();
 	}
 
-	[Serializable]
-	public partial class ApplicationGroupLink : Component, IApplicationGroupLink
+	public partial class ApplicationGroupLink
 	{
-		private IApplication application = new Application();
-		private IApplicationGroup group = new ApplicationGroup();
-
-		public int ApplicationGroupLinkKey { get; set; }
-		public IApplication Application { get { return application; } set { application = value; } }
-		public IApplicationGroup ApplicationGroup { get { return group; } set { group = value; } }
-
-		private DBOperativeCollection Same()
-		{
-			DBOperativeCollection where = new DBOperativeCollection();
-			where.Add(new IDOperativeByCommonID("CDR", "ApplicationGroupLink.Application.ApplicationKey", ComparisonOperator.Equal, Application.ApplicationKey));
-			where.Add(new IDOperativeByCommonID("CDR", "ApplicationGroupLink.ApplicationGroup.ApplicationGroupKey", ComparisonOperator.Equal, ApplicationGroup.ApplicationGroupKey));
-			return where;
-		}
-
 		/// <summary>By its own key, else the link of its application and group.</summary>
 		public override Result LoadByKey()
 		{
 			if (HasKey) return base.LoadByKey();
-			object row = Store.Find("ApplicationGroupLink", Same()).FirstOrDefault();
+			object row = Store.Table(TableName).FirstOrDefault(r => Store.ValuesEqual(Store.GetPath(r, "Application.ApplicationKey"), Application.ApplicationKey)
+				&& Store.ValuesEqual(Store.GetPath(r, "ApplicationGroup.ApplicationGroupKey"), ApplicationGroup.ApplicationGroupKey));
 			if (row == null) return Result.NoDataFound;
 			Store.CopyInto(row, this);
 			return Result.Success;
 		}
 
-		/// <summary>True when the application is already linked to the group.</summary>
-		public bool CheckForDuplicate() { return Store.Find("ApplicationGroupLink", Same()).Count > 0; }
-
-		/// <summary>Links the application to the group; the group's name comes with it.</summary>
-		public Result AddApplicationGroupLink()
-		{
-			if (Application.ApplicationKey <= 1 || ApplicationGroup.ApplicationGroupKey <= 1)
-				return new Result(1, ResultSeverity.Error, "The application and the group are required to link them.");
-			if (CheckForDuplicate()) return new Result(1, ResultSeverity.Error, "The application is already in the group.");
-			Result r = ApplicationGroup.LoadByKey();
-			if (!r.IsSuccess || r.IsNoDataFound) return new Result(1, ResultSeverity.Error, "The application group does not exist.");
-			ApplicationGroupLinkKey = 0;
-			return Save();
-		}
-
 		/// <summary>Takes the application out of the group.</summary>
 		public Result DeleteApplicationGroupLink()
 		{
-			return Store.Delete("ApplicationGroupLink", "ApplicationGroupLinkKey", ApplicationGroupLinkKey) ? Result.Success : Result.NoDataFound;
+			return HasKey && Store.Delete(TableName, KeyField, ApplicationGroupLinkKey) ? Result.Success : Result.NoDataFound;
 		}
 	}
 
@@ -133,10 +90,7 @@ namespace Welririx.CDR
 
 	[Serializable]
 	public partial class ApplicationGroupLinkCollection : ComponentCollection<IApplicationGroupLink>, IApplicationGroupLinkCollection { }
-}
 
-namespace Welririx.CDR
-{
 	/// <summary>What the parent/child links of every product have in common: their key.</summary>
 	public partial interface IParentChildRelationshipBase
 	{

@@ -36,10 +36,10 @@ namespace Welririx.UI.Web.Controls
 
 		public partial class GridRowCollection : List<GridRow> { }
 
-		/// <summary>The cells of a row, also by their column's id.</summary>
+		/// <summary>A row's cells; a cell is also found by its column's id or binding.</summary>
 		public partial class GridCellCollection : List<GridCell>
 		{
-			public GridCell this[string columnId] { get { return Find(c => string.Equals(c.Column.ID, columnId, StringComparison.OrdinalIgnoreCase)); } }
+			public GridCell this[string column] { get { return this.FirstOrDefault(c => string.Equals(c.Column.ID, column, StringComparison.OrdinalIgnoreCase) || string.Equals(c.Column.Bind, column, StringComparison.OrdinalIgnoreCase)); } }
 		}
 
 		public string ID;
