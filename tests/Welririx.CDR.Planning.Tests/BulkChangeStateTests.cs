@@ -1,0 +1,48 @@
+using System.Linq;
+using Welririx.Core;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Xunit;
+
+namespace Welririx.CDR.Planning.Tests
+{
+	public class BulkChangeStateTests
+	{
+		private static PlanningApplication Stored(string number)
+		{
+			PlanningApplication a = new PlanningApplication { ApplicationNumber = number };
+			a.LoadByID();
+			return a;
+		}
+
+		[Fact]
+		public void TheSelectedFoundApplicationsMoveToTheChosenStateAndAStateIsRequired()
+		{
+			Host host = new Host();
+			foreach (string[] n in new[] { new[] { "PA-1", "SUB" }, new[] { "PA-2", "REZ" }, new[] { "PA-3", "SUB" } })
+			{
+				PlanningApplication a = new PlanningApplication { ApplicationNumber = n[0] };
+				a.ApplicationType.ApplicationType = n[1];
+				a.Save();
+			}
+			VisualApplet search = host.Start("Welririx.CDR.Planning.PlanBulkStateChangeSearchApplet");
+			Host.Post(search, "OnSearch", "ebApplType", "SUB");
+			GridState grid = (GridState)search.GetControlValue("gdSearch");
+			Assert.Equal(new object[] { "PA-1", "PA-3" }, grid.Rows.Select(r => r["gcApNumber"].Value).ToArray());
+
+			Host.Post(search, "OnChangeAPState", "gdSearch", "0,1");
+			VisualApplet change = host.Top;
+			Assert.IsType<PlanBulkChangeStateApplet>(change);
+			Host.Post(change, "OnBulkChangeStateSave", "ddbApplicationState", "", "ebStateReason", "Complete");
+			Assert.Same(change, host.Top);
+			Assert.Contains(change.Messages, m => m.Key == "ddbApplicationState");
+
+			Host.Post(change, "OnBulkChangeStateSave", "ddbApplicationState", "REVIEW", "ebStateReason", "Complete");
+			Assert.Same(search, host.Top);
+			Assert.Equal("REVIEW", Stored("PA-1").ProcessState.Code);
+			Assert.Equal("REVIEW", Stored("PA-3").ProcessState.Code);
+			Assert.NotEqual("REVIEW", Stored("PA-2").ProcessState.Code);
+			Assert.Equal(new object[] { "Review", "Review" }, grid.Rows.Select(r => r["gcState"].Value).ToArray());
+		}
+	}
+}
