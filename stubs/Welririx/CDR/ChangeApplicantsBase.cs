@@ -85,18 +85,6 @@ namespace Welririx.CDR
 		protected Result IsApprovalNeeded<T>(ICommonApplicant applicant, ArrayList applicationKeys, CDRApplicantChangeAction action) { return Result.Success; }
 
 		// ---- validation ----
-		/// <summary>Validates the embedded child applets (the contact entry).</summary>
-		protected Result ValidateChildApplets()
-		{
-			Result r = Result.Success;
-			foreach (VisualDelegate d in ChildDelegates.ToArray())
-			{
-				Result c = CallChildApplet(d, "OnValidate");
-				if (!c.IsSuccess) r += c;
-			}
-			return r;
-		}
-
 		/// <summary>The contact entry is valid and the applicant has a contact.</summary>
 		protected Result ValidateContact()
 		{

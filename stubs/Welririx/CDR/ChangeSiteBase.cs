@@ -29,7 +29,7 @@ namespace Welririx.CDR
 		protected Result UpdateAccountKey(ICommonApplication application) { return Result.Success; }
 
 		/// <summary>Validates the embedded child applets (address, asset); all valid answers Information.</summary>
-		protected Result ValidateChildApplets()
+		protected new Result ValidateChildApplets()
 		{
 			Result r = new Result(0, ResultSeverity.Information, "");
 			foreach (VisualDelegate d in ChildDelegates.ToArray())

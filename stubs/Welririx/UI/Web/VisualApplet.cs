@@ -84,6 +84,18 @@ namespace Welririx.UI.Web
 		protected virtual void SaveStateSettings(bool final) { }
 		protected virtual Result RetrieveStateSettings() { return Result.Success; }
 		public virtual Result CleanUp() { CleanUpStateSettings(); return Result.Success; }
+		/// <summary>Validates the embedded child applets.</summary>
+		protected Result ValidateChildApplets()
+		{
+			Result r = Result.Success;
+			foreach (VisualDelegate d in ChildDelegates.ToArray())
+			{
+				Result c = CallChildApplet(d, "OnValidate");
+				if (!c.IsSuccess) r += c;
+			}
+			return r;
+		}
+
 		public virtual Result OnValidate() { return ValidatePageControls() ? Result.Success : new Result(1, ResultSeverity.Error, "Invalid page controls"); }
 
 		internal Result RunSetDefaultValues() { return SetDefaultValues(); }
@@ -146,7 +158,10 @@ namespace Welririx.UI.Web
 
 		public System.Web.UI.Control FindControl(string id)
 		{
-			return LiveView == null ? null : Welririx.UI.Web.Controls.Page.FindDeep(LiveView, id);
+			if (LiveView != null) return Welririx.UI.Web.Controls.Page.FindDeep(LiveView, id);
+			// no page is being rendered: a grid of the view stands for itself and fills the applet's grid state
+			ControlInfo c;
+			return Declared.TryGetValue(id ?? "", out c) && c.Tag == "Grid" ? new Welririx.UI.Web.Controls.Grid { ID = id, Owner = this } : null;
 		}
 
 		/// <summary>True when every required control of the view has a value; marks the empty ones.</summary>

@@ -226,7 +226,7 @@ namespace Welririx.UI.Web.Controls
 			return string.Join(",", request.Form.GetValues(UniqueID + "$sel") ?? new string[0]);
 		}
 
-		public void Show(object value) { State = value as GridState; }
+		public void Show(object value) { State = value as GridState; ShowPending(); }
 
 		protected override void Render(HtmlTextWriter w)
 		{
