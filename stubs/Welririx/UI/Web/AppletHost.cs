@@ -185,7 +185,17 @@ namespace Welririx.UI.Web
 		public static Result Post(VisualApplet applet, IDictionary values, string eventName, string sourceId = null, params object[] args)
 		{
 			applet.Messages.Clear();
+			Dictionary<string, object> checks = applet.Declared.Values.Where(c => c.Tag == "CheckBox" && (c["Event"] ?? c["DeselectEvent"]) != null).ToDictionary(c => c.ID, c => applet.GetControlValue(c.ID));
 			Dictionary<string, object> posted = Apply(applet, values);
+			// a check box the user ticked raises its Event, one cleared its DeselectEvent
+			foreach (KeyValuePair<string, object> c in checks)
+			{
+				object now = applet.GetControlValue(c.Key);
+				string e = now is bool && !now.Equals(c.Value) ? applet.Declared[c.Key][(bool)now ? "Event" : "DeselectEvent"] : null;
+				if (e == null) continue;
+				applet.VContext.SourceID = c.Key;
+				Invoke(applet, e);
+			}
 			applet.VContext.SourceID = sourceId ?? "";
 			Result r = Result.Success;
 			if (!string.IsNullOrEmpty(eventName))
@@ -274,7 +284,8 @@ namespace Welririx.UI.Web
 		public static object BoundValue(VisualApplet applet, string bind)
 		{
 			int dot = bind.IndexOf('.');
-			object comp = dot < 0 ? null : applet.CompList.GetByID(bind.Substring(0, dot));
+			if (dot < 0) return applet.CompList.GetByID(bind); // a component id alone names the component (a collection for a grid)
+			object comp = applet.CompList.GetByID(bind.Substring(0, dot));
 			return comp == null ? null : Store.GetPath(comp, bind.Substring(dot + 1));
 		}
 
