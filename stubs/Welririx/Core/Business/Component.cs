@@ -27,7 +27,7 @@ namespace Welririx.Core.Business
 	public interface IComponentCollection : IReadOnlyComponent, IEnumerable
 	{
 		int Count { get; }
-		int Add(object item);
+		Result Add(object item);
 	}
 
 	/// <summary>
@@ -83,7 +83,7 @@ namespace Welririx.Core.Business
 	{
 		[NonSerialized] public DBOperativeCollection Where;
 
-		public int Add(object item) { base.Add((T)item); return Count - 1; }
+		public Result Add(object item) { base.Add((T)item); return Result.Success; }
 
 		public virtual Result Load()
 		{
@@ -106,7 +106,7 @@ namespace Welririx.Core
 		public UserContext UserInfo { get { return this; } }
 		public string Employee { get { return UserName; } }
 
-		public bool HaveAccRight(string path) { return true; }
+		public bool HaveAccRight(params string[] paths) { return true; }
 		public bool HasAccess(params object[] path) { return true; }
 		public string GetAccessPath(params object[] parts) { return string.Join("/", parts); }
 		public int GetAccessId(params object[] parts) { return 1; }

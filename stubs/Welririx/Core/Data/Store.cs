@@ -81,7 +81,7 @@ namespace Welririx.Core.Data
 				int last;
 				if (!lastKeys.TryGetValue(table, out last))
 					last = Table(table).Select(r => Convert.ToInt32(GetValue(r, table + "Key") ?? 0)).DefaultIfEmpty(0).Max();
-				lastKeys[table] = ++last;
+				lastKeys[table] = last = Math.Max(last, 1) + 1; // key 1 is the host's empty record: real rows start at 2
 				return last;
 			}
 		}

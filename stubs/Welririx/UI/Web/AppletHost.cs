@@ -9,11 +9,15 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
 
 namespace Welririx.UI.Web
 {
 	public delegate Result EventProc(params object[] args);
+}
 
+namespace Welririx.UI.Web.Events
+{
 	/// <summary>The parent's method that a child applet calls back when it closes.</summary>
 	public partial class EventDelegate
 	{
@@ -24,7 +28,10 @@ namespace Welririx.UI.Web
 		public string AppletID { get { VisualApplet a = Target as VisualApplet; return a == null ? "" : a.InstanceId; } }
 		public Result Invoke(params object[] args) { return proc == null ? Result.Success : proc(args) ?? Result.Success; }
 	}
+}
 
+namespace Welririx.UI.Web
+{
 	/// <summary>The components of an applet, by id.</summary>
 	public partial class ComponentList
 	{
@@ -174,11 +181,17 @@ namespace Welririx.UI.Web
 			{
 				GridState grid = applet.VContext.ControlValues[sourceId ?? ""] as GridState;
 				int row;
-				if (grid != null && args.Length == 1 && int.TryParse(Convert.ToString(args[0]), out row) && row >= 0 && row < grid.Rows.Count)
+				// a row's button: its index selects it; "d" and the index deletes it, "z" and the index zooms on its key
+				string arg = args.Length == 1 ? Convert.ToString(args[0]) : "", kind = arg.StartsWith("d") || arg.StartsWith("z") ? arg.Substring(0, 1) : "";
+				if (grid != null && args.Length == 1 && int.TryParse(arg.Substring(kind.Length), out row) && row >= 0 && row < grid.Rows.Count)
 				{
-					grid.SelectedRows.Clear();
-					grid.SelectedRows.Add(grid.Rows[row]);
-					args = new object[0];
+					if (kind == "d") { grid.DeletedKeys.Clear(); grid.DeletedKeys.Add(grid.Rows[row].Key); }
+					else if (kind == "")
+					{
+						grid.SelectedRows.Clear();
+						grid.SelectedRows.Add(grid.Rows[row]);
+					}
+					args = kind == "z" ? new object[] { grid.Rows[row].Key } : new object[0];
 				}
 				r = Invoke(applet, eventName, args);
 				if (!r.IsSuccess && r.Description.Length > 0) applet.OpenMessageBox(r.Description);

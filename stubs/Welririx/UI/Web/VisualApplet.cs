@@ -8,6 +8,7 @@ using System.Reflection;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
 
 namespace Welririx.UI.Web
 {
@@ -262,6 +263,7 @@ namespace Welririx.UI.Web
 	/// <summary>An applet with a page of its own.</summary>
 	public abstract partial class ChildVisualApplet : VisualApplet
 	{
+		protected virtual string PageUrl { get { return ViewPage; } }
 	}
 
 	/// <summary>An applet whose view is embedded in a UserControlContainer of another view.</summary>

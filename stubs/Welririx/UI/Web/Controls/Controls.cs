@@ -214,9 +214,11 @@ namespace Welririx.UI.Web.Controls
 		public bool CanAdd { get; set; }
 		public bool CanEdit { get; set; }
 		public bool CanDelete { get; set; }
+		/// <summary>With CanDelete: the event a row's Delete button raises, the row's key in the grid's DeletedKeys.</summary>
+		public string DeleteEvent { get; set; }
 		public GridState State;
 
-		public IEnumerable<GridColumn> Columns { get { return Controls.OfType<GridColumn>(); } }
+		public List<GridColumn> Columns { get { return Controls.OfType<GridColumn>().ToList(); } }
 
 		public object Posted(HttpRequest request)
 		{
@@ -244,7 +246,16 @@ namespace Welririx.UI.Web.Controls
 				foreach (GridColumn c in cols)
 				{
 					GridState.GridCell cell = row[c.ID];
-					w.Write("<td" + (cell == null || cell.ForeColor.IsEmpty ? "" : " style=\"color:" + cell.ForeColor.Name + "\"") + ">" + HttpUtility.HtmlEncode(cell == null || !cell.Visible ? "" : Html.Text(cell.Value)) + "</td>");
+					GridColumn zoom = Columns.FirstOrDefault(x => x.ID == c.ID && !string.IsNullOrEmpty(x.ZoomDelegate));
+					w.Write("<td" + (cell == null || cell.ForeColor.IsEmpty ? "" : " style=\"color:" + cell.ForeColor.Name + "\"") + ">" + HttpUtility.HtmlEncode(cell == null || !cell.Visible ? "" : Html.Text(cell.Value)));
+					if (zoom != null) Html.EventButton(w, OwnerId, zoom.ZoomDelegate, ID, "z" + i, zoom.Header ?? "...", "wx-row");
+					w.Write("</td>");
+				}
+				if (CanDelete && !string.IsNullOrEmpty(DeleteEvent))
+				{
+					w.Write("<td>");
+					Html.EventButton(w, OwnerId, DeleteEvent, ID, "d" + i, "Delete", "wx-row");
+					w.Write("</td>");
 				}
 				if (!string.IsNullOrEmpty(Event))
 				{

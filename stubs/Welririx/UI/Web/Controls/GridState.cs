@@ -24,7 +24,7 @@ namespace Welririx.UI.Web.Controls
 
 		public partial class GridRow
 		{
-			public readonly List<GridCell> Cells = new List<GridCell>();
+			public readonly GridCellCollection Cells = new GridCellCollection();
 			public DataRow DataRow;
 			public object DataItem;
 			public Color ForeColor = Color.Empty;
@@ -35,6 +35,12 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		public partial class GridRowCollection : List<GridRow> { }
+
+		/// <summary>A row's cells; a cell is also found by its column's id or binding.</summary>
+		public partial class GridCellCollection : List<GridCell>
+		{
+			public GridCell this[string column] { get { return this.FirstOrDefault(c => string.Equals(c.Column.ID, column, StringComparison.OrdinalIgnoreCase) || string.Equals(c.Column.Bind, column, StringComparison.OrdinalIgnoreCase)); } }
+		}
 
 		public string ID;
 		public readonly List<GridColumn> Columns = new List<GridColumn>();

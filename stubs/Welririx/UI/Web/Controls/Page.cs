@@ -154,7 +154,7 @@ namespace Welririx.UI.Web.Controls
 					else if (target is System.Web.UI.WebControls.WebControl && cmd.Attribute.Equals("disabled", StringComparison.OrdinalIgnoreCase)) ((System.Web.UI.WebControls.WebControl)target).Enabled = !on;
 				}
 			Control form = Form ?? (Control)this;
-			string messages = string.Join("", shown.SelectMany(a => a.Messages).Select(m => "<li>" + (m.Key == null ? "" : "<b>" + HttpUtility.HtmlEncode(m.Key) + "</b>: ") + HttpUtility.HtmlEncode(m.Value) + "</li>"));
+			string messages = string.Join("", shown.SelectMany(a => a.Messages).Select(m => "<li>" + (m.Key == null ? "" : "<b>" + HttpUtility.HtmlEncode(m.Key) + "</b>: ") + HttpUtility.HtmlEncode(m.Value) + "</li>").Concat(shown.Select(a => a.QuestionHtml())));
 			form.Controls.AddAt(0, new LiteralControl((HasHeader && !string.IsNullOrEmpty(HeaderTitle) ? "<h1>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h1>" : "")
 				+ "<p class=\"wx-nav\"><a href=\"" + ResolveUrl("~/Default.aspx") + "\">Start page</a></p>"
 				+ (messages.Length > 0 ? "<ul class=\"wx-messages\">" + messages + "</ul>" : "")
