@@ -33,7 +33,6 @@ namespace Welririx.CDR.Planning
 		DateTime CurrentLocationDateTime { get; set; }
 		/// <summary>The comments the next change writes into the copy's log.</summary>
 		string LogComments { get; set; }
-		Result Clear();
 		Result Add();
 		Result UpdateCopy();
 		Result DeletePlanCopy();
@@ -57,10 +56,11 @@ namespace Welririx.CDR.Planning
 		public int CopyNumber { get; set; }
 		public string CopyId { get; set; } = "";
 		public string Version { get; set; } = "";
-		public IPlanCopyType PlanCopyType { get { return planCopyType; } set { planCopyType = value ?? new PlanCopyType(); } }
+		/// <summary>A copy keeps its own type and location: setting them takes a copy of the ones given.</summary>
+		public IPlanCopyType PlanCopyType { get { return planCopyType; } set { planCopyType = value == null ? new PlanCopyType() : (IPlanCopyType)Store.DeepCopy(value); } }
 		public CopyStatus CopyStatus { get; set; }
 		public DateTime CopyStatusDateTime { get; set; }
-		public IPlanCopyLocation CurrentLocation { get { return currentLocation; } set { currentLocation = value ?? new PlanCopyLocation(); } }
+		public IPlanCopyLocation CurrentLocation { get { return currentLocation; } set { currentLocation = value == null ? new PlanCopyLocation() : (IPlanCopyLocation)Store.DeepCopy(value); } }
 		public DateTime CurrentLocationDateTime { get; set; }
 		public string LogComments { get; set; } = "";
 
@@ -68,12 +68,6 @@ namespace Welririx.CDR.Planning
 		public string CopyStatusText
 		{
 			get { return CopyStatus == CopyStatus.CheckedIn ? "Checked In" : CopyStatus == CopyStatus.Applicant ? "Applicant" : CopyStatus == CopyStatus.OutSource ? "Outsource" : "Reviewer"; }
-		}
-
-		public Result Clear()
-		{
-			Store.CopyInto(new PlanCopy(), this);
-			return Result.Success;
 		}
 
 		/// <summary>Keeps a new copy (checked in, where it was given) and logs it.</summary>
@@ -106,8 +100,11 @@ namespace Welririx.CDR.Planning
 		private Result Move(CopyStatus status, string action)
 		{
 			if (!HasKey) return Result.NoDataFound;
+			CopyStatus was = CopyStatus;
 			CopyStatus = status;
-			return Keep(action);
+			Result r = Keep(action);
+			if (!r.IsSuccess) CopyStatus = was;
+			return r;
 		}
 
 		/// <summary>Checks the copy's type and location against the code tables, saves it and logs the change.</summary>

@@ -22,6 +22,8 @@ namespace Welririx.Core.Business
 		Result LoadByID();
 		Result Save();
 		Result Delete();
+		bool IsLoaded { get; }
+		Result Clear();
 	}
 
 	public interface IComponentCollection : IReadOnlyComponent, IEnumerable

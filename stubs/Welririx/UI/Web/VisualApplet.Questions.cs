@@ -8,16 +8,6 @@ using Welririx.Core;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 
-namespace Welririx.UI.Web.Controls
-{
-	public partial class CmdShowMessageBox : Command
-	{
-		public enum MessageBoxType { OKOnly, OKCancel, YesNo, Critical, Warning, Exclamation, AdvisoryFatal }
-		public enum MessageBoxButton { OK, Ok = OK, Cancel, OkCancel, Yes, No }
-		public CmdShowMessageBox(string text) : base(null, "message", text) { }
-	}
-}
-
 namespace Welririx.UI.Web
 {
 	/// <summary>The applet context as older applets name it.</summary>

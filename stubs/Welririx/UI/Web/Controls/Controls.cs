@@ -214,7 +214,7 @@ namespace Welririx.UI.Web.Controls
 		public bool CanAdd { get; set; }
 		public bool CanEdit { get; set; }
 		public bool CanDelete { get; set; }
-		/// <summary>With CanDelete: the event a row's Delete button raises, the row's key in the grid's DeletedKeys.</summary>
+		/// <summary>The event a row's Delete button raises, with the row's key in DeletedKeys.</summary>
 		public string DeleteEvent { get; set; }
 		public GridState State;
 
@@ -238,6 +238,7 @@ namespace Welririx.UI.Web.Controls
 			w.Write("<tr><th></th>");
 			foreach (GridColumn c in cols) w.Write("<th>" + HttpUtility.HtmlEncode(c.Header ?? c.ID) + "</th>");
 			if (!string.IsNullOrEmpty(Event)) w.Write("<th></th>");
+			if (!string.IsNullOrEmpty(DeleteEvent)) w.Write("<th></th>");
 			w.Write("</tr>");
 			for (int i = 0; i < s.Rows.Count; i++)
 			{
@@ -246,21 +247,18 @@ namespace Welririx.UI.Web.Controls
 				foreach (GridColumn c in cols)
 				{
 					GridState.GridCell cell = row[c.ID];
-					GridColumn zoom = Columns.FirstOrDefault(x => x.ID == c.ID && !string.IsNullOrEmpty(x.ZoomDelegate));
-					w.Write("<td" + (cell == null || cell.ForeColor.IsEmpty ? "" : " style=\"color:" + cell.ForeColor.Name + "\"") + ">" + HttpUtility.HtmlEncode(cell == null || !cell.Visible ? "" : Html.Text(cell.Value)));
-					if (zoom != null) Html.EventButton(w, OwnerId, zoom.ZoomDelegate, ID, "z" + i, zoom.Header ?? "...", "wx-row");
-					w.Write("</td>");
-				}
-				if (CanDelete && !string.IsNullOrEmpty(DeleteEvent))
-				{
-					w.Write("<td>");
-					Html.EventButton(w, OwnerId, DeleteEvent, ID, "d" + i, "Delete", "wx-row");
-					w.Write("</td>");
+					w.Write("<td" + (cell == null || cell.ForeColor.IsEmpty ? "" : " style=\"color:" + cell.ForeColor.Name + "\"") + ">" + HttpUtility.HtmlEncode(cell == null || !cell.Visible ? "" : Html.Text(cell.Value)) + "</td>");
 				}
 				if (!string.IsNullOrEmpty(Event))
 				{
 					w.Write("<td>");
 					Html.EventButton(w, OwnerId, Event, ID, i.ToString(), EventText ?? "Open", "wx-row");
+					w.Write("</td>");
+				}
+				if (!string.IsNullOrEmpty(DeleteEvent))
+				{
+					w.Write("<td>");
+					Html.EventButton(w, OwnerId, DeleteEvent, ID, "d" + i, "Delete", "wx-row");
 					w.Write("</td>");
 				}
 				w.Write("</tr>");
