@@ -29,7 +29,7 @@ namespace Welririx.Core.Business
 	public interface IComponentCollection : IReadOnlyComponent, IEnumerable
 	{
 		int Count { get; }
-		int Add(object item);
+		Result Add(object item);
 	}
 
 	/// <summary>
@@ -85,7 +85,7 @@ namespace Welririx.Core.Business
 	{
 		[NonSerialized] public DBOperativeCollection Where;
 
-		public int Add(object item) { base.Add((T)item); return Count - 1; }
+		public Result Add(object item) { base.Add((T)item); return Result.Success; }
 
 		public virtual Result Load()
 		{
