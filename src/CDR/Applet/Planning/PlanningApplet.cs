@@ -535,7 +535,7 @@ namespace Welririx.CDR.Planning
 
         #region validation
 
-        enum eValidationErrors
+        public enum eValidationErrors
         {
             ApplicantError,
             ApplicantNameError,
@@ -563,7 +563,9 @@ namespace Welririx.CDR.Planning
             ContactRequired,
             ContactNameReqd,
             ContactPhoneReqd,
-            ContactEmailReqd
+            ContactEmailReqd,
+            AgencyError,
+            ApplicationError
         }
 
         private void AddToValidationList(Hashtable[] ValidationErrorList, int ndx, eValidationErrors error, string msg, string desc)

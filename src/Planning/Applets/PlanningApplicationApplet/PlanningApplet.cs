@@ -195,7 +195,7 @@ namespace Welririx.CDR.Planning
                     IPlanCopyCollection planCopyColl = (IPlanCopyCollection)CompList.GetByID(m_COMPID_PLANCOPIES);
                     if (planCopyColl == null)
                     {
-                        planCopyColl = (IPlanCopyCollection)NewComponent("Welririx.CDR.PlanCopyCollection");
+                        planCopyColl = (IPlanCopyCollection)NewComponent("Welririx.CDR.Planning.PlanCopyCollection");
                     }
 
                     Welririx.UI.Web.DetailPages.CopyEnhancedCompDetails CopyDetailHelper = new Welririx.UI.Web.DetailPages.CopyEnhancedCompDetails(this as Welririx.UI.Web.VisualApplet);
@@ -583,7 +583,7 @@ namespace Welririx.CDR.Planning
                             while (iNoOfPlans > iCurrNoOfPlans)
                             {
                                 // Create a new plan copy
-                                IPlanCopy planCopy = (IPlanCopy)ServerApplication.NewComponent("Welririx.CDR.PlanCopy", null, CurrentUser);
+                                IPlanCopy planCopy = (IPlanCopy)ServerApplication.NewComponent("Welririx.CDR.Planning.PlanCopy", null, CurrentUser);
                                 index++;
                                 planCopy.CommonPlanCopy.CopyNumber = index;
                                 planCopy.CommonPlanCopy.CopyStatus = CopyStatus.Initial;

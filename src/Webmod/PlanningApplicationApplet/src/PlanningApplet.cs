@@ -102,7 +102,7 @@ namespace Welririx.CDR.Planning
             //Get Plan copies component
             if (CompList.GetByID(m_COMPID_PLANCOPIES) == null)
             {
-                IPlanCopyCollection iPlanCopies = (IPlanCopyCollection)(ServerApplication.NewComponent("Welririx.CDR.PlanCopyCollection", CurrentUser));
+                IPlanCopyCollection iPlanCopies = (IPlanCopyCollection)(ServerApplication.NewComponent("Welririx.CDR.Planning.PlanCopyCollection", CurrentUser));
                 if (iPlanCopies != null)
                 {
                     CompList.Add(iPlanCopies, m_COMPID_PLANCOPIES);
@@ -112,7 +112,7 @@ namespace Welririx.CDR.Planning
             //Plan copy component
             if (CompList.GetByID(m_COMPID_PLANCOPY) == null)
             {
-                IPlanCopy iPlanCopy = (IPlanCopy)(ServerApplication.NewComponent("Welririx.CDR.PlanCopy", CurrentUser));
+                IPlanCopy iPlanCopy = (IPlanCopy)(ServerApplication.NewComponent("Welririx.CDR.Planning.PlanCopy", CurrentUser));
                 if (iPlanCopy != null)
                 {
                     CompList.Add(iPlanCopy, m_COMPID_PLANCOPY);

@@ -732,23 +732,6 @@ namespace Welririx.CDR.Planning
 
         #endregion
 
-        #region ValidationErrors
-
-        public enum eValidationErrors
-        {
-            // Enumerator for eValidationError codes
-            ApplicationTypeError = 1,
-            PlanningNumberError,
-            PrimarySiteError,
-            AssociatedSiteError,
-            ApplicantError,
-            ConstraintError,
-            ValueError,
-            AgencyError,
-            ApplicationError
-        }
-
-        #endregion
 
         #region CheckApplicantIsValid
         private static bool IsResponsibleAccountHolder(IApplicant applicant)

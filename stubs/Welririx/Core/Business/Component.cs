@@ -16,12 +16,14 @@ namespace Welririx.Core.Business
 		Result Load();
 	}
 
-	public interface IComponent : IReadOnlyComponent
+	public partial interface IComponent : IReadOnlyComponent
 	{
 		Result LoadByKey();
 		Result LoadByID();
 		Result Save();
 		Result Delete();
+		bool IsLoaded { get; }
+		Result Clear();
 	}
 
 	public interface IComponentCollection : IReadOnlyComponent, IEnumerable

@@ -7,6 +7,7 @@ using Welririx.AssetManagement;
 using Welririx.AssetManagement.Building;
 using Welririx.Property;
 using Welririx.CDR;
+using Welririx.UI.Web;
 
 namespace Welririx.CDR.Planning
 {
@@ -35,7 +36,7 @@ namespace Welririx.CDR.Planning
             SaveStateValue("TabPageState", tabOptionDisplay);	
 
 			//Planning Application
-			Welririx.CDR.IPlanningApplication planningApp = (Welririx.CDR.IPlanningApplication)CompList.GetByID(m_CDRPlanning);
+			IPlanningApplication planningApp = (IPlanningApplication)CompList.GetByID(m_CDRPlanning);
 			Hashtable propKeys = new Hashtable();
             ArrayList parcelKeys = new ArrayList();	
 		    ArrayList addressKeys = new ArrayList();	
@@ -205,7 +206,7 @@ namespace Welririx.CDR.Planning
 					if (result.IsSuccess)
 					{
 						//Applicant
-						Welririx.CDR.IApplicant primaryApplicant = (IApplicant)CompList.GetByID(m_COMPID_PRIMARYAPPLICANT);
+						IApplicant primaryApplicant = (IApplicant)CompList.GetByID(m_COMPID_PRIMARYAPPLICANT);
 
 						if (primaryApplicant != null)
 						{
@@ -213,7 +214,7 @@ namespace Welririx.CDR.Planning
 							primaryApplicant.ApplicantType = PlanningApplicantType.Login;							
 						}
 
-						foreach (Welririx.CDR.IApplicant currApp in planningApp.Applicants)
+						foreach (IApplicant currApp in planningApp.Applicants)
 						{
 							if (currApp.IsPrimaryApplicant)
 							{
@@ -484,9 +485,9 @@ namespace Welririx.CDR.Planning
                 IPlanCopyCollection planCopies = (IPlanCopyCollection)CompList.GetByID(m_COMPID_PLANCOPIES);
 				if (planCopies != null && objCopiedPlanCopies != null)
 				{       
-					foreach (Welririx.CDR.IPlanCopy planCopy in objCopiedPlanCopies)
+					foreach (IPlanCopy planCopy in objCopiedPlanCopies)
 					{
-						Welririx.CDR.IPlanCopy newPlanCopy = (IPlanCopy)NewComponent("Welririx.CDR.PlanCopy");
+						IPlanCopy newPlanCopy = (IPlanCopy)NewComponent("Welririx.CDR.Planning.PlanCopy");
 
 						result += newPlanCopy.CopyFrom(planCopy);
 						result += newPlanCopy.CommonPlanCopy.CopyFrom(planCopy.CommonPlanCopy);

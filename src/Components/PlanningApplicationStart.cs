@@ -1,0 +1,548 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Welririx.AssetManagement;
+using Welririx.AssetManagement.Building;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Data;
+using Welririx.Property;
+using Welririx.Resources;
+
+namespace Welririx.CDR.Planning
+{
+	/// <summary>What a planning application is as a start fills it: its sites, job description, details and plans.</summary>
+	public partial interface IPlanningApplicationBase : IComponent
+	{
+		IApplicantCollection Applicants { get; }
+	}
+
+	public partial interface IPlanningApplication : IPlanningApplicationBase, ICommonApplication
+	{
+		/// <summary>The common application record (its key across products, the plan copies given at the start).</summary>
+		IApplication Application { get; }
+		IAddress Address { get; set; }
+		IParcel Parcel { get; set; }
+		IPropertyInformation Property { get; set; }
+		IAsset Asset { get; set; }
+		IFloorDetail BuildingFloor { get; set; }
+		IRoomDetail BuildingRoom { get; set; }
+		double LinearFromFeet { get; set; }
+		double LinearFromMeters { get; set; }
+		double LinearToFeet { get; set; }
+		double LinearToMeters { get; set; }
+		IOccupancyType OccupancyType { get; set; }
+		decimal BuildingArea { get; set; }
+		int NumberOfPlans { get; set; }
+		int NumberOfPages { get; set; }
+		decimal DeclaredValuation { get; set; }
+		decimal ActualValuation { get; set; }
+		decimal CalculatedValuation { get; set; }
+		/// <summary>The job description (description of the planning).</summary>
+		string Comments { get; set; }
+		string Location { get; set; }
+		int GroupKey { get; set; }
+		int PropertyOccupancyKey { get; set; }
+		IApplicantCollection OtherApplicants { get; }
+		IApplicationDetailCollection ApplicationDetails { get; }
+		/// <summary>The associated sites the user chose (not the linked locations).</summary>
+		SiteList AssociatedSites { get; }
+		/// <summary>The locations linked to the primary site.</summary>
+		SiteList LinkedSites { get; }
+		Result AddApplication();
+		Result AddStartApplicationDetails();
+		Result FillLinkedProperties();
+		Result FillPrimarySiteCurrentOwners();
+		Result FillPrimarySiteCurrentOwners(ApplicationSiteOption siteOption, int key);
+		Result FillAssociatedProperties();
+		Result isAssocPropADuplicate(IAssociatedProperty site);
+		Result ProcessesDataMiners(string eventName, string type);
+	}
+
+	public partial class PlanningApplication : IPlanningApplication
+	{
+		private IApplication application = new Application();
+		private IAddress address = new Address();
+		private IParcel parcel = new Parcel();
+		private IPropertyInformation property = new PropertyInformation();
+		private IAsset asset = new Asset();
+		private IFloorDetail floor = new FloorDetail();
+		private IRoomDetail room = new RoomDetail();
+		private IOccupancyType occupancyType = new OccupancyType();
+		private readonly ApplicantCollection otherApplicants = new ApplicantCollection();
+		private readonly ApplicationDetailCollection details = new ApplicationDetailCollection();
+
+		public IApplication Application { get { return application; } }
+		public IAddress Address { get { return address; } set { address = value; } }
+		public IParcel Parcel { get { return parcel; } set { parcel = value; } }
+		public IPropertyInformation Property { get { return property; } set { property = value; } }
+		public IAsset Asset { get { return asset; } set { asset = value; } }
+		public IFloorDetail BuildingFloor { get { return floor; } set { floor = value; } }
+		public IRoomDetail BuildingRoom { get { return room; } set { room = value; } }
+		public double LinearFromFeet { get; set; }
+		public double LinearFromMeters { get; set; }
+		public double LinearToFeet { get; set; }
+		public double LinearToMeters { get; set; }
+		public IOccupancyType OccupancyType { get { return occupancyType; } set { occupancyType = value; } }
+		public decimal BuildingArea { get; set; }
+		public int NumberOfPlans { get; set; }
+		public int NumberOfPages { get; set; }
+		public decimal DeclaredValuation { get; set; }
+		public decimal ActualValuation { get; set; }
+		public decimal CalculatedValuation { get; set; }
+		public string Comments { get; set; } = "";
+		public string Location { get; set; } = "";
+		public int GroupKey { get; set; }
+		public int PropertyOccupancyKey { get; set; }
+		public IApplicantCollection OtherApplicants { get { return otherApplicants; } }
+		public IApplicationDetailCollection ApplicationDetails { get { return details; } }
+		public SiteList AssociatedSites { get { return new SiteList(associatedProperties, false); } }
+		public SiteList LinkedSites { get { return new SiteList(associatedProperties, true); } }
+
+		public ICommonApplicationType CommonApplicationType { get { return (ICommonApplicationType)ApplicationType; } }
+		public ICommonApplicantCollection ContactLinks { get { return applicants; } }
+
+		public Result GetPrimaryApplicant(ref ICommonApplicant applicant)
+		{
+			applicant = applicants.Cast<IApplicant>().FirstOrDefault(a => a.IsPrimaryApplicant) as ICommonApplicant;
+			return Result.Success;
+		}
+
+		/// <summary>
+		/// Adds the application: a new key and a new application number; the plan copies given
+		/// on the common record become its plan copies; applicants and sites get their keys; kept in the store.
+		/// </summary>
+		public Result AddApplication()
+		{
+			PlanningApplicationKey = Store.NextKey(TableName);
+			application.ApplicationKey = PlanningApplicationKey;
+			ApplicationNumber = string.Format("PLN{0:yyyy}-{1:D5}", ServerApplication.GetDateToday(), Store.NextKey("PlanningApplicationNumber"));
+			if (ApplicationType.ApplicationTypeKey <= 1 && ApplicationType.ApplicationType.Trim().Length > 0) ApplicationType.LoadByID();
+			ProcessState initial = Store.Find("ProcessState", null).Select(r => { ProcessState s = new ProcessState(); Store.CopyInto(r, s); return s; }).FirstOrDefault(s => s.IsInitialProcessState);
+			if (initial != null && ProcessState.Code.Trim().Length == 0) ProcessState = initial;
+			planCopies.Clear();
+			foreach (IPlanCopy copy in application.PlanCopies)
+			{
+				copy.PlanCopyKey = planCopies.NextAvailableKey;
+				planCopies.Add(copy);
+			}
+			application.PlanCopies.Clear();
+			int key = 1;
+			foreach (IApplicant a in applicants) { a.ApplicantKey = ++key; a.PlanningApplicationKey = PlanningApplicationKey; }
+			key = 1;
+			foreach (IAssociatedProperty p in associatedProperties) p.AssociatedPropertyKey = ++key;
+			Store.Save(TableName, KeyField, this);
+			return Result.Success;
+		}
+
+		/// <summary>Adds a detail for each effective detail type of the application type shown at the start and not there yet.</summary>
+		public Result AddStartApplicationDetails()
+		{
+			foreach (IApplicationDetailType type in ApplicationType.ApplicationDetailTypes)
+			{
+				if (!type.IsShownInStartApplication || !type.IsEffective) continue;
+				if (details.Any(d => d.ApplicationDetailType.ApplicationDetailTypeKey == type.ApplicationDetailTypeKey)) continue;
+				ApplicationDetail detail = new ApplicationDetail { ApplicationDetailKey = details.NextAvailableKey, PlanningApplication = this };
+				detail.ApplicationDetailType = type;
+				details.Add(detail);
+			}
+			return Result.Success;
+		}
+
+		/// <summary>The locations linked to the primary site: the Property module of the stand-in links none.</summary>
+		public Result FillLinkedProperties() { return Result.Success; }
+
+		/// <summary>The current owners of the primary site as applicants: the stand-in's sites record no owners.</summary>
+		public Result FillPrimarySiteCurrentOwners() { return Result.Success; }
+		public Result FillPrimarySiteCurrentOwners(ApplicationSiteOption siteOption, int key) { return Result.Success; }
+
+		/// <summary>The sites associated with the primary site; it needs exactly one primary site.</summary>
+		public Result FillAssociatedProperties()
+		{
+			int primaries = new[] { Address.AddressKey, Parcel.ParcelKey, Property.PropertyKey, Asset.AssetKey }.Count(k => k > 1);
+			if (primaries == 0) return new Result(1, ResultSeverity.Error, "No primary sites found. Unable to load associated properties.");
+			if (primaries > 1) return new Result(1, ResultSeverity.Error, "More than one primary site found. Unable to load associated properties.");
+			return Result.Success;
+		}
+
+		/// <summary>Success when the application already has that site; NoDataFound when it is new.</summary>
+		public Result isAssocPropADuplicate(IAssociatedProperty site)
+		{
+			foreach (IAssociatedProperty p in associatedProperties)
+				if (p.AssociatedPropertyKey != site.AssociatedPropertyKey && p.Type == site.Type && p.SiteKey == site.SiteKey) return Result.Success;
+			return Result.NoDataFound;
+		}
+
+		/// <summary>Runs the data miners of an event: none are configured in the stand-in.</summary>
+		public Result ProcessesDataMiners(string eventName, string type) { return Result.Success; }
+	}
+
+	/// <summary>The associated properties that are (or are not) linked locations.</summary>
+	public class SiteList : IEnumerable
+	{
+		private readonly AssociatedPropertyCollection all;
+		private readonly bool linked;
+		public SiteList(AssociatedPropertyCollection all, bool linked) { this.all = all; this.linked = linked; }
+		private IEnumerable<IAssociatedProperty> Items { get { return all.Where(p => p.isLinkedLocation == linked); } }
+		public int Count { get { return Items.Count(); } }
+		public Result Clear() { all.RemoveAll(p => p.isLinkedLocation == linked); return Result.Success; }
+		public IEnumerator GetEnumerator() { return Items.ToList().GetEnumerator(); }
+	}
+
+	public partial interface IApplicationType : ICommonApplicationType
+	{
+		DateTime ExpireDate { get; set; }
+		string StandardOperatingProcedure { get; set; }
+		IApplicationDetailTypeCollection ApplicationDetailTypes { get; }
+	}
+
+	public partial class ApplicationType : IApplicationType
+	{
+		private readonly ApplicationDetailTypeCollection detailTypes = new ApplicationDetailTypeCollection();
+		public DateTime EffectiveDate { get; set; }
+		public DateTime ExpireDate { get; set; }
+		public string StandardOperatingProcedure { get; set; } = "";
+		/// <summary>The detail types of this application type, as the code tables give them.</summary>
+		public IApplicationDetailTypeCollection ApplicationDetailTypes
+		{
+			get
+			{
+				detailTypes.Where = new DBOperativeCollection();
+				detailTypes.Where.Add(new IDOperativeByCommonID("CDR.Planning", "ApplicationDetailType.ApplicationTypeKey", ComparisonOperator.Equal, ApplicationTypeKey));
+				if (ApplicationTypeKey > 1) detailTypes.Load(); else detailTypes.Clear();
+				return detailTypes;
+			}
+		}
+	}
+
+	public partial interface IOccupancyType : IComponent
+	{
+		string Code { get; set; }
+	}
+
+	[Serializable]
+	public partial class OccupancyType : Component, IOccupancyType
+	{
+		public int OccupancyTypeKey { get; set; }
+		public string Code { get; set; } = "";
+		public string Description { get; set; }
+	}
+
+	public partial interface IProcessState
+	{
+		bool IsInitialProcessState { get; set; }
+	}
+
+	public partial class ProcessState
+	{
+		public bool IsInitialProcessState { get; set; }
+	}
+
+	/// <summary>Who an applicant of a planning application is.</summary>
+	public enum PlanningApplicantType
+	{
+		NULL = 0, Individual, Contact, OtherContact, LicensedContact, Licensed, PropertyOwner, OWNER, OwnerApplicant, LandOwner,
+		Contractor, ContractorLicenseHolder, Applicant, APPLICANT, APPLICATION, PrimaryApplicant, AdditionalApplicant, AgentApplicant,
+		OtherApplicant, Design, Login
+	}
+
+	public partial interface IApplicantBase : IComponent
+	{
+		int ApplicantKey { get; set; }
+		PlanningApplicantType ApplicantType { get; set; }
+		bool IsPrimaryApplicant { get; set; }
+		ICapacity Capacity { get; set; }
+		IContact Contact { get; set; }
+	}
+
+	public partial interface IApplicant : IApplicantBase, ICommonApplicant
+	{
+		bool IsAutoPopulated { get; set; }
+		string Comments { get; set; }
+		DateTime EffectiveDate { get; set; }
+		DateTime ExpireDate { get; set; }
+		IPlanningApplication PlanningApplication { get; set; }
+	}
+
+	public partial class Applicant : IApplicant
+	{
+		private IContact contact = new Contact();
+		private ICapacity capacity = new Capacity();
+		private ICommonApplication application;
+
+		public PlanningApplicantType ApplicantType { get; set; }
+		public bool IsPrimaryApplicant { get; set; }
+		public bool IsRespAccountHolder { get; set; }
+		public bool IsAutoPopulated { get; set; }
+		public ICapacity Capacity { get { return capacity; } set { capacity = value; } }
+		public IContact Contact { get { return contact; } set { contact = value; } }
+		public string Comments { get; set; } = "";
+		public DateTime EffectiveDate { get; set; }
+		public DateTime ExpireDate { get; set; }
+		public ICommonApplication CommonApplication { get { return application; } set { application = value; } }
+		public IPlanningApplication PlanningApplication { get { return application as IPlanningApplication; } set { application = value; } }
+
+		/// <summary>The same applicant: the same contact in the same capacity.</summary>
+		public bool CompareApplicant(ICommonApplicant other)
+		{
+			IApplicant a = other as IApplicant;
+			return a != null && a.Contact.ContactKey == Contact.ContactKey && a.Capacity.Code.Trim() == Capacity.Code.Trim();
+		}
+	}
+
+	public partial interface ICapacity : IComponent
+	{
+		string Code { get; set; }
+	}
+
+	[Serializable]
+	public partial class Capacity : Component, ICapacity
+	{
+		public int CapacityKey { get; set; }
+		public string Code { get; set; } = "";
+		public string Description { get; set; }
+	}
+
+	public partial interface IApplicantCollection : IComponentCollection<IApplicant>, ICommonApplicantCollection
+	{
+		/// <summary>The responsible account holder; NoDataFound when there is none.</summary>
+		Result GetRespAccountHolder(out IApplicant applicant);
+	}
+
+	public partial class ApplicantCollection : IApplicantCollection
+	{
+		public Result GetRespAccountHolder(out IApplicant applicant)
+		{
+			applicant = this.FirstOrDefault(a => a.IsRespAccountHolder);
+			return applicant == null ? Result.NoDataFound : Result.Success;
+		}
+	}
+
+	public partial interface IAssociatedProperty
+	{
+		ApplicationSiteOption Type { get; set; }
+		bool isLinkedLocation { get; set; }
+		IAddress Address { get; set; }
+		IParcel Parcel { get; set; }
+		IPropertyInformation Property { get; set; }
+		IAsset Asset { get; set; }
+		IFloorDetail BuildingFloor { get; set; }
+		IRoomDetail BuildingRoom { get; set; }
+		double LinearFromFeet { get; set; }
+		double LinearFromMeters { get; set; }
+		double LinearToFeet { get; set; }
+		double LinearToMeters { get; set; }
+		IStatusCode SiteRelationship { get; set; }
+		IStatusCode SiteStatus { get; set; }
+		DateTime StartDateTime { get; set; }
+		DateTime EndDateTime { get; set; }
+		string Comments { get; set; }
+		/// <summary>The key of the site its type names.</summary>
+		int SiteKey { get; }
+		Result CopyFrom(object source, bool copyKey = true, bool deep = false);
+		Result DeleteAssociatedProperty();
+	}
+
+	public partial class AssociatedProperty
+	{
+		private IAddress address = new Address();
+		private IParcel parcel = new Parcel();
+		private IPropertyInformation property = new PropertyInformation();
+		private IAsset asset = new Asset();
+		private IFloorDetail floor = new FloorDetail();
+		private IRoomDetail room = new RoomDetail();
+		private IStatusCode relationship = new StatusCode();
+		private IStatusCode siteStatus = new StatusCode();
+
+		public ApplicationSiteOption Type { get; set; }
+		public bool isLinkedLocation { get; set; }
+		public IAddress Address { get { return address; } set { address = value; } }
+		public IParcel Parcel { get { return parcel; } set { parcel = value; } }
+		public IPropertyInformation Property { get { return property; } set { property = value; } }
+		public IAsset Asset { get { return asset; } set { asset = value; } }
+		public IFloorDetail BuildingFloor { get { return floor; } set { floor = value; } }
+		public IRoomDetail BuildingRoom { get { return room; } set { room = value; } }
+		public double LinearFromFeet { get; set; }
+		public double LinearFromMeters { get; set; }
+		public double LinearToFeet { get; set; }
+		public double LinearToMeters { get; set; }
+		public IStatusCode SiteRelationship { get { return relationship; } set { relationship = value; } }
+		public IStatusCode SiteStatus { get { return siteStatus; } set { siteStatus = value; } }
+		public DateTime StartDateTime { get; set; }
+		public DateTime EndDateTime { get; set; }
+		public string Comments { get; set; } = "";
+
+		public int SiteKey
+		{
+			get
+			{
+				switch (Type)
+				{
+					case ApplicationSiteOption.Address: return Address.AddressKey;
+					case ApplicationSiteOption.Parcel: return Parcel.ParcelKey;
+					case ApplicationSiteOption.Property: return Property.PropertyKey;
+					case ApplicationSiteOption.Asset: return Asset.AssetKey;
+					default: return 1;
+				}
+			}
+		}
+
+		/// <summary>Removes the site from its stored application.</summary>
+		public Result DeleteAssociatedProperty()
+		{
+			foreach (object row in Store.Table("PlanningApplication"))
+			{
+				PlanningApplication app = row as PlanningApplication;
+				if (app != null && app.AssociatedProperties.RemoveByKey(AssociatedPropertyKey).IsSuccess) return Result.Success;
+			}
+			return Result.NoDataFound;
+		}
+	}
+
+	public partial interface IAssociatedPropertyCollection : IComponentCollection<IAssociatedProperty>
+	{
+		/// <summary>The key of the planning application whose sites Load finds.</summary>
+		int PlanningApplication { get; set; }
+	}
+
+	public partial class AssociatedPropertyCollection : IAssociatedPropertyCollection
+	{
+		public int PlanningApplication { get; set; }
+
+		/// <summary>The sites of the stored planning application of that key.</summary>
+		public override Result Load()
+		{
+			base.Clear();
+			PlanningApplication app = new PlanningApplication { PlanningApplicationKey = PlanningApplication };
+			if (PlanningApplication > 1 && app.LoadByKey().IsSuccess) AddRange(app.AssociatedProperties.Cast<IAssociatedProperty>());
+			return Count == 0 ? Result.NoDataFound : Result.Success;
+		}
+	}
+
+	public partial interface IPlanCopy
+	{
+		ICommonPlanCopy CommonPlanCopy { get; }
+		IApplication Application { get; set; }
+		Result CopyFrom(object source, bool copyKey = true, bool deep = false);
+	}
+
+	public partial class PlanCopy
+	{
+		private readonly CommonPlanCopy common = new CommonPlanCopy();
+		private IApplication application;
+		public ICommonPlanCopy CommonPlanCopy { get { return common; } }
+		public IApplication Application { get { return application; } set { application = value; } }
+	}
+
+	public partial interface IPlanCopyCollection : IComponentCollection<IPlanCopy> { }
+
+	public partial class PlanCopyCollection : IPlanCopyCollection { }
+
+	/// <summary>A detail (agency record) of a planning application, of a detail type of its application type.</summary>
+	public partial interface IApplicationDetail : IComponent
+	{
+		int ApplicationDetailKey { get; set; }
+		IApplicationDetailType ApplicationDetailType { get; set; }
+		IPlanningApplication PlanningApplication { get; set; }
+	}
+
+	[Serializable]
+	public partial class ApplicationDetail : Component, IApplicationDetail
+	{
+		private IApplicationDetailType type = new ApplicationDetailType();
+		public int ApplicationDetailKey { get; set; }
+		public IApplicationDetailType ApplicationDetailType { get { return type; } set { type = value; } }
+		public IPlanningApplication PlanningApplication { get; set; }
+	}
+
+	public partial interface IApplicationDetailCollection : IComponentCollection<IApplicationDetail>
+	{
+		Result GetSortedListByDisplayOrder(out IApplicationDetailCollection sorted);
+	}
+
+	[Serializable]
+	public partial class ApplicationDetailCollection : ComponentCollection<IApplicationDetail>, IApplicationDetailCollection
+	{
+		public Result GetSortedListByDisplayOrder(out IApplicationDetailCollection sorted)
+		{
+			ApplicationDetailCollection s = new ApplicationDetailCollection();
+			s.AddRange(this.OrderBy(d => d.ApplicationDetailType.DisplayOrder));
+			sorted = s;
+			return Result.Success;
+		}
+	}
+
+	/// <summary>A detail type of an application type (code table ApplicationDetailType).</summary>
+	public partial interface IApplicationDetailType : IComponent
+	{
+		int ApplicationDetailTypeKey { get; set; }
+		int DisplayOrder { get; set; }
+		string ClassName { get; set; }
+		bool IsShownInStartApplication { get; set; }
+		bool IsEffective { get; }
+		IProcessState AddOnProcessState { get; set; }
+		IConditionFormula AddOnConditionFormula { get; }
+	}
+
+	[Serializable]
+	public partial class ApplicationDetailType : Component, IApplicationDetailType
+	{
+		private IProcessState addOnState = new ProcessState();
+		private readonly ConditionFormula formula = new ConditionFormula();
+		public int ApplicationDetailTypeKey { get; set; }
+		public int ApplicationTypeKey { get; set; }
+		public int DisplayOrder { get; set; }
+		public string ClassName { get; set; } = "";
+		public string Description { get; set; }
+		public bool IsShownInStartApplication { get; set; }
+		public DateTime EffectiveDate { get; set; }
+		public DateTime ExpireDate { get; set; }
+		public bool IsEffective { get { DateTime now = ServerApplication.GetDateNow(); return EffectiveDate <= now && (ExpireDate == DateTime.MinValue || ExpireDate > now); } }
+		public IProcessState AddOnProcessState { get { return addOnState; } set { addOnState = value; } }
+		public IConditionFormula AddOnConditionFormula { get { return formula; } }
+	}
+
+	public partial interface IApplicationDetailTypeCollection : IComponentCollection<IApplicationDetailType> { }
+
+	[Serializable]
+	public partial class ApplicationDetailTypeCollection : ComponentCollection<IApplicationDetailType>, IApplicationDetailTypeCollection { }
+
+	/// <summary>The formula that decides whether a detail is added (a handler of the business server).</summary>
+	public partial interface IConditionFormula
+	{
+		int HandlerKey { get; set; }
+	}
+
+	[Serializable]
+	public partial class ConditionFormula : IConditionFormula
+	{
+		public int HandlerKey { get; set; }
+	}
+
+	/// <summary>A constraint of an application type on a start's control (code table Constraint).</summary>
+	public partial interface IConstraint : IComponent
+	{
+		CDRConstraintsEnum Setting { get; set; }
+		Result Load(DBOperativeCollection filter);
+	}
+
+	[Serializable]
+	public partial class Constraint : Component, IConstraint
+	{
+		private IApplicationType applicationType = new ApplicationType();
+		public int ConstraintKey { get; set; }
+		public CDRConstraintControlEnum ConstraintControlType { get; set; }
+		public IApplicationType ApplicationTypeKey { get { return applicationType; } set { applicationType = value; } }
+		public CDRConstraintsEnum Setting { get; set; }
+
+		/// <summary>The first stored constraint that matches the filter.</summary>
+		public Result Load(DBOperativeCollection filter)
+		{
+			object row = Store.Find(TableName, filter).FirstOrDefault();
+			if (row == null) return Result.NoDataFound;
+			Store.CopyInto(row, this);
+			return Result.Success;
+		}
+	}
+}
