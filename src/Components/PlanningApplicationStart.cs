@@ -20,14 +20,11 @@ namespace Welririx.CDR.Planning
 
 	public partial interface IPlanningApplication : IPlanningApplicationBase, ICommonApplication
 	{
-		/// <summary>The common application record (its key across products, the plan copies given at the start).</summary>
-		IApplication Application { get; }
-		IAddress Address { get; set; }
-		IParcel Parcel { get; set; }
+				IParcel Parcel { get; set; }
 		IPropertyInformation Property { get; set; }
-		IAsset Asset { get; set; }
-		IFloorDetail BuildingFloor { get; set; }
-		IRoomDetail BuildingRoom { get; set; }
+		IBaseAsset Asset { get; set; }
+		BuildingFloor BuildingFloor { get; set; }
+		BuildingRoom BuildingRoom { get; set; }
 		double LinearFromFeet { get; set; }
 		double LinearFromMeters { get; set; }
 		double LinearToFeet { get; set; }
@@ -62,24 +59,20 @@ namespace Welririx.CDR.Planning
 
 	public partial class PlanningApplication : IPlanningApplication
 	{
-		private IApplication application = new Application();
-		private IAddress address = new Address();
 		private IParcel parcel = new Parcel();
 		private IPropertyInformation property = new PropertyInformation();
-		private IAsset asset = new Asset();
-		private IFloorDetail floor = new FloorDetail();
-		private IRoomDetail room = new RoomDetail();
+		private IBaseAsset asset = new BaseAsset();
+		private BuildingFloor floor = new BuildingFloor();
+		private BuildingRoom room = new BuildingRoom();
 		private IOccupancyType occupancyType = new OccupancyType();
 		private readonly ApplicantCollection otherApplicants = new ApplicantCollection();
 		private readonly ApplicationDetailCollection details = new ApplicationDetailCollection();
 
-		public IApplication Application { get { return application; } }
-		public IAddress Address { get { return address; } set { address = value; } }
 		public IParcel Parcel { get { return parcel; } set { parcel = value; } }
 		public IPropertyInformation Property { get { return property; } set { property = value; } }
-		public IAsset Asset { get { return asset; } set { asset = value; } }
-		public IFloorDetail BuildingFloor { get { return floor; } set { floor = value; } }
-		public IRoomDetail BuildingRoom { get { return room; } set { room = value; } }
+		public IBaseAsset Asset { get { return asset; } set { asset = value; } }
+		public BuildingFloor BuildingFloor { get { return floor; } set { floor = value; } }
+		public BuildingRoom BuildingRoom { get { return room; } set { room = value; } }
 		public double LinearFromFeet { get; set; }
 		public double LinearFromMeters { get; set; }
 		public double LinearToFeet { get; set; }
@@ -102,6 +95,29 @@ namespace Welririx.CDR.Planning
 
 		public ICommonApplicationType CommonApplicationType { get { return (ICommonApplicationType)ApplicationType; } }
 		public ICommonApplicantCollection ContactLinks { get { return applicants; } }
+		public IEnumerable CommonApplicants { get { return applicants; } }
+
+		/// <summary>Adds the applicant, or replaces the one with its key, and saves the application.</summary>
+		public Result SaveApplicant(ICommonApplicant applicant)
+		{
+			IApplicant a = (IApplicant)applicant;
+			int i = applicants.FindIndex(x => x.ApplicantKey == a.ApplicantKey);
+			if (i >= 0) applicants[i] = a;
+			else
+			{
+				a.ApplicantKey = Math.Max(applicants.NextAvailableKey, Store.NextKey("Applicant"));
+				applicants.Add(a);
+			}
+			a.PlanningApplicationKey = PlanningApplicationKey;
+			return Save();
+		}
+
+		/// <summary>Removes the applicant with that key and saves the application.</summary>
+		public Result RemoveApplicant(object applicantKey)
+		{
+			Result r = applicants.RemoveByKey(applicantKey);
+			return r.IsNoDataFound ? r : Save();
+		}
 
 		public Result GetPrimaryApplicant(ref ICommonApplicant applicant)
 		{
@@ -203,6 +219,8 @@ namespace Welririx.CDR.Planning
 		public DateTime EffectiveDate { get; set; }
 		public DateTime ExpireDate { get; set; }
 		public string StandardOperatingProcedure { get; set; } = "";
+		public CDRRespAccountHolder RespAccountHolder { get; set; }
+		public short AccountType { get; set; }
 		/// <summary>The detail types of this application type, as the code tables give them.</summary>
 		public IApplicationDetailTypeCollection ApplicationDetailTypes
 		{
@@ -239,14 +257,6 @@ namespace Welririx.CDR.Planning
 		public bool IsInitialProcessState { get; set; }
 	}
 
-	/// <summary>Who an applicant of a planning application is.</summary>
-	public enum PlanningApplicantType
-	{
-		NULL = 0, Individual, Contact, OtherContact, LicensedContact, Licensed, PropertyOwner, OWNER, OwnerApplicant, LandOwner,
-		Contractor, ContractorLicenseHolder, Applicant, APPLICANT, APPLICATION, PrimaryApplicant, AdditionalApplicant, AgentApplicant,
-		OtherApplicant, Design, Login
-	}
-
 	public partial interface IApplicantBase : IComponent
 	{
 		int ApplicantKey { get; set; }
@@ -267,21 +277,19 @@ namespace Welririx.CDR.Planning
 
 	public partial class Applicant : IApplicant
 	{
-		private IContact contact = new Contact();
 		private ICapacity capacity = new Capacity();
 		private ICommonApplication application;
 
-		public PlanningApplicantType ApplicantType { get; set; }
-		public bool IsPrimaryApplicant { get; set; }
 		public bool IsRespAccountHolder { get; set; }
 		public bool IsAutoPopulated { get; set; }
 		public ICapacity Capacity { get { return capacity; } set { capacity = value; } }
-		public IContact Contact { get { return contact; } set { contact = value; } }
 		public string Comments { get; set; } = "";
 		public DateTime EffectiveDate { get; set; }
 		public DateTime ExpireDate { get; set; }
 		public ICommonApplication CommonApplication { get { return application; } set { application = value; } }
 		public IPlanningApplication PlanningApplication { get { return application as IPlanningApplication; } set { application = value; } }
+		public bool IsPrimary { get { return IsPrimaryApplicant; } set { IsPrimaryApplicant = value; } }
+		public int ContactKey { get { return Contact.ContactKey; } }
 
 		/// <summary>The same applicant: the same contact in the same capacity.</summary>
 		public bool CompareApplicant(ICommonApplicant other)
@@ -306,6 +314,8 @@ namespace Welririx.CDR.Planning
 
 	public partial interface IApplicantCollection : IComponentCollection<IApplicant>, ICommonApplicantCollection
 	{
+		new Result Clear();
+		new Result RemoveByKey(object key);
 		/// <summary>The responsible account holder; NoDataFound when there is none.</summary>
 		Result GetRespAccountHolder(out IApplicant applicant);
 	}
@@ -322,13 +332,11 @@ namespace Welririx.CDR.Planning
 	public partial interface IAssociatedProperty
 	{
 		ApplicationSiteOption Type { get; set; }
-		bool isLinkedLocation { get; set; }
-		IAddress Address { get; set; }
 		IParcel Parcel { get; set; }
 		IPropertyInformation Property { get; set; }
-		IAsset Asset { get; set; }
-		IFloorDetail BuildingFloor { get; set; }
-		IRoomDetail BuildingRoom { get; set; }
+		IBaseAsset Asset { get; set; }
+		BuildingFloor BuildingFloor { get; set; }
+		BuildingRoom BuildingRoom { get; set; }
 		double LinearFromFeet { get; set; }
 		double LinearFromMeters { get; set; }
 		double LinearToFeet { get; set; }
@@ -346,23 +354,20 @@ namespace Welririx.CDR.Planning
 
 	public partial class AssociatedProperty
 	{
-		private IAddress address = new Address();
 		private IParcel parcel = new Parcel();
 		private IPropertyInformation property = new PropertyInformation();
-		private IAsset asset = new Asset();
-		private IFloorDetail floor = new FloorDetail();
-		private IRoomDetail room = new RoomDetail();
+		private IBaseAsset asset = new BaseAsset();
+		private BuildingFloor floor = new BuildingFloor();
+		private BuildingRoom room = new BuildingRoom();
 		private IStatusCode relationship = new StatusCode();
 		private IStatusCode siteStatus = new StatusCode();
 
 		public ApplicationSiteOption Type { get; set; }
-		public bool isLinkedLocation { get; set; }
-		public IAddress Address { get { return address; } set { address = value; } }
 		public IParcel Parcel { get { return parcel; } set { parcel = value; } }
 		public IPropertyInformation Property { get { return property; } set { property = value; } }
-		public IAsset Asset { get { return asset; } set { asset = value; } }
-		public IFloorDetail BuildingFloor { get { return floor; } set { floor = value; } }
-		public IRoomDetail BuildingRoom { get { return room; } set { room = value; } }
+		public IBaseAsset Asset { get { return asset; } set { asset = value; } }
+		public BuildingFloor BuildingFloor { get { return floor; } set { floor = value; } }
+		public BuildingRoom BuildingRoom { get { return room; } set { room = value; } }
 		public double LinearFromFeet { get; set; }
 		public double LinearFromMeters { get; set; }
 		public double LinearToFeet { get; set; }
@@ -520,29 +525,20 @@ namespace Welririx.CDR.Planning
 		public int HandlerKey { get; set; }
 	}
 
-	/// <summary>A constraint of an application type on a start's control (code table Constraint).</summary>
-	public partial interface IConstraint : IComponent
-	{
-		CDRConstraintsEnum Setting { get; set; }
-		Result Load(DBOperativeCollection filter);
-	}
-
-	[Serializable]
-	public partial class Constraint : Component, IConstraint
+	public partial class Constraint
 	{
 		private IApplicationType applicationType = new ApplicationType();
-		public int ConstraintKey { get; set; }
-		public CDRConstraintControlEnum ConstraintControlType { get; set; }
+		/// <summary>The application type the constraint is set for.</summary>
 		public IApplicationType ApplicationTypeKey { get { return applicationType; } set { applicationType = value; } }
-		public CDRConstraintsEnum Setting { get; set; }
+	}
+}
 
-		/// <summary>The first stored constraint that matches the filter.</summary>
-		public Result Load(DBOperativeCollection filter)
-		{
-			object row = Store.Find(TableName, filter).FirstOrDefault();
-			if (row == null) return Result.NoDataFound;
-			Store.CopyInto(row, this);
-			return Result.Success;
-		}
+namespace Welririx.CDR.Planning
+{
+	/// <summary>The page of the start's standard operating procedures (view PlanStdOperatingProcedures.aspx).</summary>
+	public partial class PlanStdOperatingProcedures : Welririx.UI.Web.Controls.Page
+	{
+		/// <summary>The procedures' text.</summary>
+		public Welririx.UI.Web.Controls.StaticPanelBox spbStdOpProc = new Welririx.UI.Web.Controls.StaticPanelBox();
 	}
 }

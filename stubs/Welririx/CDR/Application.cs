@@ -8,21 +8,18 @@ namespace Welririx.CDR
 {
 	public partial interface IApplication : IComponent
 	{
-		int ApplicationKey { get; set; }
 		/// <summary>The plan copies given with the application when it is added.</summary>
 		IComponentCollection<IComponent> PlanCopies { get; }
 		IApplicationPropertyCollection ApplicationProperties { get; }
 		IComponentCollection<IApplicationAttachment> ApplicationAttachments { get; }
 	}
 
-	[Serializable]
-	public partial class Application : Component, IApplication
+	public partial class Application
 	{
 		private readonly ComponentCollection<IComponent> planCopies = new ComponentCollection<IComponent>();
 		private readonly ApplicationPropertyCollection properties = new ApplicationPropertyCollection();
 		private readonly ComponentCollection<IApplicationAttachment> attachments = new ComponentCollection<IApplicationAttachment>();
 
-		public int ApplicationKey { get; set; }
 		public IComponentCollection<IComponent> PlanCopies { get { return planCopies; } }
 		public IApplicationPropertyCollection ApplicationProperties { get { return properties; } }
 		public IComponentCollection<IApplicationAttachment> ApplicationAttachments { get { return attachments; } }

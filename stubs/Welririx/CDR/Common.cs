@@ -1,80 +1,37 @@
-// Stand-in for the host's common CDR components (see README.md): the site options, product
-// families, start tabs and constraint settings that the CDR modules share, and the CDR template setup.
+// Stand-in for the host's common CDR components (see README.md): the start tabs and site option
+// of the CDR template setup, what a start asks of a common application, and agency page extensions.
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Business;
 
 namespace Welririx.CDR
 {
-	/// <summary>What a site of an application is: 1 address, 2 parcel, 3 property, 4 asset.</summary>
-	public enum ApplicationSiteOption
-	{
-		NotSet = 0, Address = 1, Parcel = 2, Property = 3, Asset = 4,
-		PRIMARYADDRESS = Address, PRIMARYPARCEL = Parcel, PRIMARYPROPERTY = Property, PRIMARYASSET = Asset,
-		LikePrimaryAddress = Address, LikePrimaryParcel = Parcel, LikePrimaryProperty = Property, PrimarySiteInfoOnly = 5
-	}
-
-	public enum CDRProductFamily { None = 0, Building = 1, Planning = 2, Project = 3, AssetManagement = 4, PLANNINGRESULTS = Planning }
-
 	/// <summary>The tab a start shows first (CDR template setup).</summary>
 	public enum CDRStartTab { None, ApplicationTypeSelection, LocationInformation, Location = LocationInformation, Applicants, Application = Applicants, JobDescription, Details, StartInfo = Details }
 
-	/// <summary>A constraint's setting on a start's control.</summary>
-	public enum CDRConstraintsEnum { NA = 0, Optional = 1, Mandatory = 2, Required = Mandatory, Hidden = 3, Nothing = 4 }
-
-	/// <summary>The start's controls a constraint can be set on.</summary>
-	public enum CDRConstraintControlEnum
+	public partial interface ITemplateSetup
 	{
-		PrimarySite = 1, AssocSite, Applicant, WorkType, OccupancyType, SqrFootage, Priority,
-		NumberOfPlans, NumberOfPages, DeclaredValuation, CalculatedValuation, DescriptionOfPlanning
-	}
-
-	/// <summary>The code pairs a filter code group allows (application type and work type...).</summary>
-	public enum CDRFilterCodeGroupType
-	{
-		ApplicationTypeAndWorkType, WorkTypeAndOccupancyType, AppTypeAndOccupancyType, WorkType, OccupancyType, OccupancyClass
-	}
-
-	/// <summary>The CDR template setup of a product family: site option, start tab, asset use.</summary>
-	public partial interface ITemplateSetupBase : IComponent
-	{
-		bool ShowAsset { get; set; }
-	}
-
-	public partial interface ITemplateSetup : ITemplateSetupBase
-	{
-		object PrimaryKey { get; set; }
-		CDRProductFamily CDRProductFamily { get; set; }
 		ApplicationSiteOption PropertyOption { get; set; }
 		CDRStartTab StartTab { get; set; }
 	}
 
-	/// <summary>Stand-in template setup: loaded from the TemplateSetup code table by product family; by default addresses, type first.</summary>
-	[Serializable]
-	public partial class TemplateSetup : Component, ITemplateSetup
+	/// <summary>By default a start takes an address as its primary site and opens on the application type.</summary>
+	public partial class TemplateSetup
 	{
-		public int TemplateSetupKey { get; set; }
-		public CDRProductFamily CDRProductFamily { get; set; }
-		public object PrimaryKey { get { return CDRProductFamily; } set { CDRProductFamily = (CDRProductFamily)Convert.ToInt32(value); } }
 		public ApplicationSiteOption PropertyOption { get; set; } = ApplicationSiteOption.Address;
 		public CDRStartTab StartTab { get; set; } = CDRStartTab.ApplicationTypeSelection;
-		public bool ShowAsset { get; set; }
-		public override Result LoadByKey() { return Core.Data.Store.Load(TableName, "CDRProductFamily", (int)CDRProductFamily, this) ? Result.Success : Result.NoDataFound; }
 	}
 }
 
 namespace Welririx.CDR
 {
 	/// <summary>An application type as the common applets see it.</summary>
-	public partial interface ICommonApplicationType : IComponent
-	{
-	}
-
 	/// <summary>An application of any CDR product as the common applets see it.</summary>
 	public partial interface ICommonApplication : IComponent
 	{
-		ICommonApplicationType CommonApplicationType { get; }
 		/// <summary>The application's applicants (links to contacts).</summary>
 		ICommonApplicantCollection ContactLinks { get; }
 		/// <summary>The applicant marked primary; null when there is none.</summary>
@@ -84,9 +41,7 @@ namespace Welririx.CDR
 	/// <summary>An applicant of any CDR application as the common applets see it.</summary>
 	public partial interface ICommonApplicant : IComponent
 	{
-		bool IsRespAccountHolder { get; set; }
-		ICommonApplication CommonApplication { get; set; }
-		Result Clear();
+		Resources.IContact Contact { get; set; }
 		/// <summary>True when the other applicant is the same contact in the same capacity.</summary>
 		bool CompareApplicant(ICommonApplicant other);
 	}
@@ -95,6 +50,45 @@ namespace Welririx.CDR
 	{
 		Result Clear();
 		Result RemoveByKey(object key);
+	}
+	/// <summary>The links of an application to applications of any product.</summary>
+	public partial interface IApplicationRelatedLinkCollection : IComponentCollection
+	{
+		Result Add(int applicationKey, CDRProductFamily family);
+	}
+
+	[Serializable]
+	public partial class ApplicationRelatedLink : Component
+	{
+		public int ApplicationRelatedLinkKey { get; set; }
+		public int ApplicationKey { get; set; }
+		public CDRProductFamily CDRProductFamily { get; set; }
+	}
+
+	[Serializable]
+	public partial class ApplicationRelatedLinkCollection : ComponentCollection<ApplicationRelatedLink>, IApplicationRelatedLinkCollection
+	{
+		public Result Add(int applicationKey, CDRProductFamily family)
+		{
+			return Add(new ApplicationRelatedLink { ApplicationKey = applicationKey, CDRProductFamily = family });
+		}
+	}
+
+	public static partial class CDRUtils
+	{
+		/// <summary>True when the filter code group allows the pair (code table CDRFilterCode); a group with no pairs for the first code allows any.</summary>
+		public static bool ValidateFilterCode(CDRProductFamily family, CDRFilterCodeGroupType group, string code1, string code2, UserContext user)
+		{
+			List<object> rows = Core.Data.Store.Table("CDRFilterCode").Where(r => Equals(Core.Data.Store.GetValue(r, "GroupType"), group.ToString())
+				&& string.Equals(Convert.ToString(Core.Data.Store.GetValue(r, "Code1")), code1, StringComparison.OrdinalIgnoreCase)).ToList();
+			return rows.Count == 0 || rows.Any(r => string.Equals(Convert.ToString(Core.Data.Store.GetValue(r, "Code2")), code2, StringComparison.OrdinalIgnoreCase));
+		}
+
+		public static bool ValidateAppTypeWorkTypeOccTypeFilterCode(CDRProductFamily family, string appType, string workType, string occupancyType, UserContext user)
+		{
+			return ValidateFilterCode(family, CDRFilterCodeGroupType.ApplicationTypeAndWorkType, appType, workType, user)
+				&& ValidateFilterCode(family, CDRFilterCodeGroupType.WorkTypeAndOccupancyType, workType, occupancyType, user);
+		}
 	}
 }
 

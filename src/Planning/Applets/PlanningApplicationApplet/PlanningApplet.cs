@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 using Welririx.Core;
 using Welririx.Core.Business;
+using Welririx.UI.Web;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;
 using Welririx.CDR;
@@ -267,7 +268,7 @@ namespace Welririx.CDR.Planning
                 string strCallerCtlName = (string)VContext.Session[SessionPopupSource];
                 VContext.Session.Remove(SessionPopupSource);
                 SetControlValue(strCallerCtlName, info[0].ToString());
-                res = Page.AddCommand(new Welririx.UI.Web.Controls.CmdSetFocus(strCallerCtlName));
+                res = Page.AddCommand(new Welririx.UI.Web.CmdSetFocus(strCallerCtlName));
             }
             return res;
         }

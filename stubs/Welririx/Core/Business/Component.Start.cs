@@ -12,6 +12,11 @@ namespace Welririx.Core.Business
 	{
 		/// <summary>The value of the component's key field.</summary>
 		object PrimaryKey { get; set; }
+		bool AutoLoad { get; set; }
+		bool ProcessCollectionsRecursively { get; set; }
+		Result CheckInDatabase();
+		Result ClearAgencyChildren();
+		Result CopyFrom(object source, bool copyKey = true, bool deep = false);
 	}
 
 	public abstract partial class Component

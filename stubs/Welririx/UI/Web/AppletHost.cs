@@ -26,7 +26,7 @@ namespace Welririx.UI.Web
 	}
 
 	/// <summary>The components of an applet, by id.</summary>
-	public partial class ComponentList
+	public partial class ComponentList : IEnumerable<object>
 	{
 		private readonly Dictionary<string, object> items = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 		public Result Add(object component, string id) { items[id] = component; return Result.Success; }
@@ -36,6 +36,8 @@ namespace Welririx.UI.Web
 		public Result Remove(string id) { return RemoveByID(id); }
 		public void Clear() { items.Clear(); }
 		public int Count { get { return items.Count; } }
+		IEnumerator<object> IEnumerable<object>.GetEnumerator() { return items.Values.GetEnumerator(); }
+		IEnumerator IEnumerable.GetEnumerator() { return items.Values.GetEnumerator(); }
 	}
 
 	/// <summary>A user's applets: the stack of open screens and every applet by instance id.</summary>
@@ -82,6 +84,7 @@ namespace Welririx.UI.Web
 			Result r = applet.RunSetDefaultValues();
 			if (r.IsSuccess) r += Invoke(applet, "InitView", args ?? new object[0]);
 			if (r.IsSuccess && applet.VContext.Session.Stack.Contains(applet)) r += applet.RunInitialLoad(null);
+			applet.LoadedView = applet.ViewPage;
 			return r;
 		}
 
@@ -91,6 +94,10 @@ namespace Welririx.UI.Web
 			if (child == null) return new Result(404, ResultSeverity.Error, NotInstalled(typeName));
 			child.Parent = parent;
 			child.ParentDelegate = onClose ?? new EventDelegate(null);
+			// the child sees the control that opened it, with its value
+			child.VContext.SourceID = parent.VContext.SourceID;
+			object source = parent.VContext.SourceID.Length == 0 ? null : parent.VContext.ControlValues[parent.VContext.SourceID];
+			if (source != null && !(source is GridState)) child.VContext.ControlValues[parent.VContext.SourceID] = source;
 			parent.VContext.Session.Stack.Add(child);
 			Result r = Open(child, args);
 			if (!r.IsSuccess && child.ViewPage == null) parent.VContext.Session.Stack.Remove(child);
@@ -115,6 +122,17 @@ namespace Welririx.UI.Web
 		/// <summary>Closes an applet: takes it off the stack, cleans it up and calls its parent's delegate with what it returns.</summary>
 		internal static Result Close(VisualApplet applet, object[] returned)
 		{
+			returned = returned ?? new object[0];
+			if (applet.ModalViews.Count > 0)
+			{
+				// closes the modal window: the view under it comes back and the named method of the applet is called
+				applet.ShowView(applet.ModalViews.Pop(), applet.ModalViews.Count > 0);
+				object[] rest = returned.Skip(1).ToArray();
+				string method = returned.Length > 0 ? returned[0] as string : null;
+				return method != null && FindMethod(applet, method, rest) != null ? Invoke(applet, method, rest) : Result.Success;
+			}
+			// a leading flag before the returned values is not one of them
+			if (returned.Length > 1 && returned[0] is bool) returned = returned.Skip(1).ToArray();
 			AppletSession s = applet.VContext.Session;
 			s.Stack.Remove(applet);
 			s.Applets.Remove(applet.InstanceId);
@@ -174,14 +192,27 @@ namespace Welririx.UI.Web
 			{
 				GridState grid = applet.VContext.ControlValues[sourceId ?? ""] as GridState;
 				int row;
-				if (grid != null && args.Length == 1 && int.TryParse(Convert.ToString(args[0]), out row) && row >= 0 && row < grid.Rows.Count)
+				string arg = args.Length == 1 ? Convert.ToString(args[0]) : "";
+				bool delete = arg.StartsWith("d");
+				if (grid != null && args.Length == 1 && int.TryParse(delete ? arg.Substring(1) : arg, out row) && row >= 0 && row < grid.Rows.Count)
 				{
 					grid.SelectedRows.Clear();
 					grid.SelectedRows.Add(grid.Rows[row]);
-					args = new object[0];
+					grid.DeletedKeys.Clear();
+					if (delete) grid.DeletedKeys.Add(grid.Rows[row].Key);
+					// a method that takes the row's key gets it
+					MethodInfo m = delete ? null : FindMethod(applet, eventName, new[] { grid.Rows[row].Key });
+					args = m != null && m.GetParameters().Length == 1 ? new[] { grid.Rows[row].Key } : new object[0];
 				}
 				r = Invoke(applet, eventName, args);
 				if (!r.IsSuccess && r.Description.Length > 0) applet.OpenMessageBox(r.Description);
+				// a new view of the screen's applet is loaded: its InitialLoad runs for it
+				VisualApplet top = applet.VContext.Session.Top;
+				if (top != null && top.ViewPage != null && top.LoadedView != top.ViewPage)
+				{
+					top.LoadedView = top.ViewPage;
+					r += top.RunInitialLoad(null);
+				}
 			}
 			// a bound control shows its component's value again, unless the event set the control
 			foreach (KeyValuePair<string, object> p in posted)
@@ -233,8 +264,7 @@ namespace Welririx.UI.Web
 				{
 					int dot = c["Bind"].IndexOf('.');
 					object comp = dot < 0 ? null : applet.CompList.GetByID(c["Bind"].Substring(0, dot));
-					if (comp != null) Store.SetPath(comp, c["Bind"].Substring(dot + 1), v);
-					bound[id] = v;
+					if (comp != null) { Store.SetPath(comp, c["Bind"].Substring(dot + 1), v); bound[id] = v; }
 				}
 			}
 			return bound;
@@ -258,11 +288,14 @@ namespace Welririx.UI.Web
 				if (applet.VContext.ControlValues.ContainsKey(c.ID) || c["Bind"] != null && c.Tag != "Grid") continue;
 				if (c.Tag == "Grid")
 					applet.VContext.ControlValues[c.ID] = new GridState(c.ID, c.Columns.Select(x => new GridColumn(x.ID, x["Header"], x["DataField"])
-						{ Bind = x["Bind"], Key = x["Key"] == "true", HideAlways = x["HideAlways"] == "true" }));
+						{ Bind = x["Bind"], Key = x["Key"] == "true", HideAlways = x["HideAlways"] == "true", Zoom = x["Zoom"], ZoomColumn = x["ZoomColumn"] }));
 				else if (c.Tag == "CheckBox") applet.VContext.ControlValues[c.ID] = c["Checked"] == "true";
 				else if (c.Tag == "EditBox" || c.Tag == "HTMLComments" || c.Tag == "DropDownBox" || c.Tag == "SearchRange")
 					applet.VContext.ControlValues[c.ID] = c["Text"] ?? c["SelectedValue"] ?? "";
 			}
+			// a container that names an applet shows that applet, embedded
+			foreach (ControlInfo c in ViewInfo.Controls(path).Where(x => x.Tag == "UserControlContainer" && x["Applet"] != null))
+				if (!applet.ChildDelegates.Any(d => d.Target.ContainerID == c.ID)) Embed(applet, null, c["Applet"], c.ID, null);
 		}
 
 		/// <summary>What a control shows: its control value, else its binding's value; a bound grid is filled from its collection.</summary>
@@ -288,7 +321,8 @@ namespace Welririx.UI.Web
 			VisualApplet top = session.Top;
 			while (top != null && top.ViewPage == null) { session.Stack.Remove(top); top = session.Top; }
 			if (top == null) return "~/Default.aspx";
-			return (top.ViewPage.EndsWith(".ascx", StringComparison.OrdinalIgnoreCase) ? "~/Host/View.aspx" : "~" + top.ViewPage) + "?aid=" + top.InstanceId;
+			string page = top.ViewPage.Split('?')[0].EndsWith(".ascx", StringComparison.OrdinalIgnoreCase) ? "~/Host/View.aspx" : "~" + top.ViewPage;
+			return page + (page.Contains("?") ? "&" : "?") + "aid=" + top.InstanceId;
 		}
 	}
 }

@@ -32,10 +32,18 @@ namespace Welririx.UI.Web
 		public VisualApplet Target;
 	}
 
-	/// <summary>Queues client-side commands for the applet's current view.</summary>
-	public partial class PageCommands
+	/// <summary>The applet's page as the applet sees it: commands queued for its view.</summary>
+	public partial interface IPageCommands
 	{
-		internal readonly List<Command> Commands = new List<Command>();
+		CommandList Commands { get; }
+		Result AddCommand(Command cmd);
+	}
+
+	/// <summary>Queues client-side commands for the applet's current view.</summary>
+	public partial class PageCommands : IPageCommands
+	{
+		private readonly CommandList commands = new CommandList();
+		public CommandList Commands { get { return commands; } }
 		public Result AddCommand(Command cmd) { Commands.Add(cmd); return Result.Success; }
 	}
 
@@ -45,7 +53,7 @@ namespace Welririx.UI.Web
 		public ComponentList CompList = new ComponentList();
 		public EventDelegate ParentDelegate;
 		public readonly List<VisualDelegate> ChildDelegates = new List<VisualDelegate>();
-		public readonly PageCommands Page = new PageCommands();
+		public readonly IPageCommands Page = new PageCommands();
 		public string DefaultTitle = "";
 		public string ViewPage;
 		public bool IsModal;
@@ -146,7 +154,8 @@ namespace Welririx.UI.Web
 
 		public System.Web.UI.Control FindControl(string id)
 		{
-			return LiveView == null ? null : Welririx.UI.Web.Controls.Page.FindDeep(LiveView, id);
+			System.Web.UI.Control c = LiveView == null ? null : Welririx.UI.Web.Controls.Page.FindDeep(LiveView, id);
+			return c ?? DeclaredControl(id);
 		}
 
 		/// <summary>True when every required control of the view has a value; marks the empty ones.</summary>
@@ -186,9 +195,14 @@ namespace Welririx.UI.Web
 		}
 
 		// ---- views ----
-		public Result SetViewPage(string path) { ViewPage = path; IsModal = false; AppletHost.Register(this, path); return Result.Success; }
+		public Result SetViewPage(string path) { ModalViews.Clear(); return ShowView(path, false); }
 		public Result OpenWindow(string path, int width, int height) { return SetViewPage(path); }
-		public Result OpenModalWindow(string path, int width, int height) { SetViewPage(path); IsModal = true; return Result.Success; }
+		/// <summary>Shows the view as a modal window over the applet's current view, which comes back when it closes.</summary>
+		public Result OpenModalWindow(string path, int width, int height) { if (ViewPage != null) ModalViews.Push(ViewPage); return ShowView(path, true); }
+		internal Result ShowView(string path, bool modal) { ViewPage = path; IsModal = modal; AppletHost.Register(this, path); return Result.Success; }
+		/// <summary>The applet's views under its open modal windows; the view InitialLoad last ran for.</summary>
+		public readonly Stack<string> ModalViews = new Stack<string>();
+		internal string LoadedView;
 		public Result OpenModalWindow(string path, int width, int height, string title) { return OpenModalWindow(path, width, height); }
 
 		public Result SwapView(string containerId, string path)

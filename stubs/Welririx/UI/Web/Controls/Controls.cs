@@ -116,7 +116,8 @@ namespace Welririx.UI.Web.Controls
 	public partial class NavigationBar : WC.Panel { public string Title { get; set; } }
 	public partial class TabPane : WC.Panel { }
 
-	public partial class TabPage : WC.Panel
+	/// <summary>A page of a tab pane: all pages show at once, each holding the view its applet fills it with (FillTab).</summary>
+	public partial class TabPage : UserControlContainer
 	{
 		public string Title { get; set; }
 	}
@@ -214,6 +215,8 @@ namespace Welririx.UI.Web.Controls
 		public bool CanAdd { get; set; }
 		public bool CanEdit { get; set; }
 		public bool CanDelete { get; set; }
+		/// <summary>The event a row's Delete button raises, with the row's key in DeletedKeys.</summary>
+		public string DeleteEvent { get; set; }
 		public GridState State;
 
 		public IEnumerable<GridColumn> Columns { get { return Controls.OfType<GridColumn>(); } }
@@ -236,6 +239,7 @@ namespace Welririx.UI.Web.Controls
 			w.Write("<tr><th></th>");
 			foreach (GridColumn c in cols) w.Write("<th>" + HttpUtility.HtmlEncode(c.Header ?? c.ID) + "</th>");
 			if (!string.IsNullOrEmpty(Event)) w.Write("<th></th>");
+			if (!string.IsNullOrEmpty(DeleteEvent)) w.Write("<th></th>");
 			w.Write("</tr>");
 			for (int i = 0; i < s.Rows.Count; i++)
 			{
@@ -250,6 +254,12 @@ namespace Welririx.UI.Web.Controls
 				{
 					w.Write("<td>");
 					Html.EventButton(w, OwnerId, Event, ID, i.ToString(), EventText ?? "Open", "wx-row");
+					w.Write("</td>");
+				}
+				if (!string.IsNullOrEmpty(DeleteEvent))
+				{
+					w.Write("<td>");
+					Html.EventButton(w, OwnerId, DeleteEvent, ID, "d" + i, "Delete", "wx-row");
 					w.Write("</td>");
 				}
 				w.Write("</tr>");

@@ -52,6 +52,7 @@ namespace Welririx.UI.Web.Controls
 				return;
 			}
 			CurrentApplet = applet;
+			applet.LiveView = this;
 			LoadContainers(this, applet);
 			if (Request.Form["__wxpost"] != null)
 			{
@@ -98,6 +99,8 @@ namespace Welririx.UI.Web.Controls
 				VisualApplet inner = owner;
 				string path = ucc.Src;
 				if (ucc.ID == "wxView") path = owner.ViewPage;
+				TabPage tab = ucc as TabPage;
+				if (tab != null && !owner.SwappedViews.ContainsKey(ucc.ID)) tab.Show(owner);
 				VisualDelegate child = owner.ChildDelegates.FirstOrDefault(d => d.Target.ContainerID != null && (d.Target.ContainerID == ucc.ID || d.Target.ContainerID.EndsWith(ucc.ID)));
 				string swapped = owner.SwappedViews.Keys.FirstOrDefault(k => k == ucc.ID || k.EndsWith(ucc.ID));
 				if (child != null) { inner = child.Target; path = inner.ViewPage; }
