@@ -92,6 +92,18 @@ namespace Welririx.UI.Web
 		protected virtual void SaveStateSettings(bool final) { }
 		protected virtual Result RetrieveStateSettings() { return Result.Success; }
 		public virtual Result CleanUp() { CleanUpStateSettings(); return Result.Success; }
+		/// <summary>Validates the embedded child applets.</summary>
+		protected Result ValidateChildApplets()
+		{
+			Result r = Result.Success;
+			foreach (VisualDelegate d in ChildDelegates.ToArray())
+			{
+				Result c = CallChildApplet(d, "OnValidate");
+				if (!c.IsSuccess) r += c;
+			}
+			return r;
+		}
+
 		public virtual Result OnValidate() { return ValidatePageControls() ? Result.Success : new Result(1, ResultSeverity.Error, "Invalid page controls"); }
 
 		internal Result RunSetDefaultValues() { return SetDefaultValues(); }
@@ -276,6 +288,7 @@ namespace Welririx.UI.Web
 	/// <summary>An applet with a page of its own.</summary>
 	public abstract partial class ChildVisualApplet : VisualApplet
 	{
+		protected virtual string PageUrl { get { return ViewPage; } }
 	}
 
 	/// <summary>An applet whose view is embedded in a UserControlContainer of another view.</summary>

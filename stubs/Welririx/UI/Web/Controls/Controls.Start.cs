@@ -40,7 +40,7 @@ namespace Welririx.UI.Web.Controls
 
 	public partial class Grid
 	{
-		private GridState RowState { get { return State ?? (State = new GridState(ID, Columns)); } }
+		private GridState RowState { get { return State ?? (State = (Owner == null ? null : Owner.GetControlValue(ID) as GridState) ?? new GridState(ID, Columns)); } }
 
 		/// <summary>Adds an empty row with the key; returns the row's id.</summary>
 		public string AddRow(string key)
@@ -84,15 +84,6 @@ namespace Welririx.UI.Web.Controls
 		protected override void RenderContents(HtmlTextWriter w) { w.Write(HttpUtility.HtmlEncode(Inner)); }
 	}
 
-	public partial class DropDownItem
-	{
-		public string Image { get; set; }
-	}
-
-	public partial class DropDownBox
-	{
-		public Result AddItem(DropDownItem item) { Controls.Add(item); return Result.Success; }
-	}
 }
 
 namespace Welririx.UI.Web
@@ -118,7 +109,7 @@ namespace Welririx.UI.Web
 			Control c = (Control)Activator.CreateInstance(t);
 			c.ID = id;
 			Controls.Grid g = c as Controls.Grid;
-			if (g != null) g.State = GetControlValue(id) as Controls.GridState;
+			if (g != null) g.Owner = this;
 			if (c is Controls.TextTemplate)
 				foreach (ControlInfo l in info.Columns) c.Controls.Add(new Controls.Label { ID = l.ID });
 			return c;
