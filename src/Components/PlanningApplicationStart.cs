@@ -126,8 +126,8 @@ namespace Welririx.CDR.Planning
 		}
 
 		/// <summary>
-		/// Adds the application: a new key and a new application number; the plan copies given
-		/// on the common record become its plan copies; applicants and sites get their keys; kept in the store.
+		/// Adds the application: a new key and a new application number, kept in the store with its
+		/// type, applicants and sites; the plan copies given on the common record are added as its copies.
 		/// </summary>
 		public Result AddApplication()
 		{
@@ -135,21 +135,25 @@ namespace Welririx.CDR.Planning
 			application.ApplicationKey = PlanningApplicationKey;
 			ApplicationNumber = string.Format("PLN{0:yyyy}-{1:D5}", ServerApplication.GetDateToday(), Store.NextKey("PlanningApplicationNumber"));
 			if (ApplicationType.ApplicationTypeKey <= 1 && ApplicationType.ApplicationType.Trim().Length > 0) ApplicationType.LoadByID();
-			ProcessState initial = Store.Find("ProcessState", null).Select(r => { ProcessState s = new ProcessState(); Store.CopyInto(r, s); return s; }).FirstOrDefault(s => s.IsInitialProcessState);
-			if (initial != null && ProcessState.Code.Trim().Length == 0) ProcessState = initial;
-			planCopies.Clear();
-			foreach (IPlanCopy copy in application.PlanCopies)
-			{
-				copy.PlanCopyKey = planCopies.NextAvailableKey;
-				planCopies.Add(copy);
-			}
-			application.PlanCopies.Clear();
+			ProcessState initial = Store.Find("ProcessState", null).Select(row => { ProcessState s = new ProcessState(); Store.CopyInto(row, s); return s; }).FirstOrDefault(s => s.IsInitialProcessState);
+			if (initial != null && (ProcessState.Code ?? "").Trim().Length == 0) ProcessState = initial;
 			int key = 1;
 			foreach (IApplicant a in applicants) { a.ApplicantKey = ++key; a.PlanningApplicationKey = PlanningApplicationKey; }
 			key = 1;
 			foreach (IAssociatedProperty p in associatedProperties) p.AssociatedPropertyKey = ++key;
+			planCopies.Clear();
 			Store.Save(TableName, KeyField, this);
-			return Result.Success;
+			Result r = Result.Success;
+			foreach (IPlanCopy copy in application.PlanCopies)
+			{
+				copy.PlanningApplication = this;
+				r += copy.Add();
+			}
+			application.PlanCopies.Clear();
+			planCopies.PlanningApplication = PlanningApplicationKey;
+			planCopies.Load();
+			Store.Save(TableName, KeyField, this);
+			return r.IsSuccess ? Result.Success : r;
 		}
 
 		/// <summary>Adds a detail for each effective detail type of the application type shown at the start and not there yet.</summary>
@@ -425,19 +429,41 @@ namespace Welririx.CDR.Planning
 		}
 	}
 
-	public partial interface IPlanCopy
+	/// <summary>What plan copies of every product share, as the start copies them.</summary>
+	public partial interface ICommonPlanCopy : IComponent
+	{
+		int CommonPlanCopyKey { get; set; }
+		int CopyNumber { get; set; }
+		string CopyId { get; set; }
+		string Version { get; set; }
+		CopyStatus CopyStatus { get; set; }
+		DateTime CopyStatusDateTime { get; set; }
+		IPlanCopyLocation CurrentLocation { get; set; }
+		DateTime CurrentLocationDateTime { get; set; }
+		IPlanCopyType PlanCopyType { get; set; }
+		/// <summary>True when another kept copy is at this copy's location.</summary>
+		bool IsLocationInUse();
+	}
+
+	public partial interface IPlanCopy : ICommonPlanCopy
 	{
 		ICommonPlanCopy CommonPlanCopy { get; }
+		/// <summary>The common application record the start gives the copy with.</summary>
 		IApplication Application { get; set; }
-		Result CopyFrom(object source, bool copyKey = true, bool deep = false);
 	}
 
 	public partial class PlanCopy
 	{
-		private readonly CommonPlanCopy common = new CommonPlanCopy();
-		private IApplication application;
-		public ICommonPlanCopy CommonPlanCopy { get { return common; } }
-		public IApplication Application { get { return application; } set { application = value; } }
+		private IApplication commonApplication;
+		public ICommonPlanCopy CommonPlanCopy { get { return this; } }
+		public IApplication Application { get { return commonApplication; } set { commonApplication = value; } }
+		public int CommonPlanCopyKey { get { return PlanCopyKey; } set { PlanCopyKey = value; } }
+
+		public bool IsLocationInUse()
+		{
+			string code = CurrentLocation.Code.Trim();
+			return code.Length > 0 && Store.Table(TableName).OfType<PlanCopy>().Any(c => c.PlanCopyKey != PlanCopyKey && string.Equals(c.CurrentLocation.Code.Trim(), code, StringComparison.OrdinalIgnoreCase));
+		}
 	}
 
 	public partial interface IPlanCopyCollection : IComponentCollection<IPlanCopy> { }

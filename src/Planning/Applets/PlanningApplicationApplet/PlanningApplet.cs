@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.UI.Web;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;
 using Welririx.CDR;

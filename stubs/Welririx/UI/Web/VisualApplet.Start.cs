@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Welririx.Core;
+using Welririx.UI.Web.Events;
 
 namespace Welririx.Core
 {
@@ -11,17 +12,19 @@ namespace Welririx.Core
 	public static partial class NullDefault
 	{
 		public const int IntDefault = 0;
-		public static readonly DateTime DateTimeDefault = DateTime.MinValue;
 	}
 }
 
-namespace Welririx.UI.Web
+namespace Welririx.UI.Web.Events
 {
 	public partial class EventDelegate
 	{
 		public static implicit operator EventDelegate(EventProc proc) { return new EventDelegate(proc); }
 	}
+}
 
+namespace Welririx.UI.Web
+{
 	/// <summary>The commands queued for the view, in order.</summary>
 	public partial class CommandList : List<Command>
 	{
