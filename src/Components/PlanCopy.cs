@@ -141,7 +141,7 @@ namespace Welririx.CDR.Planning
 	{
 		/// <summary>The key of the application whose copies Load finds.</summary>
 		int PlanningApplication { get; set; }
-		void Clear();
+		new Result Clear();
 	}
 
 	public partial class PlanCopyCollection

@@ -16,7 +16,7 @@ namespace Welririx.Core.Business
 		Result Load();
 	}
 
-	public interface IComponent : IReadOnlyComponent
+	public partial interface IComponent : IReadOnlyComponent
 	{
 		Result LoadByKey();
 		Result LoadByID();

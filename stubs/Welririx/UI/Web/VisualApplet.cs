@@ -33,10 +33,18 @@ namespace Welririx.UI.Web
 		public VisualApplet Target;
 	}
 
-	/// <summary>Queues client-side commands for the applet's current view.</summary>
-	public partial class PageCommands
+	/// <summary>The applet's page as the applet sees it: commands queued for its view.</summary>
+	public partial interface IPageCommands
 	{
-		internal readonly List<Command> Commands = new List<Command>();
+		CommandList Commands { get; }
+		Result AddCommand(Command cmd);
+	}
+
+	/// <summary>Queues client-side commands for the applet's current view.</summary>
+	public partial class PageCommands : IPageCommands
+	{
+		private readonly CommandList commands = new CommandList();
+		public CommandList Commands { get { return commands; } }
 		public Result AddCommand(Command cmd) { Commands.Add(cmd); return Result.Success; }
 	}
 
@@ -46,7 +54,7 @@ namespace Welririx.UI.Web
 		public ComponentList CompList = new ComponentList();
 		public EventDelegate ParentDelegate;
 		public readonly List<VisualDelegate> ChildDelegates = new List<VisualDelegate>();
-		public readonly PageCommands Page = new PageCommands();
+		public readonly IPageCommands Page = new PageCommands();
 		public string DefaultTitle = "";
 		public string ViewPage;
 		public bool IsModal;
@@ -159,10 +167,8 @@ namespace Welririx.UI.Web
 
 		public System.Web.UI.Control FindControl(string id)
 		{
-			if (LiveView != null) return Welririx.UI.Web.Controls.Page.FindDeep(LiveView, id);
-			// no page is being rendered: a grid of the view stands for itself and fills the applet's grid state
-			ControlInfo c;
-			return Declared.TryGetValue(id ?? "", out c) && c.Tag == "Grid" ? new Welririx.UI.Web.Controls.Grid { ID = id, Owner = this } : null;
+			System.Web.UI.Control c = LiveView == null ? null : Welririx.UI.Web.Controls.Page.FindDeep(LiveView, id);
+			return c ?? DeclaredControl(id);
 		}
 
 		/// <summary>True when every required control of the view has a value; marks the empty ones.</summary>
