@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Welririx.Core;
 using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
@@ -6,87 +7,74 @@ using Welririx.Core.Data;
 
 namespace Welririx.CDR.Planning
 {
-	/// <summary>A kind of application detail (extra information a type of application asks for), with its access item and page extension class.</summary>
-	public partial interface IApplicationDetailType : IComponent
+	/// <summary>What the viewer shows of a detail type: its description and the access item of its details.</summary>
+	public partial interface IApplicationDetailType
 	{
-		int ApplicationDetailTypeKey { get; set; }
 		string Description { get; set; }
-		string ClassName { get; set; }
 		IAccessItem AccessItem { get; }
 	}
 
-	[Serializable]
-	public partial class ApplicationDetailType : Component, IApplicationDetailType
+	public partial class ApplicationDetailType
 	{
 		private readonly AccessItem accessItem = new AccessItem();
-		public int ApplicationDetailTypeKey { get; set; }
-		public string Description { get; set; }
-		public string ClassName { get; set; } = "";
 		public IAccessItem AccessItem { get { return accessItem; } }
 	}
 
-	/// <summary>A detail of a planning application.</summary>
-	public partial interface IApplicationDetail : IComponent
+	/// <summary>What the viewer does with a detail of an application (kept with its application): load it by its key, add, update.</summary>
+	public partial interface IApplicationDetail
 	{
-		int ApplicationDetailKey { get; set; }
-		IApplicationDetailType ApplicationDetailType { get; }
-		IPlanningApplication PlanningApplication { get; }
 		Result RemoveAgencyChildren();
 		Result Update();
 		Result AddApplicationDetail();
 	}
 
-	[Serializable]
-	public partial class ApplicationDetail : Component, IApplicationDetail
+	public partial class ApplicationDetail
 	{
-		private readonly ApplicationDetailType type = new ApplicationDetailType();
-		private readonly PlanningApplication application = new PlanningApplication();
+		public ApplicationDetail() { PlanningApplication = new PlanningApplication(); }
 
-		public int ApplicationDetailKey { get; set; }
-		public IApplicationDetailType ApplicationDetailType { get { return type; } }
-		public IPlanningApplication PlanningApplication { get { return application; } }
-
-		/// <summary>Loads the detail with its type.</summary>
+		/// <summary>Loads the detail of that key from the application that has it, with the application.</summary>
 		public override Result LoadByKey()
 		{
-			Result r = base.LoadByKey();
-			if (r.IsSuccess && !r.IsNoDataFound && type.ApplicationDetailTypeKey > 0) type.LoadByKey();
-			return r;
+			foreach (object o in Store.Table("PlanningApplication"))
+			{
+				IApplicationDetail d = ((PlanningApplication)o).ApplicationDetails.Cast<IApplicationDetail>().FirstOrDefault(x => x.ApplicationDetailKey == ApplicationDetailKey);
+				if (d == null) continue;
+				Store.CopyInto(d, this);
+				PlanningApplication app = new PlanningApplication { PlanningApplicationKey = ((PlanningApplication)o).PlanningApplicationKey };
+				app.LoadByKey();
+				PlanningApplication = app;
+				return Result.Success;
+			}
+			return Result.NoDataFound;
 		}
 
-		/// <summary>The agency's extension values hang on the detail's page; the stand-in keeps none.</summary>
-		public Result RemoveAgencyChildren() { return Result.Success; }
-
-		/// <summary>Saves the detail and logs the change.</summary>
+		/// <summary>Saves the detail in its application and logs the change.</summary>
 		public Result Update()
 		{
-			Result r = Save();
+			PlanningApplication app = new PlanningApplication { PlanningApplicationKey = PlanningApplication.PlanningApplicationKey };
+			Result r = app.LoadByKey();
+			if (!r.IsSuccess || r.IsNoDataFound) return Result.NoDataFound;
+			IApplicationDetail old = app.ApplicationDetails.Cast<IApplicationDetail>().FirstOrDefault(x => x.ApplicationDetailKey == ApplicationDetailKey);
+			if (old == null) return Result.NoDataFound;
+			app.ApplicationDetails.Remove(old);
+			PlanningApplication = new PlanningApplication { PlanningApplicationKey = app.PlanningApplicationKey };
+			app.ApplicationDetails.Add(this);
+			r = app.Save();
 			if (r.IsSuccess)
 				r += new ApplicationDetailLog { ApplicationDetail = ApplicationDetailKey, LogDateTime = ServerApplication.GetDateNow(), ChangedBy = User == null ? "" : User.Employee, Description = "Updated" }.Save();
 			return r;
 		}
 
+		/// <summary>Adds the detail to its application.</summary>
 		public Result AddApplicationDetail()
 		{
-			if (application.PlanningApplicationKey <= 0 || type.ApplicationDetailTypeKey <= 0) return new Result(1, ResultSeverity.Error, "An application detail needs its application and its type.");
-			ApplicationDetailKey = 0;
-			return Save();
-		}
-	}
-
-	/// <summary>The details of one planning application.</summary>
-	public partial interface IApplicationDetailCollection : IComponentCollection { }
-
-	[Serializable]
-	public partial class ApplicationDetailCollection : ComponentCollection<IApplicationDetail>, IApplicationDetailCollection
-	{
-		public int PlanningApplication { get; set; }
-
-		public override Result Load()
-		{
-			Where = new DBOperativeCollection();
-			Where.Add(new IDOperativeByCommonID("ApplicationDetail.PlanningApplication.PlanningApplicationKey", PlanningApplication));
-			return base.Load();
+			PlanningApplication app = new PlanningApplication { PlanningApplicationKey = PlanningApplication.PlanningApplicationKey };
+			Result r = app.LoadByKey();
+			if (!r.IsSuccess || r.IsNoDataFound || ApplicationDetailType.ApplicationDetailTypeKey <= 0) return new Result(1, ResultSeverity.Error, "An application detail needs its application and its type.");
+			ApplicationDetailKey = ((ApplicationDetailCollection)app.ApplicationDetails).NextAvailableKey;
+			PlanningApplication = new PlanningApplication { PlanningApplicationKey = app.PlanningApplicationKey };
+			app.ApplicationDetails.Add(this);
+			return app.Save();
 		}
 	}
 

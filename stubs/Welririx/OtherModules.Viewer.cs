@@ -75,7 +75,6 @@ namespace Welririx.CDR.Building
 		int BuildingPlanningApplicationKey { get; set; }
 		IBuildingApplication BuildingApplication { get; }
 		IPlanningLink PlanningApplication { get; }
-		Result CopyFrom(object other);
 		int GetInheritedPlanningConditionCount();
 		Result AddBuildingPlanningApplication();
 		Result UpdateBuildingPlanningApplication();

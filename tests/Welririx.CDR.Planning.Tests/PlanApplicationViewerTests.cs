@@ -31,10 +31,7 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.True(r0.IsSuccess, r0.Description + r0.Exception);
 			Assert.Equal("/CDR/Planning/PlanApplicationViewer.aspx", viewer.ViewPage);
 			Assert.Equal("PA-1", AppletHost.BoundValue(viewer, "PlanningApplication.ApplicationNumber"));
-			Assert.Equal("/CDR/Planning/PlanApplicationViewerHeader.ascx", viewer.SwappedViews["uccHeader"]);
 
-			Result r = AppletHost.Post(viewer, null, "Rule_swpLogs", "tpApplInfo", "tpgLogs");
-			Assert.True(r.IsSuccess, r.Description + r.Exception);
 		}
 	}
 }

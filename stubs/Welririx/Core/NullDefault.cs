@@ -1,12 +1,13 @@
-// Stand-in for the Welririx host framework (see README.md): the values that stand for "not set".
+// Stand-in for the Welririx host framework (see README.md): the values that stand for "no value".
 using System;
 
 namespace Welririx.Core
 {
 	public static partial class NullDefault
 	{
-		public static readonly string StringDefault = "";
+		public const string StringDefault = "";
 		public static readonly DateTime DateTimeDefault = DateTime.MinValue;
-		public static readonly int IntDefault = 0;
 	}
 }
+
+namespace Welririx.Core.Codes { internal class NamespaceMarker { } }

@@ -1,16 +1,15 @@
 // Stand-in for the Welririx host framework (see README.md): what the viewers ask of the host
 // besides applets and controls: the context of an applet, result checks, the user's access
-// paths and provider, schema loading and agency page extensions (none in the stand-in).
+// paths and provider, schema loading, page extensions added to a container (none here).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Web.UI;
 using Welririx.Core.Data;
-using Welririx.Core.Data.AgencyPages;
 
 namespace Welririx.Core
 {
-	/// <summary>The context of an applet instance.</summary>
+	/// <summary>The context of an applet instance, as older applets name it.</summary>
 	public partial class Context
 	{
 		public string InstanceId;
@@ -38,13 +37,6 @@ namespace Welririx.Core
 	public static partial class ServerApplication
 	{
 		public static SchemaLoader GetSchemaLoader(string provider) { return new SchemaLoader(); }
-
-		/// <summary>The agency's page extensions of the named classes: the stand-in has none.</summary>
-		public static Result GetPageExtensionCollection(ArrayList classNames, out AgencyPageExtensionColl extensions)
-		{
-			extensions = null;
-			return Result.NoDataFound;
-		}
 	}
 }
 
@@ -55,16 +47,11 @@ namespace Welririx.Core.Data
 	public partial class CDBSchema { }
 }
 
-namespace Welririx.Core.Data.AgencyPages
-{
-	public partial class AgencyPageExtensionColl : List<object> { }
-}
-
 namespace Welririx.UI.Web
 {
 	public static partial class ServerControlUtils
 	{
-		public static Welririx.Core.Result AddPageExtensionCollection(AgencyPageExtensionColl extensions, string page, Control container) { return Welririx.Core.Result.Success; }
+		public static Welririx.Core.Result AddPageExtensionCollection(Welririx.Core.AgencyPageExtensionColl extensions, string page, Control container) { return Welririx.Core.Result.Success; }
 	}
 }
 

@@ -93,14 +93,6 @@ namespace Welririx.UI.Web
 			return InfoNextButtonClicked(keys[InfoIndex + 1], false);
 		}
 
-		/// <summary>Shows a view in the tab pane's content (the container named after the pane).</summary>
-		public Result FillTab(string tabPaneId, string tabId, string path)
-		{
-			SaveStateValue("InfoTabPane", tabPaneId);
-			SetControlValue(tabPaneId + "$page", tabId);
-			return SwapView(tabPaneId + "_tab", path);
-		}
-
 		/// <summary>Writes the components' values to the view: the host shows bound values on each render.</summary>
 		public Result ToWindow(object data) { return Result.Success; }
 
@@ -117,6 +109,11 @@ namespace Welririx.UI.Web
 		public int PrimaryKey { get; set; }
 	}
 
+	public partial interface IPageCommands
+	{
+		string ViewPage { get; }
+	}
+
 	public partial class PageCommands
 	{
 		/// <summary>The applet's current view.</summary>
@@ -125,9 +122,7 @@ namespace Welririx.UI.Web
 
 	public abstract partial class VisualApplet
 	{
-		public object GetControlValContaining(string part) { return GetControlValueContaining(part); }
 		public Result ShowControl(string id, bool show) { return Page.AddCommand(new CmdSetControlAttribute(id, "Visible", show)); }
-		public Result EnableControl(string id, bool enable) { return Page.AddCommand(new CmdSetControlAttribute(id, "enabled", enable)); }
 		public Result SetControlAttribute(string id, string attribute, string value, bool on) { return Page.AddCommand(new CmdSetControlAttribute(id, attribute, on ? value : "")); }
 	}
 }

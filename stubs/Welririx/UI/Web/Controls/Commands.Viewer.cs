@@ -14,11 +14,6 @@ namespace Welririx.UI.Web.Controls
 		public CmdSetActionButtonCommandsVisibility(string buttonId, bool menu, string commandId, bool visible) : base(commandId, "Visible", visible) { }
 	}
 
-	public partial class CmdShowTab : Command
-	{
-		public CmdShowTab(string tabPaneId, string title, bool show) : base(tabPaneId, "ShowTab:" + title, show) { }
-	}
-
 	public partial class CmdSetGroupTitle : Command
 	{
 		public CmdSetGroupTitle(string groupId, string title) : base(groupId, "Title", title) { }
