@@ -22,6 +22,8 @@ namespace Welririx.Core.Business
 		Result LoadByID();
 		Result Save();
 		Result Delete();
+		bool IsLoaded { get; }
+		Result Clear();
 	}
 
 	public interface IComponentCollection : IReadOnlyComponent, IEnumerable
@@ -52,14 +54,39 @@ namespace Welririx.Core.Business
 			get { object k = FieldValue(KeyField); return k != null && Convert.ToInt64(k) > 0; }
 		}
 
+		[NonSerialized] private bool loaded;
+
+		/// <summary>True once the component was found in the store (or saved).</summary>
+		public bool IsLoaded { get { return loaded; } }
+
+		protected Result Loaded(bool found) { loaded = found; return found ? Result.Success : Result.NoDataFound; }
+
 		public virtual Result LoadByKey()
 		{
-			return Store.Load(TableName, KeyField, FieldValue(KeyField), this) ? Result.Success : Result.NoDataFound;
+			return Loaded(Store.Load(TableName, KeyField, FieldValue(KeyField), this));
 		}
 
 		public virtual Result LoadByID()
 		{
-			return Store.Load(TableName, IDField, FieldValue(IDField), this) ? Result.Success : Result.NoDataFound;
+			return Loaded(Store.Load(TableName, IDField, FieldValue(IDField), this));
+		}
+
+		/// <summary>Loads the first row of its table that the criteria match.</summary>
+		public virtual Result Load(DBOperativeCollection where)
+		{
+			object row = Store.Find(TableName, where).FirstOrDefault();
+			if (row != null) Store.CopyInto(row, this);
+			return Loaded(row != null);
+		}
+
+		/// <summary>Empties the component: every field as a new one has it.</summary>
+		public virtual Result Clear()
+		{
+			UserContext u = user;
+			Store.CopyInto(Activator.CreateInstance(GetType()), this);
+			user = u;
+			loaded = false;
+			return Result.Success;
 		}
 
 		public virtual Result Load() { return HasKey ? LoadByKey() : LoadByID(); }
@@ -68,6 +95,7 @@ namespace Welririx.Core.Business
 		{
 			if (!HasKey) Store.SetValue(this, KeyField, Store.NextKey(TableName));
 			Store.Save(TableName, KeyField, this);
+			loaded = true;
 			return Result.Success;
 		}
 

@@ -54,7 +54,14 @@ namespace Welririx.Core.Data
 			{
 				if (node.NodeType != XmlNodeType.Element) continue;
 				Record rec = new Record();
-				foreach (XmlAttribute a in node.Attributes) rec[a.Name] = ParseValue(a.Value);
+				foreach (XmlAttribute a in node.Attributes)
+				{
+					// "Part.Field" fills the nested record Part, as a component's property path
+					Record r = rec;
+					string[] path = a.Name.Split('.');
+					for (int i = 0; i < path.Length - 1; i++) r = (Record)(r.ContainsKey(path[i]) ? r[path[i]] : r[path[i]] = new Record());
+					r[path[path.Length - 1]] = ParseValue(a.Value);
+				}
 				Table(node.Name).Add(rec);
 			}
 		}
@@ -80,7 +87,8 @@ namespace Welririx.Core.Data
 			{
 				int last;
 				if (!lastKeys.TryGetValue(table, out last))
-					last = Table(table).Select(r => Convert.ToInt32(GetValue(r, table + "Key") ?? 0)).DefaultIfEmpty(0).Max();
+					last = Table(table).Select(r => Convert.ToInt32(GetValue(r, table + "Key") ?? 0)).DefaultIfEmpty(1).Max();
+				last = Math.Max(last, 1); // key 1 stands for "none": the first row gets 2
 				lastKeys[table] = ++last;
 				return last;
 			}
@@ -127,7 +135,9 @@ namespace Welririx.Core.Data
 			Record rec = row as Record;
 			if (rec != null)
 			{
-				foreach (KeyValuePair<string, object> kv in rec) SetValue(target, kv.Key, kv.Value);
+				foreach (KeyValuePair<string, object> kv in rec)
+					if (kv.Value is Record && GetValue(target, kv.Key) != null) CopyInto(kv.Value, GetValue(target, kv.Key));
+					else SetValue(target, kv.Key, kv.Value);
 				return;
 			}
 			object copy = DeepCopy(row);
@@ -282,6 +292,7 @@ namespace Welririx.Core.Data
 		{
 			if (a == null || b == null) return a == null && b == null;
 			if (a.GetType() == b.GetType()) return a.Equals(b);
+			if (a is string && b is Enum) return Enum.IsDefined(b.GetType(), a) && Convert.ToInt32(Enum.Parse(b.GetType(), (string)a)) == Convert.ToInt32(b);
 			if (a is Enum) a = Convert.ToInt32(a);
 			if (b is Enum) b = Convert.ToInt32(b);
 			return CompareValues(a, b) == 0;

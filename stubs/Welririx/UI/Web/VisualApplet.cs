@@ -33,7 +33,12 @@ namespace Welririx.UI.Web
 	}
 
 	/// <summary>Queues client-side commands for the applet's current view.</summary>
-	public partial class PageCommands
+	public partial interface IPageCommands
+	{
+		Result AddCommand(Command cmd);
+	}
+
+	public partial class PageCommands : IPageCommands
 	{
 		internal readonly List<Command> Commands = new List<Command>();
 		public Result AddCommand(Command cmd) { Commands.Add(cmd); return Result.Success; }
@@ -45,7 +50,7 @@ namespace Welririx.UI.Web
 		public ComponentList CompList = new ComponentList();
 		public EventDelegate ParentDelegate;
 		public readonly List<VisualDelegate> ChildDelegates = new List<VisualDelegate>();
-		public readonly PageCommands Page = new PageCommands();
+		public readonly IPageCommands Page = new PageCommands();
 		public string DefaultTitle = "";
 		public string ViewPage;
 		public bool IsModal;
@@ -191,11 +196,14 @@ namespace Welririx.UI.Web
 		public Result OpenModalWindow(string path, int width, int height) { SetViewPage(path); IsModal = true; return Result.Success; }
 		public Result OpenModalWindow(string path, int width, int height, string title) { return OpenModalWindow(path, width, height); }
 
+		/// <summary>Shows a fresh view in the container; an applet that loads its containers (InitialLoad(id)) loads it at once.</summary>
 		public Result SwapView(string containerId, string path)
 		{
 			SwappedViews[containerId] = path;
+			bool loads = GetType().GetMethod("InitialLoad", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string) }, null).DeclaringType != typeof(VisualApplet);
+			if (loads) foreach (ControlInfo c in ViewInfo.Controls(path)) { GridState g = VContext.ControlValues[c.ID] as GridState; if (g != null) g.ClearData(); }
 			AppletHost.Register(this, path);
-			return Result.Success;
+			return loads ? RunInitialLoad(containerId) : Result.Success;
 		}
 
 		// ---- children ----

@@ -190,7 +190,7 @@ namespace Welririx.UI.Web.Controls
 		public DataType DataType { get; set; }
 		public bool Key { get; set; }
 		public bool HideAlways { get; set; }
-		public int Width { get; set; }
+		public WC.Unit Width { get; set; }
 		public string Zoom { get; set; }
 		public string ZoomColumn { get; set; }
 		public string ZoomDelegate { get; set; }
@@ -216,7 +216,7 @@ namespace Welririx.UI.Web.Controls
 		public bool CanDelete { get; set; }
 		public GridState State;
 
-		public IEnumerable<GridColumn> Columns { get { return Controls.OfType<GridColumn>(); } }
+		public List<GridColumn> Columns { get { return Controls.OfType<GridColumn>().ToList(); } }
 
 		public object Posted(HttpRequest request)
 		{

@@ -144,7 +144,7 @@ namespace Welririx.UI.Web.Controls
 			});
 			shown.Add(CurrentApplet);
 			foreach (VisualApplet a in shown)
-				foreach (Command cmd in a.Page.Commands)
+				foreach (Command cmd in ((PageCommands)a.Page).Commands)
 				{
 					Control target = FindDeep(owners.FirstOrDefault(o => o.Value == a).Key ?? this, cmd.ControlID);
 					bool on = !(cmd.Value is bool ? !(bool)cmd.Value : string.Equals(Convert.ToString(cmd.Value), "false", StringComparison.OrdinalIgnoreCase));

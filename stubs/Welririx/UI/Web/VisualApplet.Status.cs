@@ -1,0 +1,119 @@
+// Stand-in for the Welririx host framework (see README.md): applet members that the status,
+// milestone and application-information screens call.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using Welririx.Core;
+using Welririx.UI.Web.Controls;
+
+namespace Welririx.UI.Web
+{
+	/// <summary>The applet's context seen as the host's Context (its instance id).</summary>
+	public partial class Context
+	{
+		public string InstanceId;
+		public static explicit operator Context(AppletContext c) { return new Context { InstanceId = c.InstanceId }; }
+	}
+
+	/// <summary>A page of an applet and the business object it shows (for zooming back to it).</summary>
+	public partial class BusObjPageItem
+	{
+		public string Page, Moniker, ComponentId;
+		public BusObjPageItem(string page, string moniker, string componentId) { Page = page; Moniker = moniker; ComponentId = componentId; }
+	}
+
+	public partial class BusObjPageCollection : List<BusObjPageItem> { }
+
+	public partial class CmdSetFocus : Command
+	{
+		public CmdSetFocus(string controlId) : base(controlId, "Focus", true) { }
+	}
+
+	public partial class ComponentList
+	{
+		public T GetById<T>(string id) { return (T)GetByID(id); }
+	}
+
+	public abstract partial class VisualApplet
+	{
+		public virtual Result GetMainBusObjPageCollection(out BusObjPageCollection busObjColl)
+		{
+			busObjColl = new BusObjPageCollection();
+			return Result.Success;
+		}
+
+		/// <summary>A new component of the class that the interface T names (IX gives X).</summary>
+		public T NewComponent<T>()
+		{
+			Type t = typeof(T);
+			return (T)NewComponent(t.Namespace + "." + (t.IsInterface && t.Name.StartsWith("I") ? t.Name.Substring(1) : t.Name));
+		}
+
+		public string LoadLocalString(string id)
+		{
+			string text = null;
+			LoadLocalString(ref text, id);
+			return text;
+		}
+
+		public T GetControlValContaining<T>(string part)
+		{
+			object v = GetControlValueContaining(part);
+			return v is T ? (T)v : (T)Core.Data.Store.ConvertTo(v, typeof(T));
+		}
+	}
+}
+
+namespace Welririx.UI.Web.Controls
+{
+	public partial class GridColumn
+	{
+		public bool UseHTMLEditor { get; set; }
+	}
+
+	/// <summary>Columns of the sub-rows of a grid, joined to the rows by PrimaryColumn.</summary>
+	public partial class GridSubColumnBind : GridColumn
+	{
+		public string PrimaryColumn;
+		public new readonly List<GridColumn> Columns = new List<GridColumn>();
+		public void AddStyleColumn() { }
+	}
+
+	/// <summary>The grid's data calls go to its state, which the applet keeps.</summary>
+	public partial class Grid
+	{
+		private GridState Data { get { return State ?? (State = new GridState(ID, Columns)); } }
+		public DataTable SubDataSource { get { return Data.SubDataSource; } set { Data.SubDataSource = value; } }
+		public Result AddData(DataTable table) { return Data.AddData(table); }
+		public Result SetRowForeground(object rowKey, Color color) { return Data.SetRowForeground(rowKey, color); }
+		public Result SetCellForeground(object rowKey, string columnId, Color color) { return Data.SetCellForeground(rowKey, columnId, color); }
+		public Result SetRowBackground(object rowKey, Color color) { return Result.Success; }
+		public Result SetRowStyle(object rowKey, bool bold, bool italic, bool underline) { return Result.Success; }
+	}
+}
+
+namespace Welririx.Core
+{
+	/// <summary>Casts of loosely typed values.</summary>
+	public static partial class Converter
+	{
+		public static string CastToString(object o) { return o == null ? "" : Convert.ToString(o, System.Globalization.CultureInfo.InvariantCulture); }
+		public static int CastToInt(object o) { return (int)Data.Store.ConvertTo(o, typeof(int)); }
+	}
+
+	public static partial class ServerApplication
+	{
+		public static object NewComponent(Type type, object key = null, object user = null) { return NewComponent(type.FullName, key, user); }
+	}
+}
+
+namespace Welririx.Search
+{
+	public abstract partial class SearchApplet
+	{
+		/// <summary>True when the search shows its results in the window (the stand-in always does).</summary>
+		public bool SearchPerformToWindow { get; set; }
+		protected virtual string PageUrl { get { return ViewPage; } }
+	}
+}
