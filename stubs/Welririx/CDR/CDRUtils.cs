@@ -1,6 +1,5 @@
-// Stand-in for the common CDR code of the host (see README.md): product families, filter-code
-// groups and the checks of a code against the filter codes (table FilterCode of the code tables:
-// ProductFamily, GroupType, Parent, Code).
+// Stand-in for the common CDR code of the host (see README.md): filter-code groups and the
+// checks of a code against the filter codes (table FilterCode: ProductFamily, GroupType, Parent, Code).
 using System;
 using System.Linq;
 using Welririx.Core;
@@ -8,13 +7,6 @@ using Welririx.Core.Data;
 
 namespace Welririx.CDR
 {
-	public enum CDRProductFamily
-	{
-		None = 0, Building = 1, BLD = Building, Planning = 2, PLANNING = Planning, PLN = Planning, PlanningAndDevelopment = Planning,
-		PLANNINGRESULTS = 3, PlanningCondition = 4, Project = 5, PRJ = Project,
-		Case = 6, CE = Case, Licensing = 7, LI = Licensing, TradeLicense = 8, TRN = TradeLicense, Use = 9, USE = Use, AssetManagement = 10
-	}
-
 	/// <summary>A filter-code group: which code (work type, occupancy type) is allowed under which parent code.</summary>
 	public enum CDRFilterCodeGroupType
 	{

@@ -46,7 +46,7 @@ namespace Welririx.CDR
 
 	public enum CDRConstraintsEnum
 	{
-		None = 0, Nothing = None, NA = None, Off = None, OK = None, Enabled, Optional, Required, Mandatory = Required, Enforce = Required,
+		None = 0, Nothing = None, NA = None, Off = None, OK = None, Enabled, Optional, Required, Mandatory = Required, Enforce,
 		DisplayOnly, ReadOnly = DisplayOnly, Restrict, Never, Hidden = Never, NotVisible = Never, Disallowed = Never,
 		ViewHideAction, ViewShowButDisable, AssetControlled, NoOption, WARNING, ERROR
 	}

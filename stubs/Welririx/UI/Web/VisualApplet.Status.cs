@@ -30,11 +30,6 @@ namespace Welririx.UI.Web
 		public CmdSetFocus(string controlId) : base(controlId, "Focus", true) { }
 	}
 
-	public partial class ComponentList
-	{
-		public T GetById<T>(string id) { return (T)GetByID(id); }
-	}
-
 	public abstract partial class VisualApplet
 	{
 		public virtual Result GetMainBusObjPageCollection(out BusObjPageCollection busObjColl)
@@ -42,31 +37,16 @@ namespace Welririx.UI.Web
 			busObjColl = new BusObjPageCollection();
 			return Result.Success;
 		}
-
-		/// <summary>A new component of the class that the interface T names (IX gives X).</summary>
-		public T NewComponent<T>()
-		{
-			Type t = typeof(T);
-			return (T)NewComponent(t.Namespace + "." + (t.IsInterface && t.Name.StartsWith("I") ? t.Name.Substring(1) : t.Name));
-		}
-
-		public string LoadLocalString(string id)
-		{
-			string text = null;
-			LoadLocalString(ref text, id);
-			return text;
-		}
-
-		public T GetControlValContaining<T>(string part)
-		{
-			object v = GetControlValueContaining(part);
-			return v is T ? (T)v : (T)Core.Data.Store.ConvertTo(v, typeof(T));
-		}
 	}
 }
 
 namespace Welririx.UI.Web.Controls
 {
+	public partial class EditBox
+	{
+		public string Value { get { return Text; } set { Text = value; } }
+	}
+
 	public partial class GridColumn
 	{
 		public bool UseHTMLEditor { get; set; }
