@@ -16,7 +16,7 @@ namespace Welririx.CDR.Planning
 	public partial class OccupancyType : Component, IOccupancyType
 	{
 		public int OccupancyTypeKey { get; set; }
-		public string Code { get; set; }
+		public string Code { get; set; } = "";
 		public string Description { get; set; }
 	}
 

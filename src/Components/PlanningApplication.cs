@@ -56,7 +56,7 @@ namespace Welririx.CDR.Planning
 	public partial class StatusCode : Component, IStatusCode
 	{
 		public int StatusCodeKey { get; set; }
-		public string Code { get; set; }
+		public string Code { get; set; } = "";
 		public string Description { get; set; }
 	}
 
@@ -72,7 +72,7 @@ namespace Welririx.CDR.Planning
 	public partial class ProcessState : Component, IProcessState
 	{
 		public int ProcessStateKey { get; set; }
-		public string Code { get; set; }
+		public string Code { get; set; } = "";
 		public string Description { get; set; }
 	}
 

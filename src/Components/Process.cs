@@ -57,13 +57,20 @@ namespace Welririx.CDR.Planning
 		public Result ProcessNextState()
 		{
 			if (PlanningApplicationKey <= 1) return Result.Success;
-			if (!IsLoaded)
-			{
-				Result r = LoadByKey();
-				if (!r.IsSuccess || r.IsNoDataFound) return r;
-			}
+			Result r = LoadByKey();
+			if (!r.IsSuccess || r.IsNoDataFound) return r;
 			bool moved = false;
 			IApplicationProcessState next;
+			if (ProcessState.ProcessStateKey <= 1)
+			{
+				// an application not in the process yet starts at its type's initial milestone
+				object initial = ApplicationProcessState.OfType(ApplicationType.ApplicationTypeKey).FirstOrDefault(s => true.Equals(Store.GetValue(s, "IsInitialProcessState")));
+				if (ApplicationType.ApplicationTypeKey <= 1 || initial == null) return Result.Success;
+				ApplicationProcessState start = new ApplicationProcessState();
+				Store.CopyInto(initial, start);
+				MoveTo(start, "");
+				moved = true;
+			}
 			while (!ProcessState.TransferRequiresApproval && HasStatusChecks() && Failures().Count == 0
 				&& GetNextProcessState(out next).IsSuccess && next != null)
 			{
@@ -101,15 +108,15 @@ namespace Welririx.CDR.Planning
 		}
 
 		/// <summary>
-		/// The status checks of the current milestone, one row each (Status, Title, ItemDescription,
-		/// ItemStatus, Type, Key, DPDesc, ProcessStateKey, AssignedTo, DueDate, Sop, InspRevType,
-		/// SeriesNum, IsPartial): the failed ones, or all of them with bShowAll.
+		/// The status checks of the current milestone, one row each (columns gcStatus, gcTitle,
+		/// gcItemDescription, gcItemStatus, gcType, gcKey, gcDPDesc, gcProcessStateKey, gcAssignedTo,
+		/// gcDueDate, gcSop, gcInspRevType, gcSeriesNum, gcIsPartial): the failed ones, or all with bShowAll.
 		/// </summary>
 		public void CheckApplicationStatus(bool bShowAll, ref DataTable dtStatus, ArrayList caseStatusCodes)
 		{
 			dtStatus = new DataTable("Status");
 			foreach (string c in new[] { "Status", "Title", "ItemDescription", "ItemStatus", "Type", "Key", "DPDesc", "ProcessStateKey", "AssignedTo", "DueDate", "Sop", "InspRevType", "SeriesNum", "IsPartial" })
-				dtStatus.Columns.Add(c, typeof(string));
+				dtStatus.Columns.Add("gc" + c, typeof(string));
 			if (!IsCurrentMilestoneValid())
 			{
 				dtStatus.Rows.Add("Failed", "Milestone", "The milestone " + ProcessState.Code + " is not one of the application type's process.", "Failed", "Formula", "0", "", "1", "", "", "", "", "", "");
@@ -254,11 +261,6 @@ namespace Welririx.CDR.Planning
 		public DateTime ExpireDate { get; set; }
 	}
 
-	public partial interface IStatusCodeCollection : IComponentCollection { }
-
-	[Serializable]
-	public partial class StatusCodeCollection : ComponentCollection<IStatusCode>, IStatusCodeCollection { }
-
 	/// <summary>A status code that applications of a type may have.</summary>
 	public partial interface IStatusCodeLink : IComponent
 	{
@@ -277,12 +279,21 @@ namespace Welririx.CDR.Planning
 	public partial interface IStatusCodeLinkCollection : IComponentCollection { }
 
 	[Serializable]
-	public partial class StatusCodeLinkCollection : ComponentCollection<IStatusCodeLink>, IStatusCodeLinkCollection { }
+	public partial class StatusCodeLinkCollection : ComponentCollection<IStatusCodeLink>, IStatusCodeLinkCollection
+	{
+		public override Result Load()
+		{
+			Clear();
+			AddRange(Store.Find("StatusCodeLink", Where).Select(r => { StatusCodeLink l = new StatusCodeLink(); Store.CopyInto(r, l); return (IStatusCodeLink)l; }));
+			return Count == 0 ? Result.NoDataFound : Result.Success;
+		}
+	}
 
 	public partial interface IProcessState
 	{
 		int Sequence { get; set; }
 		string Comments { get; set; }
+		bool IsInitialProcessState { get; set; }
 		bool IsCompletedProcessState { get; set; }
 		bool TransferRequiresApproval { get; set; }
 		IApplicationType ApplicationType { get; set; }
@@ -298,6 +309,7 @@ namespace Welririx.CDR.Planning
 
 		public int Sequence { get; set; }
 		public string Comments { get; set; }
+		public bool IsInitialProcessState { get; set; }
 		public bool IsCompletedProcessState { get; set; }
 		public bool TransferRequiresApproval { get; set; }
 		public IApplicationType ApplicationType { get; set; } = new ApplicationType();

@@ -82,29 +82,4 @@ namespace Welririx.CDR.Planning
 			return Count == 0 ? Result.NoDataFound : Result.Success;
 		}
 	}
-
-	/// <summary>A constraint: the setting of a control at a milestone.</summary>
-	public partial interface IConstraint : IComponent
-	{
-		CDRConstraintsEnum Setting { get; set; }
-		Result Load(DBOperativeCollection where);
-	}
-
-	[Serializable]
-	public partial class Constraint : Component, IConstraint
-	{
-		public int ConstraintKey { get; set; }
-		public CDRConstraintControlEnum ConstraintControlType { get; set; }
-		public IProcessState Milestone { get; set; } = new ProcessState();
-		public CDRConstraintsEnum Setting { get; set; }
-
-		/// <summary>Loads the first constraint that meets the criteria.</summary>
-		public Result Load(DBOperativeCollection where)
-		{
-			object row = Store.Find(TableName, where).FirstOrDefault();
-			if (row == null) return Result.NoDataFound;
-			Store.CopyInto(row, this);
-			return Result.Success;
-		}
-	}
 }

@@ -1,5 +1,4 @@
-// Stand-in for the host's common CDR components (see README.md): filter code groups, the
-// common application record, fees and application group links, as the Planning search applets call them.
+// Stand-in for the host's common CDR components (see README.md): the common application record, fees and application group links, as the Planning search applets call them.
 using System;
 using System.Linq;
 using Welririx.Core;
@@ -8,12 +7,6 @@ using Welririx.Core.Data;
 
 namespace Welririx.CDR
 {
-	public enum CDRFilterCodeGroupType
-	{
-		ApplicationTypeAndWorkType, WORK_TYPE = ApplicationTypeAndWorkType, WorkTypeAndOccupancyType, OCCUPANCY_TYPE = WorkTypeAndOccupancyType,
-		AppTypeAndOccupancyType, WorkType, OccupancyType, OccupancyClass
-	}
-
 	/// <summary>The common record of an application of any CDR product.</summary>
 	public partial interface IApplication : IComponent
 	{

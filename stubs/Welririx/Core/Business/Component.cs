@@ -54,12 +54,7 @@ namespace Welririx.Core.Business
 			get { object k = FieldValue(KeyField); return k != null && Convert.ToInt64(k) > 0; }
 		}
 
-		[NonSerialized] private bool loaded;
-
-		/// <summary>True once the component was found in the store (or saved).</summary>
-		public bool IsLoaded { get { return loaded; } }
-
-		protected Result Loaded(bool found) { loaded = found; return found ? Result.Success : Result.NoDataFound; }
+		protected static Result Loaded(bool found) { return found ? Result.Success : Result.NoDataFound; }
 
 		public virtual Result LoadByKey()
 		{
@@ -79,23 +74,12 @@ namespace Welririx.Core.Business
 			return Loaded(row != null);
 		}
 
-		/// <summary>Empties the component: every field as a new one has it.</summary>
-		public virtual Result Clear()
-		{
-			UserContext u = user;
-			Store.CopyInto(Activator.CreateInstance(GetType()), this);
-			user = u;
-			loaded = false;
-			return Result.Success;
-		}
-
 		public virtual Result Load() { return HasKey ? LoadByKey() : LoadByID(); }
 
 		public virtual Result Save()
 		{
 			if (!HasKey) Store.SetValue(this, KeyField, Store.NextKey(TableName));
 			Store.Save(TableName, KeyField, this);
-			loaded = true;
 			return Result.Success;
 		}
 

@@ -10,11 +10,11 @@ namespace Welririx.UI.Web
 	/// <summary>The context an applet is reached through: its page, instance id, type name and data.</summary>
 	public partial class VisualContext
 	{
-		public PageCommands Page;
+		public IPageCommands Page;
 		public string AppletID;
 		public string Moniker;
 		public Hashtable Data;
-		public VisualContext(object httpContext, PageCommands page, object parent, string appletId, string moniker, Hashtable data)
+		public VisualContext(object httpContext, IPageCommands page, object parent, string appletId, string moniker, Hashtable data)
 		{
 			Page = page; AppletID = appletId; Moniker = moniker; Data = data;
 		}
@@ -27,13 +27,13 @@ namespace Welririx.UI.Web
 
 	public abstract partial class VisualApplet
 	{
-		protected VisualApplet() { Page.Owner = this; }
+		protected VisualApplet() { ((PageCommands)Page).Owner = this; }
 
 		/// <summary>The applet of the context's instance id, in the session of the context's page.</summary>
 		public static Result GetAppletInstance(out VisualApplet applet, VisualContext context)
 		{
 			applet = null;
-			VisualApplet owner = context == null || context.Page == null ? null : context.Page.Owner;
+			VisualApplet owner = context == null || context.Page == null ? null : ((PageCommands)context.Page).Owner;
 			if (owner == null || context.AppletID == null || !owner.VContext.Session.Applets.TryGetValue(context.AppletID, out applet)) return Result.NoDataFound;
 			return Result.Success;
 		}

@@ -25,13 +25,11 @@ namespace Welririx.UI.Web
 
 	public partial class BusObjPageCollection : List<BusObjPageItem> { }
 
-	public partial class CmdSetFocus : Command
-	{
-		public CmdSetFocus(string controlId) : base(controlId, "Focus", true) { }
-	}
-
 	public abstract partial class VisualApplet
 	{
+		/// <summary>The navigation bar's Close: closes the applet, back to the screen that opened it.</summary>
+		public Result OnNavigationClose() { return CloseView(); }
+
 		public virtual Result GetMainBusObjPageCollection(out BusObjPageCollection busObjColl)
 		{
 			busObjColl = new BusObjPageCollection();
@@ -75,10 +73,8 @@ namespace Welririx.UI.Web.Controls
 
 namespace Welririx.Core
 {
-	/// <summary>Casts of loosely typed values.</summary>
 	public static partial class Converter
 	{
-		public static string CastToString(object o) { return o == null ? "" : Convert.ToString(o, System.Globalization.CultureInfo.InvariantCulture); }
 		public static int CastToInt(object o) { return (int)Data.Store.ConvertTo(o, typeof(int)); }
 	}
 

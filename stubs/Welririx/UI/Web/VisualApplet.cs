@@ -82,7 +82,8 @@ namespace Welririx.UI.Web
 		// ---- lifecycle, overridden by applets ----
 		protected virtual Result SetDefaultValues() { return Result.Success; }
 		protected virtual Result InitialLoad() { return Result.Success; }
-		protected virtual Result InitialLoad(string id) { return InitialLoad(); }
+		protected virtual Result InitialLoad(string id) { return id != null && id == swapLoading ? Result.Success : InitialLoad(); }
+		private string swapLoading;
 		public virtual Result InitView() { return Result.Success; }
 		public virtual Result InitView(object key) { return InitView(); }
 		protected virtual void CleanUpStateSettings() { }
@@ -208,7 +209,10 @@ namespace Welririx.UI.Web
 			bool loads = GetType().GetMethod("InitialLoad", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string) }, null).DeclaringType != typeof(VisualApplet);
 			if (loads) foreach (ControlInfo c in ViewInfo.Controls(path)) { GridState g = VContext.ControlValues[c.ID] as GridState; if (g != null) g.ClearData(); }
 			AppletHost.Register(this, path);
-			return loads ? RunInitialLoad(containerId) : Result.Success;
+			if (!loads) return Result.Success;
+			swapLoading = containerId;
+			try { return RunInitialLoad(containerId); }
+			finally { swapLoading = null; }
 		}
 
 		// ---- children ----

@@ -1,0 +1,11 @@
+<%@ Control Language="C#" Inherits="System.Web.UI.UserControl" %>
+<!-- Stand-in (see README.md) for the Planning status-code popup that this code drop does not hold. -->
+<h2>Status Codes</h2>
+<p><wx:EditBox id="ebStatusCode" Caption="Status" Bind="StatusCodeLink.StatusCode.Code" runat="server" />
+<wx:Button id="button1" Text="Search" Event="OnSearch" runat="server" />
+<wx:Button id="button3" Text="Cancel" Event="OnCancel" runat="server" /></p>
+<wx:Grid id="gdSearch" Caption="Status codes" Event="OnSelect" EventText="Select" runat="server">
+<wx:GridColumn id="gcStatusCode" Bind="StatusCodeLink.StatusCode.Code" Header="Status" Key="true" runat="server" />
+<wx:GridColumn id="gcDescription" Bind="StatusCodeLink.StatusCode.Description" Header="Description" runat="server" />
+<wx:GridColumn id="gcApplType" Bind="StatusCodeLink.PlanTypeKey.ApplicationType" Header="Type" runat="server" />
+</wx:Grid>
