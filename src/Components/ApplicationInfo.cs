@@ -5,36 +5,14 @@ using Welririx.Core.Business;
 
 namespace Welririx.CDR.Planning
 {
-	/// <summary>An occupancy type of the code tables, found by its code.</summary>
-	public partial interface IOccupancyType : IComponent
-	{
-		string Code { get; set; }
-		string Description { get; set; }
-	}
-
-	[Serializable]
-	public partial class OccupancyType : Component, IOccupancyType
-	{
-		public int OccupancyTypeKey { get; set; }
-		public string Code { get; set; } = "";
-		public string Description { get; set; }
-	}
-
 	public partial interface IPlanningApplication
 	{
-		IOccupancyType OccupancyType { get; set; }
-		/// <summary>The description of the work (planning).</summary>
-		string Comments { get; set; }
 		Result UpdateApplication();
 		Result UpdateMultipleApplications(ref ArrayList keys);
 	}
 
 	public partial class PlanningApplication
 	{
-		private IOccupancyType occupancyType = new OccupancyType();
-		public IOccupancyType OccupancyType { get { return occupancyType; } set { occupancyType = value; } }
-		public string Comments { get; set; } = "";
-
 		/// <summary>
 		/// Saves the application information: the codes must be known, and a field that a constraint
 		/// of the milestone makes display-only (or hides) can't change, one it makes mandatory can't be empty.

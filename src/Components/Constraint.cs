@@ -15,7 +15,6 @@ namespace Welririx.CDR.Planning
 		CDRConstraintControlEnum ConstraintControlType { get; set; }
 		CDRConstraintsEnum Setting { get; set; }
 		IProcessState Milestone { get; set; }
-		IApplicationType ApplicationTypeKey { get; set; }
 		Result Load(DBOperativeCollection where);
 	}
 
@@ -26,7 +25,6 @@ namespace Welririx.CDR.Planning
 		public CDRConstraintControlEnum ConstraintControlType { get; set; }
 		public CDRConstraintsEnum Setting { get; set; }
 		public IProcessState Milestone { get; set; } = new ProcessState();
-		public IApplicationType ApplicationTypeKey { get; set; } = new ApplicationType();
 
 		/// <summary>The constraint on the field at the milestone; None when there is none.</summary>
 		public static CDRConstraintsEnum At(int processStateKey, CDRConstraintControlEnum field)

@@ -18,7 +18,6 @@ namespace Welririx.CDR.Planning
 
 	public partial interface IPlanningApplication
 	{
-		bool ProcessCollectionsRecursively { get; set; }
 		Result GetNextProcessState(out IApplicationProcessState nextState);
 		Result ProcessNextState();
 		Result ProcessNextState(ISupervisorApproval approval);
@@ -36,8 +35,6 @@ namespace Welririx.CDR.Planning
 	/// </summary>
 	public partial class PlanningApplication
 	{
-		public bool ProcessCollectionsRecursively { get; set; }
-
 		/// <summary>The milestone after the current one in the process of the application's type; null at the end.</summary>
 		public Result GetNextProcessState(out IApplicationProcessState nextState)
 		{
@@ -63,12 +60,7 @@ namespace Welririx.CDR.Planning
 			IApplicationProcessState next;
 			if (ProcessState.ProcessStateKey <= 1)
 			{
-				// an application not in the process yet starts at its type's initial milestone
-				object initial = ApplicationProcessState.OfType(ApplicationType.ApplicationTypeKey).FirstOrDefault(s => true.Equals(Store.GetValue(s, "IsInitialProcessState")));
-				if (ApplicationType.ApplicationTypeKey <= 1 || initial == null) return Result.Success;
-				ApplicationProcessState start = new ApplicationProcessState();
-				Store.CopyInto(initial, start);
-				MoveTo(start, "");
+				if (!StartProcess()) return Result.Success;
 				moved = true;
 			}
 			while (!ProcessState.TransferRequiresApproval && HasStatusChecks() && Failures().Count == 0
@@ -78,6 +70,18 @@ namespace Welririx.CDR.Planning
 				moved = true;
 			}
 			return moved ? Save() : Result.Success;
+		}
+
+		/// <summary>Puts an application not in the process yet at its type's initial milestone, with its status; false when the type has none.</summary>
+		internal bool StartProcess()
+		{
+			object initial = ApplicationType.ApplicationTypeKey <= 1 ? null
+				: ApplicationProcessState.OfType(ApplicationType.ApplicationTypeKey).FirstOrDefault(s => true.Equals(Store.GetValue(s, "IsInitialProcessState")));
+			if (initial == null) return false;
+			ApplicationProcessState start = new ApplicationProcessState();
+			Store.CopyInto(initial, start);
+			MoveTo(start, "");
+			return true;
 		}
 
 		/// <summary>Records the supervisor's approval and moves the application to its next milestone, whatever holds it.</summary>
@@ -293,7 +297,6 @@ namespace Welririx.CDR.Planning
 	{
 		int Sequence { get; set; }
 		string Comments { get; set; }
-		bool IsInitialProcessState { get; set; }
 		bool IsCompletedProcessState { get; set; }
 		bool TransferRequiresApproval { get; set; }
 		IApplicationType ApplicationType { get; set; }
@@ -309,7 +312,6 @@ namespace Welririx.CDR.Planning
 
 		public int Sequence { get; set; }
 		public string Comments { get; set; }
-		public bool IsInitialProcessState { get; set; }
 		public bool IsCompletedProcessState { get; set; }
 		public bool TransferRequiresApproval { get; set; }
 		public IApplicationType ApplicationType { get; set; } = new ApplicationType();

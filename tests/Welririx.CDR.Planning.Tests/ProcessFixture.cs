@@ -4,8 +4,6 @@ using Welririx.Core;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Welririx.CDR.Planning.Tests
 {
 	/// <summary>Applications as J1 saves them (type, applicant, site, description), put in their type's process.</summary>

@@ -3,6 +3,7 @@
 using System;
 using System.Linq;
 using Welririx.Core;
+using Welririx.UI.Web.Events;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 
@@ -29,7 +30,7 @@ namespace Welririx.CDR
 		protected Result UpdateAccountKey(ICommonApplication application) { return Result.Success; }
 
 		/// <summary>Validates the embedded child applets (address, asset); all valid answers Information.</summary>
-		protected Result ValidateChildApplets()
+		protected new Result ValidateChildApplets()
 		{
 			Result r = new Result(0, ResultSeverity.Information, "");
 			foreach (VisualDelegate d in ChildDelegates.ToArray())

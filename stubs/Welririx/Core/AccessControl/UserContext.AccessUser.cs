@@ -17,25 +17,13 @@ namespace Welririx.Core.AccessControl
 
 namespace Welririx.Core
 {
-	public partial class UserContext : IAccessUser
+	public partial class UserContext : Business.Component, IAccessUser
 	{
 		string IAccessUser.UserName { get { return UserName; } set { UserName = value; } }
 		Result IAccessUser.ComparePassword(string password, ref bool same) { same = false; return Result.Success; }
 		bool IAccessUser.HaveAccRight(string path) { return true; }
-		Result Business.IReadOnlyComponent.Load() { return Result.Success; }
-		Result Business.IComponent.LoadByKey() { return Result.Success; }
-		Result Business.IComponent.LoadByID() { return Result.Success; }
-		Result Business.IComponent.Save() { return Result.Success; }
-		Result Business.IComponent.Delete() { return Result.Success; }
-		bool Business.IComponent.IsLoaded { get { return true; } }
-		Result Business.IComponent.Clear() { return Result.Success; }
-	}
-}
+		public override Result Load() { return Result.Success; }
 
-namespace Welririx.Core
-{
-	public partial class UserContext
-	{
 		/// <summary>The signed-in user has every access right.</summary>
 		public bool HaveAccRight(string path, string path2) { return true; }
 	}

@@ -9,8 +9,9 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
 
-namespace Welririx.UI.Web
+namespace Welririx.UI.Web.Events
 {
 	public delegate Result EventProc(params object[] args);
 
@@ -24,7 +25,10 @@ namespace Welririx.UI.Web
 		public string AppletID { get { VisualApplet a = Target as VisualApplet; return a == null ? "" : a.InstanceId; } }
 		public Result Invoke(params object[] args) { return proc == null ? Result.Success : proc(args) ?? Result.Success; }
 	}
+}
 
+namespace Welririx.UI.Web
+{
 	/// <summary>The components of an applet, by id.</summary>
 	public partial class ComponentList : IEnumerable<object>
 	{
@@ -185,7 +189,17 @@ namespace Welririx.UI.Web
 		public static Result Post(VisualApplet applet, IDictionary values, string eventName, string sourceId = null, params object[] args)
 		{
 			applet.Messages.Clear();
+			Dictionary<string, object> checks = applet.Declared.Values.Where(c => c.Tag == "CheckBox" && (c["Event"] ?? c["DeselectEvent"]) != null).ToDictionary(c => c.ID, c => applet.GetControlValue(c.ID));
 			Dictionary<string, object> posted = Apply(applet, values);
+			// a check box the user ticked raises its Event, one cleared its DeselectEvent
+			foreach (KeyValuePair<string, object> c in checks)
+			{
+				object now = applet.GetControlValue(c.Key);
+				string e = now is bool && !now.Equals(c.Value) ? applet.Declared[c.Key][(bool)now ? "Event" : "DeselectEvent"] : null;
+				if (e == null) continue;
+				applet.VContext.SourceID = c.Key;
+				Invoke(applet, e);
+			}
 			applet.VContext.SourceID = sourceId ?? "";
 			Result r = Result.Success;
 			if (!string.IsNullOrEmpty(eventName))
@@ -274,7 +288,8 @@ namespace Welririx.UI.Web
 		public static object BoundValue(VisualApplet applet, string bind)
 		{
 			int dot = bind.IndexOf('.');
-			object comp = dot < 0 ? null : applet.CompList.GetByID(bind.Substring(0, dot));
+			if (dot < 0) return applet.CompList.GetByID(bind); // the component itself (a collection a grid shows)
+			object comp = applet.CompList.GetByID(bind.Substring(0, dot));
 			return comp == null ? null : Store.GetPath(comp, bind.Substring(dot + 1));
 		}
 

@@ -46,16 +46,18 @@ namespace Welririx.UI.Web
 				List<ControlInfo> list;
 				if (Cache.TryGetValue(file, out list)) return list;
 				list = new List<ControlInfo>();
-				ControlInfo grid = null;
+				ControlInfo grid = null, template = null;
 				foreach (Match m in Tag.Matches(File.ReadAllText(file)))
 				{
-					if (m.Groups[1].Value == "/") { if (m.Groups[2].Value == "Grid") grid = null; continue; }
+					if (m.Groups[1].Value == "/") { if (m.Groups[2].Value == "Grid") grid = null; if (m.Groups[2].Value == "TextTemplate") template = null; continue; }
 					ControlInfo c = new ControlInfo { Tag = m.Groups[2].Value };
 					foreach (Match a in Attr.Matches(m.Groups[3].Value)) c.Attributes[a.Groups[1].Value] = a.Groups[2].Value;
 					c.ID = c["id"];
 					if (c.Tag == "GridColumn" && grid != null) grid.Columns.Add(c);
 					else if (c.ID != null) list.Add(c);
+					if (c.Tag == "Label" && template != null) template.Columns.Add(c);
 					if (c.Tag == "Grid" && m.Groups[4].Value != "/") grid = c;
+					if (c.Tag == "TextTemplate" && m.Groups[4].Value != "/") template = c;
 				}
 				Cache[file] = list;
 				return list;

@@ -9,13 +9,6 @@ using Welririx.UI.Web.Controls;
 
 namespace Welririx.UI.Web
 {
-	/// <summary>The applet's context seen as the host's Context (its instance id).</summary>
-	public partial class Context
-	{
-		public string InstanceId;
-		public static explicit operator Context(AppletContext c) { return new Context { InstanceId = c.InstanceId }; }
-	}
-
 	/// <summary>A page of an applet and the business object it shows (for zooming back to it).</summary>
 	public partial class BusObjPageItem
 	{
@@ -61,11 +54,9 @@ namespace Welririx.UI.Web.Controls
 	/// <summary>The grid's data calls go to its state, which the applet keeps.</summary>
 	public partial class Grid
 	{
-		private GridState Data { get { return State ?? (State = new GridState(ID, Columns)); } }
-		public DataTable SubDataSource { get { return Data.SubDataSource; } set { Data.SubDataSource = value; } }
-		public Result AddData(DataTable table) { return Data.AddData(table); }
-		public Result SetRowForeground(object rowKey, Color color) { return Data.SetRowForeground(rowKey, color); }
-		public Result SetCellForeground(object rowKey, string columnId, Color color) { return Data.SetCellForeground(rowKey, columnId, color); }
+		public DataTable SubDataSource { get { return RowState.SubDataSource; } set { RowState.SubDataSource = value; } }
+		public Result SetRowForeground(object rowKey, Color color) { return RowState.SetRowForeground(rowKey, color); }
+		public Result SetCellForeground(object rowKey, string columnId, Color color) { return RowState.SetCellForeground(rowKey, columnId, color); }
 		public Result SetRowBackground(object rowKey, Color color) { return Result.Success; }
 		public Result SetRowStyle(object rowKey, bool bold, bool italic, bool underline) { return Result.Success; }
 	}

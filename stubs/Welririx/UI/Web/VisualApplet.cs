@@ -8,6 +8,7 @@ using System.Reflection;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
 
 namespace Welririx.UI.Web
 {
@@ -32,15 +33,18 @@ namespace Welririx.UI.Web
 		public VisualApplet Target;
 	}
 
-	/// <summary>Queues client-side commands for the applet's current view.</summary>
+	/// <summary>The applet's page as the applet sees it: commands queued for its view.</summary>
 	public partial interface IPageCommands
 	{
+		CommandList Commands { get; }
 		Result AddCommand(Command cmd);
 	}
 
+	/// <summary>Queues client-side commands for the applet's current view.</summary>
 	public partial class PageCommands : IPageCommands
 	{
-		internal readonly List<Command> Commands = new List<Command>();
+		private readonly CommandList commands = new CommandList();
+		public CommandList Commands { get { return commands; } }
 		public Result AddCommand(Command cmd) { Commands.Add(cmd); return Result.Success; }
 	}
 
@@ -90,6 +94,18 @@ namespace Welririx.UI.Web
 		protected virtual void SaveStateSettings(bool final) { }
 		protected virtual Result RetrieveStateSettings() { return Result.Success; }
 		public virtual Result CleanUp() { CleanUpStateSettings(); return Result.Success; }
+		/// <summary>Validates the embedded child applets.</summary>
+		protected Result ValidateChildApplets()
+		{
+			Result r = Result.Success;
+			foreach (VisualDelegate d in ChildDelegates.ToArray())
+			{
+				Result c = CallChildApplet(d, "OnValidate");
+				if (!c.IsSuccess) r += c;
+			}
+			return r;
+		}
+
 		public virtual Result OnValidate() { return ValidatePageControls() ? Result.Success : new Result(1, ResultSeverity.Error, "Invalid page controls"); }
 
 		internal Result RunSetDefaultValues() { return SetDefaultValues(); }
@@ -152,7 +168,8 @@ namespace Welririx.UI.Web
 
 		public System.Web.UI.Control FindControl(string id)
 		{
-			return LiveView == null ? null : Welririx.UI.Web.Controls.Page.FindDeep(LiveView, id);
+			System.Web.UI.Control c = LiveView == null ? null : Welririx.UI.Web.Controls.Page.FindDeep(LiveView, id);
+			return c ?? DeclaredControl(id);
 		}
 
 		/// <summary>True when every required control of the view has a value; marks the empty ones.</summary>
@@ -279,6 +296,7 @@ namespace Welririx.UI.Web
 	/// <summary>An applet with a page of its own.</summary>
 	public abstract partial class ChildVisualApplet : VisualApplet
 	{
+		protected virtual string PageUrl { get { return ViewPage; } }
 	}
 
 	/// <summary>An applet whose view is embedded in a UserControlContainer of another view.</summary>

@@ -52,6 +52,7 @@ namespace Welririx.UI.Web.Controls
 				return;
 			}
 			CurrentApplet = applet;
+			applet.LiveView = this;
 			LoadContainers(this, applet);
 			if (Request.Form["__wxpost"] != null)
 			{
@@ -98,6 +99,8 @@ namespace Welririx.UI.Web.Controls
 				VisualApplet inner = owner;
 				string path = ucc.Src;
 				if (ucc.ID == "wxView") path = owner.ViewPage;
+				TabPage tab = ucc as TabPage;
+				if (tab != null && !owner.SwappedViews.ContainsKey(ucc.ID)) tab.Show(owner);
 				VisualDelegate child = owner.ChildDelegates.FirstOrDefault(d => d.Target.ContainerID != null && (d.Target.ContainerID == ucc.ID || d.Target.ContainerID.EndsWith(ucc.ID)));
 				string swapped = owner.SwappedViews.Keys.FirstOrDefault(k => k == ucc.ID || k.EndsWith(ucc.ID));
 				if (child != null) { inner = child.Target; path = inner.ViewPage; }
@@ -154,7 +157,7 @@ namespace Welririx.UI.Web.Controls
 					else if (target is System.Web.UI.WebControls.WebControl && cmd.Attribute.Equals("disabled", StringComparison.OrdinalIgnoreCase)) ((System.Web.UI.WebControls.WebControl)target).Enabled = !on;
 				}
 			Control form = Form ?? (Control)this;
-			string messages = string.Join("", shown.SelectMany(a => a.Messages).Select(m => "<li>" + (m.Key == null ? "" : "<b>" + HttpUtility.HtmlEncode(m.Key) + "</b>: ") + HttpUtility.HtmlEncode(m.Value) + "</li>"));
+			string messages = string.Join("", shown.SelectMany(a => a.Messages).Select(m => "<li>" + (m.Key == null ? "" : "<b>" + HttpUtility.HtmlEncode(m.Key) + "</b>: ") + HttpUtility.HtmlEncode(m.Value) + "</li>").Concat(shown.Select(a => a.QuestionHtml())));
 			form.Controls.AddAt(0, new LiteralControl((HasHeader && !string.IsNullOrEmpty(HeaderTitle) ? "<h1>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h1>" : "")
 				+ "<p class=\"wx-nav\"><a href=\"" + ResolveUrl("~/Default.aspx") + "\">Start page</a></p>"
 				+ (messages.Length > 0 ? "<ul class=\"wx-messages\">" + messages + "</ul>" : "")

@@ -1,0 +1,111 @@
+using System.Linq;
+using Welririx.Core;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Xunit;
+
+namespace Welririx.CDR.Planning.Tests
+{
+	public class PlanCopiesTests
+	{
+		private static PlanningApplication SavedApplication()
+		{
+			PlanningApplication app = new PlanningApplication { ApplicationNumber = "PA-8" };
+			app.Save();
+			return app;
+		}
+
+		/// <summary>Shows the applet's grid as a page does, then the user checks the rows and raises the event.</summary>
+		private static Result PostRows(VisualApplet applet, string eventName, string rows, params string[] idsAndValues)
+		{
+			AppletHost.DisplayValue(applet, "gPlanCopy");
+			return Host.Post(applet, eventName, new[] { "gPlanCopy", rows }.Concat(idsAndValues).ToArray());
+		}
+
+		private static Result RowEvent(VisualApplet applet, string eventName, string arg)
+		{
+			AppletHost.DisplayValue(applet, "gPlanCopy");
+			return AppletHost.Post(applet, null, eventName, "gPlanCopy", arg);
+		}
+
+		private static string[] Log(Host host, VisualApplet status, string row)
+		{
+			RowEvent(status, "OnLogHistory", row);
+			VisualApplet log = host.Top;
+			string[] actions = ((PlanCopyLogCollection)log.CompList.GetByID("PlanCopyLog")).Cast<PlanCopyLog>().Select(l => l.Action + " " + l.Location + " " + l.Comments).ToArray();
+			Host.Post(log, "OnClosePlanCopyLog");
+			return actions;
+		}
+
+		[Fact]
+		public void CopiesAreAddedADuplicateAsksFirstOneIsEditedOneDeletedAndTheLogListsTheChanges()
+		{
+			Host host = new Host();
+			PlanningApplication app = SavedApplication();
+			VisualApplet status = host.Start("Welririx.CDR.Planning.PlanPlanCopyStatusApplet", app);
+
+			Host.Post(status, "OnAddPlanCopy");
+			Host.Post(host.Top, "OnSavePlanCopy", "ebNumCopies", "2", "ebCopyId", "A", "ebVersion", "1", "ebType", "FULL", "ebLocation", "OFFICE");
+			Assert.Same(status, host.Top);
+			Assert.Equal(new[] { 1, 2 }, app.PlanCopies.Cast<IPlanCopy>().Select(c => c.CopyNumber));
+
+			Host.Post(status, "OnAddPlanCopy");
+			VisualApplet add = host.Top;
+			Host.Post(add, "OnSavePlanCopy", "ebNumCopies", "1", "ebCopyId", "A", "ebVersion", "1", "ebType", "FULL", "ebLocation", "OFFICE");
+			Assert.Contains(add.Messages, m => m.Value.StartsWith("Existing Plan Copy already exists"));
+			Assert.Equal(2, app.PlanCopies.Count);
+			AppletHost.Post(add, null, "OnMessageBoxAnswer", null, "Yes");
+			Assert.Equal(new[] { 1, 2, 3 }, app.PlanCopies.Cast<IPlanCopy>().Select(c => c.CopyNumber));
+
+			VisualApplet edit = host.Start("Welririx.CDR.Planning.PlanPlanCopyEditApplet", app);
+			PostRows(edit, "OnSelectGrid", "0");
+			Assert.Equal("OFFICE", edit.GetControlValue("ebLocation"));
+			PostRows(edit, "OnSavePlanCopy", "0", "ebCopyId", "A", "ebVersion", "2", "ebType", "FULL", "ebCopyNo", "1", "ebLocation", "ENG");
+			IPlanCopy first = app.PlanCopies.Cast<IPlanCopy>().First(c => c.CopyNumber == 1);
+			Assert.Equal("2", first.Version);
+			Assert.Equal("ENG", first.CurrentLocation.Code);
+
+			RowEvent(status, "OnDeletePlanCopy", "d1");
+			Assert.Equal(new[] { 1, 3 }, app.PlanCopies.Cast<IPlanCopy>().Select(c => c.CopyNumber));
+			PlanningApplication stored = new PlanningApplication { PlanningApplicationKey = app.PlanningApplicationKey };
+			stored.LoadByKey();
+			Assert.Equal(new[] { "2", "1" }, stored.PlanCopies.Cast<IPlanCopy>().Select(c => c.Version));
+
+			Assert.Equal(new[] { "Added OFFICE ", "Updated ENG " }, Log(host, status, "0"));
+		}
+
+		[Fact]
+		public void CopiesGoToTheApplicantAndAnOutsourceAndComeBackAndTheLogSaysSo()
+		{
+			Host host = new Host();
+			PlanningApplication app = SavedApplication();
+			Host.Post(host.Start("Welririx.CDR.Planning.PlanPlanCopyAddApplet", app), "OnSavePlanCopy", "ebNumCopies", "2", "ebType", "SITE", "ebLocation", "OFFICE");
+			IPlanCopy[] copies = app.PlanCopies.Cast<IPlanCopy>().ToArray();
+
+			VisualApplet applicantOut = host.Start("Welririx.CDR.Planning.PlanPlanCopyApplicantCheckOutApplet", app);
+			PostRows(applicantOut, "OnSavePlanCopy", "0", "ebLocation", "APPLICANT", "htmlComments", "picked up");
+			Assert.Null(host.Top);
+			Assert.Equal(CopyStatus.Applicant, copies[0].CopyStatus);
+			Assert.Equal("OFFICE", copies[1].CurrentLocation.Code);
+
+			VisualApplet outsourceOut = host.Start("Welririx.CDR.Planning.PlanPlanCopyOutsourceCheckOutApplet", app);
+			Assert.Equal(new[] { 2 }, ((IPlanCopyCollection)outsourceOut.CompList.GetByID("PlanCopies")).Cast<IPlanCopy>().Select(c => c.CopyNumber));
+			Result refused = PostRows(outsourceOut, "OnSavePlanCopy", "0", "ebLocation", "NOWHERE");
+			Assert.Equal("The location NOWHERE is not a plan copy location or reviewer.", refused.Description);
+			PlanCopy kept = new PlanCopy { PlanCopyKey = copies[1].PlanCopyKey };
+			kept.LoadByKey();
+			Assert.Equal(CopyStatus.CheckedIn, copies[1].CopyStatus);
+			Assert.Equal("OFFICE", kept.CurrentLocation.Code);
+			PostRows(outsourceOut, "OnSavePlanCopy", "0", "ebLocation", "OUTSOURCE");
+			Assert.Equal(CopyStatus.OutSource, copies[1].CopyStatus);
+
+			PostRows(host.Start("Welririx.CDR.Planning.PlanPlanCopyApplicantCheckInApplet", app), "OnSavePlanCopy", "0", "ebLocation", "OFFICE");
+			PostRows(host.Start("Welririx.CDR.Planning.PlanPlanCopyOutsourceCheckInApplet", app), "OnSavePlanCopy", "0", "ebLocation", "COUNTER");
+			Assert.Equal(new[] { "OFFICE", "COUNTER" }, copies.Select(c => c.CurrentLocation.Code));
+			Assert.True(copies.All(c => c.CopyStatus == CopyStatus.CheckedIn));
+
+			VisualApplet status = host.Start("Welririx.CDR.Planning.PlanPlanCopyStatusApplet", app);
+			Assert.Equal(new[] { "Added OFFICE ", "Checked out to applicant APPLICANT picked up", "Checked in OFFICE " }, Log(host, status, "0"));
+		}
+	}
+}
