@@ -34,25 +34,6 @@ namespace Welririx.CDR
 		Asset = 4, PRIMARYASSET = Asset, Street, LikePrimaryParcel, LikePrimaryProperty, PrimarySiteInfoOnly
 	}
 
-	public enum CDRConstraintControlEnum
-	{
-		View_Applicants, Applicant, LinkPrimaryApplicant, PLANNINGCHANGEAPPLICANT, Primary, PrimarySite, Associated, AssocSite, LinkedSite, Site,
-		AssetViewer, UseAssetManagement, ActualValue, ApplicationBuildingArea, ApplicationComments, ApplicationDeclaredValuation,
-		ApplicationNumberOfPages, ApplicationNumberOfPlans, ApplicationOccupancyType, ApplicationPriority, ApplicationWorkType,
-		CalculatedValuation, DeclaredValuation, DescriptionOfPlanning, DescriptionOfWorkCondition, IntakePriorityScore,
-		MaximumNumberOfPages, MaximumNumberOfPlans, MaximumOccupancyType, MaximumWorkType, NumberOfPages, NumberOfPlans,
-		OccupancyType, PdMdRmAp, Priority, SetFixedFee, SetMinimumFee, SqrFootage, WorkType
-	}
-
-	public enum CDRConstraintsEnum
-	{
-		None = 0, NA = None, Off = None, OK = None, Enabled, Optional, Required, Mandatory = Required, Enforce = Required,
-		DisplayOnly, ReadOnly = DisplayOnly, Restrict, Never, Hidden = Never, NotVisible = Never, Disallowed = Never,
-		ViewHideAction, ViewShowButDisable, AssetControlled, NoOption, WARNING, ERROR,
-		/// <summary>The control is not shown at all (NA, no constraint set, is not Nothing).</summary>
-		Nothing
-	}
-
 	public static class ResultCodes
 	{
 		public const long RequiresConfirmation = 2290971L;
