@@ -64,5 +64,22 @@ namespace Welririx.CDR.Planning.Tests
 			Result r = AppletHost.Post(search, null, "OnZoom", "gdSearch", "0");
 			Assert.Contains("PlanApplicationViewerApplet", r.Description + host.Top.Moniker);
 		}
+	
+		[Fact]
+		public void AssociatedSitesOnlyLeavesOutAnApplicationFoundByItsOwnAddress()
+		{
+			Host host = new Host();
+			Save("PA-1", "SUB", "Oak Street", "Smith", PlanningApplicantType.Individual);
+			PlanningApplication a = new PlanningApplication { ApplicationNumber = "PA-2" };
+			a.AssociatedProperties.Add(new AssociatedProperty { Address = new Welririx.Property.Address { StreetName = "Oak Avenue" } });
+			a.Save();
+			VisualApplet search = host.Start("Welririx.CDR.Planning.SearchPlanApplicationsApplet");
+			Host.Post(search.FindChild("Welririx.Property.AddressSearchApplet").Target, null, "ebStreetName", "Oak");
+
+			Host.Post(search, "OnSearch", "ddbLocationType", "Y");
+			Assert.Equal(new[] { "PA-1", "PA-2" }, Listed(search));
+			Host.Post(search, "OnSearch", "ddbLocationType", "N");
+			Assert.Equal(new[] { "PA-2" }, Listed(search));
+		}
 	}
 }

@@ -154,7 +154,7 @@ namespace Welririx.Search
 				List<object> found = table == null ? new List<object>() : Store.Find(table, wheres);
 				if (rows == null) rows = found;
 				else if (union == UnionType.Intersection) rows = rows.Where(r => found.Any(f => SameRow(r, f, table))).ToList();
-				else rows.AddRange(found.Where(f => !rows.Any(r => SameRow(r, f, table))));
+				else rows = rows.Concat(found.Where(f => !rows.Any(r => SameRow(r, f, table)))).OrderBy(r => Convert.ToInt64(Store.GetValue(r, table + "Key") ?? 0)).ToList();
 			}
 			return Fill(rows ?? new List<object>(), table);
 		}
