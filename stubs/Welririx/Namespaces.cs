@@ -138,8 +138,6 @@ namespace Welririx.Utility { internal class NamespaceMarker { } }
 namespace Welririx.Web { internal class NamespaceMarker { } }
 namespace Welririx.Web.Encoders { internal class NamespaceMarker { } }
 namespace Welririx.CDR.Common.Applet.Permits { internal class NamespaceMarker { } }
-namespace Welririx.CDR.Common
-{
-	/// <summary>The CDR products' server application; the module's files only name it.</summary>
-	public static class ServerApplication { }
-}
+// The CDR products' server application: the module's files only name it in an alias, and a
+// type of that name would clash with Welririx.Core.ServerApplication where both are imported.
+namespace Welririx.CDR.Common.ServerApplication { internal class NamespaceMarker { } }

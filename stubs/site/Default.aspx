@@ -11,6 +11,9 @@
       View Planning Application number <input name="key" size="12"> <button type="submit">View</button></form></li>
   <li><a href="Host/Start.aspx?applet=Welririx.CDR.Planning.PlanBulkStateChangeSearchApplet">Bulk Change State</a></li>
   <li><a href="Host/Start.aspx?applet=Welririx.UI.Web.Host.ExternalInfoApplet">External application information (example host screen)</a></li>
+  <li><form action="Host/Start.aspx" method="get" style="display:inline">
+      <input type="hidden" name="applet" value="Welririx.UI.Web.Host.ReviewResultsApplet">
+      Record review results: conditions of application number <input name="key" size="12"> <button type="submit">Open</button> (example host screen)</form></li>
   <li><a href="Host/Start.aspx?applet=Welririx.UI.Web.Host.TaskMaintenanceApplet">Batch task set-up: Planning next state (example host screen)</a></li>
 </ul>
 </body></html>

@@ -6,6 +6,9 @@ using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.UI.Web;
 
+// The store is one per process: tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Welririx.CDR.Planning.Tests
 {
 	/// <summary>Drives applets as the site does: a session, the host's loader and event dispatch, and a new store.</summary>

@@ -5,6 +5,7 @@ using System.Linq;
 using Welririx.Core;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
 
 namespace Welririx.CDR
 {

@@ -6,6 +6,7 @@ using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
 
 namespace Welririx.Core.Data
 {

@@ -106,7 +106,7 @@ namespace Welririx.Core
 		public string UsersDefaultProvider = "Memory";
 
 		public UserContext UserInfo { get { return this; } }
-		public string Employee { get { return UserName; } }
+		public Welririx.Resources.IEmployee Employee { get { return new Welririx.Resources.Employee { EmployeeID = UserName, IsSupervisor = true }; } }
 
 		public bool HaveAccRight(params string[] paths) { return true; }
 		public bool HasAccess(params object[] path) { return true; }

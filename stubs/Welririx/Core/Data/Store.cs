@@ -226,6 +226,8 @@ namespace Welririx.Core.Data
 		{
 			if (o == null) return;
 			if (path.Length == 0) { values.Add(o); return; }
+			Record rec = o as Record;
+			if (rec != null && rec.ContainsKey(path)) { values.Add(rec[path]); return; }
 			int dot = path.IndexOf('.');
 			string head = dot < 0 ? path : path.Substring(0, dot), rest = dot < 0 ? "" : path.Substring(dot + 1);
 			object v = GetValue(o, head);

@@ -9,8 +9,9 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
 
-namespace Welririx.UI.Web
+namespace Welririx.UI.Web.Events
 {
 	public delegate Result EventProc(params object[] args);
 
@@ -21,10 +22,14 @@ namespace Welririx.UI.Web
 		public EventDelegate(EventProc proc) { this.proc = proc; }
 		public object Target { get { return proc == null ? null : proc.Target; } }
 		public string Moniker { get { return Target == null ? "" : Target.GetType().FullName; } }
-		public string AppletID { get { VisualApplet a = Target as VisualApplet; return a == null ? "" : a.InstanceId; } }
+		/// <summary>The number of the target applet's instance id.</summary>
+		public int AppletID { get { VisualApplet a = Target as VisualApplet; return a == null ? 0 : int.Parse(a.InstanceId.Substring(1)); } }
 		public Result Invoke(params object[] args) { return proc == null ? Result.Success : proc(args) ?? Result.Success; }
 	}
+}
 
+namespace Welririx.UI.Web
+{
 	/// <summary>The components of an applet, by id.</summary>
 	public partial class ComponentList : IEnumerable<object>
 	{
@@ -34,7 +39,7 @@ namespace Welririx.UI.Web
 		public object GetById(string id) { return GetByID(id); }
 		public Result RemoveByID(string id) { return items.Remove(id) ? Result.Success : Result.NoDataFound; }
 		public Result Remove(string id) { return RemoveByID(id); }
-		public void Clear() { items.Clear(); }
+		public Result Clear() { items.Clear(); return Result.Success; }
 		public int Count { get { return items.Count; } }
 		IEnumerator<object> IEnumerable<object>.GetEnumerator() { return items.Values.GetEnumerator(); }
 		IEnumerator IEnumerable.GetEnumerator() { return items.Values.GetEnumerator(); }
@@ -98,6 +103,9 @@ namespace Welririx.UI.Web
 			child.VContext.SourceID = parent.VContext.SourceID;
 			object source = parent.VContext.SourceID.Length == 0 ? null : parent.VContext.ControlValues[parent.VContext.SourceID];
 			if (source != null && !(source is GridState)) child.VContext.ControlValues[parent.VContext.SourceID] = source;
+			// an info viewer sees the grids of the screen it was opened from (to page through their rows)
+			if (child is InfoViewerApplet)
+				foreach (DictionaryEntry e in parent.VContext.ControlValues) if (e.Value is GridState) child.VContext.ControlValues[e.Key] = e.Value;
 			parent.VContext.Session.Stack.Add(child);
 			Result r = Open(child, args);
 			if (!r.IsSuccess && child.ViewPage == null) parent.VContext.Session.Stack.Remove(child);
@@ -110,6 +118,7 @@ namespace Welririx.UI.Web
 			if (child == null) return new Result(404, ResultSeverity.Error, NotInstalled(typeName));
 			child.Parent = parent;
 			child.ContainerID = containerId;
+			child.ParentDelegate = new EventDelegate(parent.EmbeddedChildEvent);
 			parent.ChildDelegates.RemoveAll(d => d.Target.ContainerID == containerId);
 			parent.ChildDelegates.Add(new VisualDelegate { Moniker = typeName, AppletID = child.InstanceId, Target = child, Bind = args != null && args.Length > 0 ? args[0] as string : null });
 			Result r = child.RunSetDefaultValues();

@@ -8,6 +8,7 @@ using System.Reflection;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
 
 namespace Welririx.UI.Web
 {
@@ -144,9 +145,13 @@ namespace Welririx.UI.Web
 			return Page.AddCommand(new CmdSetControlAttribute(id, attribute, value));
 		}
 
+		/// <summary>The control of the live view; outside a request, a grid the view declares stands detached (its data is its GridState).</summary>
 		public System.Web.UI.Control FindControl(string id)
 		{
-			return LiveView == null ? null : Welririx.UI.Web.Controls.Page.FindDeep(LiveView, id);
+			System.Web.UI.Control c = LiveView == null ? null : Welririx.UI.Web.Controls.Page.FindDeep(LiveView, id);
+			ControlInfo info;
+			if (c == null && Declared.TryGetValue(id ?? "", out info) && info.Tag == "Grid") c = new Welririx.UI.Web.Controls.Grid { ID = id };
+			return c;
 		}
 
 		/// <summary>True when every required control of the view has a value; marks the empty ones.</summary>
@@ -274,13 +279,13 @@ namespace Welririx.UI.Web
 	{
 		protected virtual string PageUrl { get { return ViewPage; } }
 
-		public virtual Result InitViewEx(object key, UserControlContainer ucc) { return InitViewEx(key, ucc.ID); }
-
-		public virtual Result InitViewEx(object key, string id)
+		public virtual Result InitViewEx(object key, UserControlContainer ucc)
 		{
-			ContainerID = id;
+			ContainerID = ucc.ID;
 			SetViewPage(PageUrl);
 			return Result.Success;
 		}
+
+		public virtual Result InitViewEx(object key, string id) { return InitViewEx(key, new UserControlContainer { ID = id }); }
 	}
 }
