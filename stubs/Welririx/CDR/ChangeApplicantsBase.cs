@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using Welririx.Core;
+using Welririx.UI.Web.Events;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.UI.Web;
@@ -86,18 +87,6 @@ namespace Welririx.CDR
 		protected Result IsApprovalNeeded<T>(ICommonApplicant applicant, ArrayList applicationKeys, CDRApplicantChangeAction action) { return Result.Success; }
 
 		// ---- validation ----
-		/// <summary>Validates the embedded child applets (the contact entry).</summary>
-		protected Result ValidateChildApplets()
-		{
-			Result r = Result.Success;
-			foreach (VisualDelegate d in ChildDelegates.ToArray())
-			{
-				Result c = CallChildApplet(d, "OnValidate");
-				if (!c.IsSuccess) r += c;
-			}
-			return r;
-		}
-
 		/// <summary>The contact entry is valid and the applicant has a contact.</summary>
 		protected Result ValidateContact()
 		{

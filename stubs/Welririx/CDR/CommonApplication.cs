@@ -46,9 +46,11 @@ namespace Welririx.CDR
 
 	public enum CDRConstraintsEnum
 	{
-		None = 0, Nothing = None, NA = None, Off = None, OK = None, Enabled, Optional, Required, Mandatory = Required, Enforce = Required,
+		None = 0, NA = None, Off = None, OK = None, Enabled, Optional, Required, Mandatory = Required, Enforce = Required,
 		DisplayOnly, ReadOnly = DisplayOnly, Restrict, Never, Hidden = Never, NotVisible = Never, Disallowed = Never,
-		ViewHideAction, ViewShowButDisable, AssetControlled, NoOption, WARNING, ERROR
+		ViewHideAction, ViewShowButDisable, AssetControlled, NoOption, WARNING, ERROR,
+		/// <summary>The control is not shown at all (NA, no constraint set, is not Nothing).</summary>
+		Nothing
 	}
 
 	public static class ResultCodes

@@ -16,7 +16,7 @@ namespace Welririx.Core.Business
 		Result Load();
 	}
 
-	public interface IComponent : IReadOnlyComponent
+	public partial interface IComponent : IReadOnlyComponent
 	{
 		Result LoadByKey();
 		Result LoadByID();
@@ -29,7 +29,7 @@ namespace Welririx.Core.Business
 	public interface IComponentCollection : IReadOnlyComponent, IEnumerable
 	{
 		int Count { get; }
-		int Add(object item);
+		Result Add(object item);
 	}
 
 	/// <summary>
@@ -85,7 +85,7 @@ namespace Welririx.Core.Business
 	{
 		[NonSerialized] public DBOperativeCollection Where;
 
-		public int Add(object item) { base.Add((T)item); return Count - 1; }
+		public Result Add(object item) { base.Add((T)item); return Result.Success; }
 
 		public virtual Result Load()
 		{

@@ -1,7 +1,6 @@
 // Stand-in for the Welririx host framework (see README.md): members of the applet classes,
 // the info viewer, the component list and the grid that the condition, hearing and fee screens call.
 using System;
-using System.Data;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.UI.Web.Controls;
@@ -10,26 +9,12 @@ namespace Welririx.UI.Web
 {
 	public enum PageValidationMode { Normal, Modal }
 
-	/// <summary>The applet context as the older applets name it.</summary>
-	public partial class Context
-	{
-		private readonly AppletContext context;
-		private Context(AppletContext context) { this.context = context; }
-		public string InstanceId { get { return context.InstanceId; } }
-		public static explicit operator Context(AppletContext context) { return new Context(context); }
-	}
-
 	public abstract partial class VisualApplet
 	{
 		/// <summary>What an embedded child calls back: nothing to do.</summary>
 		internal Result EmbeddedChildEvent(params object[] args) { return Result.Success; }
 
 		public Result ShowControl(string id, bool show) { return SetControlAttribute(id, "Visible", show); }
-	}
-
-	public abstract partial class ChildVisualApplet
-	{
-		protected virtual string PageUrl { get { return ViewPage; } }
 	}
 
 	public abstract partial class ContainedVisualApplet
@@ -66,6 +51,5 @@ namespace Welririx.UI.Web.Controls
 	{
 		public bool FollowsBottomEdge { get; set; }
 		public bool FollowsRightEdge { get; set; }
-		public Result AddData(DataTable table) { if (State == null) State = new GridState(ID, Columns); return State.AddData(table); }
 	}
 }

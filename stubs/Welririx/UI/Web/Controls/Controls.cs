@@ -116,7 +116,8 @@ namespace Welririx.UI.Web.Controls
 	public partial class NavigationBar : WC.Panel { public string Title { get; set; } }
 	public partial class TabPane : WC.Panel { }
 
-	public partial class TabPage : WC.Panel
+	/// <summary>A page of a tab pane: all pages show at once, each holding the view its applet fills it with (FillTab).</summary>
+	public partial class TabPage : UserControlContainer
 	{
 		public string Title { get; set; }
 	}
@@ -218,7 +219,7 @@ namespace Welririx.UI.Web.Controls
 		public string DeleteEvent { get; set; }
 		public GridState State;
 
-		public IEnumerable<GridColumn> Columns { get { return Controls.OfType<GridColumn>(); } }
+		public List<GridColumn> Columns { get { return Controls.OfType<GridColumn>().ToList(); } }
 
 		public object Posted(HttpRequest request)
 		{
@@ -226,7 +227,7 @@ namespace Welririx.UI.Web.Controls
 			return string.Join(",", request.Form.GetValues(UniqueID + "$sel") ?? new string[0]);
 		}
 
-		public void Show(object value) { State = value as GridState; }
+		public void Show(object value) { State = value as GridState; ShowPending(); }
 
 		protected override void Render(HtmlTextWriter w)
 		{

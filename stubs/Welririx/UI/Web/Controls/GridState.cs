@@ -75,7 +75,7 @@ namespace Welririx.UI.Web.Controls
 			set { SelectedRows.Clear(); SelectedRows.AddRange(Rows.Where(r => Store.ValuesEqual(r.Key, value) || Convert.ToString(r.Key) == Convert.ToString(value))); }
 		}
 
-		private GridRow NewRow()
+		internal GridRow NewRow()
 		{
 			GridRow row = new GridRow { Owner = this };
 			foreach (GridColumn c in Columns) row.Cells.Add(new GridCell { Column = c });
