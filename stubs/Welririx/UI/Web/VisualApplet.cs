@@ -304,13 +304,13 @@ namespace Welririx.UI.Web
 	{
 		protected virtual string PageUrl { get { return ViewPage; } }
 
-		public virtual Result InitViewEx(object key, UserControlContainer ucc) { return InitViewEx(key, ucc.ID); }
-
-		public virtual Result InitViewEx(object key, string id)
+		public virtual Result InitViewEx(object key, UserControlContainer ucc)
 		{
-			ContainerID = id;
+			ContainerID = ucc.ID;
 			SetViewPage(PageUrl);
 			return Result.Success;
 		}
+
+		public virtual Result InitViewEx(object key, string id) { return InitViewEx(key, new UserControlContainer { ID = id }); }
 	}
 }
