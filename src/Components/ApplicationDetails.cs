@@ -61,7 +61,7 @@ namespace Welririx.CDR.Planning
 			app.ApplicationDetails.Add(this);
 			r = app.Save();
 			if (r.IsSuccess)
-				r += new ApplicationDetailLog { ApplicationDetail = ApplicationDetailKey, LogDateTime = ServerApplication.GetDateNow(), ChangedBy = User == null ? "" : User.Employee, Description = "Updated" }.Save();
+				r += new ApplicationDetailLog { ApplicationDetail = ApplicationDetailKey, LogDateTime = ServerApplication.GetDateNow(), ChangedBy = User == null ? "" : User.Employee.EmployeeID, Description = "Updated" }.Save();
 			return r;
 		}
 

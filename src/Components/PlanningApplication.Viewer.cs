@@ -15,15 +15,9 @@ namespace Welririx.CDR.Planning
 	{
 		DateTime FinalizedDateTime { get; set; }
 		ILogCollection EventLogs { get; }
-		IConditionCollection Conditions { get; }
 		IPlanningConditionCollection PlanningConditions { get; }
 		IInspectionCollection Inspections { get; }
-		Result ProcessNextState();
-		Result GetNextProcessState(out IApplicationProcessState nextState);
 		Result VoidPayment(IFeePayment payment);
-		Result AddCondition(ICondition condition);
-		Result UpdateCondition(ICondition condition);
-		Result DeleteCondition(ICondition condition);
 	}
 
 	public partial class PlanningApplication
@@ -32,37 +26,8 @@ namespace Welririx.CDR.Planning
 
 		/// <summary>The event log, read from the store each time.</summary>
 		public ILogCollection EventLogs { get { LogCollection c = new LogCollection { PlanningApplication = PlanningApplicationKey }; c.Load(); return c; } }
-		public IConditionCollection Conditions { get { ConditionCollection c = new ConditionCollection { PlanningApplication = PlanningApplicationKey }; c.Load(); return c; } }
 		public IPlanningConditionCollection PlanningConditions { get { PlanningConditionCollection c = new PlanningConditionCollection { PlanningApplication = PlanningApplicationKey }; c.Load(); return c; } }
 		public IInspectionCollection Inspections { get { InspectionCollection c = new InspectionCollection { PlanningApplication = PlanningApplicationKey }; c.Load(); return c; } }
-
-		/// <summary>
-		/// Moves the application to the next process state (milestone) of its type when there is one
-		/// after the current; the states of a type are the code table's, in key order.
-		/// </summary>
-		public Result ProcessNextState()
-		{
-			IApplicationProcessState next;
-			Result r = GetNextProcessState(out next);
-			if (!r.IsSuccess || next == null || !IsLoaded) return r.IsSuccess ? Result.Success : r;
-			ProcessState = next.ProcessState;
-			return Save();
-		}
-
-		/// <summary>The process state after the current one, null when it is the last or the type has none.</summary>
-		public Result GetNextProcessState(out IApplicationProcessState nextState)
-		{
-			nextState = null;
-			int current = ProcessState == null ? 0 : ProcessState.ProcessStateKey;
-			object row = Store.Table("ProcessState").Where(p => Convert.ToInt32(Store.GetValue(p, "ProcessStateKey")) > current)
-				.OrderBy(p => Convert.ToInt32(Store.GetValue(p, "ProcessStateKey"))).FirstOrDefault();
-			if (row == null) return Result.Success;
-			ProcessState state = new ProcessState();
-			Store.CopyInto(row, state);
-			if (state.IsCompletedProcessState && ProcessState != null && ProcessState.IsCompletedProcessState) return Result.Success;
-			nextState = new ApplicationProcessState { ProcessState = state };
-			return Result.Success;
-		}
 
 		/// <summary>Voids an awaiting payment of the application's common record.</summary>
 		public Result VoidPayment(IFeePayment payment)
@@ -74,46 +39,6 @@ namespace Welririx.CDR.Planning
 			return payment.Save();
 		}
 
-		public Result AddCondition(ICondition condition)
-		{
-			condition.PlanningApplication = this;
-			condition.ConditionKey = 0;
-			return condition.Save();
-		}
-
-		public Result UpdateCondition(ICondition condition)
-		{
-			if (condition.ConditionKey <= 0) return Result.NoDataFound;
-			condition.PlanningApplication = this;
-			return condition.Save();
-		}
-
-		public Result DeleteCondition(ICondition condition) { return condition.Delete(); }
-	}
-
-	/// <summary>A process state of an application's type, as the next state rules hand it.</summary>
-	public partial interface IApplicationProcessState
-	{
-		IProcessState ProcessState { get; set; }
-	}
-
-	[Serializable]
-	public partial class ApplicationProcessState : IApplicationProcessState
-	{
-		public IProcessState ProcessState { get; set; }
-	}
-
-	public partial interface IProcessState
-	{
-		bool IsCompletedProcessState { get; set; }
-	}
-
-	public partial class ProcessState
-	{
-		/// <summary>A process state not yet set has an empty code.</summary>
-		public ProcessState() { Code = ""; }
-
-		public bool IsCompletedProcessState { get; set; }
 	}
 
 	public partial interface IApplicationType
@@ -151,11 +76,6 @@ namespace Welririx.CDR.Planning
 namespace Welririx.CDR.Planning
 {
 	/// <summary>The constraints of one milestone (process state).</summary>
-	public partial interface IConstraint
-	{
-		CDRConstraintControlEnum ConstraintControlType { get; set; }
-	}
-
 	public partial interface IConstraintCollection : IComponentCollection
 	{
 		int Milestone { get; set; }

@@ -135,8 +135,7 @@ namespace Welririx.CDR.Planning
 			application.ApplicationKey = PlanningApplicationKey;
 			ApplicationNumber = string.Format("PLN{0:yyyy}-{1:D5}", ServerApplication.GetDateToday(), Store.NextKey("PlanningApplicationNumber"));
 			if (ApplicationType.ApplicationTypeKey <= 1 && ApplicationType.ApplicationType.Trim().Length > 0) ApplicationType.LoadByID();
-			ProcessState initial = Store.Find("ProcessState", null).Select(row => { ProcessState s = new ProcessState(); Store.CopyInto(row, s); return s; }).FirstOrDefault(s => s.IsInitialProcessState);
-			if (initial != null && (ProcessState.Code ?? "").Trim().Length == 0) ProcessState = initial;
+			if ((ProcessState.Code ?? "").Trim().Length == 0) StartProcess();
 			int key = 1;
 			foreach (IApplicant a in applicants) { a.ApplicantKey = ++key; a.PlanningApplicationKey = PlanningApplicationKey; }
 			key = 1;

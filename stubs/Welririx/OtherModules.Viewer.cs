@@ -60,13 +60,6 @@ namespace Welririx.Core.AccessControl
 	[Serializable] public partial class AccessItem : IAccessItem { public int AccessId { get; set; } }
 }
 
-namespace Welririx.Resources
-{
-	/// <summary>An employee, by id.</summary>
-	public partial interface IEmployee { string EmployeeID { get; set; } }
-	[Serializable] public partial class Employee : IEmployee { public string EmployeeID { get; set; } }
-}
-
 namespace Welririx.CDR.Building
 {
 	/// <summary>A link of a building application to a planning application.</summary>

@@ -7,6 +7,7 @@ using Welririx.UI.Web.Events;
 using Welririx.Core.Data;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
 
 namespace Welririx.Core.Data
 {

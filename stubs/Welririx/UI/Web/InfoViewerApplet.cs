@@ -11,7 +11,7 @@ using Welririx.UI.Web.Controls;
 
 namespace Welririx.UI.Web
 {
-	public enum PageValidationMode { Normal, Silent, DeferredValidation }
+	public enum PageValidationMode { Normal, Modal, Silent, DeferredValidation }
 
 	public abstract partial class InfoViewerApplet : ContainedVisualApplet
 	{
@@ -32,7 +32,7 @@ namespace Welririx.UI.Web
 		}
 
 		/// <summary>Keeps the keys to view (one key or a list) and the component they load.</summary>
-		public Result InitInfoViewer(object keys, string compId)
+		public virtual Result InitInfoViewer(object keys, string compId)
 		{
 			List<object> list = new List<object>();
 			object k = UnwrapArray(keys);
@@ -122,7 +122,6 @@ namespace Welririx.UI.Web
 
 	public abstract partial class VisualApplet
 	{
-		public Result ShowControl(string id, bool show) { return Page.AddCommand(new CmdSetControlAttribute(id, "Visible", show)); }
 		public Result SetControlAttribute(string id, string attribute, string value, bool on) { return Page.AddCommand(new CmdSetControlAttribute(id, attribute, on ? value : "")); }
 	}
 }

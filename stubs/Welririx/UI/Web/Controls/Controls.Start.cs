@@ -109,7 +109,7 @@ namespace Welririx.UI.Web
 			Control c = (Control)Activator.CreateInstance(t);
 			c.ID = id;
 			Controls.Grid g = c as Controls.Grid;
-			if (g != null) g.Owner = this;
+			if (g != null) { g.Owner = this; g.State = GetControlValue(id) as Controls.GridState; }
 			if (c is Controls.TextTemplate)
 				foreach (ControlInfo l in info.Columns) c.Controls.Add(new Controls.Label { ID = l.ID });
 			return c;

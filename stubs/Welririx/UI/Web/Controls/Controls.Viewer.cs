@@ -51,9 +51,6 @@ namespace Welririx.UI.Web.Controls
 
 	public partial class GridState
 	{
-		/// <summary>The position of the key column.</summary>
-		public int PrimaryColumn { get { return Math.Max(0, Columns.IndexOf(KeyColumn)); } }
-
 		public Welririx.Core.Result ClearSelections() { SelectedRows.Clear(); return Welririx.Core.Result.Success; }
 
 		public partial class GridRowCollection
