@@ -137,8 +137,14 @@ namespace Welririx.CDR.Planning
 			if (ApplicationType.ApplicationTypeKey <= 1 && ApplicationType.ApplicationType.Trim().Length > 0) ApplicationType.LoadByID();
 			ProcessState initial = Store.Find("ProcessState", null).Select(row => { ProcessState s = new ProcessState(); Store.CopyInto(row, s); return s; }).FirstOrDefault(s => s.IsInitialProcessState);
 			if (initial != null && (ProcessState.Code ?? "").Trim().Length == 0) ProcessState = initial;
+			if (Address.AddressKey > 1) Address.LoadByKey();
 			int key = 1;
-			foreach (IApplicant a in applicants) { a.ApplicantKey = ++key; a.PlanningApplicationKey = PlanningApplicationKey; }
+			foreach (IApplicant a in applicants)
+			{
+				a.ApplicantKey = ++key;
+				a.PlanningApplicationKey = PlanningApplicationKey;
+				if (a.Contact.ContactKey > 1) a.Contact.LoadByKey();
+			}
 			key = 1;
 			foreach (IAssociatedProperty p in associatedProperties) p.AssociatedPropertyKey = ++key;
 			planCopies.Clear();
@@ -567,4 +573,14 @@ namespace Welririx.CDR.Planning
 		/// <summary>The procedures' text.</summary>
 		public Welririx.UI.Web.Controls.StaticPanelBox spbStdOpProc = new Welririx.UI.Web.Controls.StaticPanelBox();
 	}
+}
+
+namespace Welririx.CDR.Planning
+{
+	// The codes of a new application are empty, not missing: the start reads them before any is chosen.
+	public partial class ApplicationType { public ApplicationType() { Code = ""; Description = ""; } }
+	public partial class WorkType { public WorkType() { Code = ""; } }
+	public partial class Priority { public Priority() { Code = ""; } }
+	public partial class StatusCode { public StatusCode() { Code = ""; } }
+	public partial class ProcessState { public ProcessState() { Code = ""; } }
 }

@@ -189,7 +189,17 @@ namespace Welririx.UI.Web
 		public static Result Post(VisualApplet applet, IDictionary values, string eventName, string sourceId = null, params object[] args)
 		{
 			applet.Messages.Clear();
+			// a control with a Change event raises it when the user changed its value
+			Dictionary<string, string> before = new Dictionary<string, string>();
+			if (values != null)
+				foreach (string id in values.Keys)
+				{
+					ControlInfo ci;
+					if (applet.Declared.TryGetValue(id, out ci) && ci["Change"] != null) before[id] = Convert.ToString(applet.GetControlValue(id));
+				}
 			Dictionary<string, object> posted = Apply(applet, values);
+			foreach (KeyValuePair<string, string> b in before)
+				if (Convert.ToString(applet.VContext.ControlValues[b.Key]) != b.Value) Invoke(applet, applet.Declared[b.Key]["Change"]);
 			applet.VContext.SourceID = sourceId ?? "";
 			Result r = Result.Success;
 			if (!string.IsNullOrEmpty(eventName))
@@ -300,7 +310,7 @@ namespace Welririx.UI.Web
 			}
 			// a container that names an applet shows that applet, embedded
 			foreach (ControlInfo c in ViewInfo.Controls(path).Where(x => x.Tag == "UserControlContainer" && x["Applet"] != null))
-				if (!applet.ChildDelegates.Any(d => d.Target.ContainerID == c.ID)) Embed(applet, null, c["Applet"], c.ID, null);
+				if (!applet.ChildDelegates.Any(d => d.Target.ContainerID == c.ID)) Embed(applet, null, c["Applet"], c.ID, c["Bind"] == null ? null : new object[] { c["Bind"] });
 		}
 
 		/// <summary>What a control shows: its control value, else its binding's value; a bound grid is filled from its collection.</summary>

@@ -38,6 +38,12 @@ namespace Welririx.UI.Web.Controls
 		}
 	}
 
+	public partial class UserControlContainer
+	{
+		/// <summary>The component path ("ComponentId.Path") handed to the applet the container embeds.</summary>
+		public string Bind { get; set; }
+	}
+
 	public partial class Grid
 	{
 		private GridState RowState { get { return State ?? (State = (Owner == null ? null : Owner.GetControlValue(ID) as GridState) ?? new GridState(ID, Columns)); } }
@@ -59,10 +65,13 @@ namespace Welririx.UI.Web.Controls
 		}
 	}
 
-	public partial class TextTemplate
+	public partial class TextTemplate : IAppletControl
 	{
 		/// <summary>The labels the template is made of.</summary>
 		public List<Label> Labels { get { return Controls.OfType<Label>().ToList(); } }
+
+		/// <summary>A template made of controls shows them, not a text.</summary>
+		void IAppletControl.Show(object value) { if (!HasControls()) Show(value); }
 	}
 
 	public partial class Label

@@ -133,6 +133,13 @@ namespace Welririx.UI.Web.Controls
 			}
 		}
 
+		/// <summary>What a message names a control by: its caption, else its id.</summary>
+		private static string Caption(VisualApplet a, string id)
+		{
+			ControlInfo c;
+			return a.Declared.TryGetValue(id, out c) && !string.IsNullOrEmpty(c["Caption"]) ? c["Caption"] : id;
+		}
+
 		protected override void OnPreRender(EventArgs e)
 		{
 			base.OnPreRender(e);
@@ -157,7 +164,7 @@ namespace Welririx.UI.Web.Controls
 					else if (target is System.Web.UI.WebControls.WebControl && cmd.Attribute.Equals("disabled", StringComparison.OrdinalIgnoreCase)) ((System.Web.UI.WebControls.WebControl)target).Enabled = !on;
 				}
 			Control form = Form ?? (Control)this;
-			string messages = string.Join("", shown.SelectMany(a => a.Messages).Select(m => "<li>" + (m.Key == null ? "" : "<b>" + HttpUtility.HtmlEncode(m.Key) + "</b>: ") + HttpUtility.HtmlEncode(m.Value) + "</li>").Concat(shown.Select(a => a.QuestionHtml())));
+			string messages = string.Join("", shown.SelectMany(a => a.Messages.Select(m => "<li>" + (m.Key == null ? "" : "<b>" + HttpUtility.HtmlEncode(Caption(a, m.Key)) + "</b>: ") + HttpUtility.HtmlEncode(m.Value) + "</li>")).Concat(shown.Select(a => a.QuestionHtml())));
 			form.Controls.AddAt(0, new LiteralControl((HasHeader && !string.IsNullOrEmpty(HeaderTitle) ? "<h1>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h1>" : "")
 				+ "<p class=\"wx-nav\"><a href=\"" + ResolveUrl("~/Default.aspx") + "\">Start page</a></p>"
 				+ (messages.Length > 0 ? "<ul class=\"wx-messages\">" + messages + "</ul>" : "")

@@ -1,0 +1,4 @@
+<%@ Control Language="C#" Inherits="System.Web.UI.UserControl" %>
+<wxp:AddressControl id="uccPlanApplicationAddress" runat="server">
+<wx:UserControlContainer id="uccAddressFull" Applet="Welririx.Property.AddressFullApplet" Bind="PlanningApplication.Address.AddressKey" runat="server" />
+</wxp:AddressControl>
