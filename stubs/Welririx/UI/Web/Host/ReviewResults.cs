@@ -17,7 +17,9 @@ namespace Welririx.UI.Web.Host
 		{
 			Result r = InitView();
 			SetControlValue("ebApplicationNumber", applicationNumber);
-			return r + OnLoadApplication();
+			Result loaded = OnLoadApplication();
+			if (!loaded.IsSuccess) OpenMessageBox(loaded.Description);
+			return r;
 		}
 
 		/// <summary>Embeds the conditions of the planning application of that number.</summary>
