@@ -59,7 +59,7 @@ namespace Welririx.CDR.Planning.Tests
 		}
 
 		[Fact]
-		public void AConditionWithNoTypeOrAnUnknownOneIsRefused()
+		public void AConditionWithNoTypeOrAnUnknownOneIsRefusedAndOneNeedingASupervisorWaitsForHim()
 		{
 			Host host = new Host();
 			PlanningApplication app = SaveApplication("PL-1");
@@ -72,6 +72,9 @@ namespace Welririx.CDR.Planning.Tests
 			Result r = Host.Post(condition, "OnConditionSave", "ebConditionType", "TRAF");
 			Assert.Equal("A condition type is required.", r.Description);
 			Assert.Same(condition, host.Top);
+			// a type whose approval needs a supervisor asks for one before anything is saved
+			Host.Post(condition, "OnConditionSave", "ebConditionType", "BOND", "ebApproval", "MET");
+			Assert.EndsWith("/PlanConditionSupervisor.aspx", host.Top.ViewPage);
 			Assert.Empty(app.Conditions);
 		}
 
