@@ -79,7 +79,7 @@ namespace Welririx.CDR
 		/// <summary>True when the filter code group allows the pair (code table CDRFilterCode); a group with no pairs for the first code allows any.</summary>
 		public static bool ValidateFilterCode(CDRProductFamily family, CDRFilterCodeGroupType group, string code1, string code2, UserContext user)
 		{
-			List<object> rows = Core.Data.Store.Table("CDRFilterCode").Where(r => Equals(Core.Data.Store.GetValue(r, "GroupType"), group.ToString())
+			List<object> rows = Core.Data.Store.Table("CDRFilterCode").Where(r => Core.Data.Store.ValuesEqual(Core.Data.Store.GetValue(r, "GroupType"), group)
 				&& string.Equals(Convert.ToString(Core.Data.Store.GetValue(r, "Code1")), code1, StringComparison.OrdinalIgnoreCase)).ToList();
 			return rows.Count == 0 || rows.Any(r => string.Equals(Convert.ToString(Core.Data.Store.GetValue(r, "Code2")), code2, StringComparison.OrdinalIgnoreCase));
 		}

@@ -54,14 +54,24 @@ namespace Welririx.Core.Business
 			get { object k = FieldValue(KeyField); return k != null && Convert.ToInt64(k) > 0; }
 		}
 
+		protected static Result Loaded(bool found) { return found ? Result.Success : Result.NoDataFound; }
+
 		public virtual Result LoadByKey()
 		{
-			return Store.Load(TableName, KeyField, FieldValue(KeyField), this) ? Result.Success : Result.NoDataFound;
+			return Loaded(Store.Load(TableName, KeyField, FieldValue(KeyField), this));
 		}
 
 		public virtual Result LoadByID()
 		{
-			return Store.Load(TableName, IDField, FieldValue(IDField), this) ? Result.Success : Result.NoDataFound;
+			return Loaded(Store.Load(TableName, IDField, FieldValue(IDField), this));
+		}
+
+		/// <summary>Loads the first row of its table that the criteria match.</summary>
+		public virtual Result Load(DBOperativeCollection where)
+		{
+			object row = Store.Find(TableName, where).FirstOrDefault();
+			if (row != null) Store.CopyInto(row, this);
+			return Loaded(row != null);
 		}
 
 		public virtual Result Load() { return HasKey ? LoadByKey() : LoadByID(); }
