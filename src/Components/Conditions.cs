@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Welririx.Core;
-using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.Resources;
@@ -201,15 +200,10 @@ namespace Welririx.CDR.Planning
 		}
 	}
 
-	/// <summary>A supervisor's sign-off of conditions whose type needs one.</summary>
+	/// <summary>A supervisor's sign-off of conditions whose type needs one: cleared before it is asked for.</summary>
 	public partial interface ISupervisorApproval
 	{
 		Result Clear();
-	}
-
-	public partial class SupervisorApproval
-	{
-		public Result Clear() { Supervisor = new AccessUser(); return Result.Success; }
 	}
 
 	public partial interface IPlanningApplication
