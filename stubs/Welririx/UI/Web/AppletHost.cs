@@ -22,7 +22,8 @@ namespace Welririx.UI.Web.Events
 		public EventDelegate(EventProc proc) { this.proc = proc; }
 		public object Target { get { return proc == null ? null : proc.Target; } }
 		public string Moniker { get { return Target == null ? "" : Target.GetType().FullName; } }
-		public string AppletID { get { VisualApplet a = Target as VisualApplet; return a == null ? "" : a.InstanceId; } }
+		/// <summary>The number of the target applet's instance id.</summary>
+		public int AppletID { get { VisualApplet a = Target as VisualApplet; return a == null ? 0 : int.Parse(a.InstanceId.Substring(1)); } }
 		public Result Invoke(params object[] args) { return proc == null ? Result.Success : proc(args) ?? Result.Success; }
 	}
 }
@@ -38,7 +39,7 @@ namespace Welririx.UI.Web
 		public object GetById(string id) { return GetByID(id); }
 		public Result RemoveByID(string id) { return items.Remove(id) ? Result.Success : Result.NoDataFound; }
 		public Result Remove(string id) { return RemoveByID(id); }
-		public void Clear() { items.Clear(); }
+		public Result Clear() { items.Clear(); return Result.Success; }
 		public int Count { get { return items.Count; } }
 		IEnumerator<object> IEnumerable<object>.GetEnumerator() { return items.Values.GetEnumerator(); }
 		IEnumerator IEnumerable.GetEnumerator() { return items.Values.GetEnumerator(); }
@@ -102,6 +103,9 @@ namespace Welririx.UI.Web
 			child.VContext.SourceID = parent.VContext.SourceID;
 			object source = parent.VContext.SourceID.Length == 0 ? null : parent.VContext.ControlValues[parent.VContext.SourceID];
 			if (source != null && !(source is GridState)) child.VContext.ControlValues[parent.VContext.SourceID] = source;
+			// an info viewer sees the grids of the screen it was opened from (to page through their rows)
+			if (child is InfoViewerApplet)
+				foreach (DictionaryEntry e in parent.VContext.ControlValues) if (e.Value is GridState) child.VContext.ControlValues[e.Key] = e.Value;
 			parent.VContext.Session.Stack.Add(child);
 			Result r = Open(child, args);
 			if (!r.IsSuccess && child.ViewPage == null) parent.VContext.Session.Stack.Remove(child);
@@ -114,6 +118,7 @@ namespace Welririx.UI.Web
 			if (child == null) return new Result(404, ResultSeverity.Error, NotInstalled(typeName));
 			child.Parent = parent;
 			child.ContainerID = containerId;
+			child.ParentDelegate = new EventDelegate(parent.EmbeddedChildEvent);
 			parent.ChildDelegates.RemoveAll(d => d.Target.ContainerID == containerId);
 			parent.ChildDelegates.Add(new VisualDelegate { Moniker = typeName, AppletID = child.InstanceId, Target = child, Bind = args != null && args.Length > 0 ? args[0] as string : null });
 			Result r = child.RunSetDefaultValues();
@@ -197,7 +202,17 @@ namespace Welririx.UI.Web
 					ControlInfo ci;
 					if (applet.Declared.TryGetValue(id, out ci) && ci["Change"] != null) before[id] = Convert.ToString(applet.GetControlValue(id));
 				}
+			Dictionary<string, object> checks = applet.Declared.Values.Where(c => c.Tag == "CheckBox" && (c["Event"] ?? c["DeselectEvent"]) != null).ToDictionary(c => c.ID, c => applet.GetControlValue(c.ID));
 			Dictionary<string, object> posted = Apply(applet, values);
+			// a check box the user ticked raises its Event, one cleared its DeselectEvent
+			foreach (KeyValuePair<string, object> c in checks)
+			{
+				object now = applet.GetControlValue(c.Key);
+				string e = now is bool && !now.Equals(c.Value) ? applet.Declared[c.Key][(bool)now ? "Event" : "DeselectEvent"] : null;
+				if (e == null) continue;
+				applet.VContext.SourceID = c.Key;
+				Invoke(applet, e);
+			}
 			foreach (KeyValuePair<string, string> b in before)
 				if (Convert.ToString(applet.VContext.ControlValues[b.Key]) != b.Value) Invoke(applet, applet.Declared[b.Key]["Change"]);
 			applet.VContext.SourceID = sourceId ?? "";

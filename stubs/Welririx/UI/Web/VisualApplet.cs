@@ -86,7 +86,8 @@ namespace Welririx.UI.Web
 		// ---- lifecycle, overridden by applets ----
 		protected virtual Result SetDefaultValues() { return Result.Success; }
 		protected virtual Result InitialLoad() { return Result.Success; }
-		protected virtual Result InitialLoad(string id) { return InitialLoad(); }
+		protected virtual Result InitialLoad(string id) { return id != null && id == swapLoading ? Result.Success : InitialLoad(); }
+		private string swapLoading;
 		public virtual Result InitView() { return Result.Success; }
 		public virtual Result InitView(object key) { return InitView(); }
 		protected virtual void CleanUpStateSettings() { }
@@ -218,11 +219,17 @@ namespace Welririx.UI.Web
 		internal string LoadedView;
 		public Result OpenModalWindow(string path, int width, int height, string title) { return OpenModalWindow(path, width, height); }
 
+		/// <summary>Shows a fresh view in the container; an applet that loads its containers (InitialLoad(id)) loads it at once.</summary>
 		public Result SwapView(string containerId, string path)
 		{
 			SwappedViews[containerId] = path;
+			bool loads = GetType().GetMethod("InitialLoad", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string) }, null).DeclaringType != typeof(VisualApplet);
+			if (loads) foreach (ControlInfo c in ViewInfo.Controls(path)) { GridState g = VContext.ControlValues[c.ID] as GridState; if (g != null) g.ClearData(); }
 			AppletHost.Register(this, path);
-			return Result.Success;
+			if (!loads) return Result.Success;
+			swapLoading = containerId;
+			try { return RunInitialLoad(containerId); }
+			finally { swapLoading = null; }
 		}
 
 		// ---- children ----
@@ -297,13 +304,13 @@ namespace Welririx.UI.Web
 	{
 		protected virtual string PageUrl { get { return ViewPage; } }
 
-		public virtual Result InitViewEx(object key, UserControlContainer ucc) { return InitViewEx(key, ucc.ID); }
-
-		public virtual Result InitViewEx(object key, string id)
+		public virtual Result InitViewEx(object key, UserControlContainer ucc)
 		{
-			ContainerID = id;
+			ContainerID = ucc.ID;
 			SetViewPage(PageUrl);
 			return Result.Success;
 		}
+
+		public virtual Result InitViewEx(object key, string id) { return InitViewEx(key, new UserControlContainer { ID = id }); }
 	}
 }

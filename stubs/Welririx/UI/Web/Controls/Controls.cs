@@ -191,7 +191,7 @@ namespace Welririx.UI.Web.Controls
 		public DataType DataType { get; set; }
 		public bool Key { get; set; }
 		public bool HideAlways { get; set; }
-		public int Width { get; set; }
+		public WC.Unit Width { get; set; }
 		public string Zoom { get; set; }
 		public string ZoomColumn { get; set; }
 		public string ZoomDelegate { get; set; }
