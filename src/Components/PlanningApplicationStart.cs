@@ -152,6 +152,7 @@ namespace Welririx.CDR.Planning
 			application.PlanCopies.Clear();
 			planCopies.PlanningApplication = PlanningApplicationKey;
 			planCopies.Load();
+			r += AddGroupConditions();
 			Store.Save(TableName, KeyField, this);
 			return r.IsSuccess ? Result.Success : r;
 		}

@@ -11,7 +11,8 @@ namespace Welririx.CDR
 	public enum CDRFilterCodeGroupType
 	{
 		ApplicationTypeAndWorkType, WORK_TYPE = ApplicationTypeAndWorkType, WorkTypeAndOccupancyType, OCCUPANCY_TYPE = WorkTypeAndOccupancyType,
-		AppTypeAndOccupancyType, WorkType, OccupancyType, OccupancyClass
+		AppTypeAndOccupancyType, WorkType, OccupancyType, OccupancyClass,
+		AppTypeWorkType = ApplicationTypeAndWorkType, WorkTypeOccupancyType = WorkTypeAndOccupancyType, AppTypeOccupancyType = AppTypeAndOccupancyType
 	}
 
 	/// <summary>The common record of an application of any CDR product.</summary>

@@ -12,6 +12,10 @@ namespace Welririx.UI.Web
 		public Command(string controlId, string attribute, object value) { ControlID = controlId; Attribute = attribute; Value = value; }
 	}
 
+}
+
+namespace Welririx.UI.Web.Controls
+{
 	public partial class CmdSetControlAttribute : Command
 	{
 		public CmdSetControlAttribute(string controlId, string attribute, object value) : base(controlId, attribute, value) { }
