@@ -18,7 +18,7 @@ namespace Welririx.CDR.Planning
 		protected override string IDField { get { return "ApplicationType"; } }
 		public int ApplicationTypeKey { get; set; }
 		string IApplicationType.ApplicationType { get { return Code; } set { Code = value; } }
-		public string Code { get; set; }
+		public string Code { get; set; } = "";
 		public string Description { get; set; }
 	}
 
@@ -33,7 +33,7 @@ namespace Welririx.CDR.Planning
 	public partial class WorkType : Component, IWorkType
 	{
 		public int WorkTypeKey { get; set; }
-		public string Code { get; set; }
+		public string Code { get; set; } = "";
 		public string Description { get; set; }
 	}
 
@@ -48,7 +48,7 @@ namespace Welririx.CDR.Planning
 	public partial class Priority : Component, IPriority
 	{
 		public int PriorityKey { get; set; }
-		public string Code { get; set; }
+		public string Code { get; set; } = "";
 		public string Description { get; set; }
 	}
 }

@@ -19,7 +19,7 @@ namespace Welririx.CDR
 	{
 		public CDRProductFamily CDRProductFamily { get; set; }
 
-		/// <summary>The links of this application to its groups, as the store has them.</summary>
+		/// <summary>The links of this application to its groups, as the store has them, with their groups.</summary>
 		public IApplicationGroupLinkCollection ApplicationGroupLinks
 		{
 			get
@@ -28,6 +28,7 @@ namespace Welririx.CDR
 				links.Where = new DBOperativeCollection();
 				links.Where.Add(new IDOperativeByCommonID("CDR", "ApplicationGroupLink.Application.ApplicationKey", ComparisonOperator.Equal, ApplicationKey));
 				if (ApplicationKey > 0) links.Load();
+				foreach (IApplicationGroupLink l in links) l.ApplicationGroup.LoadByKey();
 				return links;
 			}
 		}
