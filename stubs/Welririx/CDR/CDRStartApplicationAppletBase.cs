@@ -25,19 +25,6 @@ namespace Welririx.CDR
 		protected bool IsClean { get; set; }
 		protected bool PerformToWindow { get; set; }
 
-		/// <summary>Validates every embedded child applet (contact, address...) and copies its key into the binding it was given.</summary>
-		protected Result ValidateChildApplets()
-		{
-			Result r = Result.Success;
-			foreach (VisualDelegate d in ChildDelegates.ToArray())
-			{
-				if (AppletHost.FindMethod(d.Target, "OnValidate", new object[0]) == null) continue;
-				r += CallChildApplet(d, "OnValidate");
-				if (r.IsSuccess && !string.IsNullOrEmpty(d.Bind)) SetComponentProperty(d.Bind, GetDelegateProperty(d, "PrimaryKey"));
-			}
-			return r;
-		}
-
 		/// <summary>Sets the property a binding "ComponentId.Path" names.</summary>
 		protected Result SetComponentProperty(string bind, object value)
 		{

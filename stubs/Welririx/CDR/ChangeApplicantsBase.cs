@@ -171,9 +171,17 @@ namespace Welririx.CDR
 			return r;
 		}
 
-		/// <summary>Gives the edited applicant to the parent that opened the editor and closes it.</summary>
+		/// <summary>
+		/// The edited applicant takes its place among the application's applicants (in memory: the caller
+		/// saves), and goes to the parent that opened the editor, which closes.
+		/// </summary>
 		protected Result ApplicantEditSave(bool edit)
 		{
+			if (CommonApplication != null && CommonApplicant != null)
+			{
+				if (edit) CommonApplication.ContactLinks.RemoveByKey(CommonApplicant.PrimaryKey);
+				CommonApplication.ContactLinks.Add(CommonApplicant);
+			}
 			Result r = SetParentValues == null ? Result.Success : SetParentValues.Invoke(CommonApplicant, edit);
 			return r.IsSuccess ? CloseModalView(true, CommonApplicant) : r;
 		}

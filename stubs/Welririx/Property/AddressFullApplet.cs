@@ -24,6 +24,7 @@ namespace Welririx.Property
 		public Result InitViewEx(object key, string id, string bind)
 		{
 			Result r = InitViewEx(key, id);
+			SaveStateValue("Bind", bind);
 			object k = Parent == null ? null : AppletHost.BoundValue(Parent, bind);
 			return r + LoadAddressAdapter(k is int ? (int)k : 0);
 		}
@@ -38,8 +39,15 @@ namespace Welririx.Property
 		public Result ClearAddress() { return Address.Clear(); }
 		public Result SetRequired(bool required) { Required = required; return Result.Success; }
 
-		/// <summary>Finds the address entered in the register, else keeps it as a new one.</summary>
+		/// <summary>Finds the address entered in the register (else keeps it as a new one) and gives its key to the caller's bound path.</summary>
 		public override Result OnValidate()
+		{
+			Result r = KeepAddress();
+			if (r.IsSuccess) AppletHost.SetBound(Parent, (string)GetStateValue("Bind"), Address.AddressKey);
+			return r;
+		}
+
+		private Result KeepAddress()
 		{
 			string number = (Address.HouseNumber ?? "").Trim(), street = (Address.StreetName ?? "").Trim(), city = (Address.City ?? "").Trim();
 			if (street.Length == 0)

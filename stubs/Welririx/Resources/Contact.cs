@@ -36,7 +36,15 @@ namespace Welririx.Resources
 		public int ContactKey { get; set; }
 		public IIdentity Identity { get { return identity; } }
 		/// <summary>The contact's name as lists show it.</summary>
-		public string Name { get { return ((identity.FirstName ?? "") + " " + (identity.LastName ?? "")).Trim(); } }
+		public string Name
+		{
+			get
+			{
+				// a contact known only by its key (an applicant's link) shows the stored contact's name
+				if (string.IsNullOrEmpty(identity.FirstName) && string.IsNullOrEmpty(identity.LastName) && ContactKey > 1) LoadByKey();
+				return ((identity.FirstName ?? "") + " " + (identity.LastName ?? "")).Trim();
+			}
+		}
 		public Result Clear() { ContactKey = 0; identity = new Identity(); return Result.Success; }
 		public Result CopyFrom(IContact other) { Core.Data.Store.CopyInto(other, this); return Result.Success; }
 	}

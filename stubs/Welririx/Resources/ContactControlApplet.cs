@@ -26,6 +26,7 @@ namespace Welririx.Resources
 		{
 			Result r = InitViewEx(key, id);
 			SetRequired(required);
+			SaveStateValue("Bind", bind);
 			object k = bind == null || Parent == null ? null : AppletHost.BoundValue(Parent, bind);
 			return r + LoadContact(k is int ? (int)k : 0);
 		}
@@ -48,8 +49,15 @@ namespace Welririx.Resources
 			return Result.Success;
 		}
 
-		/// <summary>Keeps the contact entered: the stored one of the same names, else a new one.</summary>
+		/// <summary>Keeps the contact entered (the stored one of the same names, else a new one) and gives its key to the caller's bound path.</summary>
 		public override Result OnValidate()
+		{
+			Result r = KeepContact();
+			if (r.IsSuccess) AppletHost.SetBound(Parent, (string)GetStateValue("Bind"), Contact.ContactKey);
+			return r;
+		}
+
+		private Result KeepContact()
 		{
 			string first = (Contact.Identity.FirstName ?? "").Trim(), last = (Contact.Identity.LastName ?? "").Trim();
 			if (last.Length == 0 && first.Length == 0)

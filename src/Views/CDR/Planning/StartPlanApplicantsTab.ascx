@@ -9,9 +9,10 @@
 <wx:EditBox id="ebCapacityType" Caption="Capacity" Bind="PrimaryApplicant.Capacity.Code" runat="server" /></p>
 <wx:UserControlContainer id="uccApplicantSwap" runat="server" />
 </wx:GroupBox>
-<wx:Grid id="gPlanApplicantGrid" Bind="PlanningApplication.Applicants" Caption="Applicants" runat="server">
+<wx:Grid id="gPlanApplicantGrid" Bind="PlanningApplication.Applicants" Caption="Applicants" Event="OnApplicantRowChange" EventText="Edit" DeleteEvent="OnApplicantRowDelete" runat="server">
 <wx:GridColumn id="ColAPLKey" Bind="Applicant.ApplicantKey" Key="true" HideAlways="true" runat="server" />
 <wx:GridColumn id="ColPrimary" Bind="Applicant.IsPrimaryApplicant" Header="Primary" runat="server" />
 <wx:GridColumn id="ColApplicantType" Bind="Applicant.ApplicantType" Header="Type" runat="server" />
 <wx:GridColumn id="ColContact" Bind="Applicant.Contact.Name" Header="Name" runat="server" />
 </wx:Grid>
+<p><wx:Button id="btnAddApplicant" Text="Add applicant" Event="OnApplicantRowAdd" runat="server" /></p>

@@ -299,6 +299,14 @@ namespace Welririx.UI.Web
 			return bound;
 		}
 
+		/// <summary>Sets the value a binding "ComponentId.Path" names in the applet's component list.</summary>
+		public static bool SetBound(VisualApplet applet, string bind, object value)
+		{
+			int dot = bind == null ? -1 : bind.IndexOf('.');
+			object comp = dot < 0 || applet == null ? null : applet.CompList.GetByID(bind.Substring(0, dot));
+			return comp != null && Store.SetPath(comp, bind.Substring(dot + 1), value);
+		}
+
 		/// <summary>The value a binding "ComponentId.Path" names in the applet's component list.</summary>
 		public static object BoundValue(VisualApplet applet, string bind)
 		{
