@@ -16,7 +16,7 @@ namespace Welririx.CDR.Planning
 	/// <summary>What a constraint allows.</summary>
 	public enum CDRConstraintsEnum
 	{
-		None = 0, NA = None, Off = None, OK = None, Enabled, Optional, Required, Mandatory = Required, Enforce = Required,
+		None = 0, NA = None, Off = None, OK = None, Enabled, Optional, Required, Mandatory = Required, Enforce,
 		DisplayOnly, ReadOnly = DisplayOnly, Restrict, Never, Hidden = Never, NotVisible = Never, Disallowed = Never,
 		ViewHideAction, ViewShowButDisable, AssetControlled, NoOption, WARNING, ERROR,
 		/// <summary>The control is not shown at all (NA, no constraint set, is not Nothing).</summary>

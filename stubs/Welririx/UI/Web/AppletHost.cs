@@ -194,6 +194,14 @@ namespace Welririx.UI.Web
 		public static Result Post(VisualApplet applet, IDictionary values, string eventName, string sourceId = null, params object[] args)
 		{
 			applet.Messages.Clear();
+			// a control with a Change event raises it when the user changed its value
+			Dictionary<string, string> before = new Dictionary<string, string>();
+			if (values != null)
+				foreach (string id in values.Keys)
+				{
+					ControlInfo ci;
+					if (applet.Declared.TryGetValue(id, out ci) && ci["Change"] != null) before[id] = Convert.ToString(applet.GetControlValue(id));
+				}
 			Dictionary<string, object> checks = applet.Declared.Values.Where(c => c.Tag == "CheckBox" && (c["Event"] ?? c["DeselectEvent"]) != null).ToDictionary(c => c.ID, c => applet.GetControlValue(c.ID));
 			Dictionary<string, object> posted = Apply(applet, values);
 			// a check box the user ticked raises its Event, one cleared its DeselectEvent
@@ -205,6 +213,8 @@ namespace Welririx.UI.Web
 				applet.VContext.SourceID = c.Key;
 				Invoke(applet, e);
 			}
+			foreach (KeyValuePair<string, string> b in before)
+				if (Convert.ToString(applet.VContext.ControlValues[b.Key]) != b.Value) Invoke(applet, applet.Declared[b.Key]["Change"]);
 			applet.VContext.SourceID = sourceId ?? "";
 			Result r = Result.Success;
 			if (!string.IsNullOrEmpty(eventName))
@@ -289,6 +299,14 @@ namespace Welririx.UI.Web
 			return bound;
 		}
 
+		/// <summary>Sets the value a binding "ComponentId.Path" names in the applet's component list.</summary>
+		public static bool SetBound(VisualApplet applet, string bind, object value)
+		{
+			int dot = bind == null ? -1 : bind.IndexOf('.');
+			object comp = dot < 0 || applet == null ? null : applet.CompList.GetByID(bind.Substring(0, dot));
+			return comp != null && Store.SetPath(comp, bind.Substring(dot + 1), value);
+		}
+
 		/// <summary>The value a binding "ComponentId.Path" names in the applet's component list.</summary>
 		public static object BoundValue(VisualApplet applet, string bind)
 		{
@@ -315,7 +333,7 @@ namespace Welririx.UI.Web
 			}
 			// a container that names an applet shows that applet, embedded
 			foreach (ControlInfo c in ViewInfo.Controls(path).Where(x => x.Tag == "UserControlContainer" && x["Applet"] != null))
-				if (!applet.ChildDelegates.Any(d => d.Target.ContainerID == c.ID)) Embed(applet, null, c["Applet"], c.ID, null);
+				if (!applet.ChildDelegates.Any(d => d.Target.ContainerID == c.ID)) Embed(applet, null, c["Applet"], c.ID, c["Bind"] == null ? null : new object[] { c["Bind"] });
 		}
 
 		/// <summary>What a control shows: its control value, else its binding's value; a bound grid is filled from its collection.</summary>
