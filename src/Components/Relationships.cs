@@ -46,45 +46,26 @@ namespace Welririx.CDR.Planning
 		public Result Delete() { Result r = Result.Success; foreach (IParentChildRelationship x in this) r += x.Delete(); return r; }
 	}
 
-	/// <summary>A link of a planning application to a project application.</summary>
-	public partial interface IPlanningProjectApplication : IComponent
+	/// <summary>What the viewer does with a project link: find it by its two applications, change it, delete it, count the conditions it passed on.</summary>
+	public partial interface IPlanningProjectApplication
 	{
 		int PlanningProjectApplicationKey { get; set; }
-		IPlanningApplication PlanningApplication { get; set; }
-		Welririx.CDR.Project.IProjectApplication ProjectApplication { get; set; }
 		int GetInheritedPlanningConditionCount();
-		Result AddPlanningProjectApplication();
 		Result UpdatePlanningProjectApplication();
 		Result DeletePlanningProjectApplication();
 	}
 
-	[Serializable]
-	public partial class PlanningProjectApplication : Component, IPlanningProjectApplication
+	public partial class PlanningProjectApplication
 	{
-		private IPlanningApplication planning = new PlanningApplication();
-		private Welririx.CDR.Project.IProjectApplication project = new Welririx.CDR.Project.ProjectApplication();
-
-		public int PlanningProjectApplicationKey { get; set; }
-		public IPlanningApplication PlanningApplication { get { return planning; } set { planning = value; } }
-		public Welririx.CDR.Project.IProjectApplication ProjectApplication { get { return project; } set { project = value; } }
-
-		/// <summary>Finds the link of the same two applications.</summary>
-		public override Result LoadByID()
-		{
-			object row = Store.Table(TableName).FirstOrDefault(r => Store.ValuesEqual(Store.GetPath(r, "PlanningApplication.PlanningApplicationKey"), planning.PlanningApplicationKey)
-				&& Store.ValuesEqual(Store.GetPath(r, "ProjectApplication.ProjectApplicationKey"), project.ProjectApplicationKey));
-			if (row == null) return Result.NoDataFound;
-			Store.CopyInto(row, this);
-			return Result.Success;
-		}
+		/// <summary>The link of the same two applications.</summary>
+		public override Result LoadByID() { return HasKey ? base.LoadByID() : LoadByKey(); }
 
 		public int GetInheritedPlanningConditionCount()
 		{
-			return Store.Table("PlanningCondition").Count(c => Store.ValuesEqual(Store.GetPath(c, "PlanningApplication"), planning.PlanningApplicationKey)
-				&& Store.ValuesEqual(Store.GetPath(c, "InheritedFromProject"), project.ProjectApplicationKey));
+			return Store.Table("PlanningCondition").Count(c => Store.ValuesEqual(Store.GetPath(c, "PlanningApplication"), PlanningApplication.PlanningApplicationKey)
+				&& Store.ValuesEqual(Store.GetPath(c, "InheritedFromProject"), ProjectApplication.ProjectApplicationKey));
 		}
 
-		public Result AddPlanningProjectApplication() { PlanningProjectApplicationKey = 0; return Save(); }
 		public Result UpdatePlanningProjectApplication() { return Save(); }
 		public Result DeletePlanningProjectApplication() { return Delete(); }
 	}

@@ -13,36 +13,30 @@ namespace Welririx.AssetManagement
 
 namespace Welririx.CDR.Building
 {
-	/// <summary>A building application of the building module.</summary>
-	public partial interface IBuildingApplication : IComponent
+	/// <summary>A building application, found by its number.</summary>
+	public partial interface IBuildingApplication
 	{
-		int BuildingApplicationKey { get; set; }
 		string ApplicationNumber { get; set; }
 	}
 
-	[Serializable]
-	public partial class BuildingApplication : Component, IBuildingApplication
+	public partial class BuildingApplication
 	{
 		protected override string IDField { get { return "ApplicationNumber"; } }
-		public int BuildingApplicationKey { get; set; }
 		public string ApplicationNumber { get; set; }
 	}
 }
 
 namespace Welririx.CDR.Project
 {
-	/// <summary>A project application of the project module.</summary>
-	public partial interface IProjectApplication : IComponent
+	/// <summary>A project application, found by its number.</summary>
+	public partial interface IProjectApplication
 	{
-		int ProjectApplicationKey { get; set; }
 		string ApplicationNumber { get; set; }
 	}
 
-	[Serializable]
-	public partial class ProjectApplication : Component, IProjectApplication
+	public partial class ProjectApplication
 	{
 		protected override string IDField { get { return "ApplicationNumber"; } }
-		public int ProjectApplicationKey { get; set; }
 		public string ApplicationNumber { get; set; }
 	}
 }
@@ -62,44 +56,19 @@ namespace Welririx.Core.AccessControl
 
 namespace Welririx.CDR.Building
 {
-	/// <summary>A link of a building application to a planning application.</summary>
-	public partial interface IBuildingPlanningApplication : IComponent
+	/// <summary>What the planning viewer does with a building link: change it, delete it, count the conditions it passed on.</summary>
+	public partial interface IBuildingPlanningApplication
 	{
 		int BuildingPlanningApplicationKey { get; set; }
-		IBuildingApplication BuildingApplication { get; }
-		IPlanningLink PlanningApplication { get; }
 		int GetInheritedPlanningConditionCount();
-		Result AddBuildingPlanningApplication();
 		Result UpdateBuildingPlanningApplication();
 		Result DeleteBuildingPlanningApplication();
 	}
 
-	/// <summary>The planning application of a link, by its key.</summary>
-	public partial interface IPlanningLink { int PlanningApplicationKey { get; set; } }
-	[Serializable] public partial class PlanningLink : IPlanningLink { public int PlanningApplicationKey { get; set; } }
-
-	[Serializable]
-	public partial class BuildingPlanningApplication : Component, IBuildingPlanningApplication
+	public partial class BuildingPlanningApplication
 	{
-		private readonly BuildingApplication building = new BuildingApplication();
-		private readonly PlanningLink planning = new PlanningLink();
-		public int BuildingPlanningApplicationKey { get; set; }
-		public IBuildingApplication BuildingApplication { get { return building; } }
-		public IPlanningLink PlanningApplication { get { return planning; } }
-
-		/// <summary>Finds the link of the same two applications.</summary>
-		public override Result LoadByID()
-		{
-			object row = Core.Data.Store.Table(TableName).Find(r => Core.Data.Store.ValuesEqual(Core.Data.Store.GetPath(r, "BuildingApplication.BuildingApplicationKey"), building.BuildingApplicationKey)
-				&& Core.Data.Store.ValuesEqual(Core.Data.Store.GetPath(r, "PlanningApplication.PlanningApplicationKey"), planning.PlanningApplicationKey));
-			if (row == null) return Result.NoDataFound;
-			Core.Data.Store.CopyInto(row, this);
-			return Result.Success;
-		}
-
 		/// <summary>The building module keeps the conditions inherited through a link; the stand-in has none.</summary>
 		public int GetInheritedPlanningConditionCount() { return 0; }
-		public Result AddBuildingPlanningApplication() { BuildingPlanningApplicationKey = 0; return Save(); }
 		public Result UpdateBuildingPlanningApplication() { return Save(); }
 		public Result DeleteBuildingPlanningApplication() { return Delete(); }
 	}

@@ -10,7 +10,6 @@ namespace Welririx.CDR
 	/// <summary>An application of any CDR product: the common record with its billing account and fees.</summary>
 	public partial interface IApplication
 	{
-		int Account { get; set; }
 		decimal TotalUnpaidFees { get; }
 		IFeePaymentCollection FeePayments { get; }
 	}
@@ -18,7 +17,6 @@ namespace Welririx.CDR
 	public partial class Application
 	{
 		private readonly FeePaymentCollection feePayments = new FeePaymentCollection();
-		public int Account { get; set; }
 		public decimal TotalUnpaidFees { get; set; }
 		public IFeePaymentCollection FeePayments { get { return feePayments; } }
 	}
