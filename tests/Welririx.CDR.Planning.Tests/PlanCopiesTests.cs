@@ -8,12 +8,15 @@ namespace Welririx.CDR.Planning.Tests
 {
 	public class PlanCopiesTests
 	{
-		private static PlanningApplication SavedApplication()
+		/// <summary>An application saved through J1 with two plan copies, as the viewer loads it.</summary>
+		private static PlanningApplication SavedApplication(Host host)
 		{
-			PlanningApplication app = new PlanningApplication { ApplicationNumber = "PA-8" };
-			app.Save();
+			PlanningApplication app = new PlanningApplication { ApplicationNumber = StartPlanningApplicationTests.Start(host, "Baker").ApplicationNumber };
+			app.LoadByID();
 			return app;
 		}
+
+		private static int[] Numbers(PlanningApplication app) { return app.PlanCopies.Cast<IPlanCopy>().Select(c => c.CopyNumber).ToArray(); }
 
 		/// <summary>Shows the applet's grid as a page does, then the user checks the rows and raises the event.</summary>
 		private static Result PostRows(VisualApplet applet, string eventName, string rows, params string[] idsAndValues)
@@ -41,52 +44,51 @@ namespace Welririx.CDR.Planning.Tests
 		public void CopiesAreAddedADuplicateAsksFirstOneIsEditedOneDeletedAndTheLogListsTheChanges()
 		{
 			Host host = new Host();
-			PlanningApplication app = SavedApplication();
+			PlanningApplication app = SavedApplication(host);
 			VisualApplet status = host.Start("Welririx.CDR.Planning.PlanPlanCopyStatusApplet", app);
 
 			Host.Post(status, "OnAddPlanCopy");
 			Host.Post(host.Top, "OnSavePlanCopy", "ebNumCopies", "2", "ebCopyId", "A", "ebVersion", "1", "ebType", "FULL", "ebLocation", "OFFICE");
 			Assert.Same(status, host.Top);
-			Assert.Equal(new[] { 1, 2 }, app.PlanCopies.Cast<IPlanCopy>().Select(c => c.CopyNumber));
+			Assert.Equal(new[] { 1, 2, 3, 4 }, Numbers(app));
 
 			Host.Post(status, "OnAddPlanCopy");
 			VisualApplet add = host.Top;
-			Host.Post(add, "OnSavePlanCopy", "ebNumCopies", "1", "ebCopyId", "A", "ebVersion", "1", "ebType", "FULL", "ebLocation", "OFFICE");
+			Host.Post(add, "OnSavePlanCopy", "ebNumCopies", "3", "ebCopyId", "A", "ebVersion", "1", "ebType", "FULL", "ebLocation", "OFFICE");
 			Assert.Contains(add.Messages, m => m.Value.StartsWith("Existing Plan Copy already exists"));
-			Assert.Equal(2, app.PlanCopies.Count);
+			Assert.Equal(4, app.PlanCopies.Count);
 			AppletHost.Post(add, null, "OnMessageBoxAnswer", null, "Yes");
-			Assert.Equal(new[] { 1, 2, 3 }, app.PlanCopies.Cast<IPlanCopy>().Select(c => c.CopyNumber));
+			Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7 }, Numbers(app));
 
 			VisualApplet edit = host.Start("Welririx.CDR.Planning.PlanPlanCopyEditApplet", app);
-			PostRows(edit, "OnSelectGrid", "0");
+			PostRows(edit, "OnSelectGrid", "2");
 			Assert.Equal("OFFICE", edit.GetControlValue("ebLocation"));
-			PostRows(edit, "OnSavePlanCopy", "0", "ebCopyId", "A", "ebVersion", "2", "ebType", "FULL", "ebCopyNo", "1", "ebLocation", "ENG");
-			IPlanCopy first = app.PlanCopies.Cast<IPlanCopy>().First(c => c.CopyNumber == 1);
-			Assert.Equal("2", first.Version);
-			Assert.Equal("ENG", first.CurrentLocation.Code);
+			PostRows(edit, "OnSavePlanCopy", "2", "ebCopyId", "A", "ebVersion", "2", "ebType", "FULL", "ebCopyNo", "3", "ebLocation", "ENG");
+			IPlanCopy third = app.PlanCopies.Cast<IPlanCopy>().First(c => c.CopyNumber == 3);
+			Assert.Equal("2", third.Version);
+			Assert.Equal("ENG", third.CurrentLocation.Code);
 
-			RowEvent(status, "OnDeletePlanCopy", "d1");
-			Assert.Equal(new[] { 1, 3 }, app.PlanCopies.Cast<IPlanCopy>().Select(c => c.CopyNumber));
-			PlanningApplication stored = new PlanningApplication { PlanningApplicationKey = app.PlanningApplicationKey };
-			stored.LoadByKey();
-			Assert.Equal(new[] { "2", "1" }, stored.PlanCopies.Cast<IPlanCopy>().Select(c => c.Version));
+			RowEvent(status, "OnDeletePlanCopy", "d0");
+			Assert.Equal(new[] { 2, 3, 4, 5, 6, 7 }, Numbers(app));
+			PlanningApplication stored = new PlanningApplication { ApplicationNumber = app.ApplicationNumber };
+			stored.LoadByID();
+			Assert.Equal(new[] { "", "2", "1", "1", "1", "1" }, stored.PlanCopies.Cast<IPlanCopy>().Select(c => c.Version));
 
-			Assert.Equal(new[] { "Added OFFICE ", "Updated ENG " }, Log(host, status, "0"));
+			Assert.Equal(new[] { "Added OFFICE ", "Updated ENG " }, Log(host, status, "1"));
 		}
 
 		[Fact]
 		public void CopiesGoToTheApplicantAndAnOutsourceAndComeBackAndTheLogSaysSo()
 		{
 			Host host = new Host();
-			PlanningApplication app = SavedApplication();
-			Host.Post(host.Start("Welririx.CDR.Planning.PlanPlanCopyAddApplet", app), "OnSavePlanCopy", "ebNumCopies", "2", "ebType", "SITE", "ebLocation", "OFFICE");
+			PlanningApplication app = SavedApplication(host);
 			IPlanCopy[] copies = app.PlanCopies.Cast<IPlanCopy>().ToArray();
 
 			VisualApplet applicantOut = host.Start("Welririx.CDR.Planning.PlanPlanCopyApplicantCheckOutApplet", app);
 			PostRows(applicantOut, "OnSavePlanCopy", "0", "ebLocation", "APPLICANT", "htmlComments", "picked up");
-			Assert.Null(host.Top);
+			Assert.DoesNotContain(applicantOut, host.Session.Stack);
 			Assert.Equal(CopyStatus.Applicant, copies[0].CopyStatus);
-			Assert.Equal("OFFICE", copies[1].CurrentLocation.Code);
+			Assert.Equal(CopyStatus.CheckedIn, copies[1].CopyStatus);
 
 			VisualApplet outsourceOut = host.Start("Welririx.CDR.Planning.PlanPlanCopyOutsourceCheckOutApplet", app);
 			Assert.Equal(new[] { 2 }, ((IPlanCopyCollection)outsourceOut.CompList.GetByID("PlanCopies")).Cast<IPlanCopy>().Select(c => c.CopyNumber));
@@ -95,7 +97,7 @@ namespace Welririx.CDR.Planning.Tests
 			PlanCopy kept = new PlanCopy { PlanCopyKey = copies[1].PlanCopyKey };
 			kept.LoadByKey();
 			Assert.Equal(CopyStatus.CheckedIn, copies[1].CopyStatus);
-			Assert.Equal("OFFICE", kept.CurrentLocation.Code);
+			Assert.Equal("", kept.CurrentLocation.Code);
 			PostRows(outsourceOut, "OnSavePlanCopy", "0", "ebLocation", "OUTSOURCE");
 			Assert.Equal(CopyStatus.OutSource, copies[1].CopyStatus);
 
@@ -105,7 +107,7 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.True(copies.All(c => c.CopyStatus == CopyStatus.CheckedIn));
 
 			VisualApplet status = host.Start("Welririx.CDR.Planning.PlanPlanCopyStatusApplet", app);
-			Assert.Equal(new[] { "Added OFFICE ", "Checked out to applicant APPLICANT picked up", "Checked in OFFICE " }, Log(host, status, "0"));
+			Assert.Equal(new[] { "Added  ", "Checked out to applicant APPLICANT picked up", "Checked in OFFICE " }, Log(host, status, "0"));
 		}
 	}
 }

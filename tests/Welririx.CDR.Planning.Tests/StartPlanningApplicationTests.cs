@@ -8,7 +8,7 @@ namespace Welririx.CDR.Planning.Tests
 	public class StartPlanningApplicationTests
 	{
 		/// <summary>J1 as the site does it: the type picked in its popup, site, applicant and job description typed, Save.</summary>
-		private static PlanningApplication Start(Host host, string lastName)
+		internal static PlanningApplication Start(Host host, string lastName)
 		{
 			VisualApplet start = host.Start("Welririx.CDR.Planning.PlanningApplet");
 			AppletHost.Post(start, null, "Rule_swpSites", null, "tpgApplSites");
