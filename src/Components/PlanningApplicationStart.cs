@@ -399,12 +399,11 @@ namespace Welririx.CDR.Planning
 		/// <summary>Removes the site from its stored application.</summary>
 		public Result DeleteAssociatedProperty()
 		{
-			foreach (object row in Store.Table("PlanningApplication"))
-			{
-				PlanningApplication app = row as PlanningApplication;
-				if (app != null && app.AssociatedProperties.RemoveByKey(AssociatedPropertyKey).IsSuccess) return Result.Success;
-			}
-			return Result.NoDataFound;
+			List<PlanningApplication> owners = Store.Table("PlanningApplication").OfType<PlanningApplication>()
+				.Where(a => a.AssociatedProperties.Cast<IAssociatedProperty>().Any(p => p.AssociatedPropertyKey == AssociatedPropertyKey)).ToList();
+			// a key that several applications have does not say whose site it is: the application's own save drops it
+			if (owners.Count != 1) return owners.Count == 0 ? Result.NoDataFound : Result.Success;
+			return owners[0].AssociatedProperties.RemoveByKey(AssociatedPropertyKey);
 		}
 	}
 

@@ -43,6 +43,13 @@ namespace Welririx.CDR
 		private ICommonApplication CommonApplication { get { return CompList.GetById<ICommonApplication>(ApplicationComponentId); } }
 		private ICommonApplicant CommonApplicant { get { return CompList.GetById<ICommonApplicant>(ApplicantComponentId); } }
 
+		/// <summary>The edited applicant belongs to the application.</summary>
+		protected override Result InitialLoad()
+		{
+			if (CommonApplicant != null && CommonApplication != null) CommonApplicant.CommonApplication = CommonApplication;
+			return Result.Success;
+		}
+
 		// ---- page navigation: a stack of page names kept in a state value ----
 		protected void AddCurrentPage(string navigation, string page)
 		{
@@ -128,6 +135,10 @@ namespace Welririx.CDR
 			if (ApplicantChangeAction == CDRApplicantChangeAction.Replace)
 				foreach (ICommonApplicant a in application.CommonApplicants.Cast<ICommonApplicant>().Where(x => x.IsPrimary).ToList())
 					application.RemoveApplicant(a.PrimaryKey);
+			// a primary applicant is the only one
+			if (applicant.IsPrimary)
+				foreach (ICommonApplicant a in application.CommonApplicants.Cast<ICommonApplicant>().Where(x => !Store.ValuesEqual(x.PrimaryKey, applicant.PrimaryKey)))
+					a.IsPrimary = false;
 			return application.SaveApplicant(applicant);
 		}
 

@@ -23,6 +23,14 @@ namespace Welririx.CDR
 
 		protected virtual void ChangeAccount() { }
 
+		/// <summary>The primary address entry is always there: the address view shows it when the site is an address.</summary>
+		protected override Result InitialLoad()
+		{
+			if (FindChild("Welririx.Property.AddressFullApplet") != null) return Result.Success;
+			Result r = AddChildAppletEx(null, "Welririx.Property.AddressFullApplet", "uccAddressFull");
+			return r.Code == 404 ? Result.Success : r;
+		}
+
 		/// <summary>Moving fees to the new account needs a supervisor's approval.</summary>
 		protected bool TransferRequiresApproval() { return ChangeAccountTransferType != BillingAccountChangeTransferType.ChangeOnly; }
 

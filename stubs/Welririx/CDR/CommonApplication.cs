@@ -74,6 +74,8 @@ namespace Welririx.CDR
 	{
 		object PrimaryKey { get; set; }
 		ICommonApplicationType CommonApplicationType { get; }
+		/// <summary>The common application record.</summary>
+		IApplication Application { get; }
 		/// <summary>The applicants as the common applets see them.</summary>
 		IEnumerable CommonApplicants { get; }
 		/// <summary>Adds the applicant, or replaces the one with its key, and saves the application.</summary>
@@ -119,5 +121,17 @@ namespace Welririx.CDR
 			applicant.IsRespAccountHolder = true;
 			return Result.Success;
 		}
+	}
+
+	public partial interface IApplication
+	{
+		/// <summary>The application's fees (CDR Billing; none without it).</summary>
+		IList Fees { get; }
+	}
+
+	public partial class Application
+	{
+		[NonSerialized] private ArrayList fees;
+		public IList Fees { get { return fees ?? (fees = new ArrayList()); } }
 	}
 }

@@ -2,6 +2,7 @@
 // the sites an application is made for, kept in the Store (the register ships as
 // Property.CodeTables.xml) and found by key or by their ID.
 using System;
+using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Business;
 
@@ -36,8 +37,10 @@ namespace Welririx.Property
 	public partial class Parcel : Component, IParcel
 	{
 		protected override string IDField { get { return "ParcelID"; } }
+		private string parcelID;
 		public int ParcelKey { get; set; }
-		public string ParcelID { get; set; }
+		/// <summary>The parcel's ID: a known ID gives the parcel's key.</summary>
+		public string ParcelID { get { return parcelID; } set { parcelID = value; int key = Register.KeyOf("Parcel", "ParcelID", value); if (key > 1) ParcelKey = key; } }
 		public string Description { get; set; }
 		public Result Clear() { ParcelKey = 0; ParcelID = ""; Description = null; return Result.Success; }
 	}
@@ -53,10 +56,23 @@ namespace Welririx.Property
 	public partial class PropertyInformation : Component, IPropertyInformation
 	{
 		protected override string IDField { get { return "PropertyID"; } }
+		private string propertyID;
 		public int PropertyKey { get; set; }
-		public string PropertyID { get; set; }
+		/// <summary>The property's ID: a known ID gives the property's key.</summary>
+		public string PropertyID { get { return propertyID; } set { propertyID = value; int key = Register.KeyOf("PropertyInformation", "PropertyID", value); if (key > 1) PropertyKey = key; } }
 		public string Description { get; set; }
 		public Result Clear() { PropertyKey = 0; PropertyID = ""; Description = null; return Result.Success; }
+	}
+
+	/// <summary>The Property register: a site's key by its ID.</summary>
+	internal static class Register
+	{
+		public static int KeyOf(string table, string idField, string id)
+		{
+			if (string.IsNullOrEmpty(id)) return 0;
+			object row = Core.Data.Store.Table(table).FirstOrDefault(r => Core.Data.Store.ValuesEqual(Core.Data.Store.GetValue(r, idField), id.Trim()));
+			return row == null ? 0 : Convert.ToInt32(Core.Data.Store.GetValue(row, table == "Parcel" ? "ParcelKey" : "PropertyKey"));
+		}
 	}
 
 	/// <summary>How the address control shows its address.</summary>

@@ -106,7 +106,8 @@ namespace Welririx.UI.Web
 			return r;
 		}
 
-		public virtual Result OnValidate() { return ValidatePageControls() ? Result.Success : new Result(1, ResultSeverity.Error, "Invalid page controls"); }
+		/// <summary>Valid page controls answer Information ("validated"), else an error.</summary>
+		public virtual Result OnValidate() { return ValidatePageControls() ? new Result(0, ResultSeverity.Information, "") : new Result(1, ResultSeverity.Error, "Invalid page controls"); }
 
 		internal Result RunSetDefaultValues() { return SetDefaultValues(); }
 		internal Result RunInitialLoad(string id) { return id == null ? InitialLoad() : InitialLoad(id); }
