@@ -1,2 +1,2 @@
-<%@ Control Language="C#" Inherits="System.Web.UI.UserControl" %>
+<%@ Control Language="C#" Inherits="Welririx.CDR.Planning.PlanApplicationBlank" %>
 <p>The new applications get no site.</p>
