@@ -18,7 +18,9 @@ namespace Welririx.CDR.Planning.Tests
 			{
 				Applicant applicant = new Applicant { ApplicantType = PlanningApplicantType.AdditionalApplicant, IsPrimaryApplicant = i == 0 };
 				applicant.Contact.ContactKey = 10 + names[i].Length * 10 + i;
+				applicant.Contact.Identity.FirstName = "";
 				applicant.Contact.Identity.LastName = names[i];
+				applicant.Contact.Save();
 				a.Applicants.Add(applicant);
 			}
 			a.AddApplication();
@@ -62,6 +64,25 @@ namespace Welririx.CDR.Planning.Tests
 			PressRow(change, "gApplicants", "OnDeleteApplicant", moss, true);
 			Assert.Contains(change.Messages, m => m.Value.StartsWith("The primary applicant can't be removed"));
 			Assert.Single(Applicants(app.PlanningApplicationKey));
+		}
+
+		[Fact]
+		public void AnApplicantIsAddedToEachSelectedApplicationAndOneWhereItIsMissingFailsItsRemoval()
+		{
+			Host host = new Host();
+			PlanningApplication one = Saved("Lee"), two = Saved("Moss", "Lee");
+			VisualApplet change = host.Start("Welririx.CDR.Planning.PlanChangeApplicantsApplet", new ArrayList { one.PlanningApplicationKey, two.PlanningApplicationKey });
+			Host.Post(change.FindChild("Welririx.Resources.ContactControlApplet").Target, null, "ebLastName", "Vance");
+			Host.Post(change, "OnChangeMultipleApplicants", "ddbChangeType", "Add", "PrimaryApplCheckBox", "true");
+			Assert.Equal(new[] { "Lee", "Vance" }, Applicants(one.PlanningApplicationKey).Select(a => a.Contact.Identity.LastName));
+			Assert.Equal(new[] { "Vance" }, Applicants(two.PlanningApplicationKey).Where(a => a.IsPrimaryApplicant).Select(a => a.Contact.Identity.LastName));
+			Assert.Null(host.Top);
+
+			change = host.Start("Welririx.CDR.Planning.PlanChangeApplicantsApplet", new ArrayList { one.PlanningApplicationKey, two.PlanningApplicationKey });
+			Host.Post(change.FindChild("Welririx.Resources.ContactControlApplet").Target, null, "ebLastName", "Moss");
+			Host.Post(change, "OnChangeMultipleApplicants", "ddbChangeType", "Remove");
+			Assert.EndsWith("/PlanChangeApplicantsFailedApplications.aspx", change.ViewPage);
+			Assert.Equal(2, Applicants(two.PlanningApplicationKey).Length);
 		}
 	}
 }

@@ -94,10 +94,19 @@ namespace Welririx.CDR
 		protected Result IsApprovalNeeded<T>(ICommonApplicant applicant, ArrayList applicationKeys, CDRApplicantChangeAction action) { return Result.Success; }
 
 		// ---- validation ----
-		/// <summary>The contact entry is valid and the applicant has a contact.</summary>
+		/// <summary>The contact entry is valid (it hands the contact's key to the path it is bound to) and the applicant has a contact.</summary>
 		protected Result ValidateContact()
 		{
 			Result r = ValidateChildApplets();
+			foreach (VisualDelegate d in ChildDelegates.Where(x => r.IsSuccess && !string.IsNullOrEmpty(x.Bind)))
+			{
+				object key = GetDelegateProperty(d, "PrimaryKey");
+				int dot = d.Bind.IndexOf('.'), last = d.Bind.LastIndexOf('.');
+				object component = CompList.GetByID(d.Bind.Substring(0, dot));
+				Store.SetPath(component, d.Bind.Substring(dot + 1), key);
+				IComponent owner = last > dot ? Store.GetPath(component, d.Bind.Substring(dot + 1, last - dot - 1)) as IComponent : null;
+				if (owner != null && Convert.ToInt32(key) > 1) r += owner.LoadByKey();
+			}
 			if (r.IsSuccess && CommonApplicant != null && CommonApplicant.ContactKey <= 1)
 				r = new Result(ResultCodes.SpecifiedError, ResultSeverity.Error, LoadLocalString("ApplicantContactRequired"));
 			return r;

@@ -38,8 +38,14 @@ namespace Welririx.Property
 		public Result ClearAddress() { return Address.Clear(); }
 		public Result SetRequired(bool required) { Required = required; return Result.Success; }
 
-		/// <summary>Finds the address entered in the register, else keeps it as a new one.</summary>
+		/// <summary>Finds the address entered in the register, else keeps it as a new one; a valid address answers Information.</summary>
 		public override Result OnValidate()
+		{
+			Result r = Validate();
+			return r.IsSuccess ? new Result(r.Code, ResultSeverity.Information, r.Description) : r;
+		}
+
+		private Result Validate()
 		{
 			string number = (Address.HouseNumber ?? "").Trim(), street = (Address.StreetName ?? "").Trim(), city = (Address.City ?? "").Trim();
 			if (street.Length == 0)
