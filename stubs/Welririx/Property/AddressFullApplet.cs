@@ -39,12 +39,12 @@ namespace Welririx.Property
 		public Result ClearAddress() { return Address.Clear(); }
 		public Result SetRequired(bool required) { Required = required; return Result.Success; }
 
-		/// <summary>Finds the address entered in the register (else keeps it as a new one) and gives its key to the caller's bound path.</summary>
+		/// <summary>Finds the address entered in the register (else keeps it as a new one) and gives its key to the caller's bound path; a valid address answers Information.</summary>
 		public override Result OnValidate()
 		{
 			Result r = KeepAddress();
 			if (r.IsSuccess) AppletHost.SetBound(Parent, (string)GetStateValue("Bind"), Address.AddressKey);
-			return r;
+			return r.IsSuccess ? new Result(r.Code, ResultSeverity.Information, r.Description) : r;
 		}
 
 		private Result KeepAddress()
