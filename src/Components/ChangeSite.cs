@@ -26,17 +26,6 @@ namespace Welririx.CDR.Planning
 		public Result ProcessBillingAccountTransfer(ISupervisorApproval approval, BillingAccountChangeTransferType transfer) { return Result.Success; }
 	}
 
-	public partial interface IApplicationType
-	{
-		/// <summary>The kind of account the type's applications bill to (the application type's account type).</summary>
-		int AccountTypeConfiguration { get; }
-	}
-
-	public partial class ApplicationType
-	{
-		public int AccountTypeConfiguration { get { return AccountType; } }
-	}
-
 	public partial interface IAssociatedPropertyCollection
 	{
 		Result BeginTransaction(string name);
