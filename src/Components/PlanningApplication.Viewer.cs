@@ -55,7 +55,6 @@ namespace Welririx.CDR.Planning
 	public partial interface IPlanningApplicationCollection
 	{
 		IPlanningApplication this[int index] { get; }
-		Result Clear();
 		Result LoadByLinkedAssociatedAddress(DBOperativeCollection tables, DBOperativeCollection criteria, DBOperativeCollection addressCriteria, DBOperativeCollection siteCriteria, int maxRows);
 	}
 

@@ -43,6 +43,13 @@ namespace Welririx.CDR
 		private ICommonApplication CommonApplication { get { return CompList.GetById<ICommonApplication>(ApplicationComponentId); } }
 		private ICommonApplicant CommonApplicant { get { return CompList.GetById<ICommonApplicant>(ApplicantComponentId); } }
 
+		/// <summary>The edited applicant belongs to the application.</summary>
+		protected override Result InitialLoad()
+		{
+			if (CommonApplicant != null && CommonApplication != null) CommonApplicant.CommonApplication = CommonApplication;
+			return Result.Success;
+		}
+
 		// ---- page navigation: a stack of page names kept in a state value ----
 		protected void AddCurrentPage(string navigation, string page)
 		{
@@ -87,10 +94,19 @@ namespace Welririx.CDR
 		protected Result IsApprovalNeeded<T>(ICommonApplicant applicant, ArrayList applicationKeys, CDRApplicantChangeAction action) { return Result.Success; }
 
 		// ---- validation ----
-		/// <summary>The contact entry is valid and the applicant has a contact.</summary>
+		/// <summary>The contact entry is valid (it hands the contact's key to the path it is bound to) and the applicant has a contact.</summary>
 		protected Result ValidateContact()
 		{
 			Result r = ValidateChildApplets();
+			foreach (VisualDelegate d in ChildDelegates.Where(x => r.IsSuccess && !string.IsNullOrEmpty(x.Bind)))
+			{
+				object key = GetDelegateProperty(d, "PrimaryKey");
+				int dot = d.Bind.IndexOf('.'), last = d.Bind.LastIndexOf('.');
+				object component = CompList.GetByID(d.Bind.Substring(0, dot));
+				Store.SetPath(component, d.Bind.Substring(dot + 1), key);
+				IComponent owner = last > dot ? Store.GetPath(component, d.Bind.Substring(dot + 1, last - dot - 1)) as IComponent : null;
+				if (owner != null && Convert.ToInt32(key) > 1) r += owner.LoadByKey();
+			}
 			if (r.IsSuccess && CommonApplicant != null && CommonApplicant.ContactKey <= 1)
 				r = new Result(ResultCodes.SpecifiedError, ResultSeverity.Error, LoadLocalString("ApplicantContactRequired"));
 			return r;
@@ -128,6 +144,10 @@ namespace Welririx.CDR
 			if (ApplicantChangeAction == CDRApplicantChangeAction.Replace)
 				foreach (ICommonApplicant a in application.CommonApplicants.Cast<ICommonApplicant>().Where(x => x.IsPrimary).ToList())
 					application.RemoveApplicant(a.PrimaryKey);
+			// a primary applicant is the only one
+			if (applicant.IsPrimary)
+				foreach (ICommonApplicant a in application.CommonApplicants.Cast<ICommonApplicant>().Where(x => !Store.ValuesEqual(x.PrimaryKey, applicant.PrimaryKey)))
+					a.IsPrimary = false;
 			return application.SaveApplicant(applicant);
 		}
 
