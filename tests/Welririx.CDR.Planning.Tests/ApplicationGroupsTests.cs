@@ -71,5 +71,32 @@ namespace Welririx.CDR.Planning.Tests
 			}
 			Assert.Equal(2, Stored(parent.PlanningApplicationKey).ChildRelationships.Count);
 		}
+			[Fact]
+		public void TheChosenConditionsAreCopiedToEveryApplicationOfTheGroup()
+		{
+			Host host = new Host();
+			PlanningApplication source = Save("PA-1"), b = Save("PA-2"), c = Save("PA-3");
+			foreach (int type in new[] { 2, 3 })
+			{
+				Condition condition = new Condition { Comments = "Before works start" };
+				condition.ConditionType.ConditionTypeKey = type;
+				Assert.True(source.AddCondition(condition).IsSuccess);
+			}
+
+			VisualApplet copy = host.Start("Welririx.CDR.Planning.PlanGroupPlanCopyConditionsApplet", new ArrayList { b.PlanningApplicationKey, c.PlanningApplicationKey });
+			Host.Post(copy, "OnApplicationChanged", "ebAppNo", "PA-1");
+			GridState conditions = (GridState)AppletHost.DisplayValue(copy, "gPlanConds");
+			Assert.Equal(new object[] { "Landscaping plan", "Drainage study" }, conditions.Rows.Select(r => r["gcType"].Value).ToArray());
+			Host.Post(copy, "OnCopyConditions", "gPlanConds", "1");
+
+			Assert.Null(host.Top);
+			foreach (PlanningApplication app in new[] { b, c })
+			{
+				ICondition copied = Stored(app.PlanningApplicationKey).Conditions.Cast<ICondition>().Single();
+				Assert.Equal("DRAIN", copied.ConditionType.Code);
+				Assert.Equal("Before works start", copied.Comments);
+			}
+			Assert.Equal(2, Stored(source.PlanningApplicationKey).Conditions.Count);
+		}
 	}
 }
