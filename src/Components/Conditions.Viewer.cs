@@ -22,26 +22,20 @@ namespace Welririx.CDR.Planning
 		public bool IsConditionTextEditable { get; set; } = true;
 	}
 
-	/// <summary>A planning condition of an application, with the log of its status changes.</summary>
-	public partial interface IPlanningCondition : IComponent
+	/// <summary>What the viewer asks of a planning condition: its status and the log of its status changes.</summary>
+	public partial interface IPlanningCondition
 	{
-		int PlanningConditionKey { get; set; }
 		IPlanningConditionStatus Status { get; }
 		IComponentCollection PlanningConditionLogEntries { get; }
 	}
 
-	[Serializable]
-	public partial class PlanningCondition : Component, IPlanningCondition
+	public partial class PlanningCondition
 	{
 		private readonly PlanningConditionStatus status = new PlanningConditionStatus();
-		public int PlanningConditionKey { get; set; }
-		/// <summary>The key of the application.</summary>
-		public int PlanningApplication { get; set; }
 		/// <summary>The parent application the condition was inherited from, if any.</summary>
 		public int InheritedFromApplication { get; set; }
 		/// <summary>The project the condition was inherited from, if any.</summary>
 		public int InheritedFromProject { get; set; }
-		public string ConditionText { get; set; }
 		public IPlanningConditionStatus Status { get { return status; } }
 		public IComponentCollection PlanningConditionLogEntries
 		{
@@ -58,22 +52,26 @@ namespace Welririx.CDR.Planning
 
 	[Serializable] public partial class PlanningConditionLogCollection : ComponentCollection<PlanningConditionLog> { }
 
-	public partial interface IPlanningConditionCollection : IComponentCollection
+	/// <summary>The planning conditions of one application (kept with the conditions).</summary>
+	public partial interface IPlanningConditionCollection
 	{
 		int PlanningApplication { get; set; }
-		void Clear();
 	}
 
-	[Serializable]
-	public partial class PlanningConditionCollection : ComponentCollection<IPlanningCondition>, IPlanningConditionCollection
+	public partial class PlanningConditionCollection
 	{
 		public int PlanningApplication { get; set; }
 
 		public override Result Load()
 		{
-			Where = new DBOperativeCollection();
-			Where.Add(new IDOperativeByCommonID("PlanningCondition.PlanningApplication", PlanningApplication));
-			return base.Load();
+			base.Clear();
+			foreach (object row in Store.Find("Condition", Condition.Where("Condition.PlanningApplication.PlanningApplicationKey", PlanningApplication)))
+			{
+				PlanningCondition c = new PlanningCondition();
+				Store.CopyInto(row, c);
+				Add(c);
+			}
+			return Count == 0 ? Result.NoDataFound : Result.Success;
 		}
 	}
 

@@ -19,7 +19,7 @@ namespace Welririx.CDR.Planning
 		/// <summary>The planning conditions the child took over from the parent through this link.</summary>
 		public int GetInheritedPlanningConditionCount()
 		{
-			return Store.Table("PlanningCondition").Count(c => Store.ValuesEqual(Store.GetPath(c, "PlanningApplication"), ChildApplication.PlanningApplicationKey)
+			return Store.Table("Condition").Count(c => Store.ValuesEqual(Store.GetPath(c, "PlanningApplication.PlanningApplicationKey"), ChildApplication.PlanningApplicationKey)
 				&& Store.ValuesEqual(Store.GetPath(c, "InheritedFromApplication"), ParentApplication.PlanningApplicationKey));
 		}
 
@@ -62,7 +62,7 @@ namespace Welririx.CDR.Planning
 
 		public int GetInheritedPlanningConditionCount()
 		{
-			return Store.Table("PlanningCondition").Count(c => Store.ValuesEqual(Store.GetPath(c, "PlanningApplication"), PlanningApplication.PlanningApplicationKey)
+			return Store.Table("Condition").Count(c => Store.ValuesEqual(Store.GetPath(c, "PlanningApplication.PlanningApplicationKey"), PlanningApplication.PlanningApplicationKey)
 				&& Store.ValuesEqual(Store.GetPath(c, "InheritedFromProject"), ProjectApplication.ProjectApplicationKey));
 		}
 
