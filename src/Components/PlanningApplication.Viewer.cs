@@ -29,6 +29,15 @@ namespace Welririx.CDR.Planning
 		public IPlanningConditionCollection PlanningConditions { get { PlanningConditionCollection c = new PlanningConditionCollection { PlanningApplication = PlanningApplicationKey }; c.Load(); return c; } }
 		public IInspectionCollection Inspections { get { InspectionCollection c = new InspectionCollection { PlanningApplication = PlanningApplicationKey }; c.Load(); return c; } }
 
+		/// <summary>The key of the application with that number (as a user types it); a key given as text is taken as it is.</summary>
+		public static int KeyOfNumber(string numberOrKey)
+		{
+			PlanningApplication app = new PlanningApplication { ApplicationNumber = (numberOrKey ?? "").Trim() };
+			if (app.LoadByID().IsSuccess && app.PlanningApplicationKey > 0) return app.PlanningApplicationKey;
+			int key;
+			return int.TryParse(numberOrKey, out key) ? key : 0;
+		}
+
 		/// <summary>Voids an awaiting payment of the application's common record.</summary>
 		public Result VoidPayment(IFeePayment payment)
 		{

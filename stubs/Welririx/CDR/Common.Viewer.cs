@@ -5,6 +5,16 @@ using System.Collections;
 using Welririx.Core;
 using Welririx.Core.Business;
 
+namespace Welririx.Core.Business
+{
+	public abstract partial class Component
+	{
+		/// <summary>The store table and key field of the component's kind (the info viewer steps through them).</summary>
+		internal string StoreTable { get { return TableName; } }
+		internal string StoreKeyField { get { return KeyField; } }
+	}
+}
+
 namespace Welririx.CDR
 {
 	/// <summary>An application of any CDR product: the common record with its billing account and fees.</summary>

@@ -31,15 +31,27 @@ namespace Welririx.UI.Web
 			set { SaveStateValue("InfoIndex", value); }
 		}
 
-		/// <summary>Keeps the keys to view (one key or a list) and the component they load.</summary>
+		/// <summary>
+		/// Keeps the keys to view and the component they load. A list of keys is stepped through as
+		/// given; with one key the viewer steps through the stored records of the component's kind.
+		/// </summary>
 		public virtual Result InitInfoViewer(object keys, string compId)
 		{
 			List<object> list = new List<object>();
 			object k = UnwrapArray(keys);
 			if (keys is IEnumerable && !(keys is string)) foreach (object o in (IEnumerable)keys) list.Add(o);
 			else if (k != null) list.Add(k);
+			int index = 0;
+			Component comp = CompList.GetByID(compId) as Component;
+			if (list.Count == 1 && comp != null)
+			{
+				List<object> all = Welririx.Core.Data.Store.Table(comp.StoreTable).Select(r => Welririx.Core.Data.Store.GetValue(r, comp.StoreKeyField))
+					.OrderBy(x => Convert.ToInt64(x)).ToList();
+				int at = all.FindIndex(x => Convert.ToString(x) == Convert.ToString(list[0]));
+				if (at >= 0) { list = all; index = at; }
+			}
 			InfoKeys = list;
-			InfoIndex = 0;
+			InfoIndex = index;
 			SaveStateValue("InfoCompID", compId);
 			return Result.Success;
 		}

@@ -22,6 +22,18 @@ namespace Welririx.UI.Web.Controls
 		public string Moniker { get; set; }
 	}
 
+	public partial class Label
+	{
+		/// <summary>The applet of a label found outside a rendered page: the text set on it is the label's value.</summary>
+		internal VisualApplet Owner;
+
+		public override string Text
+		{
+			get { return base.Text; }
+			set { base.Text = value; if (Owner != null && ID != null) Owner.SetControlValue(ID, value); }
+		}
+	}
+
 	public partial class GroupBox
 	{
 		public string GroupBoxTitle { get { return Title; } set { Title = value; } }

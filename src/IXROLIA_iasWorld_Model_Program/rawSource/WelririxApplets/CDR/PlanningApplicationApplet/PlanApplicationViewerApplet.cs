@@ -596,7 +596,7 @@ namespace Welririx.CDR.Planning
 
             if (objKey is string)
             {
-                objKey = Int32.Parse(objKey as string);
+                objKey = PlanningApplication.KeyOfNumber(objKey as string);
             }
 
             // view encompasses a search clause, so always init

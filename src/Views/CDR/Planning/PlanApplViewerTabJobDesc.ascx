@@ -1,0 +1,15 @@
+<%@ Control Language="C#" Inherits="Welririx.CDR.Planning.PlanApplViewerTabJobDesc" %>
+<p><label>Work type</label><wx:EditBox id="ebWorkType" Bind="PlanningApplication.WorkType.Code" runat="server" /></p>
+<p><label>Priority</label><wx:EditBox id="ebPriority" Bind="PlanningApplication.Priority.Code" runat="server" /></p>
+<p><label>Number of plans</label><wx:EditBox id="ebNoOfPlans" Bind="PlanningApplication.NumberOfPlans" DataType="Integer" runat="server" /></p>
+<p><label>Number of pages</label><wx:EditBox id="ebNoOfPages" Bind="PlanningApplication.NumberOfPages" DataType="Integer" runat="server" /></p>
+<p><label>Declared valuation</label><wx:EditBox id="ebDeclaredValuation" Bind="PlanningApplication.DeclaredValuation" DataType="Decimal" runat="server" /></p>
+<wx:GroupBox id="gbWorkDesc" Title="Job description" runat="server"><wx:HTMLComments id="htmlcWorkDesc" Bind="PlanningApplication.Comments" runat="server" /></wx:GroupBox>
+<wx:Grid id="grParents" Caption="Parents" Bind="PlanningApplication.ParentRelationships" runat="server">
+<wx:GridColumn id="gcParentKey" Bind="ParentChildRelationship.ParentChildRelationshipKey" Key="true" HideAlways="true" runat="server" />
+<wx:GridColumn id="gcParentNo" Bind="ParentChildRelationship.ParentApplication.ApplicationNumber" Header="Parent #" runat="server" />
+</wx:Grid>
+<wx:Grid id="grChildren" Caption="Children" Bind="PlanningApplication.ChildRelationships" runat="server">
+<wx:GridColumn id="gcChildKey" Bind="ParentChildRelationship.ParentChildRelationshipKey" Key="true" HideAlways="true" runat="server" />
+<wx:GridColumn id="gcChildNo" Bind="ParentChildRelationship.ChildApplication.ApplicationNumber" Header="Child #" runat="server" />
+</wx:Grid>

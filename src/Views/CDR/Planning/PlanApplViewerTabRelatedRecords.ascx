@@ -1,0 +1,13 @@
+<%@ Control Language="C#" Inherits="System.Web.UI.UserControl" %>
+<wx:Grid id="grParents" Caption="Parents" Bind="PlanningApplication.ParentRelationships" runat="server">
+<wx:GridColumn id="gcParentKey" Bind="ParentChildRelationship.ParentChildRelationshipKey" Key="true" HideAlways="true" runat="server" />
+<wx:GridColumn id="gcParentNo" Bind="ParentChildRelationship.ParentApplication.ApplicationNumber" Header="Parent #" runat="server" />
+</wx:Grid>
+<wx:Button id="btnParentAdd" Text="Add Parent" Event="OnParentAdd" runat="server" />
+<wx:Grid id="grChildren" Caption="Children" Bind="PlanningApplication.ChildRelationships" runat="server">
+<wx:GridColumn id="gcChildKey" Bind="ParentChildRelationship.ParentChildRelationshipKey" Key="true" HideAlways="true" runat="server" />
+<wx:GridColumn id="gcChildNo" Bind="ParentChildRelationship.ChildApplication.ApplicationNumber" Header="Child #" runat="server" />
+</wx:Grid>
+<wx:Button id="btnChildAdd" Text="Add Child" Event="OnChildAdd" runat="server" />
+<wx:UserControlContainer id="uccRelatedApplications" runat="server" />
+<wx:Grid id="gApplicationGroups" Caption="Groups" runat="server"><wx:GridColumn id="gcGroup" Header="Group" runat="server" /></wx:Grid>

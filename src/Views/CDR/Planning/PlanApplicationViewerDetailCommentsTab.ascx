@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="Welririx.CDR.Planning.PlanApplicationViewerDetailCommentsTab" %>
+<wx:HTMLComments id="hcComments" runat="server" />

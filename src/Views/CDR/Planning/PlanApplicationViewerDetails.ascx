@@ -1,0 +1,6 @@
+<%@ Control Language="C#" Inherits="Welririx.CDR.Planning.PlanApplicationViewerDetails" %>
+<wx:Grid id="gridApplicationDetails" Caption="Application details" Bind="PlanningApplication.ApplicationDetails" runat="server">
+<wx:GridColumn id="gcDetailKey" Bind="ApplicationDetail.ApplicationDetailKey" Key="true" HideAlways="true" runat="server" />
+<wx:GridColumn id="Description" Bind="ApplicationDetail.ApplicationDetailType.Description" Header="Detail" runat="server" />
+</wx:Grid>
+<wx:Button id="btnAddDetail" Text="Add Detail" Event="OnAddDetail" runat="server" />
