@@ -42,7 +42,7 @@ namespace Welririx.CDR.Planning
 
 	public partial class AssociatedProperty
 	{
-		/// <summary>The site as lists show it: the address, or the parcel's or property's ID, from the register.</summary>
+		/// <summary>The site as lists show it: its type and the address, or the parcel's or property's ID, from the register.</summary>
 		public string SiteDescription
 		{
 			get
@@ -51,13 +51,13 @@ namespace Welririx.CDR.Planning
 				{
 					case ApplicationSiteOption.Address:
 						Welririx.Property.Address a = new Welririx.Property.Address { AddressKey = Address.AddressKey };
-						return a.LoadByKey().IsSuccess ? a.FullAddress : Address.AddressKey.ToString();
+						return "Address " + (a.LoadByKey().IsSuccess ? a.FullAddress : Address.AddressKey.ToString());
 					case ApplicationSiteOption.Parcel:
 						Welririx.Property.Parcel p = new Welririx.Property.Parcel { ParcelKey = Parcel.ParcelKey };
-						return p.LoadByKey().IsSuccess ? p.ParcelID : Parcel.ParcelID;
+						return "Parcel " + (p.LoadByKey().IsSuccess ? p.ParcelID : Parcel.ParcelID);
 					case ApplicationSiteOption.Property:
 						Welririx.Property.PropertyInformation i = new Welririx.Property.PropertyInformation { PropertyKey = Property.PropertyKey };
-						return i.LoadByKey().IsSuccess ? i.PropertyID : Property.PropertyID;
+						return "Property " + (i.LoadByKey().IsSuccess ? i.PropertyID : Property.PropertyID);
 					default:
 						return "";
 				}

@@ -176,8 +176,20 @@ namespace Welririx.CDR.Planning
 			return Result.Success;
 		}
 
-		/// <summary>The locations linked to the primary site: the Property module of the stand-in links none.</summary>
-		public Result FillLinkedProperties() { return Result.Success; }
+		/// <summary>The primary and associated sites as the register has them (their records loaded by key); the Property module of the stand-in links no other locations.</summary>
+		public Result FillLinkedProperties()
+		{
+			LoadSites(Address, Parcel, Property);
+			foreach (IAssociatedProperty p in associatedProperties) LoadSites(p.Address, p.Parcel, p.Property);
+			return Result.Success;
+		}
+
+		private static void LoadSites(IAddress address, IParcel parcel, IPropertyInformation property)
+		{
+			if (address.AddressKey > 1) address.LoadByKey();
+			if (parcel.ParcelKey > 1) parcel.LoadByKey();
+			if (property.PropertyKey > 1) property.LoadByKey();
+		}
 
 		/// <summary>The current owners of the primary site as applicants: the stand-in's sites record no owners.</summary>
 		public Result FillPrimarySiteCurrentOwners() { return Result.Success; }

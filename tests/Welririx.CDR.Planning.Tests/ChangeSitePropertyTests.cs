@@ -40,7 +40,7 @@ namespace Welririx.CDR.Planning.Tests
 			AddParcel(host, site, "P-1003");
 			AddParcel(host, site, "P-1001");
 			GridState sites = (GridState)AppletHost.DisplayValue(site, "grAssocProp");
-			Assert.Equal(new object[] { "P-1003", "P-1001" }, sites.Rows.Select(r => r["gcAssocSite"].Value));
+			Assert.Equal(new object[] { "Parcel P-1003", "Parcel P-1001" }, sites.Rows.Select(r => r["gcAssocSite"].Value));
 			AppletHost.Post(site, null, "OnAssocPropDelete", "grAssocProp", "d0");
 
 			Assert.True(Host.Post(site, "OnPlanChangeSitePropertySave").IsSuccess);

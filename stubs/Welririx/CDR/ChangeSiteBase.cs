@@ -27,7 +27,7 @@ namespace Welririx.CDR
 		protected override Result InitialLoad()
 		{
 			if (FindChild("Welririx.Property.AddressFullApplet") != null) return Result.Success;
-			Result r = AddChildAppletEx(null, "Welririx.Property.AddressFullApplet", "uccAddressFull");
+			Result r = AddChildAppletEx(null, "Welririx.Property.AddressFullApplet", "uccAddressFull", MainComponent + ".Address.AddressKey");
 			return r.Code == 404 ? Result.Success : r;
 		}
 

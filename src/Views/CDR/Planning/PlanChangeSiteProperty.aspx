@@ -15,7 +15,6 @@
 <wx:UserControlContainer id="UserControlContainer1" runat="server" />
 <wx:Grid id="grLinkSite" Caption="Linked locations" Bind="PlanningApplication.LinkedSites" runat="server">
 <wx:GridColumn id="gcLinkKey" Bind="AssociatedProperty.AssociatedPropertyKey" Key="true" HideAlways="true" runat="server" />
-<wx:GridColumn id="gcLinkType" Bind="AssociatedProperty.Type" Header="Type" runat="server" />
 <wx:GridColumn id="gcLinkSite" Bind="AssociatedProperty.SiteDescription" Header="Site" runat="server" />
 </wx:Grid>
 <wx:Grid id="gAddressesGrid" Visible="false" runat="server" />
@@ -23,7 +22,6 @@
 <wx:GroupBox id="gbAssocProp" Title="Associated sites" runat="server">
 <wx:Grid id="grAssocProp" Bind="PlanningApplication.AssociatedSites" Event="OnAssocPropChange" EventText="Change" DeleteEvent="OnAssocPropDelete" runat="server">
 <wx:GridColumn id="gcAssocKey" Bind="AssociatedProperty.AssociatedPropertyKey" Key="true" HideAlways="true" runat="server" />
-<wx:GridColumn id="gcAssocType" Bind="AssociatedProperty.Type" Header="Type" runat="server" />
 <wx:GridColumn id="gcAssocSite" Bind="AssociatedProperty.SiteDescription" Header="Site" runat="server" />
 <wx:GridColumn id="gcAssocComments" Bind="AssociatedProperty.Comments" Header="Comments" runat="server" />
 </wx:Grid>
