@@ -8,22 +8,18 @@ namespace Welririx.CDR.Planning.Tests
 {
 	public class SearchPlanApplicationsTests
 	{
-		private static void Save(string number, string type, string street, string lastName, PlanningApplicantType role)
+		/// <summary>Saves an application through J1 as a user does: the type row picked in its popup, street and applicant typed, Save.</summary>
+		private static string SaveThroughJ1(Host host, int typeRow, string street, string lastName)
 		{
-			PlanningApplication a = new PlanningApplication { ApplicationNumber = number };
-			a.ApplicationType.ApplicationType = type;
-			a.Address = new Welririx.Property.Address { StreetName = street };
-			Applicant applicant = new Applicant { ApplicantType = role, IsPrimaryApplicant = true };
-			applicant.Contact.Identity.LastName = lastName;
-			a.Applicants.Add(applicant);
-			a.Save();
-		}
-
-		private static void SaveThree()
-		{
-			Save("PA-1", "SUB", "Oak Street", "Smith", PlanningApplicantType.Individual);
-			Save("PA-2", "REZ", "Elm Road", "Jones", PlanningApplicantType.OwnerApplicant);
-			Save("PA-3", "REZ", "Oak Lane", "Smithers", PlanningApplicantType.AgentApplicant);
+			VisualApplet start = host.Start("Welririx.CDR.Planning.PlanningApplet");
+			AppletHost.Post(start, null, "Rule_swpSites", null, "tpgApplSites");
+			Host.Post(start, "APTypePopupSearch");
+			Host.Post(host.Top, "OnSearch", "ckEffectiveOnly", "on");
+			AppletHost.Post(host.Top, null, "OnSelect", "gdSearch", typeRow.ToString());
+			Host.Post(start.FindChild("Welririx.Property.AddressFullApplet").Target, null, "ebHouseNumber", "1", "ebStreetName", street);
+			Host.Post(start.FindChild("Welririx.Resources.ContactControlApplet").Target, null, "ebLastName", lastName);
+			Host.Post(start, "OnSaveClick", "HTMLDescOfWork", "Works");
+			return ((PlanningApplication)start.CompList.GetByID("PlanningApplication")).ApplicationNumber;
 		}
 
 		private static string[] Listed(VisualApplet search)
@@ -35,41 +31,41 @@ namespace Welririx.CDR.Planning.Tests
 		public void CriteriaListTheMatchingApplicationsClearEmptiesAndARowOpensTheViewer()
 		{
 			Host host = new Host();
-			SaveThree();
+			string sub = SaveThroughJ1(host, 0, "Oak Street", "Smith"), rez1 = SaveThroughJ1(host, 1, "Elm Road", "Jones"), rez2 = SaveThroughJ1(host, 1, "Oak Lane", "Smithers");
 			VisualApplet search = host.Start("Welririx.CDR.Planning.SearchPlanApplicationsApplet");
 			VisualApplet address = search.FindChild("Welririx.Property.AddressSearchApplet").Target;
 
-			Host.Post(search, "OnSearch", "ebAPNo", "PA-2");
-			Assert.Equal(new[] { "PA-2" }, Listed(search));
+			Host.Post(search, "OnSearch", "ebAPNo", rez1);
+			Assert.Equal(new[] { rez1 }, Listed(search));
 			Host.Post(search, "OnSearch", "ebAPNo", "", "ebApplType", "REZ");
-			Assert.Equal(new[] { "PA-2", "PA-3" }, Listed(search));
+			Assert.Equal(new[] { rez1, rez2 }, Listed(search));
 			Host.Post(search, "OnSearch", "ebApplType", "", "ebLastName", "Smith");
-			Assert.Equal(new[] { "PA-1", "PA-3" }, Listed(search));
-			Host.Post(search, "OnSearch", "ebLastName", "", "ddbApplicantType", "3");
-			Assert.Equal(new[] { "PA-2" }, Listed(search));
+			Assert.Equal(new[] { sub, rez2 }, Listed(search));
 			Host.Post(address, null, "ebStreetName", "Oak");
-			Host.Post(search, "OnSearch", "ddbApplicantType", "0");
-			Assert.Equal(new[] { "PA-1", "PA-3" }, Listed(search));
+			Host.Post(search, "OnSearch", "ebLastName", "");
+			Assert.Equal(new[] { sub, rez2 }, Listed(search));
+			Host.Post(search, "OnSearch", "ddbApplicantType", "1", "ebLastName", "Smithers");
+			Assert.Equal(new[] { rez2 }, Listed(search));
 
 			Host.Post(search, "OnClickClear");
 			Assert.Empty(Listed(search));
 			Assert.Equal("", search.GetControlValue("ebAPNo"));
 			Assert.Equal("", address.GetControlValue("ebStreetName"));
 
-			Host.Post(search, "OnSearch", "ebAPNo", "PA-9");
+			Host.Post(search, "OnSearch", "ebAPNo", "PA-9", "ebLastName", "");
 			Assert.Empty(Listed(search));
 			Assert.Contains(search.Messages, m => m.Value == "No matching records were found.");
 
-			Host.Post(search, "OnSearch", "ebAPNo", "PA-3");
+			Host.Post(search, "OnSearch", "ebAPNo", rez2);
 			Result r = AppletHost.Post(search, null, "OnZoom", "gdSearch", "0");
 			Assert.Contains("PlanApplicationViewerApplet", r.Description + host.Top.Moniker);
 		}
-	
+
 		[Fact]
 		public void AssociatedSitesOnlyLeavesOutAnApplicationFoundByItsOwnAddress()
 		{
 			Host host = new Host();
-			Save("PA-1", "SUB", "Oak Street", "Smith", PlanningApplicantType.Individual);
+			new PlanningApplication { ApplicationNumber = "PA-1", Address = new Welririx.Property.Address { StreetName = "Oak Street" } }.Save();
 			PlanningApplication a = new PlanningApplication { ApplicationNumber = "PA-2" };
 			a.AssociatedProperties.Add(new AssociatedProperty { Address = new Welririx.Property.Address { StreetName = "Oak Avenue" } });
 			a.Save();
