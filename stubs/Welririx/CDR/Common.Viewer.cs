@@ -1,0 +1,87 @@
+// Stand-in for the host's common CDR components (see README.md): the common application
+// record (account, fees), bonds, the template setup's key, and the related-applications grid settings.
+using System;
+using System.Collections;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.CDR
+{
+	/// <summary>An application of any CDR product: the common record with its billing account and fees.</summary>
+	public partial interface IApplication
+	{
+		decimal TotalUnpaidFees { get; }
+		IFeePaymentCollection FeePayments { get; }
+	}
+
+	public partial class Application
+	{
+		private readonly FeePaymentCollection feePayments = new FeePaymentCollection();
+		public decimal TotalUnpaidFees { get; set; }
+		public IFeePaymentCollection FeePayments { get { return feePayments; } }
+	}
+
+	public enum PaymentStatus { Awaiting, Paid, Reversed, Void }
+
+	public partial interface IFeePayment : IComponent
+	{
+		int PaymentKey { get; set; }
+		PaymentStatus PaymentStatus { get; set; }
+	}
+
+	[Serializable]
+	public partial class FeePayment : Component, IFeePayment
+	{
+		protected override string KeyField { get { return "PaymentKey"; } }
+		public int PaymentKey { get; set; }
+		public PaymentStatus PaymentStatus { get; set; }
+	}
+
+	public partial interface IFeePaymentCollection : IComponentCollection { }
+	[Serializable] public partial class FeePaymentCollection : ComponentCollection<IFeePayment>, IFeePaymentCollection { }
+
+	/// <summary>A bond linked to an application.</summary>
+	public partial interface IBondApplication : IComponent
+	{
+		int BondApplicationKey { get; set; }
+		Result Clear();
+		Result DeleteBondApplication();
+	}
+
+	[Serializable]
+	public partial class BondApplication : Component, IBondApplication
+	{
+		public int BondApplicationKey { get; set; }
+		public Result DeleteBondApplication() { return Delete(); }
+	}
+
+	/// <summary>The set-up of a product family (its key is the family).</summary>
+	public partial interface ITemplateSetup
+	{
+		CDRProductFamily PrimaryKey { get; set; }
+		bool IsAutomaticConfirmationOn { get; set; }
+	}
+
+	public partial class TemplateSetup
+	{
+		/// <summary>The template's key is its product family.</summary>
+		public new CDRProductFamily PrimaryKey { get { return CDRProductFamily; } set { CDRProductFamily = value; } }
+		public bool IsAutomaticConfirmationOn { get; set; }
+	}
+
+	/// <summary>The families of linked applications the related-applications grid shows, with what the user may do.</summary>
+	[Serializable]
+	public partial struct FamilyStruct
+	{
+		public int Family;
+		public bool bCanAdd, bCanDelete, bCanEdit;
+	}
+
+	[Serializable]
+	public partial class RelatedApplications
+	{
+		public string GridTitle;
+		public bool bGridCanAdd, bGridCanUpdate, bGridCanDelete;
+		public FamilyStruct[] Families;
+	}
+}
