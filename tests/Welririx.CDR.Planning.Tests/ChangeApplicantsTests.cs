@@ -51,7 +51,6 @@ namespace Welririx.CDR.Planning.Tests
 
 			PressRow(change, "gApplicants", "OnUpdateApplicant", moss, false);
 			Assert.EndsWith("/PlanApplicantEdit.aspx", change.ViewPage);
-			((IApplicant)change.CompList.GetByID("Applicant")).IsPrimaryApplicant = true;
 			Host.Post(change, "OnPlanApplicantEditSave", "PrimaryApplCheckBox", "true");
 			Assert.EndsWith("/PlanPrimaryCheck.aspx", change.ViewPage);
 			Host.Post(change, "OnPrimaryCheckYesClick");

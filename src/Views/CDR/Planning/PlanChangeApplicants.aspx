@@ -9,7 +9,7 @@
 <wx:GridColumn id="gcName" Bind="Applicant.Contact.Name" Header="Name" runat="server" />
 <wx:GridColumn id="gcApplicantType" Bind="Applicant.ApplicantType" Header="Type" runat="server" />
 <wx:GridColumn id="gcPrimaryApplicant" Bind="Applicant.IsPrimaryApplicant" Header="Primary" runat="server" />
-<wx:GridColumn id="gcRespAccountHolder" Bind="Applicant.IsRespAccountHolder" Header="Account holder" runat="server" />
+<wx:GridColumn id="gcRespAccountHolder" Bind="Applicant.IsRespAccountHolder" Header="Account holder" HideAlways="true" runat="server" />
 </wx:Grid>
 <p><wx:MenuCommand id="mcAddApplicant" Text="Add Applicant" Event="OnAddApplicant" runat="server" />
 <wx:MenuCommand id="mcUpdateApplicant" Text="Update" Visible="false" runat="server" />

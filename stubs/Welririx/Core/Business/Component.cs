@@ -100,7 +100,9 @@ namespace Welririx.Core.Business
 		public virtual Result Load()
 		{
 			Clear();
-			AddRange(Store.Find(typeof(T).Name.TrimStart('I'), Where).Cast<T>());
+			string name = typeof(T).Name.TrimStart('I');
+			// a code-table row becomes a component of the collection's type
+			AddRange(Store.Find(name, Where).Select(r => r is T ? (T)r : (T)Store.FromRecord(r, ServerApplication.FindType(typeof(T).Namespace + "." + name))));
 			return Count == 0 ? Result.NoDataFound : Result.Success;
 		}
 	}

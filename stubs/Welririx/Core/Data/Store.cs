@@ -146,6 +146,14 @@ namespace Welririx.Core.Data
 						f.SetValue(target, f.GetValue(copy));
 		}
 
+		/// <summary>A new object of the type with the row's fields.</summary>
+		public static object FromRecord(object row, Type type)
+		{
+			object o = Activator.CreateInstance(type);
+			CopyInto(row, o);
+			return o;
+		}
+
 		public static object DeepCopy(object o) { return DeepCopy(o, new Dictionary<object, object>(ReferenceComparer.Instance)); }
 
 		private static object DeepCopy(object o, Dictionary<object, object> seen)
