@@ -19,16 +19,17 @@ namespace Welririx.CDR.Planning.Tests
 		public void TheSelectedFoundApplicationsMoveToTheChosenStateAndAStateIsRequired()
 		{
 			Host host = new Host();
-			foreach (string[] n in new[] { new[] { "PA-1", "SUB" }, new[] { "PA-2", "REZ" }, new[] { "PA-3", "SUB" } })
+			string[] numbers = new[] { "SUB", "REZ", "SUB" }.Select(type =>
 			{
-				PlanningApplication a = new PlanningApplication { ApplicationNumber = n[0] };
-				a.ApplicationType.ApplicationType = n[1];
-				a.Save();
-			}
+				PlanningApplication a = new PlanningApplication();
+				a.ApplicationType.ApplicationType = type;
+				a.AddApplication();
+				return a.ApplicationNumber;
+			}).ToArray();
 			VisualApplet search = host.Start("Welririx.CDR.Planning.PlanBulkStateChangeSearchApplet");
 			Host.Post(search, "OnSearch", "ebApplType", "SUB");
 			GridState grid = (GridState)search.GetControlValue("gdSearch");
-			Assert.Equal(new object[] { "PA-1", "PA-3" }, grid.Rows.Select(r => r["gcApNumber"].Value).ToArray());
+			Assert.Equal(new object[] { numbers[0], numbers[2] }, grid.Rows.Select(r => r["gcApNumber"].Value).ToArray());
 
 			Host.Post(search, "OnChangeAPState", "gdSearch", "0,1");
 			VisualApplet change = host.Top;
@@ -39,9 +40,9 @@ namespace Welririx.CDR.Planning.Tests
 
 			Host.Post(change, "OnBulkChangeStateSave", "ddbApplicationState", "REVIEW", "ebStateReason", "Complete");
 			Assert.Same(search, host.Top);
-			Assert.Equal("REVIEW", Stored("PA-1").ProcessState.Code);
-			Assert.Equal("REVIEW", Stored("PA-3").ProcessState.Code);
-			Assert.NotEqual("REVIEW", Stored("PA-2").ProcessState.Code);
+			Assert.Equal("REVIEW", Stored(numbers[0]).ProcessState.Code);
+			Assert.Equal("REVIEW", Stored(numbers[2]).ProcessState.Code);
+			Assert.Equal("INTAKE", Stored(numbers[1]).ProcessState.Code);
 			Assert.Equal(new object[] { "Review", "Review" }, grid.Rows.Select(r => r["gcState"].Value).ToArray());
 		}
 	}

@@ -27,29 +27,20 @@ namespace Welririx.CDR.Planning
 			ClearStateValue(m_KEYS);
 		}
 
+		/// <summary>Moves each application to the chosen milestone of its type's process, logging the reason and comments.</summary>
 		public Result OnBulkChangeStateSave()
 		{
 			string code = Converter.CastToString(GetControlValue("ddbApplicationState")).Trim();
-			IProcessState state = new ProcessState { Code = code };
-			Result found = code.Length == 0 ? Result.NoDataFound : state.LoadByID();
-			if (found.IsNoDataFound) return SetValidationMessage("ddbApplicationState", "Choose the state to move the applications to.");
+			if (code.Length == 0) return SetValidationMessage("ddbApplicationState", "Choose the state to move the applications to.");
 			if (!ValidatePageControls()) return Result.Success;
 
-			Result result = Result.Success;
-			int moved = 0;
-			foreach (int key in (int[])GetStateValue(m_KEYS) ?? new int[0])
-			{
-				IPlanningApplication app = (IPlanningApplication)NewComponent("Welririx.CDR.Planning.PlanningApplication");
-				app.PlanningApplicationKey = key;
-				Result r = app.LoadByKey();
-				if (!r.IsSuccess || r.IsNoDataFound) continue;
-				r = app.ChangeProcessState(state, Converter.CastToString(GetControlValue("ebStateReason")), Converter.CastToString(GetControlValue("HTMLStatusLogComments")));
-				if (r.IsSuccess) moved++;
-				result += r;
-			}
+			PlanningApplication chosen = new PlanningApplication { User = CurrentUser };
+			chosen.ProcessState.Code = code;
+			chosen.PlanApplicationStatus.Code = "";
+			StatusLog log = new StatusLog { Comments = (Converter.CastToString(GetControlValue("ebStateReason")) + " " + Converter.CastToString(GetControlValue("HTMLStatusLogComments"))).Trim() };
+			Result result = chosen.UpdateStatusMilestoneForMultipleApplications(new ArrayList((int[])GetStateValue(m_KEYS) ?? new int[0]), log, false);
 			if (!result.IsSuccess) return result;
 			CallParentDelegate("PerformSearch");
-			CallParentDelegate("OpenMessageBox", moved + " application(s) moved to the state " + state.Description + ".");
 			return CloseModalView(true);
 		}
 

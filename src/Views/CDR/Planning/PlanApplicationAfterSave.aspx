@@ -9,7 +9,7 @@
 </wx:GroupBox>
 <wx:GroupBox id="GroupBox2" Title="Next" runat="server">
 <wx:TextTemplate id="Texttemplate3" runat="server"><wx:Button id="btnPayFee" Text="Pay fees" Event="PayFee" runat="server" /></wx:TextTemplate>
-<wx:TextTemplate id="ttGroupAdd" runat="server"><wx:Label id="lblGroupAdd" runat="server" /><wx:Label id="lblGroupPending" runat="server" /></wx:TextTemplate>
+<wx:TextTemplate id="ttGroupAdd" runat="server"><wx:Button id="btnGroupAdd" Text="Group Add: more applications like this one" Event="OnGroupAdd" runat="server" /><wx:Label id="lblGroupAdd" runat="server" /><wx:Label id="lblGroupPending" runat="server" /></wx:TextTemplate>
 <p><wx:Button id="btnNewApp" Text="Start another application" Event="NewApp" runat="server" />
 <wx:Button id="btnNewAppSame" Text="Start another with the same information" Event="NewAppSameInfo" runat="server" />
 <wx:Button id="btnClose" Text="Close" Event="OnAfterSaveClose" runat="server" /></p>

@@ -7,13 +7,12 @@
 <p><wx:DropDownBox id="ddbApplicantType" Caption="Product" runat="server">
   <wx:DropDownItem Value="Planning" Text="Planning" runat="server" />
 </wx:DropDownBox>
-<wx:EditBox id="APTypeEditBox" Caption="Application type (empty: the source's)" Bind="ApplicationTypeComponent.ApplicationType" Event="APTypePopupSearch" runat="server" /></p>
-<p><wx:DropDownBox id="ddbSite" Caption="Sites" runat="server">
+<wx:EditBox id="APTypeEditBox" Caption="Application type (empty: the source's)" Bind="ApplicationTypeComponent.ApplicationType" Event="APTypePopupSearch" Change="OnApTypeChanged" runat="server" /></p>
+<p><wx:DropDownBox id="ddbSite" Caption="Sites" Change="OnSelectSiteRule" runat="server">
+  <wx:DropDownItem Value="None" Text="No site" runat="server" />
   <wx:DropDownItem Value="EnterPrimarySites" Text="One application for each site entered" runat="server" />
   <wx:DropDownItem Value="CopyPrimarySite" Text="Copy the source's primary site" runat="server" />
-  <wx:DropDownItem Value="None" Text="No site" runat="server" />
 </wx:DropDownBox>
-<wx:Button id="btnSiteRule" Text="Show" Event="OnSelectSiteRule" runat="server" />
 <wx:EditBox id="ebNumberToCreate" Caption="Number to create" DataType="Integer" runat="server" /></p>
 <wx:UserControlContainer id="uccAddressParcel" runat="server" />
 </wx:GroupBox>

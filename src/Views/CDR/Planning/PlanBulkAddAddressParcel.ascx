@@ -3,7 +3,6 @@
   <wx:GridColumn id="gcSiteKey" Bind="AssociatedProperty.AssociatedPropertyKey" Key="true" HideAlways="true" runat="server" />
   <wx:GridColumn id="gcSiteType" Bind="AssociatedProperty.Type" Header="Site" runat="server" />
   <wx:GridColumn id="gcAddress" Bind="AssociatedProperty.Address.FullAddress" Header="Address" runat="server" />
-  <wx:GridColumn id="gcAddressKey" Bind="AssociatedProperty.Address.AddressKey" Header="Address key" runat="server" />
-  <wx:GridColumn id="gcParcel" Bind="AssociatedProperty.Parcel.ParcelKey" Header="Parcel key" runat="server" />
+  <wx:GridColumn id="gcParcel" Bind="AssociatedProperty.Parcel.ParcelID" Header="Parcel" runat="server" />
 </wx:Grid>
 <p><wx:Button id="btnSiteAdd" Text="Add Site" Event="OnSitePropAdd" runat="server" /></p>

@@ -8,7 +8,6 @@
   <wx:DropDownItem Value="" Text="---" runat="server" />
   <wx:DropDownItem Value="INTAKE" Text="Intake" runat="server" />
   <wx:DropDownItem Value="REVIEW" Text="Review" runat="server" />
-  <wx:DropDownItem Value="HEARING" Text="Hearing" runat="server" />
   <wx:DropDownItem Value="DECISION" Text="Decision" runat="server" />
   <wx:DropDownItem Value="CLOSED" Text="Closed" runat="server" />
 </wx:DropDownBox></p>
