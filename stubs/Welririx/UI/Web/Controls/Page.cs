@@ -113,7 +113,7 @@ namespace Welririx.UI.Web.Controls
 					if (!string.IsNullOrEmpty(path) && ViewInfo.FindFile(path) != null)
 					{
 						Control view = LoadControl("~" + path);
-						view.ID = "v";
+						view.ID = ucc.ID == "wxView" ? "v" : "v" + ucc.ID; // unique beside the views of other containers
 						ucc.Controls.Add(view);
 					}
 				}
