@@ -10,16 +10,6 @@ namespace Welririx.CDR.Planning.Tests
 {
 	public class ConditionsTests
 	{
-		/// <summary>A saved subdivision application (key 1 stands for none in the screens).</summary>
-		internal static PlanningApplication SaveApplication(string number)
-		{
-			new PlanningApplication().Save();
-			PlanningApplication a = new PlanningApplication { ApplicationNumber = number };
-			a.ApplicationType.ApplicationTypeKey = 1;
-			a.Save();
-			return a;
-		}
-
 		private static string[] Listed(VisualApplet applet, string grid, string column)
 		{
 			return ((GridState)AppletHost.DisplayValue(applet, grid)).Rows.Select(r => Convert.ToString(r[column].Value)).ToArray();
@@ -29,8 +19,8 @@ namespace Welririx.CDR.Planning.Tests
 		public void AConditionOfATypePickedInThePopupIsAddedChangedAndDeleted()
 		{
 			Host host = new Host();
-			PlanningApplication app = SaveApplication("PL-1");
-			VisualApplet grid = host.Start("Welririx.UI.Web.Host.ReviewResultsApplet", "PL-1").FindChild("Welririx.CDR.Planning.PlanConditionGridApplet").Target;
+			PlanningApplication app = StartPlanningApplicationTests.Start(host, "Baker");
+			VisualApplet grid = host.Start("Welririx.UI.Web.Host.ReviewResultsApplet", app.ApplicationNumber).FindChild("Welririx.CDR.Planning.PlanConditionGridApplet").Target;
 
 			Host.Post(grid, "OnConditionAdd");
 			VisualApplet condition = host.Top;
@@ -62,8 +52,8 @@ namespace Welririx.CDR.Planning.Tests
 		public void AConditionWithNoTypeOrAnUnknownOneIsRefusedAndOneNeedingASupervisorWaitsForHim()
 		{
 			Host host = new Host();
-			PlanningApplication app = SaveApplication("PL-1");
-			VisualApplet grid = host.Start("Welririx.UI.Web.Host.ReviewResultsApplet", "PL-1").FindChild("Welririx.CDR.Planning.PlanConditionGridApplet").Target;
+			PlanningApplication app = StartPlanningApplicationTests.Start(host, "Baker");
+			VisualApplet grid = host.Start("Welririx.UI.Web.Host.ReviewResultsApplet", app.ApplicationNumber).FindChild("Welririx.CDR.Planning.PlanConditionGridApplet").Target;
 			Host.Post(grid, "OnConditionAdd");
 			VisualApplet condition = host.Top;
 
@@ -90,12 +80,12 @@ namespace Welririx.CDR.Planning.Tests
 		public void SeveralConditionsAreApprovedAtOnce()
 		{
 			Host host = new Host();
-			PlanningApplication app = SaveApplication("PL-1");
+			PlanningApplication app = StartPlanningApplicationTests.Start(host, "Baker");
 			ArrayList keys = new ArrayList { Add(app, 2), Add(app, 3) };
 
 			VisualApplet approval = host.Start("Welririx.CDR.Planning.PlanConditionMultiApprovalApplet", keys, app.PlanningApplicationKey);
 			Assert.True(Host.Post(approval, "OnConditionSave", "ebApproval", "WAIV", "HTMLComments2", "Waived by the board").IsSuccess);
-			Assert.Null(host.Top);
+			Assert.NotSame(approval, host.Top);
 			foreach (ICondition c in app.Conditions)
 			{
 				Assert.True(c.IsApproved);
@@ -108,7 +98,7 @@ namespace Welririx.CDR.Planning.Tests
 		public void ApprovingATypeThatNeedsASupervisorAsksForOneAndChangesNothingWithoutHim()
 		{
 			Host host = new Host();
-			PlanningApplication app = SaveApplication("PL-1");
+			PlanningApplication app = StartPlanningApplicationTests.Start(host, "Baker");
 			ArrayList keys = new ArrayList { Add(app, 2), Add(app, 4) };
 
 			VisualApplet approval = host.Start("Welririx.CDR.Planning.PlanConditionMultiApprovalApplet", keys, app.PlanningApplicationKey);

@@ -17,7 +17,7 @@ namespace Welririx.CDR.Planning.Tests
 		public void TheApplicationsMeetingsAndHearingsAreListed()
 		{
 			Host host = new Host();
-			PlanningApplication app = ConditionsTests.SaveApplication("PL-1");
+			PlanningApplication app = StartPlanningApplicationTests.Start(host, "Baker");
 			new PlanningHearing { PlanningApplicationKey = app.PlanningApplicationKey, HearingType = "Hearing", HearingDateTime = new DateTime(2026, 3, 2) }.Save();
 			new PlanningHearing { PlanningApplicationKey = app.PlanningApplicationKey, HearingType = "Meeting", HearingDateTime = new DateTime(2026, 1, 5) }.Save();
 			new PlanningHearing { PlanningApplicationKey = 1, HearingType = "Other application" }.Save();
@@ -31,7 +31,7 @@ namespace Welririx.CDR.Planning.Tests
 		public void TheApplicationsDepositsAndTransactionsAreListedWithoutTheBillingPage()
 		{
 			Host host = new Host();
-			PlanningApplication app = ConditionsTests.SaveApplication("PL-1");
+			PlanningApplication app = StartPlanningApplicationTests.Start(host, "Baker");
 			new FeeDeposit { PlanningApplicationKey = app.PlanningApplicationKey, Amount = 500m, AmountApplied = 120m }.Save();
 			new FeeTransaction { PlanningApplicationKey = app.PlanningApplicationKey, TransactionType = "Payment", Amount = 120m }.Save();
 
