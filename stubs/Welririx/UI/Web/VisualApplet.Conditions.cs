@@ -7,8 +7,6 @@ using Welririx.UI.Web.Controls;
 
 namespace Welririx.UI.Web
 {
-	public enum PageValidationMode { Normal, Modal }
-
 	public abstract partial class VisualApplet
 	{
 		/// <summary>What an embedded child calls back: nothing to do.</summary>
@@ -20,17 +18,6 @@ namespace Welririx.UI.Web
 	public abstract partial class ContainedVisualApplet
 	{
 		protected virtual Result LoadPrimaryComponent() { return Result.Success; }
-	}
-
-	/// <summary>An applet that shows one record; the record list's next/previous are not rebuilt.</summary>
-	public partial class InfoViewerApplet : ContainedVisualApplet
-	{
-		public bool IsClean { get; set; }
-		public PageValidationMode PageValidationMode { get; set; }
-
-		public virtual Result InitInfoViewer(object key, string componentName) { return Result.Success; }
-		public virtual Result InfoNextButtonClicked(object val, bool windowClosed) { return Result.Success; }
-		public virtual Result InfoPreviousButtonClicked(object val, bool windowClosed) { return Result.Success; }
 	}
 
 	public partial class ComponentList

@@ -1,6 +1,6 @@
 // Stand-in for the Welririx host framework (see README.md): message boxes that ask a question
-// (the page shows the answer buttons; the answer calls the applet's delegate back), the
-// applet context by its older name, and local strings with arguments.
+// (the page shows the answer buttons; the answer calls the applet's delegate back), and
+// local strings with arguments.
 using System;
 using System.Linq;
 using System.Web;
@@ -10,13 +10,6 @@ using Welririx.UI.Web.Events;
 
 namespace Welririx.UI.Web
 {
-	/// <summary>The applet context as older applets name it.</summary>
-	public partial class Context
-	{
-		public string InstanceId;
-		public static explicit operator Context(AppletContext c) { return new Context { InstanceId = c.InstanceId }; }
-	}
-
 	public abstract partial class VisualApplet
 	{
 		/// <summary>The delegate the answer to the open question goes to, and the answers offered.</summary>
