@@ -11,7 +11,7 @@
   <wx:DropDownItem Value="DECISION" Text="Decision" runat="server" />
   <wx:DropDownItem Value="CLOSED" Text="Closed" runat="server" />
 </wx:DropDownBox></p>
-<p><wx:EditBox id="ebStateReason" Caption="Reason" Required="true" runat="server" /></p>
+<p><wx:EditBox id="ebStateReason" Caption="Reason" runat="server" /></p>
 <p><wx:HTMLComments id="HTMLStatusLogComments" Caption="Comments" runat="server" /></p>
 </wx:GroupBox>
 <p><wx:Button id="button1" Text="Save" Event="OnBulkChangeStateSave" runat="server" />
