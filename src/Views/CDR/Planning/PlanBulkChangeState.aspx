@@ -8,11 +8,10 @@
   <wx:DropDownItem Value="" Text="---" runat="server" />
   <wx:DropDownItem Value="INTAKE" Text="Intake" runat="server" />
   <wx:DropDownItem Value="REVIEW" Text="Review" runat="server" />
-  <wx:DropDownItem Value="HEARING" Text="Hearing" runat="server" />
   <wx:DropDownItem Value="DECISION" Text="Decision" runat="server" />
   <wx:DropDownItem Value="CLOSED" Text="Closed" runat="server" />
 </wx:DropDownBox></p>
-<p><wx:EditBox id="ebStateReason" Caption="Reason" Required="true" runat="server" /></p>
+<p><wx:EditBox id="ebStateReason" Caption="Reason" runat="server" /></p>
 <p><wx:HTMLComments id="HTMLStatusLogComments" Caption="Comments" runat="server" /></p>
 </wx:GroupBox>
 <p><wx:Button id="button1" Text="Save" Event="OnBulkChangeStateSave" runat="server" />
