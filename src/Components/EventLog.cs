@@ -36,7 +36,7 @@ namespace Welririx.CDR.Planning
 			if (application.PlanningApplicationKey <= 0) return new Result(1, ResultSeverity.Error, "The log entry has no planning application.");
 			if (string.IsNullOrEmpty(LogType)) return new Result(1, ResultSeverity.Error, "The log type is required.");
 			if (FromDateTime == DateTime.MinValue) FromDateTime = ServerApplication.GetDateNow();
-			if (string.IsNullOrEmpty(StartedBy) && User != null) StartedBy = User.Employee.EmployeeID;
+			if (string.IsNullOrEmpty(StartedBy)) StartedBy = (User ?? new UserContext()).Employee.EmployeeID;
 			LogKey = 0;
 			return Save();
 		}

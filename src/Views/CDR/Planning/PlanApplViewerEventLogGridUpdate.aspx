@@ -1,6 +1,6 @@
 <%@ Page Language="C#" Inherits="Welririx.CDR.Planning.PlanApplViewerEventLogGridUpdate" %>
 <html><head><title>Event Log</title><link rel="stylesheet" href="<%= ResolveUrl("~/Host/site.css") %>"></head>
-<body><form id="form1" runat="server">
+<body><form id="Form1" runat="server">
 <wx:GroupBox id="GroupBox1" Title="Event log entry" runat="server">
 <p><label>Log type</label><wx:EditBox id="ebLogType" Bind="EventLog.LogType" Required="true" runat="server" /></p>
 <p><label>From</label><wx:EditBox id="ebLogFromDate" Bind="EventLog.FromDateTime" DataType="Date" runat="server" /></p>

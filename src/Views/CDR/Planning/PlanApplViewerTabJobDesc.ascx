@@ -1,5 +1,6 @@
 <%@ Control Language="C#" Inherits="Welririx.CDR.Planning.PlanApplViewerTabJobDesc" %>
-<p><label>Work type</label><wx:EditBox id="ebWorkType" Bind="PlanningApplication.WorkType.Code" runat="server" /></p>
+<p><label>Work type</label><wx:EditBox id="ebWorkType" Bind="PlanningApplication.WorkType.Code" runat="server" /> <wx:EditBox id="ebWorkTypeDesc" Bind="PlanningApplication.WorkType.Description" runat="server" /></p>
+<p><label>Occupancy type</label><wx:EditBox id="ebOccupancyType" Bind="PlanningApplication.OccupancyType.Code" runat="server" /></p>
 <p><label>Priority</label><wx:EditBox id="ebPriority" Bind="PlanningApplication.Priority.Code" runat="server" /></p>
 <p><label>Number of plans</label><wx:EditBox id="ebNoOfPlans" Bind="PlanningApplication.NumberOfPlans" DataType="Integer" runat="server" /></p>
 <p><label>Number of pages</label><wx:EditBox id="ebNoOfPages" Bind="PlanningApplication.NumberOfPages" DataType="Integer" runat="server" /></p>

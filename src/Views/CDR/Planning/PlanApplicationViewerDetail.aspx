@@ -3,8 +3,8 @@
 <body><form id="form1" runat="server">
 <p><label>Detail</label><wx:Label id="lblDetailType" Bind="ApplicationDetail.ApplicationDetailType.Description" runat="server" /></p>
 <wx:TabPane id="tpViewerDetail" runat="server">
-<wx:TabPage id="tbDetail" Title="Detail" Src="/CDR/Planning/PlanApplicationViewerDetailsTab.ascx" runat="server" />
-<wx:TabPage id="tbComment" Title="Comments" Src="/CDR/Planning/PlanApplicationViewerDetailCommentsTab.ascx" runat="server" />
+<wx:TabPage id="tbDetail" Title="Detail" runat="server"><wx:UserControlContainer id="uccDetail" Src="/CDR/Planning/PlanApplicationViewerDetailsTab.ascx" runat="server" /></wx:TabPage>
+<wx:TabPage id="tbComment" Title="Comments" runat="server"><wx:UserControlContainer id="uccComment" Src="/CDR/Planning/PlanApplicationViewerDetailCommentsTab.ascx" runat="server" /></wx:TabPage>
 </wx:TabPane>
 <wx:NavigationBar id="nbDetail" runat="server">
 <wx:Button id="btnSave" Text="Save" Event="OnSave" runat="server" />
