@@ -105,8 +105,10 @@ namespace Welririx.CDR
 		/// </summary>
 		public static Result ValidateApplicants(ICommonApplication application, ICommonApplicationType type, ICommonApplicant applicant, CDRApplicantChangeAction action)
 		{
-			ICommonApplicant[] others = application.CommonApplicants.Cast<ICommonApplicant>().Where(a => !Equals(a.PrimaryKey, applicant.PrimaryKey)).ToArray();
-			ICommonApplicant stored = application.CommonApplicants.Cast<ICommonApplicant>().FirstOrDefault(a => Equals(a.PrimaryKey, applicant.PrimaryKey));
+			// an added applicant is a new one, whatever key it carries
+			bool added = action == CDRApplicantChangeAction.Add;
+			ICommonApplicant[] others = application.CommonApplicants.Cast<ICommonApplicant>().Where(a => added || !Equals(a.PrimaryKey, applicant.PrimaryKey)).ToArray();
+			ICommonApplicant stored = added ? null : application.CommonApplicants.Cast<ICommonApplicant>().FirstOrDefault(a => Equals(a.PrimaryKey, applicant.PrimaryKey));
 			if (applicant.IsPrimary && others.Any(a => a.IsPrimary))
 				return new Result(ResultCodes.ApplicantChangeConfirmationMessage, ResultSeverity.Information, "Another applicant is the primary applicant.");
 			if (!applicant.IsPrimary && stored != null && stored.IsPrimary && !others.Any(a => a.IsPrimary))
