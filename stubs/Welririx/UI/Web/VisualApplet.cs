@@ -214,7 +214,18 @@ namespace Welririx.UI.Web
 		public Result OpenWindow(string path, int width, int height) { return SetViewPage(path); }
 		/// <summary>Shows the view as a modal window over the applet's current view, which comes back when it closes.</summary>
 		public Result OpenModalWindow(string path, int width, int height) { if (ViewPage != null) ModalViews.Push(ViewPage); return ShowView(path, true); }
-		internal Result ShowView(string path, bool modal) { ViewPage = path; IsModal = modal; AppletHost.Register(this, path); return Result.Success; }
+		internal Result ShowView(string path, bool modal)
+		{
+			if (ViewPage != null && ViewPage != path) ForgetRequired(ViewPage);
+			ViewPage = path; IsModal = modal; AppletHost.Register(this, path); return Result.Success;
+		}
+
+		/// <summary>The required controls a view declares are required no more once another view takes its place.</summary>
+		private void ForgetRequired(string path)
+		{
+			foreach (ControlInfo c in ViewInfo.Controls(path))
+				if (string.Equals(c["Required"], "true", StringComparison.OrdinalIgnoreCase)) RequiredControls.Remove(c.ID);
+		}
 		/// <summary>The applet's views under its open modal windows; the view InitialLoad last ran for.</summary>
 		public readonly Stack<string> ModalViews = new Stack<string>();
 		internal string LoadedView;
@@ -223,6 +234,8 @@ namespace Welririx.UI.Web
 		/// <summary>Shows a fresh view in the container; an applet that loads its containers (InitialLoad(id)) loads it at once.</summary>
 		public Result SwapView(string containerId, string path)
 		{
+			string old;
+			if (SwappedViews.TryGetValue(containerId, out old) && old != path) ForgetRequired(old);
 			SwappedViews[containerId] = path;
 			bool loads = GetType().GetMethod("InitialLoad", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string) }, null).DeclaringType != typeof(VisualApplet);
 			if (loads) foreach (ControlInfo c in ViewInfo.Controls(path)) { GridState g = VContext.ControlValues[c.ID] as GridState; if (g != null) g.ClearData(); }
