@@ -38,8 +38,13 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.Same(add, host.Top);
 			Assert.Equal("Riverside", add.GetControlValue("ebApGroupName"));
 
-			Host.Post(add, "OnCreateApplicationGroup", "ddbApplicantType", "Planning", "ddbSite", "EnterPrimarySites", "APTypeEditBox", "",
-				"ebNumberToCreate", "3", "cbCreateAsGroup", "on", "cbApData", "on", "cbApplicants", "on");
+			string[] form = { "ddbApplicantType", "Planning", "ddbSite", "EnterPrimarySites", "APTypeEditBox", "", "ebNumberToCreate", "3",
+				"cbCreateAsGroup", "on", "cbApData", "on", "cbApplicants", "on" };
+			Host.Post(add, "OnCreateApplicationGroup", form.Concat(new[] { "ebApGroupName", "Hillside" }).ToArray());
+			Assert.Contains(add.Messages, m => m.Key == "ebApGroupName" && m.Value == "Invalid Application Group Name");
+			Assert.Single(Store.Find("PlanningApplication", null));
+
+			Host.Post(add, "OnCreateApplicationGroup", form.Concat(new[] { "ebApGroupName", "Riverside" }).ToArray());
 			Assert.Null(host.Top);
 
 			PlanningApplication[] created = Store.Find("PlanningApplication", null).Cast<PlanningApplication>().Where(p => p.PlanningApplicationKey != source.PlanningApplicationKey).ToArray();

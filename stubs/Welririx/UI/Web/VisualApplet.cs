@@ -45,7 +45,13 @@ namespace Welririx.UI.Web
 	{
 		private readonly CommandList commands = new CommandList();
 		public CommandList Commands { get { return commands; } }
-		public Result AddCommand(Command cmd) { Commands.Add(cmd); return Result.Success; }
+		public Result AddCommand(Command cmd)
+		{
+			// a validation message is shown with the applet's messages
+			if (cmd.Attribute == "validation" && Owner != null) return Owner.SetValidationMessage(cmd.ControlID, Convert.ToString(cmd.Value));
+			Commands.Add(cmd);
+			return Result.Success;
+		}
 	}
 
 	public abstract partial class VisualApplet
