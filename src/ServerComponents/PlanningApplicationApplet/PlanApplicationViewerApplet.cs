@@ -62,7 +62,7 @@ namespace Welririx.CDR.Planning
             if (planAppl != null)
             {
                 if (planAppl.PlanningApplicationKey > 1)
-                    ret = CallChildApplet("Welririx.CDR.Planning.PlanChangeSitePropertyApplet", new EventDelegate(UpdateAddress), new object[] { planAppl.PlanningApplicationKey });
+                    ret = CallChildApplet("Welririx.CDR.Planning.PlanChangeSitePropertyApplet", UpdateAddress, new object[] { planAppl.PlanningApplicationKey });
             }
             else
                 ret = new Result(this, ResultEnum.Failed, ResultSeverity.Error, "Planning Application came from CompList as null.");
@@ -103,7 +103,7 @@ namespace Welririx.CDR.Planning
                 if (nLastPaymentKey > 1)
                 {
                     if (bReverse)
-                        ret = CallChildApplet("Welririx.CDR.Planning.PlanFeeReverseApplet", new EventDelegate(UpdateFees), new object[] { planAppl.PlanningApplicationKey, nLastPaymentKey });
+                        ret = CallChildApplet("Welririx.CDR.Planning.PlanFeeReverseApplet", UpdateFees, new object[] { planAppl.PlanningApplicationKey, nLastPaymentKey });
                     else
                         ret = DisplayMessage("ReversePaidStatusPaymentOnly");
                 }
