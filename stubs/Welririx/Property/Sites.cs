@@ -56,6 +56,7 @@ namespace Welririx.Property
 	public partial class PropertyInformation : Component, IPropertyInformation
 	{
 		protected override string IDField { get { return "PropertyID"; } }
+		protected override string KeyField { get { return "PropertyKey"; } }
 		private string propertyID;
 		public int PropertyKey { get; set; }
 		/// <summary>The property's ID: a known ID gives the property's key.</summary>
