@@ -1,5 +1,4 @@
 using System.Linq;
-using Welririx.Core;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Xunit;
@@ -9,7 +8,7 @@ namespace Welririx.CDR.Planning.Tests
 	public class SearchPlanApplicationsTests
 	{
 		/// <summary>Saves an application through J1 as a user does: the type row picked in its popup, street and applicant typed, Save.</summary>
-		private static string SaveThroughJ1(Host host, int typeRow, string street, string lastName)
+		internal static string SaveThroughJ1(Host host, int typeRow, string street, string lastName)
 		{
 			VisualApplet start = host.Start("Welririx.CDR.Planning.PlanningApplet");
 			AppletHost.Post(start, null, "Rule_swpSites", null, "tpgApplSites");
@@ -57,8 +56,9 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.Contains(search.Messages, m => m.Value == "No matching records were found.");
 
 			Host.Post(search, "OnSearch", "ebAPNo", rez2);
-			Result r = AppletHost.Post(search, null, "OnZoom", "gdSearch", "0");
-			Assert.Contains("PlanApplicationViewerApplet", r.Description + host.Top.Moniker);
+			AppletHost.Post(search, null, "OnZoom", "gdSearch", "0");
+			Assert.Equal("Welririx.CDR.Planning.PlanApplicationViewerApplet", host.Top.Moniker);
+			Assert.Equal(rez2, AppletHost.DisplayValue(host.Top, "lblAPNo"));
 		}
 
 		[Fact]

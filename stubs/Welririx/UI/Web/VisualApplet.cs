@@ -163,8 +163,10 @@ namespace Welririx.UI.Web
 
 		public Result SetControlValueContaining(string part, object value)
 		{
-			foreach (string k in VContext.ControlValues.Keys.Cast<string>().ToList())
-				if (k.IndexOf(part, StringComparison.OrdinalIgnoreCase) >= 0) VContext.ControlValues[k] = value;
+			// the controls that have a value, else the declared ones (a bound control has none until it is posted)
+			List<string> keys = VContext.ControlValues.Keys.Cast<string>().Where(k => k.IndexOf(part, StringComparison.OrdinalIgnoreCase) >= 0).ToList();
+			if (keys.Count == 0) keys = Declared.Keys.Where(k => k.IndexOf(part, StringComparison.OrdinalIgnoreCase) >= 0).ToList();
+			foreach (string k in keys) VContext.ControlValues[k] = value;
 			return Result.Success;
 		}
 
