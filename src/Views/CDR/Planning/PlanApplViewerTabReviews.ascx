@@ -4,7 +4,8 @@
 <wx:GridColumn id="gcCopyKey" Bind="PlanCopy.PlanCopyKey" Key="true" HideAlways="true" runat="server" />
 <wx:GridColumn id="gcCopyNo" Bind="PlanCopy.CopyNumber" Header="Copy #" runat="server" />
 <wx:GridColumn id="gcCopyVersion" Bind="PlanCopy.Version" Header="Version" runat="server" />
-<wx:GridColumn id="gcCopyStatus" Bind="PlanCopy.CopyStatus" Header="Status" runat="server" />
+<wx:GridColumn id="gcCopyStatus" Bind="PlanCopy.CopyStatusText" Header="Status" runat="server" />
+<wx:GridColumn id="gcCopyLocation" Bind="PlanCopy.CurrentLocation.Code" Header="Location" runat="server" />
 </wx:Grid>
 <wx:TextTemplate id="ttApplicantCheckIn" runat="server"><wx:Button id="btnApplicantCheckIn" Text="Applicant Check In" Event="OnApplicantCheckIn" runat="server" /></wx:TextTemplate>
 <wx:TextTemplate id="ttApplicantCheckOut" runat="server"><wx:Button id="btnApplicantCheckOut" Text="Applicant Check Out" Event="OnApplicantCheckOut" runat="server" /></wx:TextTemplate>
