@@ -359,7 +359,7 @@ namespace Welririx.CDR.Planning
 
 			if (cdrProdFamily != CDRProductFamily.None && oColl != null)
 			{
-				for (int i = 1; i < (obj.Length - 1); i++)
+				for (int i = 1; i < obj.Length; i++)
 					oColl.Add((int)obj[i], cdrProdFamily);
 				if (BulkAddGridFlag)
 				{

@@ -141,7 +141,7 @@ namespace Welririx.UI.Web
 				return method != null && FindMethod(applet, method, rest) != null ? Invoke(applet, method, rest) : Result.Success;
 			}
 			// a leading flag before the returned values is not one of them
-			if (returned.Length > 1 && returned[0] is bool) returned = returned.Skip(1).ToArray();
+			if (returned.Length > 1 && returned[0] is bool && returned.Skip(1).Any(x => x != null)) returned = returned.Skip(1).ToArray();
 			AppletSession s = applet.VContext.Session;
 			s.Stack.Remove(applet);
 			s.Applets.Remove(applet.InstanceId);

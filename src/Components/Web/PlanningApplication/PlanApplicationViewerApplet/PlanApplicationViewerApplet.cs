@@ -659,7 +659,7 @@ namespace Welririx.CDR.Planning
 				IPlanningApplication appModule = (IPlanningApplication) CompList.GetByID( m_APPL );
 				if ( appModule != null )
 				{
-					hr = CallChildApplet("Welririx.CDR.Planning.PlanConditionApplet", new EventDelegate(OnApplicationReload), "Add", appModule.PlanningApplicationKey);
+					hr = CallChildApplet("Welririx.CDR.Planning.PlanConditionApplet", new EventDelegate(OnApplicationReload), 1, appModule.PlanningApplicationKey, "Add");
 				}
 			}
 			catch( Exception ex)
