@@ -11,4 +11,12 @@
 </wx:Grid>
 <wx:Button id="btnEventLogAdd" Text="Add Event Log Entry" Event="OnEventLogRowAdd" runat="server" />
 </wx:GroupBox>
-<wx:GroupBox id="gbStatus" Title="Status log" runat="server"><wx:Grid id="gStatus" runat="server"><wx:GridColumn id="gcStatusCode" Header="Status" runat="server" /></wx:Grid></wx:GroupBox>
+<wx:GroupBox id="gbStatus" Title="Status log" runat="server"><wx:Grid id="gStatus" Bind="PlanningApplication.StatusLogs" runat="server">
+<wx:GridColumn id="gcStatusDate" Bind="StatusLog.DateChanged" Header="Date" runat="server" />
+<wx:GridColumn id="gcMilestoneFrom" Bind="StatusLog.MilestoneFrom" Header="Milestone from" runat="server" />
+<wx:GridColumn id="gcMilestoneTo" Bind="StatusLog.MilestoneTo" Header="Milestone to" runat="server" />
+<wx:GridColumn id="gcStatusFrom" Bind="StatusLog.StatusFrom" Header="Status from" runat="server" />
+<wx:GridColumn id="gcStatusCode" Bind="StatusLog.StatusTo" Header="Status" runat="server" />
+<wx:GridColumn id="gcStatusUser" Bind="StatusLog.UserName" Header="User" runat="server" />
+<wx:GridColumn id="gcStatusComments" Bind="StatusLog.Comments" Header="Comments" runat="server" />
+</wx:Grid></wx:GroupBox>

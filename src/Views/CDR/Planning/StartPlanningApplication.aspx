@@ -8,5 +8,6 @@
 <wx:TabPage id="tpgApplDetails" Title="Details" runat="server" />
 </wx:TabPane>
 <p><wx:Button id="btnSave" Text="Save" Event="OnSaveClick" runat="server" />
-<wx:Button id="btnClear" Text="Clear" Event="OnClearClick" runat="server" /></p>
+<wx:Button id="btnClear" Text="Clear" Event="OnClearClick" runat="server" />
+<wx:Button id="btnStartInfo" Text="Standard Operating Procedures" Event="OpenStartInstructions" runat="server" /></p>
 </form></body></html>

@@ -142,6 +142,7 @@ namespace Welririx.UI.Web
 		/// <summary>The value of a control of the view; "" for a control that has none.</summary>
 		public object GetControlValue(string id)
 		{
+			if (id == "") return null; // names no control (a grid looked up by a name the view lacks)
 			string k = FindKey(id);
 			if (k != null) return VContext.ControlValues[k];
 			ControlInfo c;
@@ -178,6 +179,9 @@ namespace Welririx.UI.Web
 		public System.Web.UI.Control FindControl(string id)
 		{
 			System.Web.UI.Control c = LiveView == null ? null : Welririx.UI.Web.Controls.Page.FindDeep(LiveView, id);
+			Controls.Grid g = c as Controls.Grid; // a grid found on the page holds its applet's grid state, as one found in the view does
+			if (g != null && g.State == null) { g.Owner = this; g.State = GetControlValue(id) as Controls.GridState; }
+			if (c is Controls.Label) ((Controls.Label)c).Owner = this; // its text is kept, as a label's found in the view is
 			return c ?? DeclaredControl(id);
 		}
 

@@ -57,7 +57,9 @@ namespace Welririx.UI.Web.Controls
 		protected override void Render(HtmlTextWriter w)
 		{
 			if (!string.IsNullOrEmpty(Caption)) w.Write("<label for=\"" + ClientID + "\">" + HttpUtility.HtmlEncode(Caption) + (Required ? " *" : "") + "</label> ");
-			base.Render(w);
+			// a textarea is written unindented: the writer's indent would go into its value on every post
+			if (Multiline) { var sw = new System.IO.StringWriter(); base.Render(new HtmlTextWriter(sw)); w.Write(sw.ToString()); }
+			else base.Render(w);
 			if (!string.IsNullOrEmpty(Event)) Html.EventButton(w, OwnerId, Event, ID, "", "...", "wx-lookup");
 		}
 	}
@@ -101,7 +103,7 @@ namespace Welririx.UI.Web.Controls
 		public string Event { get; set; }
 		public string OwnerId { get; set; }
 		public object Posted(HttpRequest request) { return null; }
-		public void Show(object value) { if (value != null) Text = HttpUtility.HtmlEncode(Html.Text(value)); }
+		public void Show(object value) { if (value != null) base.Text = HttpUtility.HtmlEncode(Html.Text(value)); }
 	}
 
 	public partial class TextTemplate : Label { }
@@ -146,7 +148,14 @@ namespace Welririx.UI.Web.Controls
 		public string Caption { get; set; }
 		public string SelectedValue { get; set; }
 		public object Posted(HttpRequest request) { return request.Form[UniqueID]; }
-		public void Show(object value) { SelectedValue = Html.Text(value); }
+		public void Show(object value)
+		{
+			SelectedValue = Html.Text(value);
+			// an enum value is the item that names it, under whichever of its names
+			Enum e = value as Enum;
+			DropDownItem same = e == null ? null : Controls.OfType<DropDownItem>().FirstOrDefault(i => Enum.IsDefined(e.GetType(), i.Value ?? "") && Enum.Parse(e.GetType(), i.Value).Equals(e));
+			if (same != null) SelectedValue = same.Value;
+		}
 
 		protected override void Render(HtmlTextWriter w)
 		{

@@ -40,6 +40,10 @@ namespace Welririx.UI.Web.Controls
 			return null;
 		}
 
+		// the header sits first in the form on every request, so the posted view state lines up with the controls
+		private readonly LiteralControl header = new LiteralControl();
+		protected override void OnInit(EventArgs e) { base.OnInit(e); (Form ?? (Control)this).Controls.AddAt(0, header); }
+
 		protected override void OnLoad(EventArgs e)
 		{
 			AppletSession session = SessionOf(Context);
@@ -156,19 +160,18 @@ namespace Welririx.UI.Web.Controls
 			foreach (VisualApplet a in shown)
 				foreach (Command cmd in ((PageCommands)a.Page).Commands)
 				{
-					Control target = FindDeep(owners.FirstOrDefault(o => o.Value == a).Key ?? this, cmd.ControlID);
+					Control target = FindDeep(a == CurrentApplet ? this : owners.FirstOrDefault(o => o.Value == a).Key ?? this, cmd.ControlID);
 					bool on = !(cmd.Value is bool ? !(bool)cmd.Value : string.Equals(Convert.ToString(cmd.Value), "false", StringComparison.OrdinalIgnoreCase));
 					if (target == null) continue;
 					if (cmd.Attribute.Equals("Visible", StringComparison.OrdinalIgnoreCase)) target.Visible = on;
 					else if (target is System.Web.UI.WebControls.WebControl && cmd.Attribute.Equals("enabled", StringComparison.OrdinalIgnoreCase)) ((System.Web.UI.WebControls.WebControl)target).Enabled = on;
 					else if (target is System.Web.UI.WebControls.WebControl && cmd.Attribute.Equals("disabled", StringComparison.OrdinalIgnoreCase)) ((System.Web.UI.WebControls.WebControl)target).Enabled = !on;
 				}
-			Control form = Form ?? (Control)this;
 			string messages = string.Join("", shown.SelectMany(a => a.Messages.Select(m => "<li>" + (m.Key == null ? "" : "<b>" + HttpUtility.HtmlEncode(Caption(a, m.Key)) + "</b>: ") + HttpUtility.HtmlEncode(m.Value) + "</li>")).Concat(shown.Select(a => a.QuestionHtml())));
-			form.Controls.AddAt(0, new LiteralControl((HasHeader && !string.IsNullOrEmpty(HeaderTitle) ? "<h1>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h1>" : "")
+			header.Text = ((HasHeader && !string.IsNullOrEmpty(HeaderTitle) ? "<h1>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h1>" : "")
 				+ "<p class=\"wx-nav\"><a href=\"" + ResolveUrl("~/Default.aspx") + "\">Start page</a></p>"
 				+ (messages.Length > 0 ? "<ul class=\"wx-messages\">" + messages + "</ul>" : "")
-				+ "<input type=\"hidden\" name=\"__wxpost\" value=\"1\">"));
+				+ "<input type=\"hidden\" name=\"__wxpost\" value=\"1\">");
 		}
 	}
 
