@@ -154,7 +154,7 @@ namespace Welririx.UI.Web
 		internal static MethodInfo FindMethod(object target, string name, object[] args)
 		{
 			args = args ?? new object[0];
-			foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(x => x.Name == name).OrderByDescending(x => x.DeclaringType == target.GetType()))
+			foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(x => x.Name == name).OrderByDescending(x => x.DeclaringType == target.GetType()).ThenBy(x => x.GetParameters().Count(p => p.ParameterType == typeof(object) || p.ParameterType == typeof(object[]))))
 			{
 				ParameterInfo[] ps = m.GetParameters();
 				if (ps.Length == 1 && ps[0].ParameterType == typeof(object[])) return m;

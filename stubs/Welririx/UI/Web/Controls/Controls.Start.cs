@@ -120,6 +120,7 @@ namespace Welririx.UI.Web
 			Controls.Grid g = c as Controls.Grid;
 			if (g != null) { g.Owner = this; g.State = GetControlValue(id) as Controls.GridState; }
 			if (c is Controls.Label) ((Controls.Label)c).Owner = this;
+			if (c is Controls.TextButton) ((Controls.TextButton)c).Owner = this;
 			if (c is Controls.TextTemplate)
 				foreach (ControlInfo l in info.Columns) c.Controls.Add(new Controls.Label { ID = l.ID });
 			return c;
