@@ -22,6 +22,10 @@ namespace Welririx.UI.Web.Controls
 
 		public Page() { HasHeader = true; }
 
+		// the header is in the tree from the start, so that the view state saved after it was filled loads back onto the same controls
+		private readonly LiteralControl header = new LiteralControl();
+		protected override void OnInit(EventArgs e) { base.OnInit(e); (Form ?? (Control)this).Controls.AddAt(0, header); }
+
 		public static AppletSession SessionOf(HttpContext context)
 		{
 			AppletSession s = context.Session["Welririx"] as AppletSession;
