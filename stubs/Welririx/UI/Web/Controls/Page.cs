@@ -44,10 +44,6 @@ namespace Welririx.UI.Web.Controls
 			return null;
 		}
 
-		// the header sits first in the form on every request, so the posted view state lines up with the controls
-		private readonly LiteralControl header = new LiteralControl();
-		protected override void OnInit(EventArgs e) { base.OnInit(e); (Form ?? (Control)this).Controls.AddAt(0, header); }
-
 		protected override void OnLoad(EventArgs e)
 		{
 			AppletSession session = SessionOf(Context);
