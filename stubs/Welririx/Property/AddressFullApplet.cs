@@ -43,7 +43,11 @@ namespace Welririx.Property
 		public override Result OnValidate()
 		{
 			Result r = KeepAddress();
-			if (r.IsSuccess) AppletHost.SetBound(Parent, (string)GetStateValue("Bind"), Address.AddressKey);
+			string bind = (string)GetStateValue("Bind");
+			if (r.IsSuccess) AppletHost.SetBound(Parent, bind, Address.AddressKey);
+			// the caller's address is the one entered, not its key alone (a grid of sites shows it)
+			Address bound = r.IsSuccess && Address.AddressKey > 1 && bind != null && bind.EndsWith(".AddressKey") ? AppletHost.BoundValue(Parent, bind.Substring(0, bind.Length - 11)) as Address : null;
+			if (bound != null) Store.CopyInto(Address, bound);
 			return r.IsSuccess ? new Result(r.Code, ResultSeverity.Information, r.Description) : r;
 		}
 

@@ -1,10 +1,10 @@
 <%@ Control Language="C#" Inherits="System.Web.UI.UserControl" %>
-<wx:Grid id="grParents" Caption="Parents" Bind="PlanningApplication.ParentRelationships" runat="server">
+<wx:Grid id="grParents" Caption="Parents" Bind="PlanningApplication.ParentRelationships" Event="OnParentUpdate" EventText="Change" DeleteEvent="OnParentDelete" runat="server">
 <wx:GridColumn id="gcParentKey" Bind="ParentChildRelationship.ParentChildRelationshipKey" Key="true" HideAlways="true" runat="server" />
 <wx:GridColumn id="gcParentNo" Bind="ParentChildRelationship.ParentApplication.ApplicationNumber" Header="Parent #" runat="server" />
 </wx:Grid>
 <wx:Button id="btnParentAdd" Text="Add Parent" Event="OnParentAdd" runat="server" />
-<wx:Grid id="grChildren" Caption="Children" Bind="PlanningApplication.ChildRelationships" runat="server">
+<wx:Grid id="grChildren" Caption="Children" Bind="PlanningApplication.ChildRelationships" Event="OnChildUpdate" EventText="Change" DeleteEvent="OnChildDelete" runat="server">
 <wx:GridColumn id="gcChildKey" Bind="ParentChildRelationship.ParentChildRelationshipKey" Key="true" HideAlways="true" runat="server" />
 <wx:GridColumn id="gcChildNo" Bind="ParentChildRelationship.ChildApplication.ApplicationNumber" Header="Child #" runat="server" />
 </wx:Grid>

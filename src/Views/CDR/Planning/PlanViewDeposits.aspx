@@ -11,4 +11,5 @@
 <wx:GridColumn id="gcApplied" Bind="FeeDeposit.AmountApplied" Header="Applied" runat="server" />
 <wx:GridColumn id="gcBalance" Bind="FeeDeposit.Balance" Header="Balance" runat="server" />
 </wx:Grid>
+<wx:Button id="btnClose" Text="Close" Event="OnNavigationClose" runat="server" />
 </form></body></html>

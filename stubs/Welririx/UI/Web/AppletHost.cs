@@ -96,7 +96,8 @@ namespace Welririx.UI.Web
 		internal static Result CallChild(VisualApplet parent, string typeName, EventDelegate onClose, object[] args)
 		{
 			VisualApplet child = Create(parent.VContext.Session, typeName);
-			if (child == null) return new Result(404, ResultSeverity.Error, NotInstalled(typeName));
+			// the screen says so, whether or not its applet hands the result on
+			if (child == null) { parent.OpenMessageBox(NotInstalled(typeName)); return new Result(404, ResultSeverity.Error, NotInstalled(typeName)); }
 			child.Parent = parent;
 			child.ParentDelegate = onClose ?? new EventDelegate(null);
 			// the child sees the control that opened it, with its value
@@ -234,7 +235,7 @@ namespace Welririx.UI.Web
 					args = m != null && m.GetParameters().Length == 1 ? new[] { grid.Rows[row].Key } : new object[0];
 				}
 				r = Invoke(applet, eventName, args);
-				if (!r.IsSuccess && r.Description.Length > 0) applet.OpenMessageBox(r.Description);
+				if (!r.IsSuccess && r.Description.Length > 0 && !applet.Messages.Any(m => m.Value == r.Description)) applet.OpenMessageBox(r.Description);
 				// a new view of the screen's applet is loaded: its InitialLoad runs for it
 				VisualApplet top = applet.VContext.Session.Top;
 				if (top != null && top.ViewPage != null && top.LoadedView != top.ViewPage)

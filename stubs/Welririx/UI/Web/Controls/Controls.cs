@@ -38,7 +38,9 @@ namespace Welririx.UI.Web.Controls
 		{
 			if (v == null || v is DBNull) return "";
 			if (v is DateTime) { DateTime d = (DateTime)v; return d == DateTime.MinValue ? "" : d.TimeOfDay == TimeSpan.Zero ? d.ToString("yyyy-MM-dd") : d.ToString("yyyy-MM-dd HH:mm"); }
-			return Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
+			// an enum value that has several names shows the first one declared
+			System.Reflection.FieldInfo name = v is Enum ? v.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).FirstOrDefault(f => f.GetValue(null).Equals(v)) : null;
+			return name != null ? name.Name : Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 
