@@ -306,7 +306,7 @@ namespace Welririx.CDR.Planning
 								{
 									int apKey = oApp.PlanningApplicationKey;
 									string apNum = oApp.ApplicationNumber;
-									base.CloseView(apKey, true, true, apKey, "Successfully changed the Application Status and Milestone for Application #" + apNum + "", "" , "Welririx.CDR.Planning.PlanApplicationViewerApplet", apKey);
+									base.CloseView(apKey, null, true, true, apKey, "Successfully changed the Application Status and Milestone for Application #", apNum, "" , "Welririx.CDR.Planning.PlanApplicationViewerApplet", apKey);
 								}
 							}
 							else

@@ -1,5 +1,5 @@
 <%@ Control Language="C#" Inherits="System.Web.UI.UserControl" %>
-<wx:GroupBox id="gbStatus" Title="What holds the application at its milestone" runat="server">
+<wx:GroupBox id="gbStatus" Title="What holds the application at its milestone" EnableViewState="false" runat="server">
 <wx:Grid id="gRequiredStatus" Caption="Required fields" runat="server">
 <wx:GridColumn id="gcStatusRF" DataField="gcStatusRF" Header="Status" runat="server" />
 <wx:GridColumn id="gcTitleRF" DataField="gcTitleRF" Header="Field" runat="server" />

@@ -146,6 +146,7 @@ namespace Welririx.UI.Web
 			s.Stack.Remove(applet);
 			s.Applets.Remove(applet.InstanceId);
 			Result r = applet.CleanUp();
+			if (applet.Parent != null) applet.Parent.Messages.AddRange(applet.Messages); // a message box outlives the window that opened it
 			if (applet.ParentDelegate != null)
 				r += applet.ParentDelegate.Invoke(returned ?? new object[0]);
 			return r;
@@ -154,7 +155,8 @@ namespace Welririx.UI.Web
 		internal static MethodInfo FindMethod(object target, string name, object[] args)
 		{
 			args = args ?? new object[0];
-			foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(x => x.Name == name).OrderByDescending(x => x.DeclaringType == target.GetType()))
+			foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(x => x.Name == name).OrderByDescending(x => x.DeclaringType == target.GetType())
+				.ThenBy(x => x.GetParameters().Count(p => p.ParameterType == typeof(object)))) // the overload with the closer types first, as C# picks
 			{
 				ParameterInfo[] ps = m.GetParameters();
 				if (ps.Length == 1 && ps[0].ParameterType == typeof(object[])) return m;

@@ -178,6 +178,8 @@ namespace Welririx.UI.Web
 		public System.Web.UI.Control FindControl(string id)
 		{
 			System.Web.UI.Control c = LiveView == null ? null : Welririx.UI.Web.Controls.Page.FindDeep(LiveView, id);
+			Controls.Grid g = c as Controls.Grid; // a grid of the live page works on the applet's grid state, as a declared one does
+			if (g != null && g.State == null) { g.Owner = this; g.State = GetControlValue(g.ID) as Controls.GridState; }
 			return c ?? DeclaredControl(id);
 		}
 

@@ -109,6 +109,9 @@ namespace Welririx.UI.Web
 		/// A control the applet's views declare, when no live view has it (the applet's InitialLoad runs
 		/// before its new view is rendered): a grid works on the applet's grid state, a text template has its labels.
 		/// </summary>
+		/// <summary>The declared controls the applet set before its view was rendered: the page hides, disables or labels its own as they say.</summary>
+		internal readonly Dictionary<string, Control> Detached = new Dictionary<string, Control>(StringComparer.OrdinalIgnoreCase);
+
 		private Control DeclaredControl(string id)
 		{
 			ControlInfo info;
@@ -120,6 +123,7 @@ namespace Welririx.UI.Web
 			Controls.Grid g = c as Controls.Grid;
 			if (g != null) { g.Owner = this; g.State = GetControlValue(id) as Controls.GridState; }
 			if (c is Controls.Label) ((Controls.Label)c).Owner = this;
+			else if (g == null) Detached[id] = c;
 			if (c is Controls.TextTemplate)
 				foreach (ControlInfo l in info.Columns) c.Controls.Add(new Controls.Label { ID = l.ID });
 			return c;

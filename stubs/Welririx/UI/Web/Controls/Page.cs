@@ -51,6 +51,7 @@ namespace Welririx.UI.Web.Controls
 				Context.ApplicationInstance.CompleteRequest();
 				return;
 			}
+			foreach (VisualApplet a in session.Applets.Values) a.LiveView = null; // a view of an earlier request is not live
 			CurrentApplet = applet;
 			applet.LiveView = this;
 			LoadContainers(this, applet);
@@ -163,12 +164,29 @@ namespace Welririx.UI.Web.Controls
 					else if (target is System.Web.UI.WebControls.WebControl && cmd.Attribute.Equals("enabled", StringComparison.OrdinalIgnoreCase)) ((System.Web.UI.WebControls.WebControl)target).Enabled = on;
 					else if (target is System.Web.UI.WebControls.WebControl && cmd.Attribute.Equals("disabled", StringComparison.OrdinalIgnoreCase)) ((System.Web.UI.WebControls.WebControl)target).Enabled = !on;
 				}
-			Control form = Form ?? (Control)this;
+			foreach (VisualApplet a in shown)
+				foreach (KeyValuePair<string, Control> d in a.Detached)
+				{
+					Control target = FindDeep(owners.FirstOrDefault(o => o.Value == a).Key ?? this, d.Key);
+					if (target == null || target.GetType() != d.Value.GetType()) continue;
+					if (!d.Value.Visible) target.Visible = false;
+					if (d.Value is System.Web.UI.WebControls.WebControl && !((System.Web.UI.WebControls.WebControl)d.Value).Enabled) ((System.Web.UI.WebControls.WebControl)target).Enabled = false;
+					if (d.Value is Button && !string.IsNullOrEmpty(((Button)d.Value).Text)) ((Button)target).Text = ((Button)d.Value).Text;
+				}
 			string messages = string.Join("", shown.SelectMany(a => a.Messages.Select(m => "<li>" + (m.Key == null ? "" : "<b>" + HttpUtility.HtmlEncode(Caption(a, m.Key)) + "</b>: ") + HttpUtility.HtmlEncode(m.Value) + "</li>")).Concat(shown.Select(a => a.QuestionHtml())));
-			form.Controls.AddAt(0, new LiteralControl((HasHeader && !string.IsNullOrEmpty(HeaderTitle) ? "<h1>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h1>" : "")
+			top = new LiteralControl((HasHeader && !string.IsNullOrEmpty(HeaderTitle) ? "<h1>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h1>" : "")
 				+ "<p class=\"wx-nav\"><a href=\"" + ResolveUrl("~/Default.aspx") + "\">Start page</a></p>"
 				+ (messages.Length > 0 ? "<ul class=\"wx-messages\">" + messages + "</ul>" : "")
-				+ "<input type=\"hidden\" name=\"__wxpost\" value=\"1\">"));
+				+ "<input type=\"hidden\" name=\"__wxpost\" value=\"1\">");
+		}
+
+		private LiteralControl top;
+
+		/// <summary>The header and messages go in once the view state is saved, so that they shift no control's state on the next post.</summary>
+		protected override void OnSaveStateComplete(EventArgs e)
+		{
+			base.OnSaveStateComplete(e);
+			if (top != null) (Form ?? (Control)this).Controls.AddAt(0, top);
 		}
 	}
 

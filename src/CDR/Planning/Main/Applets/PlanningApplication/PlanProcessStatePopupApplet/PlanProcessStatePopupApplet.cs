@@ -53,7 +53,7 @@ namespace Welririx.CDR.Planning
 		{ 
 			Result result = Result.Success;
 
-			int nPlanApplTypeKey =  (int)VContext.Session[SessionApplTypeKey];
+			int nPlanApplTypeKey =  System.Convert.ToInt32(VContext.Session[SessionApplTypeKey]); // none set: every type
 
 			if (wheres == null)
 			{
