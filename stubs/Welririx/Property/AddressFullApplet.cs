@@ -1,6 +1,7 @@
 // Stand-in for the host's Property module (see README.md): the address entry other modules embed.
 // Its boxes are the address's parts; on validation it finds the address in the register (else
-// keeps a new one) and hands its key to the component path its caller bound it to.
+// keeps a new one) and hands its key to the component path its caller bound it to, and the
+// address itself to the caller's address that holds that path.
 using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Data;
@@ -43,7 +44,13 @@ namespace Welririx.Property
 		public override Result OnValidate()
 		{
 			Result r = KeepAddress();
-			if (r.IsSuccess) AppletHost.SetBound(Parent, (string)GetStateValue("Bind"), Address.AddressKey);
+			string bind = (string)GetStateValue("Bind");
+			if (r.IsSuccess && AppletHost.SetBound(Parent, bind, Address.AddressKey) && Address.AddressKey > 1)
+			{
+				// the caller's address (the path's owner) is the one entered, in full
+				Address owner = AppletHost.BoundValue(Parent, bind.Substring(0, bind.LastIndexOf('.'))) as Address;
+				if (owner != null) Store.CopyInto(Address, owner);
+			}
 			return r.IsSuccess ? new Result(r.Code, ResultSeverity.Information, r.Description) : r;
 		}
 

@@ -323,7 +323,9 @@ namespace Welririx.UI.Web
 			{
 				applet.Declared[c.ID] = c;
 				if (string.Equals(c["Required"], "true", StringComparison.OrdinalIgnoreCase)) applet.RequiredControls.Add(c.ID);
-				if (applet.VContext.ControlValues.ContainsKey(c.ID) || c["Bind"] != null && c.Tag != "Grid") continue;
+				// a grid of its own view is the applet's, not the one of the same id it saw of its parent (an info viewer)
+				bool parents = applet.Parent != null && c.Tag == "Grid" && ReferenceEquals(applet.Parent.VContext.ControlValues[c.ID], applet.VContext.ControlValues[c.ID]);
+				if (applet.VContext.ControlValues.ContainsKey(c.ID) && !parents || c["Bind"] != null && c.Tag != "Grid") continue;
 				if (c.Tag == "Grid")
 					applet.VContext.ControlValues[c.ID] = new GridState(c.ID, c.Columns.Select(x => new GridColumn(x.ID, x["Header"], x["DataField"])
 						{ Bind = x["Bind"], Key = x["Key"] == "true", HideAlways = x["HideAlways"] == "true", Zoom = x["Zoom"], ZoomColumn = x["ZoomColumn"] }));

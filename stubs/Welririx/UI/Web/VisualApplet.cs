@@ -139,9 +139,10 @@ namespace Welririx.UI.Web
 			return null;
 		}
 
-		/// <summary>The value of a control of the view; "" for a control that has none.</summary>
+		/// <summary>The value of a control of the view; "" for a control that has none, null for no name.</summary>
 		public object GetControlValue(string id)
 		{
+			if (string.IsNullOrEmpty(id)) return null;
 			string k = FindKey(id);
 			if (k != null) return VContext.ControlValues[k];
 			ControlInfo c;

@@ -38,6 +38,8 @@ namespace Welririx.UI.Web.Controls
 		{
 			if (v == null || v is DBNull) return "";
 			if (v is DateTime) { DateTime d = (DateTime)v; return d == DateTime.MinValue ? "" : d.TimeOfDay == TimeSpan.Zero ? d.ToString("yyyy-MM-dd") : d.ToString("yyyy-MM-dd HH:mm"); }
+			// an enum value by the first of its names (not an alias picked at random)
+			if (v is Enum) return v.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).Where(f => f.GetValue(null).Equals(v)).Select(f => f.Name).DefaultIfEmpty(v.ToString()).First();
 			return Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
@@ -146,7 +148,12 @@ namespace Welririx.UI.Web.Controls
 		public string Caption { get; set; }
 		public string SelectedValue { get; set; }
 		public object Posted(HttpRequest request) { return request.Form[UniqueID]; }
-		public void Show(object value) { SelectedValue = Html.Text(value); }
+		/// <summary>An enum value is shown by the item that names it, under whichever of its names.</summary>
+		public void Show(object value)
+		{
+			DropDownItem item = value is Enum ? Controls.OfType<DropDownItem>().FirstOrDefault(i => Enum.GetNames(value.GetType()).Contains(i.Value ?? "") && Enum.Parse(value.GetType(), i.Value).Equals(value)) : null;
+			SelectedValue = item != null ? item.Value : Html.Text(value);
+		}
 
 		protected override void Render(HtmlTextWriter w)
 		{

@@ -22,6 +22,10 @@ namespace Welririx.UI.Web.Controls
 
 		public Page() { HasHeader = true; }
 
+		/// <summary>The header, messages and post marker: in the form from the start, so that the view state fits the controls on a postback.</summary>
+		private readonly LiteralControl header = new LiteralControl();
+		protected override void OnInit(EventArgs e) { base.OnInit(e); (Form ?? (Control)this).Controls.AddAt(0, header); }
+
 		public static AppletSession SessionOf(HttpContext context)
 		{
 			AppletSession s = context.Session["Welririx"] as AppletSession;
@@ -163,12 +167,11 @@ namespace Welririx.UI.Web.Controls
 					else if (target is System.Web.UI.WebControls.WebControl && cmd.Attribute.Equals("enabled", StringComparison.OrdinalIgnoreCase)) ((System.Web.UI.WebControls.WebControl)target).Enabled = on;
 					else if (target is System.Web.UI.WebControls.WebControl && cmd.Attribute.Equals("disabled", StringComparison.OrdinalIgnoreCase)) ((System.Web.UI.WebControls.WebControl)target).Enabled = !on;
 				}
-			Control form = Form ?? (Control)this;
 			string messages = string.Join("", shown.SelectMany(a => a.Messages.Select(m => "<li>" + (m.Key == null ? "" : "<b>" + HttpUtility.HtmlEncode(Caption(a, m.Key)) + "</b>: ") + HttpUtility.HtmlEncode(m.Value) + "</li>")).Concat(shown.Select(a => a.QuestionHtml())));
-			form.Controls.AddAt(0, new LiteralControl((HasHeader && !string.IsNullOrEmpty(HeaderTitle) ? "<h1>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h1>" : "")
+			header.Text = ((HasHeader && !string.IsNullOrEmpty(HeaderTitle) ? "<h1>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h1>" : "")
 				+ "<p class=\"wx-nav\"><a href=\"" + ResolveUrl("~/Default.aspx") + "\">Start page</a></p>"
 				+ (messages.Length > 0 ? "<ul class=\"wx-messages\">" + messages + "</ul>" : "")
-				+ "<input type=\"hidden\" name=\"__wxpost\" value=\"1\">"));
+				+ "<input type=\"hidden\" name=\"__wxpost\" value=\"1\">");
 		}
 	}
 
