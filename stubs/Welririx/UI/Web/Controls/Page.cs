@@ -22,7 +22,7 @@ namespace Welririx.UI.Web.Controls
 
 		public Page() { HasHeader = true; }
 
-		/// <summary>The header, messages and post marker: in the form from the start, so that the view state fits the controls on a postback.</summary>
+		// the header is in the tree from the start, so that the view state saved after it was filled loads back onto the same controls
 		private readonly LiteralControl header = new LiteralControl();
 		protected override void OnInit(EventArgs e) { base.OnInit(e); (Form ?? (Control)this).Controls.AddAt(0, header); }
 
@@ -43,6 +43,10 @@ namespace Welririx.UI.Web.Controls
 			}
 			return null;
 		}
+
+		// the header sits first in the form on every request, so the posted view state lines up with the controls
+		private readonly LiteralControl header = new LiteralControl();
+		protected override void OnInit(EventArgs e) { base.OnInit(e); (Form ?? (Control)this).Controls.AddAt(0, header); }
 
 		protected override void OnLoad(EventArgs e)
 		{
@@ -160,7 +164,7 @@ namespace Welririx.UI.Web.Controls
 			foreach (VisualApplet a in shown)
 				foreach (Command cmd in ((PageCommands)a.Page).Commands)
 				{
-					Control target = FindDeep(owners.FirstOrDefault(o => o.Value == a).Key ?? this, cmd.ControlID);
+					Control target = FindDeep(a == CurrentApplet ? this : owners.FirstOrDefault(o => o.Value == a).Key ?? this, cmd.ControlID);
 					bool on = !(cmd.Value is bool ? !(bool)cmd.Value : string.Equals(Convert.ToString(cmd.Value), "false", StringComparison.OrdinalIgnoreCase));
 					if (target == null) continue;
 					if (cmd.Attribute.Equals("Visible", StringComparison.OrdinalIgnoreCase)) target.Visible = on;
