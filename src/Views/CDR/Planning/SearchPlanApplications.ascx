@@ -50,6 +50,7 @@
 <wx:MenuCommand id="mcSetParent" Text="Set Parent" Event="OnSetParent" runat="server" />
 <wx:MenuCommand id="mcCopyConditions" Text="Copy Conditions" Event="OnCopyPlanningConditions" runat="server" />
 <wx:MenuCommand id="mcRemoveFromGroup" Text="Remove from Group" Event="OnRemoveFromGroup" runat="server" />
+<wx:MenuCommand id="mcDeleteApplication" Text="Delete Application" Event="OnDeleteApplication" runat="server" />
 <wx:MenuCommand id="mcCreatePlanReview" Text="Create Review" Event="OnCreateReview" runat="server" />
 <wx:MenuCommand id="mcCreateInspection" Text="Create Inspection" Event="OnCreateInspection" runat="server" />
 <wx:MenuCommand id="mcCreateHearing" Text="Create Hearing" Event="OnCreateHearing" runat="server" /></p>
