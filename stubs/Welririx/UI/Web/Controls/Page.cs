@@ -160,7 +160,7 @@ namespace Welririx.UI.Web.Controls
 			foreach (VisualApplet a in shown)
 				foreach (Command cmd in ((PageCommands)a.Page).Commands)
 				{
-					Control target = FindDeep(owners.FirstOrDefault(o => o.Value == a).Key ?? this, cmd.ControlID);
+					Control target = FindDeep(a == CurrentApplet ? this : owners.FirstOrDefault(o => o.Value == a).Key ?? this, cmd.ControlID);
 					bool on = !(cmd.Value is bool ? !(bool)cmd.Value : string.Equals(Convert.ToString(cmd.Value), "false", StringComparison.OrdinalIgnoreCase));
 					if (target == null) continue;
 					if (cmd.Attribute.Equals("Visible", StringComparison.OrdinalIgnoreCase)) target.Visible = on;
