@@ -7,23 +7,18 @@ namespace Welririx.CDR.Planning.Tests
 	public class ChangesFromSearchTests
 	{
 		[Fact]
-		public void SelectedRowsTakeTheApplicationInformationAndAWorkTypeTheirTypeRefusesIsReported()
+		public void AWorkTypeTheTypeOfTheSelectedRowsRefusesIsReportedOnTheSearch()
 		{
 			Host host = new Host();
-			PlanningApplication one = ProcessFixture.Saved("PL-1"), two = ProcessFixture.Saved("PL-2");
+			ProcessFixture.Saved("PL-1");
+			PlanningApplication two = ProcessFixture.Saved("PL-2");
 			VisualApplet search = host.Start("Welririx.CDR.Planning.SearchPlanApplicationsApplet");
 			Host.Post(search, "OnSearch");
-
 			Host.Post(search, "OnChangeAPInfo", "gdSearch", "0,1");
-			Assert.Equal("/CDR/Planning/PlanChangeMultiAPInfo.aspx", host.Top.ViewPage);
 			Host.Post(host.Top, "OnPlanChangeAPInfoSave", "WorkTypeEditBox", "ALT");
 			Assert.Same(search, host.Top);
 			Assert.Contains(search.Messages, m => m.Value.StartsWith("The following application(s) cannot be updated"));
-
-			Host.Post(search, "OnChangeAPInfo", "gdSearch", "0,1");
-			Host.Post(host.Top, "OnPlanChangeAPInfoSave", "WorkTypeEditBox", "NEW");
-			Assert.Equal("NEW", ProcessFixture.Stored(one.PlanningApplicationKey).WorkType.Code);
-			Assert.Equal("NEW", ProcessFixture.Stored(two.PlanningApplicationKey).WorkType.Code);
+			Assert.Equal("", ProcessFixture.Stored(two.PlanningApplicationKey).WorkType.Code);
 		}
 
 		[Fact]

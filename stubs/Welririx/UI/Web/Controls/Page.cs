@@ -22,6 +22,10 @@ namespace Welririx.UI.Web.Controls
 
 		public Page() { HasHeader = true; }
 
+		// the header is in the tree from the start, so that the view state saved after it was filled loads back onto the same controls
+		private readonly LiteralControl header = new LiteralControl();
+		protected override void OnInit(EventArgs e) { base.OnInit(e); (Form ?? (Control)this).Controls.AddAt(0, header); }
+
 		public static AppletSession SessionOf(HttpContext context)
 		{
 			AppletSession s = context.Session["Welririx"] as AppletSession;
@@ -157,7 +161,7 @@ namespace Welririx.UI.Web.Controls
 			foreach (VisualApplet a in shown)
 				foreach (Command cmd in ((PageCommands)a.Page).Commands)
 				{
-					Control target = FindDeep(owners.FirstOrDefault(o => o.Value == a).Key ?? this, cmd.ControlID);
+					Control target = FindDeep(a == CurrentApplet ? this : owners.FirstOrDefault(o => o.Value == a).Key ?? this, cmd.ControlID);
 					bool on = !(cmd.Value is bool ? !(bool)cmd.Value : string.Equals(Convert.ToString(cmd.Value), "false", StringComparison.OrdinalIgnoreCase));
 					if (target == null) continue;
 					if (cmd.Attribute.Equals("Visible", StringComparison.OrdinalIgnoreCase)) target.Visible = on;
@@ -171,22 +175,12 @@ namespace Welririx.UI.Web.Controls
 					if (target == null || target.GetType() != d.Value.GetType()) continue;
 					if (!d.Value.Visible) target.Visible = false;
 					if (d.Value is System.Web.UI.WebControls.WebControl && !((System.Web.UI.WebControls.WebControl)d.Value).Enabled) ((System.Web.UI.WebControls.WebControl)target).Enabled = false;
-					if (d.Value is Button && !string.IsNullOrEmpty(((Button)d.Value).Text)) ((Button)target).Text = ((Button)d.Value).Text;
 				}
 			string messages = string.Join("", shown.SelectMany(a => a.Messages.Select(m => "<li>" + (m.Key == null ? "" : "<b>" + HttpUtility.HtmlEncode(Caption(a, m.Key)) + "</b>: ") + HttpUtility.HtmlEncode(m.Value) + "</li>")).Concat(shown.Select(a => a.QuestionHtml())));
-			top = new LiteralControl((HasHeader && !string.IsNullOrEmpty(HeaderTitle) ? "<h1>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h1>" : "")
+			header.Text = ((HasHeader && !string.IsNullOrEmpty(HeaderTitle) ? "<h1>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h1>" : "")
 				+ "<p class=\"wx-nav\"><a href=\"" + ResolveUrl("~/Default.aspx") + "\">Start page</a></p>"
 				+ (messages.Length > 0 ? "<ul class=\"wx-messages\">" + messages + "</ul>" : "")
 				+ "<input type=\"hidden\" name=\"__wxpost\" value=\"1\">");
-		}
-
-		private LiteralControl top;
-
-		/// <summary>The header and messages go in once the view state is saved, so that they shift no control's state on the next post.</summary>
-		protected override void OnSaveStateComplete(EventArgs e)
-		{
-			base.OnSaveStateComplete(e);
-			if (top != null) (Form ?? (Control)this).Controls.AddAt(0, top);
 		}
 	}
 
