@@ -235,7 +235,7 @@ namespace Welririx.UI.Web
 					args = m != null && m.GetParameters().Length == 1 ? new[] { grid.Rows[row].Key } : new object[0];
 				}
 				r = Invoke(applet, eventName, args);
-				if (!r.IsSuccess && r.Description.Length > 0) applet.OpenMessageBox(r.Description);
+				if (!r.IsSuccess && r.Description.Length > 0 && !applet.Messages.Any(x => x.Value == r.Description)) applet.OpenMessageBox(r.Description); // once, where the applet showed it already
 				// a new view of the screen's applet is loaded: its InitialLoad runs for it
 				VisualApplet top = applet.VContext.Session.Top;
 				if (top != null && top.ViewPage != null && top.LoadedView != top.ViewPage)
