@@ -9,6 +9,6 @@
 <p><wx:HTMLComments id="HTMLComments1" Bind="ParentChildRelationship.Comments" runat="server" /></p>
 </wx:GroupBox>
 <p><wx:Button id="button1" Text="Save" Event="OnParentChildSave" runat="server" />
-<wx:Button id="button3" Text="Find Application" Event="PlanApplicationsPopup" runat="server" />
+<wx:Button id="button3" Text="Find Application" Event="PlanApplicationsPopup" Source="ebAppNo" runat="server" />
 <wx:Button id="button2" Text="Close" Event="OnRelationClose" runat="server" /></p>
 </form></body></html>

@@ -17,3 +17,12 @@ namespace Welririx.UI.Web.Controls
 		void IAppletControl.Show(object value) { if (value is string) base.Text = (string)value; }
 	}
 }
+
+namespace Welririx.UI.Web.Controls
+{
+	public partial class Button
+	{
+		/// <summary>The control the button's event is for (a popup's value goes back to it); the button itself when none.</summary>
+		public string Source { get; set; }
+	}
+}

@@ -79,7 +79,7 @@ namespace Welririx.UI.Web.Controls
 		protected override void Render(HtmlTextWriter w)
 		{
 			if (string.IsNullOrEmpty(Event)) base.Render(w);
-			else if (Enabled) Html.EventButton(w, OwnerId, Event, ID, CommandArgument, Text, "wx-button");
+			else if (Enabled) Html.EventButton(w, OwnerId, Event, Source ?? ID, CommandArgument, Text, "wx-button");
 			else w.Write("<button type=\"button\" disabled>" + HttpUtility.HtmlEncode(Text) + "</button>");
 		}
 	}
