@@ -38,6 +38,8 @@ namespace Welririx.UI.Web.Controls
 		{
 			if (v == null || v is DBNull) return "";
 			if (v is DateTime) { DateTime d = (DateTime)v; return d == DateTime.MinValue ? "" : d.TimeOfDay == TimeSpan.Zero ? d.ToString("yyyy-MM-dd") : d.ToString("yyyy-MM-dd HH:mm"); }
+			// an enum value by the first of its names (not an alias picked at random)
+			if (v is Enum) return v.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).Where(f => f.GetValue(null).Equals(v)).Select(f => f.Name).DefaultIfEmpty(v.ToString()).First();
 			return Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
