@@ -147,6 +147,7 @@ namespace Welririx.UI.Web
 			s.Stack.Remove(applet);
 			s.Applets.Remove(applet.InstanceId);
 			Result r = applet.CleanUp();
+			if (applet.Parent != null) applet.Parent.Messages.AddRange(applet.Messages); // a message box outlives the window that opened it
 			if (applet.ParentDelegate != null)
 				r += applet.ParentDelegate.Invoke(returned ?? new object[0]);
 			return r;
@@ -235,7 +236,7 @@ namespace Welririx.UI.Web
 					args = m != null && m.GetParameters().Length == 1 ? new[] { grid.Rows[row].Key } : new object[0];
 				}
 				r = Invoke(applet, eventName, args);
-				if (!r.IsSuccess && r.Description.Length > 0 && !applet.Messages.Any(m => m.Value == r.Description)) applet.OpenMessageBox(r.Description);
+				if (!r.IsSuccess && r.Description.Length > 0 && !applet.Messages.Any(x => x.Value == r.Description)) applet.OpenMessageBox(r.Description); // once, where the applet showed it already
 				// a new view of the screen's applet is loaded: its InitialLoad runs for it
 				VisualApplet top = applet.VContext.Session.Top;
 				if (top != null && top.ViewPage != null && top.LoadedView != top.ViewPage)
@@ -324,7 +325,9 @@ namespace Welririx.UI.Web
 			{
 				applet.Declared[c.ID] = c;
 				if (string.Equals(c["Required"], "true", StringComparison.OrdinalIgnoreCase)) applet.RequiredControls.Add(c.ID);
-				if (applet.VContext.ControlValues.ContainsKey(c.ID) || c["Bind"] != null && c.Tag != "Grid") continue;
+				// a grid of its own view is the applet's, not the one of the same id it saw of its parent (an info viewer)
+				bool parents = applet.Parent != null && c.Tag == "Grid" && ReferenceEquals(applet.Parent.VContext.ControlValues[c.ID], applet.VContext.ControlValues[c.ID]);
+				if (applet.VContext.ControlValues.ContainsKey(c.ID) && !parents || c["Bind"] != null && c.Tag != "Grid") continue;
 				if (c.Tag == "Grid")
 					applet.VContext.ControlValues[c.ID] = new GridState(c.ID, c.Columns.Select(x => new GridColumn(x.ID, x["Header"], x["DataField"])
 						{ Bind = x["Bind"], Key = x["Key"] == "true", HideAlways = x["HideAlways"] == "true", Zoom = x["Zoom"], ZoomColumn = x["ZoomColumn"] }));

@@ -105,6 +105,9 @@ namespace Welririx.UI.Web
 		/// <summary>Makes the tab page the current one: all pages show at once in the stand-in.</summary>
 		public Result SetCurrentTab(string tabPaneId, string tabPageId) { SaveStateValue("CurrentTab." + tabPaneId, tabPageId); return Result.Success; }
 
+		/// <summary>The declared controls the applet set before its view was rendered: the page hides or disables its own as they say.</summary>
+		internal readonly Dictionary<string, Control> Detached = new Dictionary<string, Control>(StringComparer.OrdinalIgnoreCase);
+
 		/// <summary>
 		/// A control the applet's views declare, when no live view has it (the applet's InitialLoad runs
 		/// before its new view is rendered): a grid works on the applet's grid state, a text template has its labels.
@@ -120,6 +123,7 @@ namespace Welririx.UI.Web
 			Controls.Grid g = c as Controls.Grid;
 			if (g != null) { g.Owner = this; g.State = GetControlValue(id) as Controls.GridState; }
 			if (c is Controls.Label) ((Controls.Label)c).Owner = this;
+			else if (g == null) Detached[id] = c;
 			if (c is Controls.TextButton) ((Controls.TextButton)c).Owner = this;
 			if (c is Controls.TextTemplate)
 				foreach (ControlInfo l in info.Columns) c.Controls.Add(new Controls.Label { ID = l.ID });

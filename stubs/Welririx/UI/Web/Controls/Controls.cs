@@ -38,9 +38,9 @@ namespace Welririx.UI.Web.Controls
 		{
 			if (v == null || v is DBNull) return "";
 			if (v is DateTime) { DateTime d = (DateTime)v; return d == DateTime.MinValue ? "" : d.TimeOfDay == TimeSpan.Zero ? d.ToString("yyyy-MM-dd") : d.ToString("yyyy-MM-dd HH:mm"); }
-			// an enum value that has several names shows the first one declared
-			System.Reflection.FieldInfo name = v is Enum ? v.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).FirstOrDefault(f => f.GetValue(null).Equals(v)) : null;
-			return name != null ? name.Name : Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
+			// an enum value by the first of its names (not an alias picked at random)
+			if (v is Enum) return v.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).Where(f => f.GetValue(null).Equals(v)).Select(f => f.Name).DefaultIfEmpty(v.ToString()).First();
+			return Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 
@@ -81,7 +81,7 @@ namespace Welririx.UI.Web.Controls
 		protected override void Render(HtmlTextWriter w)
 		{
 			if (string.IsNullOrEmpty(Event)) base.Render(w);
-			else if (Enabled) Html.EventButton(w, OwnerId, Event, ID, CommandArgument, Text, "wx-button");
+			else if (Enabled) Html.EventButton(w, OwnerId, Event, Source ?? ID, CommandArgument, Text, "wx-button");
 			else w.Write("<button type=\"button\" disabled>" + HttpUtility.HtmlEncode(Text) + "</button>");
 		}
 	}

@@ -55,6 +55,7 @@ namespace Welririx.UI.Web.Controls
 				Context.ApplicationInstance.CompleteRequest();
 				return;
 			}
+			foreach (VisualApplet a in session.Applets.Values) a.LiveView = null; // a view of an earlier request is not live
 			CurrentApplet = applet;
 			applet.LiveView = this;
 			LoadContainers(this, applet);
@@ -166,6 +167,14 @@ namespace Welririx.UI.Web.Controls
 					if (cmd.Attribute.Equals("Visible", StringComparison.OrdinalIgnoreCase)) target.Visible = on;
 					else if (target is System.Web.UI.WebControls.WebControl && cmd.Attribute.Equals("enabled", StringComparison.OrdinalIgnoreCase)) ((System.Web.UI.WebControls.WebControl)target).Enabled = on;
 					else if (target is System.Web.UI.WebControls.WebControl && cmd.Attribute.Equals("disabled", StringComparison.OrdinalIgnoreCase)) ((System.Web.UI.WebControls.WebControl)target).Enabled = !on;
+				}
+			foreach (VisualApplet a in shown)
+				foreach (KeyValuePair<string, Control> d in a.Detached)
+				{
+					Control target = FindDeep(owners.FirstOrDefault(o => o.Value == a).Key ?? this, d.Key);
+					if (target == null || target.GetType() != d.Value.GetType()) continue;
+					if (!d.Value.Visible) target.Visible = false;
+					if (d.Value is System.Web.UI.WebControls.WebControl && !((System.Web.UI.WebControls.WebControl)d.Value).Enabled) ((System.Web.UI.WebControls.WebControl)target).Enabled = false;
 				}
 			string messages = string.Join("", shown.SelectMany(a => a.Messages.Select(m => "<li>" + (m.Key == null ? "" : "<b>" + HttpUtility.HtmlEncode(Caption(a, m.Key)) + "</b>: ") + HttpUtility.HtmlEncode(m.Value) + "</li>")).Concat(shown.Select(a => a.QuestionHtml())));
 			header.Text = ((HasHeader && !string.IsNullOrEmpty(HeaderTitle) ? "<h1>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h1>" : "")
