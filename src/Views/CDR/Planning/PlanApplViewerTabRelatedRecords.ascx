@@ -9,5 +9,7 @@
 <wx:GridColumn id="gcChildNo" Bind="ParentChildRelationship.ChildApplication.ApplicationNumber" Header="Child #" runat="server" />
 </wx:Grid>
 <wx:Button id="btnChildAdd" Text="Add Child" Event="OnChildAdd" runat="server" />
+<p><wx:Button id="btnBuildingAdd" Text="Link Building Application" Event="OnBuildingAdd" runat="server" />
+<wx:Button id="btnProjectAdd" Text="Link Project Application" Event="OnProjectAdd" runat="server" /></p>
 <wx:UserControlContainer id="uccRelatedApplications" runat="server" />
 <wx:Grid id="gApplicationGroups" Caption="Groups" runat="server"><wx:GridColumn id="gcGroup" Header="Group" runat="server" /></wx:Grid>

@@ -3,7 +3,7 @@
 <body><form id="form1" runat="server">
 <h2><wx:TextTemplate id="ttTitle" runat="server">Planning application <wx:Label id="lblApplType" Bind="PlanningApplication.ApplicationType.Description" runat="server" /> saved as number <wx:Label id="lblApplicationNumber" Bind="PlanningApplication.ApplicationNumber" runat="server" /></wx:TextTemplate></h2>
 <wx:GroupBox id="GroupBox1" Title="Application" runat="server">
-<p>Site: <wx:Label id="lblAddress" Bind="PlanningApplication.Address.FullAddress" runat="server" /></p>
+<p>Site: <wx:Label id="lblAddress" Bind="PlanningApplication.Address.FullAddress" runat="server" /><wx:Label id="lblParcel" Bind="PlanningApplication.Parcel.ParcelID" runat="server" /><wx:Label id="lblProperty" Bind="PlanningApplication.Property.PropertyID" runat="server" /></p>
 <wx:TextTemplate id="Texttemplate4" runat="server"><wx:Button id="btnViewer" Text="View the application" Event="OnApplicationInfoViewer" runat="server" /></wx:TextTemplate>
 <wx:Button id="btCheckStatus" Text="Check status" Event="OnCheckApplicationStatus" runat="server" />
 </wx:GroupBox>
