@@ -21,6 +21,7 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.Equal("/CDR/Planning/PlanChangeMultiAPInfo.aspx", host.Top.ViewPage);
 			Host.Post(host.Top, "OnPlanChangeAPInfoSave", "HTMLDescOfWork", "Two lots");
 			Assert.Same(search, host.Top);
+			Assert.Contains(search.Messages, m => m.Value == "The applications were updated.");
 			Assert.Equal(new[] { "Two lots", "Two lots" }, Store.Find("PlanningApplication", null).Cast<PlanningApplication>().Select(p => p.Comments));
 		}
 

@@ -130,7 +130,7 @@ namespace Welririx.UI.Web
 		}
 
 		/// <summary>Closes an applet: takes it off the stack, cleans it up and calls its parent's delegate with what it returns.</summary>
-		internal static Result Close(VisualApplet applet, object[] returned)
+		internal static Result Close(VisualApplet applet, object[] returned, bool modal)
 		{
 			returned = returned ?? new object[0];
 			if (applet.ModalViews.Count > 0)
@@ -142,7 +142,7 @@ namespace Welririx.UI.Web
 				return method != null && FindMethod(applet, method, rest) != null ? Invoke(applet, method, rest) : Result.Success;
 			}
 			// a leading flag before the returned values is not one of them
-			if (returned.Length > 1 && returned[0] is bool && returned.Skip(1).Any(x => x != null)) returned = returned.Skip(1).ToArray();
+			if (modal && returned.Length > 1 && returned[0] is bool && returned.Skip(1).Any(x => x != null)) returned = returned.Skip(1).ToArray();
 			AppletSession s = applet.VContext.Session;
 			s.Stack.Remove(applet);
 			s.Applets.Remove(applet.InstanceId);

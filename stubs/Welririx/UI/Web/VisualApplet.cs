@@ -309,8 +309,9 @@ namespace Welririx.UI.Web
 			return Parent == null ? Result.NoDataFound : AppletHost.Invoke(Parent, method, args);
 		}
 
-		public Result CloseView(params object[] returned) { return AppletHost.Close(this, returned); }
-		public Result CloseModalView(params object[] returned) { return AppletHost.Close(this, returned); }
+		public Result CloseView(params object[] returned) { return AppletHost.Close(this, returned, false); }
+		/// <summary>Closes a modal window; a leading flag before the returned values is not one of them.</summary>
+		public Result CloseModalView(params object[] returned) { return AppletHost.Close(this, returned, true); }
 
 		/// <summary>Calls an event method of the applet of the given context by name.</summary>
 		public static Result CallEventProc(AppletContext context, string eventName, object source, params object[] args)
