@@ -12,4 +12,4 @@
 <p><wx:Button id="btnBuildingAdd" Text="Link Building Application" Event="OnBuildingAdd" runat="server" />
 <wx:Button id="btnProjectAdd" Text="Link Project Application" Event="OnProjectAdd" runat="server" /></p>
 <wx:UserControlContainer id="uccRelatedApplications" runat="server" />
-<wx:Grid id="gApplicationGroups" Caption="Groups" runat="server"><wx:GridColumn id="gcGroup" Header="Group" runat="server" /></wx:Grid>
+<wx:Grid id="gApplicationGroups" Caption="Groups" Bind="PlanningApplication.Application.ApplicationGroupLinks" runat="server"><wx:GridColumn id="gcGroup" Bind="ApplicationGroupLink.ApplicationGroup.ApplicationGroupName" Header="Group" runat="server" /></wx:Grid>
