@@ -1,5 +1,5 @@
 <%@ Control Language="C#" Inherits="System.Web.UI.UserControl" %>
-<wx:Grid id="gConditions" Caption="Conditions" Bind="PlanningApplication.Conditions" runat="server">
+<wx:Grid id="gConditions" Caption="Conditions" Bind="PlanningApplication.Conditions" Event="OnConditionChange" EventText="Change" DeleteEvent="OnConditionDelete" runat="server">
 <wx:GridColumn id="gcConditionKey" Bind="Condition.ConditionKey" Key="true" HideAlways="true" runat="server" />
 <wx:GridColumn id="gcConditionType" Bind="Condition.ConditionType.Code" Header="Type" runat="server" />
 <wx:GridColumn id="gcApprovalCode" Bind="Condition.ApprovalCode.Code" Header="Approval" runat="server" />

@@ -20,7 +20,14 @@ namespace Welririx.Core
 	public partial class UserContext : Business.Component, IAccessUser
 	{
 		string IAccessUser.UserName { get { return UserName; } set { UserName = value; } }
-		Result IAccessUser.ComparePassword(string password, ref bool same) { same = false; return Result.Success; }
+		Result IAccessUser.ComparePassword(string password, ref bool same) { same = IsPassword(password); return Result.Success; }
+
+		/// <summary>The one user's password: the site's setting Welririx.UserPassword (none set, none matches).</summary>
+		public static bool IsPassword(string password)
+		{
+			string set = System.Configuration.ConfigurationManager.AppSettings["Welririx.UserPassword"];
+			return !string.IsNullOrEmpty(set) && password == set;
+		}
 		bool IAccessUser.HaveAccRight(string path) { return true; }
 		public override Result Load() { return Result.Success; }
 
