@@ -96,7 +96,8 @@ namespace Welririx.UI.Web
 		internal static Result CallChild(VisualApplet parent, string typeName, EventDelegate onClose, object[] args)
 		{
 			VisualApplet child = Create(parent.VContext.Session, typeName);
-			if (child == null) return new Result(404, ResultSeverity.Error, NotInstalled(typeName));
+			// the screen says so, whether or not its applet hands the result on
+			if (child == null) { parent.OpenMessageBox(NotInstalled(typeName)); return new Result(404, ResultSeverity.Error, NotInstalled(typeName)); }
 			child.Parent = parent;
 			child.ParentDelegate = onClose ?? new EventDelegate(null);
 			// the child sees the control that opened it, with its value
@@ -129,7 +130,7 @@ namespace Welririx.UI.Web
 		}
 
 		/// <summary>Closes an applet: takes it off the stack, cleans it up and calls its parent's delegate with what it returns.</summary>
-		internal static Result Close(VisualApplet applet, object[] returned)
+		internal static Result Close(VisualApplet applet, object[] returned, bool modal)
 		{
 			returned = returned ?? new object[0];
 			if (applet.ModalViews.Count > 0)
@@ -141,7 +142,7 @@ namespace Welririx.UI.Web
 				return method != null && FindMethod(applet, method, rest) != null ? Invoke(applet, method, rest) : Result.Success;
 			}
 			// a leading flag before the returned values is not one of them
-			if (returned.Length > 1 && returned[0] is bool && returned.Skip(1).Any(x => x != null)) returned = returned.Skip(1).ToArray();
+			if (modal && returned.Length > 1 && returned[0] is bool && returned.Skip(1).Any(x => x != null)) returned = returned.Skip(1).ToArray();
 			AppletSession s = applet.VContext.Session;
 			s.Stack.Remove(applet);
 			s.Applets.Remove(applet.InstanceId);
