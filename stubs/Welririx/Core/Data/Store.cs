@@ -142,7 +142,7 @@ namespace Welririx.Core.Data
 			object copy = DeepCopy(row);
 			for (Type t = target.GetType(); t != null && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (f.DeclaringType.IsInstanceOfType(copy))
+					if (f.DeclaringType.IsInstanceOfType(copy) && !(f.DeclaringType == typeof(Business.Component) && f.Name == "user")) // a loaded component keeps its user
 						f.SetValue(target, f.GetValue(copy));
 		}
 
