@@ -42,5 +42,22 @@ namespace Welririx.CDR.Planning.Tests
 			GridState sites = (GridState)AppletHost.DisplayValue(viewer, "grAssocProp");
 			Assert.Equal(new object[] { "40 Mill Lane, Welby" }, sites.Rows.Select(r => r["gcAssocAddress"].Value));
 		}
+
+		[Fact]
+		public void TheHearingsAndTransactionsPagesOpenFromTheViewerAndCloseBackToIt()
+		{
+			Host host = new Host();
+			PlanningApplication app = ChangeApplicantsTests.Saved("Lee");
+			new PlanningHearing { PlanningApplicationKey = app.PlanningApplicationKey, HearingType = "Hearing" }.Save();
+			VisualApplet viewer = host.Start("Welririx.CDR.Planning.PlanApplicationViewerApplet", app.ApplicationNumber);
+			foreach (string action in new[] { "OnMeetingsHearings", "OnViewTransactions" })
+			{
+				Host.Post(viewer, action);
+				Assert.NotSame(viewer, host.Top);
+				if (action == "OnMeetingsHearings") Assert.Single(((GridState)AppletHost.DisplayValue(host.Top, "gdHearings")).Rows);
+				Host.Post(host.Top, "OnNavigationClose");
+				Assert.Same(viewer, host.Top);
+			}
+		}
 	}
 }

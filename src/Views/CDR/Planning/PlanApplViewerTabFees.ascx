@@ -5,3 +5,4 @@
 <wx:GridColumn id="gcDepositAmount" Bind="FeeDeposit.Amount" Header="Amount" runat="server" />
 </wx:Grid>
 <wx:Button id="labelActFeesViewAllDepositsLink" Text="View All Deposits" Event="OnViewAllDeposits" runat="server" />
+<wx:Button id="btnViewTransactions" Text="View Transactions" Event="OnViewTransactions" runat="server" />

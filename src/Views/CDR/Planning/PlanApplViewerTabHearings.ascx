@@ -4,3 +4,4 @@
 <wx:GridColumn id="gcHearingDate" Bind="PlanningHearing.HearingDateTime" Header="Date" runat="server" />
 </wx:Grid>
 <wx:Button id="btnCreateHearing" Text="Create Hearing" Event="OnCreateHearing" runat="server" />
+<wx:Button id="btnMeetingsHearings" Text="Meetings and hearings" Event="OnMeetingsHearings" runat="server" />

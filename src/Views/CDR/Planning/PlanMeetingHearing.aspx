@@ -3,7 +3,7 @@
 <body><form id="form1" runat="server">
 <wx:NavigationBar id="NavigationBar1" Title="Meetings and hearings" runat="server" />
 <wx:GroupBox id="GroupBox1" Title="Meetings and hearings" runat="server">
-<p>Application #: <wx:Label id="lbApplicationNumber" Bind="PlanningApplication.ApplicationNumber" runat="server" /></p>
+<p><wx:Label id="lbApplicationNumber" Bind="PlanningApplication.ApplicationNumber" runat="server" /></p>
 <wx:Grid id="gdHearings" Bind="PlanningApplication.Hearings" runat="server">
 <wx:GridColumn id="gcHearingKey" Bind="PlanningHearing.PlanningHearingKey" Key="true" HideAlways="true" runat="server" />
 <wx:GridColumn id="gcHearingType" Bind="PlanningHearing.HearingType" Header="Type" runat="server" />
@@ -14,4 +14,5 @@
 </wx:Grid>
 <wx:UserControlContainer id="UserControlContainer1" runat="server" />
 </wx:GroupBox>
+<p><wx:Button id="btnClose" Text="Close" Event="OnNavigationClose" runat="server" /></p>
 </form></body></html>

@@ -11,4 +11,5 @@
 <wx:GridColumn id="gcReceipt" Bind="FeeTransaction.Receipt" Header="Receipt" runat="server" />
 <wx:GridColumn id="gcAmount" Bind="FeeTransaction.Amount" Header="Amount" runat="server" />
 </wx:Grid>
+<p><wx:Button id="btnClose" Text="Close" Event="OnNavigationClose" runat="server" /></p>
 </form></body></html>
