@@ -218,11 +218,6 @@ namespace Welririx.Core.Data
 			return null;
 		}
 
-		public static Type MemberType(object o, string name)
-		{
-			MemberInfo m = o == null ? null : Member(o.GetType(), name);
-			return m is PropertyInfo ? ((PropertyInfo)m).PropertyType : m is FieldInfo ? ((FieldInfo)m).FieldType : null;
-		}
 
 		public static bool SetValue(object o, string name, object value)
 		{
