@@ -188,22 +188,25 @@ namespace Welririx.CDR.Planning
 		public Result OnRuleStatusSearch()							
 		{
 			Result result = Result.Success;
-			object[] infoArr = new object[2];
+			object[] infoArr = new object[3];
 			infoArr[0] = true;
+			infoArr[2] = false;
 
 			IPlanningApplication oApp = (IPlanningApplication)CompList.GetByID(m_APPLAN);
 			if (oApp != null)
 			{
 				if (!oApp.IsLoaded)
 				{
-					infoArr[1] = this.GetStateValue("APType");
+					IApplicationType oType = new ApplicationType { ApplicationTypeKey = Converter.CastToInt(this.GetStateValue("APType")) };
+					oType.LoadByKey();
+					infoArr[1] = oType.ApplicationType;
 				}
 				else
 				{
-					infoArr[1] = oApp.ApplicationType.ApplicationTypeKey;
+					infoArr[1] = oApp.ApplicationType.ApplicationType;
 				}
 				VContext.Session[this.SessionPopupSource] = base.VContext.SourceID;
-				result = CallChildApplet("Welririx.CDR.Planning.PlanStatusCodePopupApplet", new EventDelegate(this.OnRuleStatusSearchClose), infoArr);
+				result = CallChildApplet("Welririx.CDR.Planning.PlanStatusCodeAppPopupApplet", new EventDelegate(this.OnRuleStatusSearchClose), infoArr);
 			}
 			return result;
 		}

@@ -135,6 +135,7 @@ namespace Welririx.CDR.Planning
 			application.ApplicationKey = PlanningApplicationKey;
 			ApplicationNumber = string.Format("PLN{0:yyyy}-{1:D5}", ServerApplication.GetDateToday(), Store.NextKey("PlanningApplicationNumber"));
 			if (ApplicationType.ApplicationTypeKey <= 1 && ApplicationType.ApplicationType.Trim().Length > 0) ApplicationType.LoadByID();
+			Known(WorkType, WorkType.Code); Known(OccupancyType, OccupancyType.Code); Known(Priority, Priority.Code); // their descriptions
 			if ((ProcessState.Code ?? "").Trim().Length == 0) StartProcess();
 			if (Address.AddressKey > 1) Address.LoadByKey();
 			int key = 1;

@@ -140,8 +140,16 @@ namespace Welririx.CDR.Planning
 				else
 					dtStatus.Rows.Add(status, check.Title, check.Description, status, "Formula", "0", "", key, "", "", "", "", "", "");
 			}
-			if (ProcessState.TransferRequiresApproval)
-				dtStatus.Rows.Add("Failed", "Approval", "Moving on from " + ProcessState.Code + " needs a supervisor's approval.", "Failed", "Formula", "0", "", "1", "", "", "", "", "", "");
+		}
+
+		/// <summary>The supervisors' approvals to move the application on from its milestone (a status check's handler).</summary>
+		public ICollection SupervisorApprovals
+		{
+			get
+			{
+				return Store.Table("SupervisorApproval").Where(a => Convert.ToInt32(Store.GetValue(a, "PlanningApplicationKey")) == PlanningApplicationKey
+					&& Convert.ToInt32(Store.GetPath(a, "MilestoneFrom.ProcessStateKey")) == ProcessState.ProcessStateKey).ToList();
+			}
 		}
 
 		/// <summary>The failed checks of the current milestone.</summary>
@@ -242,6 +250,7 @@ namespace Welririx.CDR.Planning
 				if (!r.IsSuccess || r.IsNoDataFound)
 					return new Result(1, ResultSeverity.Error, "Invalid Milestone: " + stateCode + " is not a milestone of the application type " + app.ApplicationType.ApplicationType + ".");
 				Store.CopyInto(state, app.ProcessState);
+				if (string.IsNullOrEmpty(statusCode)) statusCode = state.PlanApplicationStatus.Code; // none chosen: the milestone's own
 			}
 			if (!string.IsNullOrEmpty(statusCode))
 			{

@@ -19,7 +19,7 @@ namespace Welririx.CDR.Planning.Tests
 		public void TheSelectedFoundApplicationsMoveToTheChosenStateAndAStateIsRequired()
 		{
 			Host host = new Host();
-			string[] numbers = new[] { "SUB", "REZ", "SUB" }.Select(type =>
+			string[] numbers = new[] { "SUB", "REZ", "SUB", "VAR" }.Select(type =>
 			{
 				PlanningApplication a = new PlanningApplication();
 				a.ApplicationType.ApplicationType = type;
@@ -42,8 +42,16 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.Same(search, host.Top);
 			Assert.Equal("REVIEW", Stored(numbers[0]).ProcessState.Code);
 			Assert.Equal("REVIEW", Stored(numbers[2]).ProcessState.Code);
+			Assert.Equal("INREV", Stored(numbers[2]).PlanApplicationStatus.Code);
 			Assert.Equal("INTAKE", Stored(numbers[1]).ProcessState.Code);
 			Assert.Equal(new object[] { "Review", "Review" }, grid.Rows.Select(r => r["gcState"].Value).ToArray());
+
+			// VAR's process has no DECISION: the REZ one moves and is listed so, the screen says which failed
+			Host.Post(search, "OnSearch", "ebApplType", "");
+			Host.Post(search, "OnChangeAPState", "gdSearch", "1,3");
+			Host.Post(host.Top, "OnBulkChangeStateSave", "ddbApplicationState", "DECISION");
+			Assert.Contains(host.Top.Messages, m => m.Value.StartsWith(numbers[3] + ": Invalid Milestone"));
+			Assert.Equal(new object[] { "Review", "Decision", "Review", "Intake" }, grid.Rows.Select(r => r["gcState"].Value).ToArray());
 		}
 	}
 }

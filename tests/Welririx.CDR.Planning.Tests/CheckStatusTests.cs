@@ -33,5 +33,20 @@ namespace Welririx.CDR.Planning.Tests
 			VisualApplet status = host.Start("Welririx.CDR.Planning.PlanCheckApplicationStatusApplet", true, app.PlanningApplicationKey);
 			Assert.Equal(new[] { "Description of Work" }, ProcessFixture.Column(status, "gRequiredStatus", "gcTitleRF"));
 		}
+
+		[Fact]
+		public void AMilestoneThatNeedsApprovalListsTheApproval()
+		{
+			Host host = new Host();
+			PlanningApplication app = ProcessFixture.Saved("PL-1", "REZ");
+			app.PlanCopies.Add(new PlanCopy());
+			app.WorkType.Code = "NEW";
+			app.Priority.Code = "HIGH";
+			app.Save();
+			app.ProcessNextState();
+			VisualApplet status = host.Start("Welririx.CDR.Planning.PlanCheckApplicationStatusApplet", true, app.PlanningApplicationKey);
+			Assert.Equal("DECISION", status.GetControlValue("ebProcessState"));
+			Assert.Equal(new[] { "Approval" }, ProcessFixture.Column(status, "gMiscStatus", "gcTitleM"));
+		}
 	}
 }

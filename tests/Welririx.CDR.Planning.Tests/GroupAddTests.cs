@@ -57,5 +57,28 @@ namespace Welririx.CDR.Planning.Tests
 				Assert.Equal(new[] { "Riverside" }, p.Application.ApplicationGroupLinks.Cast<Welririx.CDR.IApplicationGroupLink>().Select(l => l.ApplicationGroup.ApplicationGroupName));
 			}
 		}
+
+		[Fact]
+		public void NoSitesIsRefusedWithItsMessageAndOKAddsASiteTwice()
+		{
+			Host host = new Host();
+			PlanningApplication source = ProcessFixture.Saved("PL-1");
+			VisualApplet add = host.Start("Welririx.CDR.Planning.PlanBulkAddApplet", source.PlanningApplicationKey, new Hashtable(), true);
+			Host.Post(add, "OnCreateApplicationGroup", "ddbApplicantType", "Planning", "ddbSite", "EnterPrimarySites", "APTypeEditBox", "SUB");
+			Assert.Contains(add.Messages, m => m.Value.StartsWith("Enter at least one site"));
+
+			for (int i = 0; i < 2; i++)
+			{
+				Host.Post(add, "OnSitePropAdd");
+				VisualApplet select = host.Top;
+				Host.Post(select.FindChild("Welririx.Property.AddressFullApplet").Target, null, "ebHouseNumber", "1", "ebStreetName", "Mill Lane");
+				Host.Post(select, "OnSiteSelect");
+			}
+			Assert.Same(add, host.Top);
+			Assert.Contains(add.Messages, m => m.Value == "This site is already in the list. Add it again?");
+			string ok = System.Text.RegularExpressions.Regex.Match(add.QuestionHtml(), @"OnMessageBoxAnswer\|\|(\w+)"">OK<").Groups[1].Value;
+			AppletHost.Post(add, null, "OnMessageBoxAnswer", null, ok);
+			Assert.Equal(2, ((IAssociatedPropertyCollection)add.CompList.GetByID("NewSiteProperties")).Count);
+		}
 	}
 }

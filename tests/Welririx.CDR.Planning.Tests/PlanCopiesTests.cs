@@ -48,7 +48,14 @@ namespace Welririx.CDR.Planning.Tests
 			VisualApplet status = host.Start("Welririx.CDR.Planning.PlanPlanCopyStatusApplet", app);
 
 			Host.Post(status, "OnAddPlanCopy");
-			Host.Post(host.Top, "OnSavePlanCopy", "ebNumCopies", "2", "ebCopyId", "A", "ebVersion", "1", "ebType", "FULL", "ebLocation", "OFFICE");
+			VisualApplet first = host.Top;
+			// an empty required number is refused; a number that can't be read stops the save
+			Host.Post(first, "OnSavePlanCopy", "ebNumCopies", "", "ebCopyId", "A", "ebVersion", "1", "ebType", "FULL", "ebLocation", "OFFICE");
+			Assert.Equal(new[] { "A value is required." }, first.Messages.Where(m => m.Key == "ebNumCopies").Select(m => m.Value));
+			Host.Post(first, "OnSavePlanCopy", "ebNumCopies", "two");
+			Assert.Equal(new[] { "A whole number is required." }, first.Messages.Select(m => m.Value));
+			Assert.Equal(2, app.PlanCopies.Count);
+			Host.Post(first, "OnSavePlanCopy", "ebNumCopies", "2");
 			Assert.Same(status, host.Top);
 			Assert.Equal(new[] { 1, 2, 3, 4 }, Numbers(app));
 

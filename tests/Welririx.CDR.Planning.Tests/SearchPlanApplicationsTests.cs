@@ -77,5 +77,23 @@ namespace Welririx.CDR.Planning.Tests
 			Host.Post(search, "OnSearch", "ddbLocationType", "N");
 			Assert.Equal(new[] { "PA-2" }, Listed(search));
 		}
+
+		[Fact]
+		public void TheApplicantConditionsHoldForOneApplicant()
+		{
+			Host host = new Host();
+			PlanningApplication a = new PlanningApplication { ApplicationNumber = "PA-1" };
+			a.Applicants.Add(new Applicant { ApplicantType = PlanningApplicantType.OWNER, IsPrimaryApplicant = true, Contact = new Welririx.Resources.Contact { Identity = { LastName = "Lee" } } });
+			a.Applicants.Add(new Applicant { ApplicantType = PlanningApplicantType.APPLICANT, Contact = new Welririx.Resources.Contact { Identity = { LastName = "Extra" } } });
+			a.Save();
+			VisualApplet search = host.Start("Welririx.CDR.Planning.SearchPlanApplicationsApplet");
+
+			Host.Post(search, "OnSearch", "cbPrimaryOnly", "on", "ebLastName", "Extra");
+			Assert.Empty(Listed(search));
+			Host.Post(search, "OnSearch", "cbPrimaryOnly", "", "ddbApplicantType", "3");
+			Assert.Empty(Listed(search));
+			Host.Post(search, "OnSearch", "ebLastName", "Lee");
+			Assert.Equal(new[] { "PA-1" }, Listed(search));
+		}
 	}
 }

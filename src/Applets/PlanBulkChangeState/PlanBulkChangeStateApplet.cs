@@ -39,8 +39,8 @@ namespace Welririx.CDR.Planning
 			chosen.PlanApplicationStatus.Code = "";
 			StatusLog log = new StatusLog { Comments = (Converter.CastToString(GetControlValue("ebStateReason")) + " " + Converter.CastToString(GetControlValue("HTMLStatusLogComments"))).Trim() };
 			Result result = chosen.UpdateStatusMilestoneForMultipleApplications(new ArrayList((int[])GetStateValue(m_KEYS) ?? new int[0]), log, false);
+			CallParentDelegate("PerformSearch"); // the ones that moved are listed so, also when another failed
 			if (!result.IsSuccess) return result;
-			CallParentDelegate("PerformSearch");
 			return CloseModalView(true);
 		}
 

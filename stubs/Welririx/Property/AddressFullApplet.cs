@@ -45,9 +45,9 @@ namespace Welririx.Property
 		{
 			Result r = KeepAddress();
 			string bind = (string)GetStateValue("Bind");
-			if (r.IsSuccess && AppletHost.SetBound(Parent, bind, Address.AddressKey) && Address.AddressKey > 1)
+			if (r.IsSuccess && AppletHost.SetBound(Parent, bind, Address.AddressKey))
 			{
-				// the caller's address (the path's owner) is the one entered, in full
+				// the caller's address (the path's owner) is the one entered, in full (an emptied one is empty)
 				Address owner = AppletHost.BoundValue(Parent, bind.Substring(0, bind.LastIndexOf('.'))) as Address;
 				if (owner != null) Store.CopyInto(Address, owner);
 			}

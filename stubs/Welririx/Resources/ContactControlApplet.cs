@@ -1,5 +1,5 @@
 // Stand-in for the host's Resources module (see README.md): the contact entry other modules embed.
-// Its boxes are the contact's names; on validation it keeps the contact (found by its names, else
+// Its boxes are the contact's names and contractor ID; on validation it keeps the contact (found by its names, else
 // a new one) and hands its key to the component path its caller bound it to.
 using System.Linq;
 using Welririx.Core;
@@ -68,7 +68,8 @@ namespace Welririx.Resources
 			}
 			Contact same = Store.Table("Contact").OfType<Contact>().FirstOrDefault(c => string.Equals(c.Identity.FirstName, first, System.StringComparison.OrdinalIgnoreCase)
 				&& string.Equals(c.Identity.LastName, last, System.StringComparison.OrdinalIgnoreCase));
-			if (same != null) { Contact.ContactKey = same.ContactKey; return Result.Success; }
+			// the stored one of those names; a contractor ID typed is kept on it
+			if (same != null) { Contact.ContactKey = same.ContactKey; return (Contact.Identity.ContractorId ?? "").Trim().Length == 0 ? Result.Success : Contact.Save(); }
 			Contact.ContactKey = 0;
 			return Contact.Save();
 		}

@@ -2,7 +2,7 @@
 <html><head><title>Event Log</title><link rel="stylesheet" href="<%= ResolveUrl("~/Host/site.css") %>"></head>
 <body><form id="Form1" runat="server">
 <wx:GroupBox id="GroupBox1" Title="Event log entry" runat="server">
-<p><label>Log type</label><wx:EditBox id="ebLogType" Bind="EventLog.LogType" Required="true" runat="server" /></p>
+<p><wx:EditBox id="ebLogType" Caption="Log type" Bind="EventLog.LogType" Required="true" runat="server" /></p>
 <p><label>From</label><wx:EditBox id="ebLogFromDate" Bind="EventLog.FromDateTime" DataType="Date" runat="server" /></p>
 <p><label>To</label><wx:EditBox id="ebLogToDate" Bind="EventLog.ToDateTime" DataType="Date" runat="server" /></p>
 <p><label>Total time</label><wx:EditBox id="ebTotalTime" Bind="EventLog.TotalTime" DataType="Decimal" runat="server" /></p>

@@ -2,7 +2,7 @@
 <html><head><title>Child Relationship</title><link rel="stylesheet" href="<%= ResolveUrl("~/Host/site.css") %>"></head>
 <body><form id="form1" runat="server">
 <wx:GroupBox id="GroupBox1" Title="Child application" runat="server">
-<p><label>Application #</label><wx:EditBox id="ebAppNo" Bind="ParentChildRelationship.ChildApplication.ApplicationNumber" Required="true" Event="PlanApplicationsPopup" runat="server" /></p>
+<p><wx:EditBox id="ebAppNo" Caption="Application #" Bind="ParentChildRelationship.ChildApplication.ApplicationNumber" Required="true" Event="PlanApplicationsPopup" runat="server" /></p>
 </wx:GroupBox>
 <wx:GroupBox id="GroupBox2" Title="Comments" runat="server"><wx:HTMLComments id="HTMLComments1" Bind="ParentChildRelationship.Comments" runat="server" /></wx:GroupBox>
 <wx:Button id="button1" Text="Save" Event="OnParentChildSave" CommandArgument="Child" runat="server" />

@@ -4,6 +4,7 @@
 <p><asp:Label id="TextOwnerName" runat="server" /></p>
 <wx:GroupBox id="GroupBox1" Title="Applicant" runat="server">
 <p><wx:DropDownBox id="ddbApplicantType" Caption="Applicant type" Bind="Applicant.ApplicantType" runat="server">
+<wx:DropDownItem id="ddiPropertyOwner" Value="PropertyOwner" Text="Property owner" runat="server" />
 <wx:DropDownItem id="ddiContact" Value="OtherApplicant" Text="Other applicant" runat="server" />
 <wx:DropDownItem id="ddiContractor" Value="Contractor" Text="Contractor" runat="server" />
 <wx:DropDownItem id="ddiOtherContact" Value="OtherContact" Text="Other contact" runat="server" />

@@ -3,8 +3,7 @@
 <body><form id="form1" runat="server">
 <wx:NavigationBar id="nbPlanBulkChangeState" Title="Bulk Change State" runat="server"><h1>Bulk Change State</h1></wx:NavigationBar>
 <wx:GroupBox id="GroupBox3" Title="New state of the selected applications" runat="server">
-<p><asp:Label id="Label1" Text="State" runat="server" />
-<wx:DropDownBox id="ddbApplicationState" runat="server">
+<p><wx:DropDownBox id="ddbApplicationState" Caption="State" runat="server">
   <wx:DropDownItem Value="" Text="---" runat="server" />
   <wx:DropDownItem Value="INTAKE" Text="Intake" runat="server" />
   <wx:DropDownItem Value="REVIEW" Text="Review" runat="server" />

@@ -8,7 +8,7 @@
 <wx:GridColumn id="gcApprovedBy" Bind="Condition.ApprovedBy.EmployeeID" Header="Approved by" runat="server" />
 <wx:GridColumn id="gcApproved" Bind="Condition.ApprovedDateTime" Header="Approved" runat="server" />
 <wx:GridColumn id="gcAssignedTo" Bind="Condition.AssignedTo.EmployeeID" Header="Assigned to" runat="server" />
-<wx:GridColumn id="gcComments" Bind="Condition.Comments" Header="Comments" runat="server" />
+<wx:GridColumn id="gcComments" Bind="Condition.Comments" Header="Comments" DataType="Html" runat="server" />
 </wx:Grid>
 <p><wx:Button id="btAdd" Text="Add condition" Event="OnConditionAdd" runat="server" /></p>
 </wx:GroupBox>

@@ -12,7 +12,7 @@
 <wx:Grid id="gPlanConds" Caption="Select the conditions to copy" Bind="PlanningConditions" runat="server">
   <wx:GridColumn id="gcKey" Bind="PlanningCondition.PlanningConditionKey" Key="true" HideAlways="true" runat="server" />
   <wx:GridColumn id="gcType" Bind="PlanningCondition.ConditionType.Description" Header="Condition" runat="server" />
-  <wx:GridColumn id="gcComments" Bind="PlanningCondition.Comments" Header="Comments" runat="server" />
+  <wx:GridColumn id="gcComments" Bind="PlanningCondition.Comments" Header="Comments" DataType="Html" runat="server" />
   <wx:GridColumn id="gcApproved" Bind="PlanningCondition.IsApproved" Header="Approved" runat="server" />
 </wx:Grid>
 </wx:GroupBox>

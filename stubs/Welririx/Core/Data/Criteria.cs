@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 
 namespace Welririx.Core.Data
 {
@@ -56,13 +57,37 @@ namespace Welririx.Core.Data
 
 		public override bool Matches(string table, object record)
 		{
-			if (string.Compare(Table, table, StringComparison.OrdinalIgnoreCase) != 0) return true;
+			return string.Compare(Table, table, StringComparison.OrdinalIgnoreCase) != 0 || MatchesAt(record, Path);
+		}
+
+		/// <summary>True when the values at the path below the object meet the condition.</summary>
+		private bool MatchesAt(object o, string path)
+		{
 			List<object> values = new List<object>();
-			Store.CollectValues(record, Path, values);
+			Store.CollectValues(o, path, values);
 			if (values.Count == 0) values.Add(null);
 			if (Operator == ComparisonOperator.NotEqual || Operator == ComparisonOperator.NotIn)
 				return values.TrueForAll(v => Compare(v));
 			return values.Exists(v => Compare(v));
+		}
+
+		/// <summary>
+		/// True when the conditions (each with its path below the object) hold together: conditions that go
+		/// through the same collection must hold for one element of it, as a database join does.
+		/// </summary>
+		internal static bool MatchAll(object o, List<KeyValuePair<IDOperativeByCommonID, string>> conditions)
+		{
+			if (conditions.Count == 1 || o is Record || o == null) return conditions.TrueForAll(c => c.Key.MatchesAt(o, c.Value));
+			foreach (IGrouping<string, KeyValuePair<IDOperativeByCommonID, string>> g in conditions.GroupBy(c => c.Value.Split('.')[0], StringComparer.OrdinalIgnoreCase))
+			{
+				List<KeyValuePair<IDOperativeByCommonID, string>> below = g.Select(c => new KeyValuePair<IDOperativeByCommonID, string>(c.Key, c.Value.Contains(".") ? c.Value.Substring(c.Value.IndexOf('.') + 1) : "")).ToList();
+				if (g.Count() == 1 || g.Key.Length == 0 || below.Exists(c => c.Value.Length == 0)) { if (!g.All(c => c.Key.MatchesAt(o, c.Value))) return false; continue; }
+				object v = Store.GetValue(o, g.Key);
+				IEnumerable list = v as IEnumerable;
+				bool ok = list != null && !(v is string) && !(v is IDictionary) ? list.Cast<object>().Any(item => MatchAll(item, below)) : MatchAll(v, below);
+				if (!ok) return false;
+			}
+			return true;
 		}
 
 		private bool Compare(object actual)
@@ -137,15 +162,41 @@ namespace Welririx.Core.Data
 		public IEnumerator<IDOperative> GetEnumerator() { return items.GetEnumerator(); }
 		IEnumerator IEnumerable.GetEnumerator() { return items.GetEnumerator(); }
 
-		public override bool Matches(string table, object record)
+		/// <summary>The conditions joined by their Concat; a nested collection of ANDed conditions joined by AND stands in their place.</summary>
+		private List<KeyValuePair<IDOperative, Concatinator>> Terms()
 		{
-			bool result = true;
+			List<KeyValuePair<IDOperative, Concatinator>> terms = new List<KeyValuePair<IDOperative, Concatinator>>();
 			for (int i = 0; i < Count; i++)
 			{
-				bool m = this[i].Matches(table, record);
-				if (i == 0) result = m;
-				else if (this[i].Concat == Concatinator.OR) result = result || m;
-				else result = result && m;
+				DBOperativeCollection nested = this[i] as DBOperativeCollection;
+				if (nested == null || i > 0 && this[i].Concat == Concatinator.OR || nested.items.Skip(1).Any(x => x.Concat == Concatinator.OR)) { terms.Add(new KeyValuePair<IDOperative, Concatinator>(this[i], this[i].Concat)); continue; }
+				List<KeyValuePair<IDOperative, Concatinator>> inner = nested.Terms();
+				for (int k = 0; k < inner.Count; k++) terms.Add(new KeyValuePair<IDOperative, Concatinator>(inner[k].Key, k == 0 ? Concatinator.AND : inner[k].Value));
+			}
+			return terms;
+		}
+
+		public override bool Matches(string table, object record)
+		{
+			List<KeyValuePair<IDOperative, Concatinator>> terms = Terms();
+			bool result = true;
+			for (int i = 0; i < terms.Count; )
+			{
+				if (i > 0 && terms[i].Value == Concatinator.OR) { result = result || terms[i].Key.Matches(table, record); i++; continue; }
+				// a stretch of conditions joined by AND: the ones on the table's paths are matched together
+				int j = i + 1;
+				while (j < terms.Count && terms[j].Value != Concatinator.OR) j++;
+				List<KeyValuePair<IDOperativeByCommonID, string>> paths = new List<KeyValuePair<IDOperativeByCommonID, string>>();
+				bool m = true;
+				for (int k = i; k < j; k++)
+				{
+					IDOperativeByCommonID c = terms[k].Key as IDOperativeByCommonID;
+					if (c != null && string.Compare(c.Table, table, StringComparison.OrdinalIgnoreCase) == 0) paths.Add(new KeyValuePair<IDOperativeByCommonID, string>(c, c.Path));
+					else m = m && terms[k].Key.Matches(table, record);
+				}
+				m = m && (paths.Count == 0 || IDOperativeByCommonID.MatchAll(record, paths));
+				result = i == 0 ? m : result && m;
+				i = j;
 			}
 			return result;
 		}

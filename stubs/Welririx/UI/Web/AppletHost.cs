@@ -205,7 +205,8 @@ namespace Welririx.UI.Web
 					if (applet.Declared.TryGetValue(id, out ci) && ci["Change"] != null) before[id] = Convert.ToString(applet.GetControlValue(id));
 				}
 			Dictionary<string, object> checks = applet.Declared.Values.Where(c => c.Tag == "CheckBox" && (c["Event"] ?? c["DeselectEvent"]) != null).ToDictionary(c => c.ID, c => applet.GetControlValue(c.ID));
-			Dictionary<string, object> posted = Apply(applet, values);
+			bool unread;
+			Dictionary<string, object> posted = Apply(applet, values, out unread);
 			// a check box the user ticked raises its Event, one cleared its DeselectEvent
 			foreach (KeyValuePair<string, object> c in checks)
 			{
@@ -219,7 +220,7 @@ namespace Welririx.UI.Web
 				if (Convert.ToString(applet.VContext.ControlValues[b.Key]) != b.Value) Invoke(applet, applet.Declared[b.Key]["Change"]);
 			applet.VContext.SourceID = sourceId ?? "";
 			Result r = Result.Success;
-			if (!string.IsNullOrEmpty(eventName))
+			if (!string.IsNullOrEmpty(eventName) && !unread)
 			{
 				GridState grid = applet.VContext.ControlValues[sourceId ?? ""] as GridState;
 				int row;
@@ -254,11 +255,12 @@ namespace Welririx.UI.Web
 		/// <summary>
 		/// Keeps the values a user entered (text as typed, or typed values) as the applet's control
 		/// values, converted to what the view declares, and copies the bound ones into the components.
-		/// Returns the bound ones.
+		/// Returns the bound ones; unread tells that a typed value could not be read.
 		/// </summary>
-		public static Dictionary<string, object> Apply(VisualApplet applet, IDictionary values)
+		public static Dictionary<string, object> Apply(VisualApplet applet, IDictionary values, out bool unread)
 		{
 			Dictionary<string, object> bound = new Dictionary<string, object>();
+			unread = false;
 			if (values == null) return bound;
 			foreach (DictionaryEntry e in values)
 			{
@@ -281,14 +283,19 @@ namespace Welririx.UI.Web
 					string type = (c["DataType"] ?? "").ToLowerInvariant();
 					string text = ((string)v).Trim();
 					if (tag == "CheckBox") v = Store.ConvertTo(text, typeof(bool));
-					else if (type == "number" || type == "integer")
+					else if (type == "number" || type == "integer" || type == "decimal" || type == "money" || type == "date" || type == "datetime")
 					{
-						int n;
-						if (text.Length > 0 && !int.TryParse(text, out n)) { applet.SetValidationMessage(id, "A whole number is required."); continue; }
-						v = text.Length == 0 ? 0 : int.Parse(text);
+						bool whole = type == "number" || type == "integer", date = type.StartsWith("date");
+						System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
+						object read = null; int n; decimal m; DateTime d;
+						if (whole) { if (int.TryParse(text, out n)) read = n; }
+						else if (date) { if (DateTime.TryParse(text, inv, System.Globalization.DateTimeStyles.None, out d)) read = d; }
+						else if (decimal.TryParse(text, System.Globalization.NumberStyles.Number, inv, out m)) read = m;
+						// a value that can't be read is refused, and the event does not run
+						if (text.Length > 0 && read == null) { applet.SetValidationMessage(id, whole ? "A whole number is required." : date ? "A date is required." : "A number is required."); unread = true; continue; }
+						// an empty required box stays empty, for the page's required check
+						v = read ?? (string.Equals(c["Required"], "true", StringComparison.OrdinalIgnoreCase) ? "" : whole ? 0 : date ? (object)DateTime.MinValue : 0m);
 					}
-					else if (type == "decimal" || type == "money") { decimal d; v = decimal.TryParse(text, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out d) ? d : 0m; }
-					else if (type == "date" || type == "datetime") { DateTime d; v = DateTime.TryParse(text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out d) ? d : DateTime.MinValue; }
 				}
 				applet.VContext.ControlValues[id] = v;
 				if (c != null && c["Bind"] != null)
@@ -330,7 +337,7 @@ namespace Welririx.UI.Web
 				if (applet.VContext.ControlValues.ContainsKey(c.ID) && !parents || c["Bind"] != null && c.Tag != "Grid") continue;
 				if (c.Tag == "Grid")
 					applet.VContext.ControlValues[c.ID] = new GridState(c.ID, c.Columns.Select(x => new GridColumn(x.ID, x["Header"], x["DataField"])
-						{ Bind = x["Bind"], Key = x["Key"] == "true", HideAlways = x["HideAlways"] == "true", Zoom = x["Zoom"], ZoomColumn = x["ZoomColumn"] }));
+						{ Bind = x["Bind"], Key = x["Key"] == "true", HideAlways = x["HideAlways"] == "true", Zoom = x["Zoom"], ZoomColumn = x["ZoomColumn"], DataType = x["DataType"] == "Html" ? DataType.Html : DataType.String }));
 				else if (c.Tag == "CheckBox") applet.VContext.ControlValues[c.ID] = c["Checked"] == "true";
 				else if (c.Tag == "EditBox" || c.Tag == "HTMLComments" || c.Tag == "DropDownBox" || c.Tag == "SearchRange")
 					applet.VContext.ControlValues[c.ID] = c["Text"] ?? c["SelectedValue"] ?? "";

@@ -39,7 +39,8 @@ namespace Welririx.UI.Web
 			if (QuestionButtons == null) return "";
 			System.IO.StringWriter s = new System.IO.StringWriter();
 			System.Web.UI.HtmlTextWriter w = new System.Web.UI.HtmlTextWriter(s);
-			foreach (CmdShowMessageBox.MessageBoxButton b in QuestionButtons) Html.EventButton(w, InstanceId, "OnMessageBoxAnswer", "", b.ToString(), b.ToString(), "wx-button");
+			// the OK button answers "Ok", as the applets compare it
+			foreach (CmdShowMessageBox.MessageBoxButton b in QuestionButtons) Html.EventButton(w, InstanceId, "OnMessageBoxAnswer", "", b == CmdShowMessageBox.MessageBoxButton.OK ? "Ok" : b.ToString(), b == CmdShowMessageBox.MessageBoxButton.OK ? "OK" : b.ToString(), "wx-button");
 			return "<li>" + s + "</li>";
 		}
 

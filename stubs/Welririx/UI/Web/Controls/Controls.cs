@@ -12,7 +12,7 @@ using WC = System.Web.UI.WebControls;
 
 namespace Welririx.UI.Web.Controls
 {
-	public enum DataType { String, Text = String, Number, Integer = Number, Decimal, Money = Decimal, Date, DateTime = Date, Boolean }
+	public enum DataType { String, Text = String, Number, Integer = Number, Decimal, Money = Decimal, Date, DateTime = Date, Boolean, Html }
 
 	/// <summary>A control whose value the host keeps for its applet.</summary>
 	public interface IAppletControl
@@ -259,7 +259,7 @@ namespace Welririx.UI.Web.Controls
 				foreach (GridColumn c in cols)
 				{
 					GridState.GridCell cell = row[c.ID];
-					w.Write("<td" + (cell == null || cell.ForeColor.IsEmpty ? "" : " style=\"color:" + cell.ForeColor.Name + "\"") + ">" + HttpUtility.HtmlEncode(cell == null || !cell.Visible ? "" : Html.Text(cell.Value)) + "</td>");
+					w.Write("<td" + (cell == null || cell.ForeColor.IsEmpty ? "" : " style=\"color:" + cell.ForeColor.Name + "\"") + ">" + (cell == null || !cell.Visible ? "" : c.DataType == DataType.Html ? Html.Text(cell.Value) : HttpUtility.HtmlEncode(Html.Text(cell.Value))) + "</td>"); // an Html column's text is markup
 				}
 				if (!string.IsNullOrEmpty(Event))
 				{
