@@ -7,12 +7,16 @@ namespace Welririx.CDR.Planning
 {
 	public partial interface IPlanningApplication
 	{
+		/// <summary>The application's name (Change Application Information).</summary>
+		string ApplicationName { get; set; }
 		Result UpdateApplication();
 		Result UpdateMultipleApplications(ref ArrayList keys);
 	}
 
 	public partial class PlanningApplication
 	{
+		public string ApplicationName { get; set; } = "";
+
 		/// <summary>
 		/// Saves the application information: the codes must be known, and a field that a constraint
 		/// of the milestone makes display-only (or hides) can't change, one it makes mandatory can't be empty.
@@ -25,7 +29,12 @@ namespace Welririx.CDR.Planning
 			r = Check("Work Type", WorkType.Code, stored.WorkType.Code, CDRConstraintControlEnum.MaximumWorkType)
 				+ Check("Occupancy Type", OccupancyType.Code, stored.OccupancyType.Code, CDRConstraintControlEnum.MaximumOccupancyType)
 				+ Check("Priority", Priority.Code, stored.Priority.Code, CDRConstraintControlEnum.IntakePriorityScore)
-				+ Check("Description of Work", Comments, stored.Comments, CDRConstraintControlEnum.DescriptionOfWorkCondition);
+				+ Check("Description of Work", Comments, stored.Comments, CDRConstraintControlEnum.DescriptionOfWorkCondition)
+				+ Check("Square Feet", Amount(BuildingArea), Amount(stored.BuildingArea), CDRConstraintControlEnum.SetMinimumFee)
+				+ Check("Number of Plans", Amount(NumberOfPlans), Amount(stored.NumberOfPlans), CDRConstraintControlEnum.MaximumNumberOfPlans)
+				+ Check("Number of Pages", Amount(NumberOfPages), Amount(stored.NumberOfPages), CDRConstraintControlEnum.MaximumNumberOfPages)
+				+ Check("Declared Valuation", Amount(DeclaredValuation), Amount(stored.DeclaredValuation), CDRConstraintControlEnum.SetFixedFee)
+				+ Check("Actual Valuation", Amount(ActualValuation), Amount(stored.ActualValuation), CDRConstraintControlEnum.ActualValue);
 			if (!r.IsSuccess) return r;
 			if (!Known(WorkType, WorkType.Code)) return Invalid("Work Type", WorkType.Code);
 			if (!Known(OccupancyType, OccupancyType.Code)) return Invalid("Occupancy Type", OccupancyType.Code);
@@ -43,6 +52,9 @@ namespace Welririx.CDR.Planning
 				return new Result(1, ResultSeverity.Error, "The " + field + " is required at the milestone " + ProcessState.Code + ".");
 			return Result.Success;
 		}
+
+		/// <summary>A number as the checks see it: none (empty) when it is 0.</summary>
+		private static string Amount(decimal value) { return value == 0 ? "" : value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
 
 		/// <summary>An empty code, or one of its code table (then the component gets its description).</summary>
 		private static bool Known(IComponent code, string value)

@@ -8,6 +8,6 @@ namespace Welririx.CDR
 		AppTypeWorkType = 1, Work = AppTypeWorkType, ApplicationTypeAndWorkType = AppTypeWorkType,
 		WorkTypeOccupancyType = 2, OccupancyType = WorkTypeOccupancyType, WorkTypeAndOccupancyType = WorkTypeOccupancyType,
 		AppTypeOccupancyType = 3, OccupancyTypeByAppType = AppTypeOccupancyType, AppTypeAndOccupancyType = AppTypeOccupancyType,
-		WorkType = 4, WORK_TYPE = WorkType, OCCUPANCY_TYPE = 5, OccupancyClass = 6
+		WorkType = AppTypeWorkType, WORK_TYPE = AppTypeWorkType, OCCUPANCY_TYPE = WorkTypeOccupancyType, OccupancyClass = AppTypeOccupancyType
 	}
 }

@@ -3,6 +3,8 @@
 <wx:GroupBox id="gbSearchCriteria" Title="Application" runat="server">
 <p><wx:EditBox id="ebAPNo" Caption="Application #" Bind="PlanningApplication.ApplicationNumber" runat="server" />
 <wx:EditBox id="ebApplType" Caption="Type" Bind="PlanningApplication.ApplicationType.ApplicationType" Columns="8" runat="server" />
+<wx:EditBox id="ebWorkType" Caption="Work type" Bind="PlanningApplication.WorkType.Code" Columns="8" Event="OnWorkTypePopup" runat="server" />
+<wx:EditBox id="ebOccupancyType" Caption="Occupancy type" Bind="PlanningApplication.OccupancyType.Code" Columns="8" Event="OnOccupancyTypePopup" runat="server" />
 <wx:EditBox id="ebApplStatus" Caption="Status" Bind="PlanningApplication.PlanApplicationStatus.Code" Columns="8" Event="OnApplicationStatusPopup" runat="server" /></p>
 <p><wx:DropDownBox id="ddbApplicantType" Caption="Applicant type" SelectedValue="0" runat="server">
 <wx:DropDownItem id="ddiApplicantTypeNone" Value="0" Text="(any)" runat="server" />

@@ -4,6 +4,7 @@
 <p><wx:EditBox id="ebAPNo" Caption="Application #" Bind="PlanningApplication.ApplicationNumber" runat="server" />
 <wx:EditBox id="ebApplType" Caption="Type" Bind="PlanningApplication.ApplicationType.ApplicationType" Columns="8" runat="server" />
 <wx:EditBox id="ebWorkType" Caption="Work type" Bind="PlanningApplication.WorkType.Code" Columns="8" Event="OnWorkTypePopup" runat="server" />
+<wx:EditBox id="ebOccupancyType" Caption="Occupancy type" Bind="PlanningApplication.OccupancyType.Code" Columns="8" Event="OnOccupancyTypePopup" runat="server" />
 <wx:EditBox id="ebPriority" Caption="Priority" Bind="PlanningApplication.Priority.Code" Columns="8" runat="server" /></p>
 <p><wx:EditBox id="ebApplStatus" Caption="Status" Bind="PlanningApplication.PlanApplicationStatus.Code" Columns="8" Event="OnApplicationStatusPopup" runat="server" />
 <wx:EditBox id="ebProcessState" Caption="Milestone" Bind="PlanningApplication.ProcessState.Code" Columns="8" Event="OnMileStonePopup" runat="server" /></p>
