@@ -62,7 +62,7 @@ namespace Welririx.UI.Web.Controls
 			// a textarea is written unindented: the writer's indent would go into its value on every post
 			if (Multiline) { var sw = new System.IO.StringWriter(); base.Render(new HtmlTextWriter(sw)); w.Write(sw.ToString()); }
 			else base.Render(w);
-			if (!string.IsNullOrEmpty(Event)) Html.EventButton(w, OwnerId, Event, ID, "", "...", "wx-lookup");
+			if (!string.IsNullOrEmpty(Event) && Enabled) Html.EventButton(w, OwnerId, Event, ID, "", "...", "wx-lookup"); // a locked box has no lookup
 		}
 	}
 
