@@ -29,12 +29,7 @@ namespace Welririx.CDR.Planning
 			r = Check("Work Type", WorkType.Code, stored.WorkType.Code, CDRConstraintControlEnum.MaximumWorkType)
 				+ Check("Occupancy Type", OccupancyType.Code, stored.OccupancyType.Code, CDRConstraintControlEnum.MaximumOccupancyType)
 				+ Check("Priority", Priority.Code, stored.Priority.Code, CDRConstraintControlEnum.IntakePriorityScore)
-				+ Check("Description of Work", Comments, stored.Comments, CDRConstraintControlEnum.DescriptionOfWorkCondition)
-				+ Check("Square Feet", Amount(BuildingArea), Amount(stored.BuildingArea), CDRConstraintControlEnum.SetMinimumFee)
-				+ Check("Number of Plans", Amount(NumberOfPlans), Amount(stored.NumberOfPlans), CDRConstraintControlEnum.MaximumNumberOfPlans)
-				+ Check("Number of Pages", Amount(NumberOfPages), Amount(stored.NumberOfPages), CDRConstraintControlEnum.MaximumNumberOfPages)
-				+ Check("Declared Valuation", Amount(DeclaredValuation), Amount(stored.DeclaredValuation), CDRConstraintControlEnum.SetFixedFee)
-				+ Check("Actual Valuation", Amount(ActualValuation), Amount(stored.ActualValuation), CDRConstraintControlEnum.ActualValue);
+				+ Check("Description of Work", Comments, stored.Comments, CDRConstraintControlEnum.DescriptionOfWorkCondition);
 			if (!r.IsSuccess) return r;
 			if (!Known(WorkType, WorkType.Code)) return Invalid("Work Type", WorkType.Code);
 			if (!Known(OccupancyType, OccupancyType.Code)) return Invalid("Occupancy Type", OccupancyType.Code);
@@ -52,9 +47,6 @@ namespace Welririx.CDR.Planning
 				return new Result(1, ResultSeverity.Error, "The " + field + " is required at the milestone " + ProcessState.Code + ".");
 			return Result.Success;
 		}
-
-		/// <summary>A number as the checks see it: none (empty) when it is 0.</summary>
-		private static string Amount(decimal value) { return value == 0 ? "" : value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
 
 		/// <summary>An empty code, or one of its code table (then the component gets its description).</summary>
 		private static bool Known(IComponent code, string value)

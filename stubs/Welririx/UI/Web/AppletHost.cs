@@ -219,7 +219,7 @@ namespace Welririx.UI.Web
 			foreach (KeyValuePair<string, string> b in before)
 				if (Convert.ToString(applet.VContext.ControlValues[b.Key]) != b.Value) Invoke(applet, applet.Declared[b.Key]["Change"]);
 			applet.VContext.SourceID = sourceId ?? "";
-			Result r = Result.Success;
+			Result r = unread ? new Result(1, ResultSeverity.Error, "") : Result.Success;
 			if (!string.IsNullOrEmpty(eventName) && !unread)
 			{
 				GridState grid = applet.VContext.ControlValues[sourceId ?? ""] as GridState;

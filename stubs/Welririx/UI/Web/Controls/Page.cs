@@ -80,10 +80,11 @@ namespace Welririx.UI.Web.Controls
 			string[] evt = (Request.Form["__wxevt"] ?? "").Split('|');
 			VisualApplet target;
 			if (evt.Length < 4 || !session.Applets.TryGetValue(evt[0], out target)) target = null;
+			bool unread = false; // a value typed in an embedded applet that could not be read stops the event too
 			foreach (KeyValuePair<VisualApplet, Hashtable> p in posted)
-				if (p.Key != target) AppletHost.Post(p.Key, p.Value, null);
+				if (p.Key != target) unread |= !AppletHost.Post(p.Key, p.Value, null).IsSuccess;
 			if (target != null)
-				AppletHost.Post(target, posted.ContainsKey(target) ? posted[target] : null, evt[1], evt[2], evt[3].Length == 0 ? new object[0] : new object[] { evt[3] });
+				AppletHost.Post(target, posted.ContainsKey(target) ? posted[target] : null, unread ? null : evt[1], evt[2], evt[3].Length == 0 ? new object[0] : new object[] { evt[3] });
 			string url = AppletHost.Url(session);
 			if (!string.Equals(url, AppRelativeVirtualPath + "?aid=" + CurrentApplet.InstanceId, StringComparison.OrdinalIgnoreCase))
 			{
