@@ -31,12 +31,10 @@ namespace Welririx.CDR.Planning
 
 	public partial class PlanningCondition
 	{
-		private readonly PlanningConditionStatus status = new PlanningConditionStatus();
 		/// <summary>The parent application the condition was inherited from, if any.</summary>
 		public int InheritedFromApplication { get; set; }
 		/// <summary>The project the condition was inherited from, if any.</summary>
 		public int InheritedFromProject { get; set; }
-		public IPlanningConditionStatus Status { get { return status; } }
 		public IComponentCollection PlanningConditionLogEntries
 		{
 			get { PlanningConditionLogCollection c = new PlanningConditionLogCollection(); c.Where = new DBOperativeCollection(); c.Where.Add(new IDOperativeByCommonID("PlanningConditionLog.PlanningCondition", PlanningConditionKey)); c.Load(); return c; }
