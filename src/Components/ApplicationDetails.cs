@@ -26,11 +26,14 @@ namespace Welririx.CDR.Planning
 		Result RemoveAgencyChildren();
 		Result Update();
 		Result AddApplicationDetail();
+		string Value { get; set; }
 	}
 
 	public partial class ApplicationDetail
 	{
 		public ApplicationDetail() { PlanningApplication = new PlanningApplication(); }
+		/// <summary>What was entered for the detail.</summary>
+		public string Value { get; set; } = "";
 
 		/// <summary>Loads the detail of that key from the application that has it, with the application.</summary>
 		public override Result LoadByKey()
@@ -70,7 +73,10 @@ namespace Welririx.CDR.Planning
 		{
 			PlanningApplication app = new PlanningApplication { PlanningApplicationKey = PlanningApplication.PlanningApplicationKey };
 			Result r = app.LoadByKey();
-			if (!r.IsSuccess || r.IsNoDataFound || ApplicationDetailType.ApplicationDetailTypeKey <= 0) return new Result(1, ResultSeverity.Error, "An application detail needs its application and its type.");
+			// a detail type of the application's type, as the code tables give it
+			IApplicationDetailType type = app.ApplicationType.ApplicationDetailTypes.Cast<IApplicationDetailType>().FirstOrDefault(t => t.ApplicationDetailTypeKey == ApplicationDetailType.ApplicationDetailTypeKey);
+			if (!r.IsSuccess || r.IsNoDataFound || type == null) return new Result(1, ResultSeverity.Error, "An application detail needs its application and a detail type of its application type.");
+			ApplicationDetailType = type;
 			ApplicationDetailKey = ((ApplicationDetailCollection)app.ApplicationDetails).NextAvailableKey;
 			PlanningApplication = new PlanningApplication { PlanningApplicationKey = app.PlanningApplicationKey };
 			app.ApplicationDetails.Add(this);
