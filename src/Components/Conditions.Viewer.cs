@@ -74,27 +74,4 @@ namespace Welririx.CDR.Planning
 			return Count == 0 ? Result.NoDataFound : Result.Success;
 		}
 	}
-
-	/// <summary>An inspection of a planning application (the inspections of this module are not in this code drop: none are stored).</summary>
-	[Serializable]
-	public partial class Inspection : Component
-	{
-		public int InspectionKey { get; set; }
-		public int PlanningApplication { get; set; }
-	}
-
-	public partial interface IInspectionCollection : IComponentCollection { }
-
-	[Serializable]
-	public partial class InspectionCollection : ComponentCollection<Inspection>, IInspectionCollection
-	{
-		public int PlanningApplication { get; set; }
-
-		public override Result Load()
-		{
-			Where = new DBOperativeCollection();
-			Where.Add(new IDOperativeByCommonID("Inspection.PlanningApplication", PlanningApplication));
-			return base.Load();
-		}
-	}
 }

@@ -128,7 +128,7 @@ namespace Welririx.CDR.Planning
 			}
 			foreach (IProcessStateStatusCheck check in ProcessState.ProcessStateStatusChecks)
 			{
-				if (!check.IsEffective) continue;
+				if (!check.IsEffective || AddActivityRows(check, bShowAll, dtStatus)) continue;
 				bool passed = Passes(check);
 				if (passed && !bShowAll) continue;
 				string status = passed ? "Successful" : "Failed";

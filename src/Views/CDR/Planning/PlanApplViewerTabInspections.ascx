@@ -1,5 +1,8 @@
 <%@ Control Language="C#" Inherits="System.Web.UI.UserControl" %>
 <wx:Grid id="gInspections" Caption="Inspections" Bind="PlanningApplication.Inspections" runat="server">
-<wx:GridColumn id="gcInspectionKey" Bind="Inspection.InspectionKey" Key="true" runat="server" Header="Inspection #" />
+<wx:GridColumn id="gcInspectionKey" Bind="InspectionKey" Key="true" Header="Inspection #" runat="server" />
+<wx:GridColumn id="gcInspectionType" Bind="TypeCode" Header="Type" runat="server" />
+<wx:GridColumn id="gcInspectionDate" Bind="ScheduledDate" Header="Date" runat="server" />
+<wx:GridColumn id="gcInspectionResult" Bind="ResultCode" Header="Result" runat="server" />
 </wx:Grid>
 <wx:Button id="lbRecordInspectionResults" Text="Record Inspection Results" Event="OnRecordInspectionResults" runat="server" />

@@ -14,4 +14,10 @@
 <wx:TextTemplate id="ttChangeCopyInfo" runat="server"><wx:Button id="btnChangeCopyInfo" Text="Change Copy Information" Event="OnCopyInfo" runat="server" /></wx:TextTemplate>
 <wx:TextTemplate id="ttCopyStatus" runat="server"><wx:Button id="btnCopyStatus" Text="Copy Status" Event="OnCopyStatus" runat="server" /></wx:TextTemplate>
 </wx:GroupBox>
+<wx:Grid id="gReviews" Caption="Reviews" Bind="PlanningApplication.Reviews" runat="server">
+<wx:GridColumn id="gcReviewKey" Bind="ReviewKey" Key="true" Header="Review #" runat="server" />
+<wx:GridColumn id="gcReviewType" Bind="TypeCode" Header="Type" runat="server" />
+<wx:GridColumn id="gcReviewDate" Bind="ScheduledDate" Header="Date" runat="server" />
+<wx:GridColumn id="gcReviewResult" Bind="ResultCode" Header="Result" runat="server" />
+</wx:Grid>
 <wx:Button id="lbRecordReviewResults" Text="Record Review Results" Event="OnRecordReviewResults" runat="server" />

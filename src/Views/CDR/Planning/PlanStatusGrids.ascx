@@ -11,4 +11,14 @@
 <wx:GridColumn id="gcItemDescriptionM" DataField="gcItemDescriptionM" Header="Description" runat="server" />
 <wx:GridColumn id="gcProcessStateKeyM" DataField="gcProcessStateKeyM" Key="true" HideAlways="true" runat="server" />
 </wx:Grid>
+<wx:Grid id="grevStatus" Caption="Reviews" runat="server">
+<wx:GridColumn id="gcStatusR" DataField="gcStatusR" Header="Status" runat="server" />
+<wx:GridColumn id="gcItemDescriptionR" DataField="gcItemDescriptionR" Header="Check" runat="server" />
+<wx:GridColumn id="gcProcessStateKeyR" DataField="gcProcessStateKeyR" Key="true" HideAlways="true" runat="server" />
+</wx:Grid>
+<wx:Grid id="gInspStatus" Caption="Inspections" runat="server">
+<wx:GridColumn id="gcStatusI" DataField="gcStatusI" Header="Status" runat="server" />
+<wx:GridColumn id="gcItemDescriptionI" DataField="gcItemDescriptionI" Header="Check" runat="server" />
+<wx:GridColumn id="gcProcessStateKeyI" DataField="gcProcessStateKeyI" Key="true" HideAlways="true" runat="server" />
+</wx:Grid>
 </wx:GroupBox>

@@ -230,7 +230,7 @@ namespace Welririx.UI.Web.Controls
 		public string DeleteEvent { get; set; }
 		public GridState State;
 
-		public List<GridColumn> Columns { get { return Controls.OfType<GridColumn>().ToList(); } }
+		public GridColumnList Columns { get { return new GridColumnList(this, Controls.OfType<GridColumn>()); } }
 
 		public object Posted(HttpRequest request)
 		{
@@ -277,6 +277,7 @@ namespace Welririx.UI.Web.Controls
 			}
 			if (s.Rows.Count == 0) w.Write("<tr><td colspan=\"" + (cols.Count + 2) + "\" class=\"wx-empty\">No rows</td></tr>");
 			w.Write("</table>");
+			RenderSubRows(w, s);
 		}
 	}
 }
