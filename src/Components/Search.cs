@@ -20,8 +20,8 @@ namespace Welririx.CDR.Planning
 		Contractor = 8, ContractorLicenseHolder = Contractor, Design = 9, Login = 10
 	}
 
-	/// <summary>What the key handed to a hearing names.</summary>
-	public enum HearingKeyType { APPLICATIONKEY = 1 }
+	/// <summary>What the key handed to a hearing names (the viewer hands 0 with the application key).</summary>
+	public enum HearingKeyType { APPLICATIONKEY = 0 }
 
 	public partial interface IPlanningApplication
 	{

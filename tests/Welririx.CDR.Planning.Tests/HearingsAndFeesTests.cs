@@ -8,7 +8,7 @@ namespace Welririx.CDR.Planning.Tests
 {
 	public class HearingsAndFeesTests
 	{
-		private static string[] Listed(VisualApplet applet, string grid, string column)
+		internal static string[] Listed(VisualApplet applet, string grid, string column)
 		{
 			return ((GridState)AppletHost.DisplayValue(applet, grid)).Rows.Select(r => Convert.ToString(r[column].Value)).ToArray();
 		}

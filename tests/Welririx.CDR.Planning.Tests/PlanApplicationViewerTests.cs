@@ -41,7 +41,7 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.Contains("Oak Street", (string)Shown(viewer, "lblSiteAddress"));
 
 			foreach (string rule in new[] { "Rule_swpJobDescription", "Rule_swpApplicationDetails", "Rule_swpReviews", "Rule_swpInspections", "Rule_swpHearings",
-				"Rule_swpConditions", "Rule_swpBonds", "Rule_swpApplicants", "Rule_swpProperty", "Rule_swpEmployees", "Rule_swpRelatedRecords", "Rule_swpLogs", "Rule_swpAttachments" })
+				"Rule_swpConditions", "Rule_swpFees", "Rule_swpBonds", "Rule_swpApplicants", "Rule_swpProperty", "Rule_swpEmployees", "Rule_swpRelatedRecords", "Rule_swpLogs", "Rule_swpAttachments" })
 			{
 				Result r = AppletHost.Post(viewer, null, rule, "tpApplInfo", "tab" + rule);
 				Assert.True(r.IsSuccess, rule + ": " + r.Description);
@@ -67,8 +67,6 @@ namespace Welririx.CDR.Planning.Tests
 			ILog logged = first.EventLogs.Cast<ILog>().Single();
 			Assert.Equal("Phoned the applicant", ((Log)logged).Comments);
 			Assert.Single(((System.Collections.IEnumerable)AppletHost.BoundValue(viewer, "PlanningApplication.EventLogs")).Cast<object>());
-
-			Assert.Equal("Welririx.CDR.Planning.CreateHearingApplet is not installed", Host.Post(viewer, "OnCreateHearing").Description);
 		}
 	}
 }

@@ -620,10 +620,10 @@ namespace Welririx.CDR.Planning
                 if (strTpApplFees != null)
                     this.CurrentFeesSubtab = GetControlValContaining<string>(GetDecoratedName("tpApplicationFees"));
 
-                ret = SetHeaderAreaText();
                 ret += SetBoundDataUpdateForGrids();
 
                 ret += planAppl.LoadByKey();
+                ret += SetHeaderAreaText();
 
                 if (ret.IsSuccess)
                     ret += ReloadAllGrids();

@@ -1,5 +1,5 @@
 // Stand-in for the host's common CDR components (see README.md): the common application
-// record (account, fees), bonds, the template setup's key, and the related-applications grid settings.
+// record (account, fees and the payments made for it), bonds, the template setup's key, and the related-applications grid settings.
 using System;
 using System.Collections;
 using Welririx.Core;
@@ -26,17 +26,31 @@ namespace Welririx.CDR
 
 	public partial class Application
 	{
-		private readonly FeePaymentCollection feePayments = new FeePaymentCollection();
 		public decimal TotalUnpaidFees { get; set; }
-		public IFeePaymentCollection FeePayments { get { return feePayments; } }
+
+		/// <summary>The payments made for the application, read from the store each time.</summary>
+		public IFeePaymentCollection FeePayments
+		{
+			get
+			{
+				FeePaymentCollection c = new FeePaymentCollection { Where = new Welririx.Core.Data.DBOperativeCollection() };
+				c.Where.Add(new Welririx.Core.Data.IDOperativeByCommonID("CDR", "FeePayment.Application", Welririx.Core.Data.ComparisonOperator.Equal, ApplicationKey));
+				c.Load();
+				return c;
+			}
+		}
 	}
 
 	public enum PaymentStatus { Awaiting, Paid, Reversed, Void }
 
+	/// <summary>A payment made for an application (its common application key): how much, how, and its status.</summary>
 	public partial interface IFeePayment : IComponent
 	{
 		int PaymentKey { get; set; }
 		PaymentStatus PaymentStatus { get; set; }
+		int Application { get; set; }
+		decimal Amount { get; set; }
+		string PaymentMethod { get; set; }
 	}
 
 	[Serializable]
@@ -45,6 +59,9 @@ namespace Welririx.CDR
 		protected override string KeyField { get { return "PaymentKey"; } }
 		public int PaymentKey { get; set; }
 		public PaymentStatus PaymentStatus { get; set; }
+		public int Application { get; set; }
+		public decimal Amount { get; set; }
+		public string PaymentMethod { get; set; }
 	}
 
 	public partial interface IFeePaymentCollection : IComponentCollection { }

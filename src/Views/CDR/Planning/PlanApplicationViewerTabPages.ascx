@@ -6,7 +6,7 @@
 <wx:TabPage id="tpgInspections" Title="Inspections" Rule="Rule_swpInspections" runat="server" />
 <wx:TabPage id="tbgHearings" Title="Hearings" Rule="Rule_swpHearings" runat="server" />
 <wx:TabPage id="tpgConditions" Title="Conditions" Rule="Rule_swpConditions" runat="server" />
-<wx:TabPage id="tpgFees" Title="Fees" runat="server"><wx:UserControlContainer id="uccFees" Src="/CDR/Planning/PlanApplViewerTabFees.ascx" runat="server" /></wx:TabPage>
+<wx:TabPage id="tpgFees" Title="Fees" Rule="Rule_swpFees" runat="server" />
 <wx:TabPage id="tpgBonds" Title="Bonds" Rule="Rule_swpBonds" runat="server" />
 <wx:TabPage id="tpgApplicants" Title="Applicants" Rule="Rule_swpApplicants" runat="server" />
 <wx:TabPage id="tpgSites" Title="Sites" Rule="Rule_swpProperty" runat="server" />
