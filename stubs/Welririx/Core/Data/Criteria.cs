@@ -77,11 +77,11 @@ namespace Welririx.Core.Data
 		/// </summary>
 		internal static bool MatchAll(object o, List<KeyValuePair<IDOperativeByCommonID, string>> conditions)
 		{
-			if (conditions.Count == 1 || o is Record || o == null) return conditions.TrueForAll(c => c.Key.MatchesAt(o, c.Value));
+			if (o is Record || o == null) return conditions.TrueForAll(c => c.Key.MatchesAt(o, c.Value));
 			foreach (IGrouping<string, KeyValuePair<IDOperativeByCommonID, string>> g in conditions.GroupBy(c => c.Value.Split('.')[0], StringComparer.OrdinalIgnoreCase))
 			{
 				List<KeyValuePair<IDOperativeByCommonID, string>> below = g.Select(c => new KeyValuePair<IDOperativeByCommonID, string>(c.Key, c.Value.Contains(".") ? c.Value.Substring(c.Value.IndexOf('.') + 1) : "")).ToList();
-				if (g.Count() == 1 || g.Key.Length == 0 || below.Exists(c => c.Value.Length == 0)) { if (!g.All(c => c.Key.MatchesAt(o, c.Value))) return false; continue; }
+				if (g.Count() == 1 || below.Exists(c => c.Value.Length == 0)) { if (!g.All(c => c.Key.MatchesAt(o, c.Value))) return false; continue; }
 				object v = Store.GetValue(o, g.Key);
 				IEnumerable list = v as IEnumerable;
 				bool ok = list != null && !(v is string) && !(v is IDictionary) ? list.Cast<object>().Any(item => MatchAll(item, below)) : MatchAll(v, below);

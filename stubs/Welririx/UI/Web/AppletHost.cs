@@ -337,7 +337,7 @@ namespace Welririx.UI.Web
 				if (applet.VContext.ControlValues.ContainsKey(c.ID) && !parents || c["Bind"] != null && c.Tag != "Grid") continue;
 				if (c.Tag == "Grid")
 					applet.VContext.ControlValues[c.ID] = new GridState(c.ID, c.Columns.Select(x => new GridColumn(x.ID, x["Header"], x["DataField"])
-						{ Bind = x["Bind"], Key = x["Key"] == "true", HideAlways = x["HideAlways"] == "true", Zoom = x["Zoom"], ZoomColumn = x["ZoomColumn"], DataType = x["DataType"] == "Html" ? DataType.Html : DataType.String }));
+						{ Bind = x["Bind"], Key = x["Key"] == "true", HideAlways = x["HideAlways"] == "true", Zoom = x["Zoom"], ZoomColumn = x["ZoomColumn"], DataType = x["DataType"] == null ? DataType.String : (DataType)Enum.Parse(typeof(DataType), x["DataType"], true) }));
 				else if (c.Tag == "CheckBox") applet.VContext.ControlValues[c.ID] = c["Checked"] == "true";
 				else if (c.Tag == "EditBox" || c.Tag == "HTMLComments" || c.Tag == "DropDownBox" || c.Tag == "SearchRange")
 					applet.VContext.ControlValues[c.ID] = c["Text"] ?? c["SelectedValue"] ?? "";
