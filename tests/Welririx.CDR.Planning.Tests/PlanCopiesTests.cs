@@ -54,6 +54,7 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.Equal(new[] { "A value is required." }, first.Messages.Where(m => m.Key == "ebNumCopies").Select(m => m.Value));
 			Host.Post(first, "OnSavePlanCopy", "ebNumCopies", "two");
 			Assert.Equal(new[] { "A whole number is required." }, first.Messages.Select(m => m.Value));
+			Assert.Equal("two", first.GetControlValue("ebNumCopies"));
 			Assert.Equal(2, app.PlanCopies.Count);
 			Host.Post(first, "OnSavePlanCopy", "ebNumCopies", "2");
 			Assert.Same(status, host.Top);

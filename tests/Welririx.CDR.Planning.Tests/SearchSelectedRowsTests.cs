@@ -43,6 +43,12 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.Equal("/CDR/Planning/SearchPlanApplications.ascx", search.ViewPage);
 			Assert.Contains(search.Messages, m => m.Value == "The application was deleted.");
 			Assert.Equal(new[] { keep }, Store.Find("PlanningApplication", null).Cast<PlanningApplication>().Select(p => p.ApplicationNumber));
+
+			// an application with a fee is reported as marked deleted
+			Store.Find("PlanningApplication", null).Cast<PlanningApplication>().Single().AddFee(new PlanningFee { FeeCode = new FeeCode { Code = "APPL" }, Amount = 10 });
+			Host.Post(search, "OnDeleteApplication", "gdSearch", "0");
+			Host.Post(search, "OnDeleteConfirmOK");
+			Assert.Contains(search.Messages, m => m.Value == "The application has fees: it was marked as deleted.");
 		}
 	}
 }

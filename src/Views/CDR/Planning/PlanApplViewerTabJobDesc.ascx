@@ -8,6 +8,7 @@
 <p><label>Number of pages</label><wx:EditBox id="ebNoOfPages" Bind="PlanningApplication.NumberOfPages" DataType="Integer" runat="server" /></p>
 <p><label>Declared valuation</label><wx:EditBox id="ebDeclaredValuation" Bind="PlanningApplication.DeclaredValuation" DataType="Decimal" runat="server" /></p>
 <p><label>Actual valuation</label><wx:EditBox id="ebActualValuation" Bind="PlanningApplication.ActualValuation" DataType="Decimal" runat="server" /></p>
+<p><label>Expires</label><wx:EditBox id="ebAPExpires" Bind="PlanningApplication.ExpireDateTime" DataType="Date" ReadOnly="true" runat="server" /></p>
 <wx:GroupBox id="gbWorkDesc" Title="Job description" runat="server"><wx:HTMLComments id="htmlcWorkDesc" Bind="PlanningApplication.Comments" runat="server" /></wx:GroupBox>
 <wx:Grid id="grParents" Caption="Parents" Bind="PlanningApplication.ParentRelationships" runat="server">
 <wx:GridColumn id="gcParentKey" Bind="ParentChildRelationship.ParentChildRelationshipKey" Key="true" HideAlways="true" runat="server" />

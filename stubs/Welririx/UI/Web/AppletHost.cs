@@ -217,7 +217,7 @@ namespace Welririx.UI.Web
 				Invoke(applet, e);
 			}
 			foreach (KeyValuePair<string, string> b in before)
-				if (Convert.ToString(applet.VContext.ControlValues[b.Key]) != b.Value) Invoke(applet, applet.Declared[b.Key]["Change"]);
+				if (!unread && Convert.ToString(applet.VContext.ControlValues[b.Key]) != b.Value) Invoke(applet, applet.Declared[b.Key]["Change"]);
 			applet.VContext.SourceID = sourceId ?? "";
 			Result r = unread ? new Result(1, ResultSeverity.Error, "") : Result.Success;
 			if (!string.IsNullOrEmpty(eventName) && !unread)
@@ -291,8 +291,8 @@ namespace Welririx.UI.Web
 						if (whole) { if (int.TryParse(text, out n)) read = n; }
 						else if (date) { if (DateTime.TryParse(text, inv, System.Globalization.DateTimeStyles.None, out d)) read = d; }
 						else if (decimal.TryParse(text, System.Globalization.NumberStyles.Number, inv, out m)) read = m;
-						// a value that can't be read is refused, and the event does not run
-						if (text.Length > 0 && read == null) { applet.SetValidationMessage(id, whole ? "A whole number is required." : date ? "A date is required." : "A number is required."); unread = true; continue; }
+						// a value that can't be read is refused and stays in its box as typed; the event does not run
+						if (text.Length > 0 && read == null) { applet.SetValidationMessage(id, whole ? "A whole number is required." : date ? "A date is required." : "A number is required."); applet.VContext.ControlValues[id] = v; unread = true; continue; }
 						// an empty required box stays empty, for the page's required check
 						v = read ?? (string.Equals(c["Required"], "true", StringComparison.OrdinalIgnoreCase) ? "" : whole ? 0 : date ? (object)DateTime.MinValue : 0m);
 					}
