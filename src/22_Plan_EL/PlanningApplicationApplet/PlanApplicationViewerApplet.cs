@@ -217,8 +217,8 @@ namespace Welririx.CDR.Planning
       {
         string appType = planningApplication.ApplicationType.ApplicationType;
           
-        bool bHasAccess = CurrentUser.HaveAccRight("CDR/Planning/Application Types/" + appType + "/Application/View Application/View Map",
-                                                   "CDR/Planning/Status Codes/Application/View Application/View Map/Status/" + planningApplication.PlanApplicationStatus.Code);
+        bool bHasAccess = CurrentUser.HaveAccRight("CDR/Planning/Application Types/" + appType + "/Application/View Application/View Planning Conditions/Bulk Status Change",
+                                                   "CDR/Planning/Status Codes/Application/View Application/View Planning Conditions/Bulk Status Change/Status/" + planningApplication.PlanApplicationStatus.Code);
 
         string pacName = GetDecoratedName("gPlanConds");
         if (pacName != null)
