@@ -250,7 +250,7 @@ namespace Welririx.CDR.Planning
                 strCompIdAppType = myApp.ApplicationType.ApplicationType;
             }
 
-			if (strCompIdAppType != null)
+			if (myApp != null && strCompIdAppType != null)
 			{
                 Grid gridApplicationDetail = (Grid)FindControl(GetDecoratedName("gridApplicationDetails"));
 
@@ -294,7 +294,7 @@ namespace Welririx.CDR.Planning
                 strCompIdAppType = myApp.ApplicationType.ApplicationType;
             }
 
-            if (strCompIdAppType != null)
+            if (myApp != null && strCompIdAppType != null)
             {
                 
                 bool AccissAppType
@@ -469,7 +469,7 @@ namespace Welririx.CDR.Planning
             strCompIdAppType = myApp.ApplicationType.ApplicationType;
         }
 
-			if (strCompIdAppType != null)
+			if (myApp != null && strCompIdAppType != null)
 			{
 				Welririx.UI.Web.Controls.Label lbApprove = (Welririx.UI.Web.Controls.Label)FindControl(GetDecoratedName("lbApprove"));
 
