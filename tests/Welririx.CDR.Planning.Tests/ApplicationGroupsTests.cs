@@ -70,6 +70,12 @@ namespace Welririx.CDR.Planning.Tests
 				Assert.Equal("Phase 2", link.Comments);
 			}
 			Assert.Equal(2, Stored(parent.PlanningApplicationKey).ChildRelationships.Count);
+
+			// the same parent again: its comments are added to the links
+			set = host.Start("Welririx.CDR.Planning.PlanGroupParentRelationshipApplet", keys);
+			Host.Post(set, "OnParentChildSave", "ebAppNo", "PA-1", "HTMLComments1", "Phase 3");
+			Assert.Null(host.Top);
+			Assert.Equal("Phase 2<BR><BR>Phase 3", Stored(c.PlanningApplicationKey).ParentRelationships.Cast<IParentChildRelationship>().Single().Comments);
 		}
 			[Fact]
 		public void TheChosenConditionsAreCopiedToEveryApplicationOfTheGroup()

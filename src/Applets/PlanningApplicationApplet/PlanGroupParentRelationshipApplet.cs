@@ -411,6 +411,9 @@ namespace Welririx.CDR.Planning
 
             // Reset the errormsg
             string errMsg = "";
+            string alreadyParentMsg = "";
+            if (LoadLocalString(ref alreadyParentMsg, "AlreadyParent").IsNoDataFound)
+                alreadyParentMsg = AlreadyParent;
 
             if (ValidatePageControls())
             {
@@ -424,7 +427,7 @@ namespace Welririx.CDR.Planning
                         res = AddRelationship(app, relation);
 
                     }
-                    else if (errMsg == AlreadyParent)
+                    else if (errMsg == alreadyParentMsg)
                     {
                         // The component editted by the user has the same parent application as the one we want to add
                         // so we simply add the comments to his component
@@ -441,13 +444,17 @@ namespace Welririx.CDR.Planning
                     {
                         break;
                     }
-
+                    if (!res.IsSuccess)
+                        break;
                 }
-                if (res.IsSuccess && (errMsg.Length == 0 || errMsg == AlreadyParent))
+                if (res.IsSuccess && (errMsg.Length == 0 || errMsg == alreadyParentMsg))
                 {
                     res = apps.CommitTransaction("UpdateParent");
-                    // this operation cant fail, if error it will simply lock up the ui
-                    res = CloseModalView(true); 
+                    if (res.IsSuccess)
+                    {
+                        // this operation cant fail, if error it will simply lock up the ui
+                        res = CloseModalView(true); 
+                    }
                 }
                 else
                 {
