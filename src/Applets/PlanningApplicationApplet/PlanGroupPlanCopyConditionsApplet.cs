@@ -264,7 +264,6 @@ namespace Welririx.CDR.Planning
                         res = app.LoadNewPlanningConditions(ref conds);
                         GridState state = (GridState)GetControlValueContaining("gPlanConds");
                         if (state != null
-                            && conds.Count > 0
                             )
                         {
                             res = state.Refresh(true);
