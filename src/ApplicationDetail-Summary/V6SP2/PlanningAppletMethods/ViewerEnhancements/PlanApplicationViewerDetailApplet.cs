@@ -311,7 +311,11 @@ namespace Welririx.CDR.Planning
 				else
 				{
 					Rule_swpComments();
-					OnSelectComments();
+					hco = FindControl("hcComments") as HTMLComments;
+					if (hco != null)
+					{
+						hco.Visible = HasAccess("View", dtl);
+					}
 				}
 			}
 			return res;
