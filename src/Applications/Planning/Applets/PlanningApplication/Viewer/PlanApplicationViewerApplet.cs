@@ -778,9 +778,14 @@ namespace Welririx.CDR.Planning
                 {
                     projApp.ApplicationNumber = (string)GetControlValue("ebAppNo");
                     result = projApp.LoadByID();
-                    if (result.IsSuccess)
+                    if (result.IsSuccess && !result.IsNoDataFound)
                     {
                         planProjApp.ProjectApplication.ProjectApplicationKey = projApp.ProjectApplicationKey;
+                    }
+                    else
+                    {
+                        OpenMessageBox("Cannot find project application.");
+                        return result;
                     }
                 }
 
