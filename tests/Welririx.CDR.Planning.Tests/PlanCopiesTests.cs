@@ -83,6 +83,15 @@ namespace Welririx.CDR.Planning.Tests
 			Assert.Equal(new[] { "", "2", "1", "1", "1", "1" }, stored.PlanCopies.Cast<IPlanCopy>().Select(c => c.Version));
 
 			Assert.Equal(new[] { "Added OFFICE ", "Updated ENG " }, Log(host, status, "1"));
+
+			// two copies whose version and location differ: the editor leaves those blank, and they are kept
+			edit = host.Start("Welririx.CDR.Planning.PlanPlanCopyEditApplet", app);
+			PostRows(edit, "OnSelectGrid", "1,2");
+			Assert.Equal("", edit.GetControlValue("ebVersion"));
+			PostRows(edit, "OnSavePlanCopy", "1,2", "ebCopyId", "B");
+			stored.LoadByID();
+			IPlanCopy[] both = stored.PlanCopies.Cast<IPlanCopy>().Where(c => c.CopyNumber == 3 || c.CopyNumber == 4).ToArray();
+			Assert.Equal(new[] { "B 2 ENG", "B 1 OFFICE" }, both.Select(c => c.CopyId + " " + c.Version + " " + c.CurrentLocation.Code));
 		}
 
 		[Fact]

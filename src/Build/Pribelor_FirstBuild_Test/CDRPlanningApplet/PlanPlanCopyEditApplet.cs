@@ -263,7 +263,8 @@ namespace Welririx.CDR.Planning
                     oPlanCopy.CopyNumber = loadedPlanCopy.CopyNumber;
 
                     oldCode = loadedPlanCopy.CurrentLocation.Code;
-                    loadedPlanCopy.CurrentLocation.Code = oPlanCopy.CurrentLocation.Code;
+                    if (grid.SelectedRows.Count == 1 || !String.IsNullOrEmpty(oPlanCopy.CurrentLocation.Code))
+                        loadedPlanCopy.CurrentLocation.Code = oPlanCopy.CurrentLocation.Code;
                     if ((loadedPlanCopy.CurrentLocation.Code.Length > 0) && (loadedPlanCopy.CurrentLocation.Code.CompareTo(" ") != 0))
                     {
                         if (oldCode != loadedPlanCopy.CurrentLocation.Code)
@@ -272,9 +273,12 @@ namespace Welririx.CDR.Planning
                     else
                         loadedPlanCopy.CurrentLocationDateTime = NullDefault.DateTimeDefault;
 
-                    loadedPlanCopy.CopyId = oPlanCopy.CopyId;
-                    loadedPlanCopy.Version = oPlanCopy.Version;
-                    loadedPlanCopy.PlanCopyType.Code = oPlanCopy.PlanCopyType.Code;
+                    if (grid.SelectedRows.Count == 1 || !String.IsNullOrEmpty(oPlanCopy.CopyId))
+                        loadedPlanCopy.CopyId = oPlanCopy.CopyId;
+                    if (grid.SelectedRows.Count == 1 || !String.IsNullOrEmpty(oPlanCopy.Version))
+                        loadedPlanCopy.Version = oPlanCopy.Version;
+                    if (grid.SelectedRows.Count == 1 || !String.IsNullOrEmpty(oPlanCopy.PlanCopyType.Code))
+                        loadedPlanCopy.PlanCopyType.Code = oPlanCopy.PlanCopyType.Code;
                     loadedPlanCopy.PlanCopyKey = CopyKey;
 
                     if (!bValidateOnly)
