@@ -2329,7 +2329,7 @@ namespace Welririx.CDR.Planning
 									sUserPassword = (string)GetControlValue("ebSupPassword");
 									supAU.UserName = supApprovalComp.Supervisor.UserName;
 
-									supAU.Load();
+									tempResult += supAU.Load();
 
 									// Verify password of supervisor
 									bool	isSame = true;
@@ -2356,6 +2356,10 @@ namespace Welririx.CDR.Planning
 											SetValidationMessage("ebSupPassword", sInvalidPassword);
 											isSuccess = false;
 										}
+									}
+									else
+									{
+										isSuccess = false;
 									}
 								}
 							}
