@@ -137,7 +137,7 @@ namespace Welririx.CDR.Planning
 					}							
 				}				
 			}
-			return this.CloseModalView();
+			return result + this.CloseModalView();
 		}
 		
 		/// <summary>
