@@ -193,7 +193,7 @@ namespace Welririx.CDR.Planning
                                 applicantsGrid.Visible = this.CurrentUser.HaveAccRight(
                                 "CDR/Planning/Application Types/" + applGroup + "/Application/View Application/View Applicants/View Applicants",
                                 "CDR/Planning/Status Codes/Application/View Application/View Applicants/View/Status/" +
-                                planningApplication.PlanApplicationStatus);
+                                planningApplication.PlanApplicationStatus.Code);
                             }
 
                             // Hide Billing Columns if the licensing not active
@@ -556,7 +556,8 @@ namespace Welririx.CDR.Planning
                                     if (res.Code != (long)ResultCodes.RequiresConfirmation)
                                     {
                                         res = AddOrUpdateApplicantInfo();
-                                        res = CloseModalView("OnApplicantGridReload");
+                                        if (res.IsSuccess)
+                                            res = CloseModalView("OnApplicantGridReload");
                                     }
                                 }
                             }
@@ -1333,6 +1334,8 @@ namespace Welririx.CDR.Planning
 
                                     bool bPassword = true;
                                     result += loadedUser.ComparePassword(strPassword, ref bPassword);
+                                    if (!result.IsSuccess)
+                                        bApproved = false;
 
                                     if (result.IsSuccess)
                                     {
@@ -1485,6 +1488,7 @@ namespace Welririx.CDR.Planning
         public Result OnFinalBillingAccountChangePrompt(params object[] obj)
         {
             Result result = Result.Success;
+            bool bTransactionBegun = false;
             IPlanningApplication application = (IPlanningApplication)this.CompList.GetByID(m_APPPLAN);
             IApplicant applicant = (IApplicant)this.CompList.GetByID("Applicant");
             ISupervisorApproval supApproval = (ISupervisorApproval)this.CompList.GetByID("SupervisorApproval");
@@ -1500,6 +1504,7 @@ namespace Welririx.CDR.Planning
                             string cName = "PlanChangePrimaryApplicantAccount";
 
                             result = application.BeginTransaction(cName);
+                            bTransactionBegun = result.IsSuccess;
 
                             if (result.IsSuccess)
                             {
@@ -1526,6 +1531,11 @@ namespace Welririx.CDR.Planning
                     }
                     catch (Exception ex)
                     {
+                        if (bTransactionBegun)
+                        {
+                            application.RollBackTransaction("PlanChangePrimaryApplicantAccount");
+                        }
+                        result = new Result((long)ResultCodes.SpecifiedError, ResultSeverity.Err, ex);
                         this.OpenErrorBox(ex);
                     }
 
