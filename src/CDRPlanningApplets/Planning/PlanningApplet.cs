@@ -482,12 +482,12 @@ namespace Welririx.CDR.Planning
 					theResult = theResult + Page.AddCommand(new CmdSetInternalButtonDisabled("btnStartInfo", !hasSop));
 
 					object[] parameters = new object[] { "tpgApplJobDescription" };
-					theResult = VisualApplet.CallEventProc(VContext, "Rule_swpJobDescription", null, parameters);
+					theResult = theResult + VisualApplet.CallEventProc(VContext, "Rule_swpJobDescription", null, parameters);
 
 					if (hasStart == true)
 					{
 
-						theResult = oPlan.AddStartApplicationDetails();
+						theResult = theResult + oPlan.AddStartApplicationDetails();
 
 						parameters[0] = "tpgApplDetails";
 						theResult = theResult + VisualApplet.CallEventProc(VContext, "Rule_swpDetails", null, parameters);
