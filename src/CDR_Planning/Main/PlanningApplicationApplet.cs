@@ -232,6 +232,10 @@ namespace Welririx.CDR.Planning
          {
             r = GetFieldValues();
          }
+         else
+         {
+            r = new Result(0, ResultSeverity.Error, string.Empty);
+         }
 
          return r;
       }
