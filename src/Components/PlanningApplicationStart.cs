@@ -145,8 +145,7 @@ namespace Welririx.CDR.Planning
 				a.PlanningApplicationKey = PlanningApplicationKey;
 				if (a.Contact.ContactKey > 1) a.Contact.LoadByKey();
 			}
-			key = 1;
-			foreach (IAssociatedProperty p in associatedProperties) p.AssociatedPropertyKey = ++key;
+			foreach (IAssociatedProperty p in associatedProperties) p.AssociatedPropertyKey = associatedProperties.NextAvailableKey;
 			planCopies.Clear();
 			Store.Save(TableName, KeyField, this);
 			Result r = Result.Success;
@@ -431,11 +430,14 @@ namespace Welririx.CDR.Planning
 	{
 		/// <summary>The key of the planning application whose sites Load finds.</summary>
 		int PlanningApplication { get; set; }
+		/// <summary>A key that no site of any application has: the screens load and change a site by its key alone.</summary>
+		new int NextAvailableKey { get; }
 	}
 
 	public partial class AssociatedPropertyCollection : IAssociatedPropertyCollection
 	{
 		public int PlanningApplication { get; set; }
+		public new int NextAvailableKey { get { return Store.NextKey("AssociatedProperty"); } }
 
 		/// <summary>The sites of the stored planning application of that key.</summary>
 		public override Result Load()

@@ -29,7 +29,7 @@ namespace Welririx.CDR.Planning
 			PlanningApplication app = new PlanningApplication { PlanningApplicationKey = application.PlanningApplicationKey };
 			Result r = app.LoadByKey();
 			if (!r.IsSuccess || r.IsNoDataFound) return r.IsSuccess ? new Result(1, ResultSeverity.Error, "The site's application is not found.") : r;
-			AssociatedPropertyKey = app.AssociatedProperties.Cast<IAssociatedProperty>().Select(p => p.AssociatedPropertyKey).DefaultIfEmpty(0).Max() + 1;
+			AssociatedPropertyKey = app.AssociatedProperties.NextAvailableKey;
 			application = new PlanningApplication { PlanningApplicationKey = app.PlanningApplicationKey };
 			app.AssociatedProperties.Add(this);
 			return app.Save();
