@@ -29,7 +29,7 @@ namespace Welririx.CDR.Planning
             // Control the access for section 1: Payment information
             // BLD00083200: Planning's control on accessing the fee area
             // If the application type is not null, then we can proceed with respecting new access rules
-            if ( applicationType != null )
+            if ( _compPlanningApplication != null && applicationType != null )
             {
                 bool bCanPayFees;
                 bCanPayFees = base.CurrentUser.HaveAccRight("CDR/Planning/Application Types/" + applicationType + "/Application/View Application/View Fees/Pay Fees", "CDR/Planning/Status Codes/Application/View Application/View Fees/Pay Fees/Status/" + _compPlanningApplication.PlanApplicationStatus.Code);
@@ -183,7 +183,7 @@ namespace Welririx.CDR.Planning
                 applicationType = _compPlanningApplication.ApplicationType.ApplicationType; 
             }
             // Control the access for the Bond Section
-            if (applicationType != null)
+            if (_compPlanningApplication != null && applicationType != null)
             {
                 Grid grdBonds = (Grid)FindControl(GetDecoratedName("grBonds"));
 
@@ -450,7 +450,7 @@ namespace Welririx.CDR.Planning
             }
 
             // Control the access for the Applicants Section
-            if (applicationType != null)
+            if (_compPlanningApplication != null && applicationType != null)
             {
                 Grid grdApplicants = (Grid)FindControl(GetDecoratedName("gApplicants"));
 
@@ -484,7 +484,7 @@ namespace Welririx.CDR.Planning
             }
 
             // Control the access for the Sites Section
-            if (applicationType != null)
+            if (_compPlanningApplication != null && applicationType != null)
             {
                 #region CREQ76-565 : Planning Application Constraints
                 // Get the constraints for Site Area
@@ -580,7 +580,7 @@ namespace Welririx.CDR.Planning
             }
 
             // Control the access for the Employees Section
-            if (applicationType != null)
+            if (_compPlanningApplication != null && applicationType != null)
             {
                 Grid grdEmployees = (Grid)FindControl(GetDecoratedName("gEmployees"));
 
