@@ -622,7 +622,8 @@ namespace Welririx.CDR.Planning
                 this.UseCDRBilling = this.CurrentUser.HasPurchasedServerLicense("CDR Billing");
 
             // Open up a new applet
-            res = OpenWindow(m_PageURL, 820, 786);
+            if (res.IsSuccess)
+                res = OpenWindow(m_PageURL, 820, 786);
 
             this.SaveStateValue("CurrentPage", m_PageURL.Substring(m_PageURL.IndexOf("/")));
 
