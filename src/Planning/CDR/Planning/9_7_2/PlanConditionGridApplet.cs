@@ -186,7 +186,7 @@ namespace Welririx.CDR.Planning {
 			Result r = base.InitialLoad();
 
 			Welririx.UI.Web.Events.EventDelegate d = ParentDelegate;
-			int nAppletID = d.AppletID;
+			int nAppletID = (d != null) ? d.AppletID : 0;
 
 			Grid grdConditions = (Grid)FindControl("gConditions");
 			if (grdConditions!= null) {
@@ -287,7 +287,8 @@ namespace Welririx.CDR.Planning {
 					// Condition Key
 					string sCondKey = GetGridCellData("ConditionKey", sGridName, nAction);
 					oCondition.ConditionKey = (int)TypeDescriptor.GetConverter(typeof(int)).ConvertFromString(sCondKey);
-					res = oDPlan.UpdateCondition(oCondition);
+					if (res.IsSuccess)
+						res = oDPlan.UpdateCondition(oCondition);
 				}
 				else {
 					if (res.IsSuccess)	// Only if
