@@ -25,12 +25,12 @@ namespace Welririx.CDR.Planning {
                     foreach (IApplicant applicant2 in ((IPlanningApplicationBase)planningApplication).Applicants) {
                         ((IReadOnlyComponent)applicant2).Load();
                     }
-                }
-                foreach (IApplicant applicant3 in ((IPlanningApplicationBase)planningApplication).Applicants) {
-                    ((IReadOnlyComponent)applicant3).Load();
-                    if ((((IApplicantBase)applicant).IsPrimaryApplicant && ((IApplicantBase)applicant3).IsPrimaryApplicant) && (((IApplicantBase)applicant).ApplicantKey != ((IApplicantBase)applicant3).ApplicantKey)) {
-                        flag = true;
-                        break;
+                    foreach (IApplicant applicant3 in ((IPlanningApplicationBase)planningApplication).Applicants) {
+                        ((IReadOnlyComponent)applicant3).Load();
+                        if ((((IApplicantBase)applicant).IsPrimaryApplicant && ((IApplicantBase)applicant3).IsPrimaryApplicant) && (((IApplicantBase)applicant).ApplicantKey != ((IApplicantBase)applicant3).ApplicantKey)) {
+                            flag = true;
+                            break;
+                        }
                     }
                 }
             }
@@ -328,7 +328,7 @@ namespace Welririx.CDR.Planning {
         public Result OnApplicantRowChange(object key) {
             Result r = Result.Success;
             r = ValidateChildApplets();
-            if (r.Severity == ResultSeverity.Warning) {
+            if (!r.IsSuccess || r.Severity == ResultSeverity.Warning) {
                 return r;
             }
             r = SetPrimaryApplicant();
