@@ -76,7 +76,8 @@ namespace Welririx.CDR.Planning
         {
             Result ret = Result.Success;
             IPlanningApplication planAppl = (IPlanningApplication)CompList.GetByID(m_APPL);
-            ret = planAppl.LoadByKey();
+            if (planAppl != null)
+                ret = planAppl.LoadByKey();
 
             if (planAppl != null && planAppl.PlanningApplicationKey > 1)
                 ret = CallChildApplet("Welririx.CDR.Planning.PlanBulkAddApplet", new EventDelegate(OnApplicationReload), new object[] { planAppl.PlanningApplicationKey });
