@@ -31,6 +31,19 @@ namespace Welririx.CDR.Planning.Tests
 			}
 
 			VisualApplet add = host.Start("Welririx.CDR.Planning.PlanBulkAddApplet", source.PlanningApplicationKey, new Hashtable { { ApplicationSiteOption.Address, sites } }, true);
+			// two more sites added and deleted again: the given ones stay
+			foreach (string street in new[] { "Canal Row", "Dock Road" })
+			{
+				Host.Post(add, "OnSitePropAdd");
+				VisualApplet select = host.Top;
+				Host.Post(select.FindChild("Welririx.Property.AddressFullApplet").Target, null, "ebHouseNumber", "2", "ebStreetName", street);
+				Host.Post(select, "OnSiteSelect");
+			}
+			foreach (string row in new[] { "d4", "d3" })
+			{
+				AppletHost.DisplayValue(add, "grAddressProperties");
+				AppletHost.Post(add, null, "OnSitePropDelete", "grAddressProperties", row);
+			}
 			Host.Post(add, "OnGroupNamePopup", "ebApGroupName", "");
 			VisualApplet groups = host.Top;
 			Host.Post(groups, "OnNewGroup", "ebGroupName", "Riverside");

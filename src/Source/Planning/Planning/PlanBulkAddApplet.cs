@@ -80,8 +80,14 @@ namespace Welririx.CDR.Planning
                     return i;
                 }
                 
-                SaveStateValue("NextKey", 0);
-                return 0;
+                int first = 0;
+                IAssociatedPropertyCollection props = CompList.GetById<IAssociatedPropertyCollection>(m_NEWPROPS);
+                if (props != null)
+                    foreach (IAssociatedProperty p in props)
+                        if (p.AssociatedPropertyKey >= first)
+                            first = p.AssociatedPropertyKey + 1;
+                SaveStateValue("NextKey", first);
+                return first;
             }
         }
 
@@ -989,12 +995,17 @@ namespace Welririx.CDR.Planning
             Result result = Result.Success;
 
             Boolean islicensed = false;
-            IApplicant applicant = (IApplicant) this.CompList.GetByID(m_Applicant);
+            object oApplicant = this.CompList.GetByID(m_Applicant);
+            IApplicant applicant = oApplicant as IApplicant;
             VisualDelegate contactapplet = this.FindChild("Welririx.Resources.ContactControlApplet");
 
-            if(contactapplet != null && applicant != null)
+            if(contactapplet != null && oApplicant != null)
             {
-                if(applicant.ApplicantType == PlanningApplicantType.Contact)
+                if((applicant != null && applicant.ApplicantType == PlanningApplicantType.Contact)
+                    || (oApplicant is Welririx.CDR.Building.IApplicant
+                        && ((Welririx.CDR.Building.IApplicant)oApplicant).ApplicantType == Welririx.CDR.Building.BuildingApplicantType.Contact)
+                    || (oApplicant is Welririx.CDR.Project.IApplicant
+                        && ((Welririx.CDR.Project.IApplicant)oApplicant).ApplicantType == Welririx.CDR.Project.ProjectApplicantType.Contact))
                 {
                     islicensed = true;
                 }
@@ -1518,7 +1529,8 @@ namespace Welririx.CDR.Planning
                             }
                         }
 
-                        result += oNewBldgApplication.AddApplication();
+                        if (result.IsSuccess)
+                            result += oNewBldgApplication.AddApplication();
 
                         if (result.IsSuccess)
                         {
@@ -1927,7 +1939,7 @@ namespace Welririx.CDR.Planning
                         if(result.IsSuccess)
                             result += oNewProjApplication.AddApplication();
 
-                        if (pg.bLinkToSource)
+                        if (pg.bLinkToSource && result.IsSuccess)
                         {
                             result = CreateProjectPlanningLink(oNewProjApplication.ProjectApplicationKey,
                                                                 oPlanningApp.PlanningApplicationKey);
@@ -3380,13 +3392,13 @@ namespace Welririx.CDR.Planning
         public Result OnPlanApplicantEditSave()
         {
             Result result = Result.Success;
-            bIsDefaultApplicantSelected = true;
             if (ValidatePageControls())
             {
                 result = CallContactOnClose();
 
                 if (result.IsSuccess && result.Severity != ResultSeverity.Warning)
                 {
+                    bIsDefaultApplicantSelected = true;
                     this.CurrentPage = "PlanBulkAdd.aspx";
                     result = CloseModalView("OnCreateApplicationGroup");
                 }
