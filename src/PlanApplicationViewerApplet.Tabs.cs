@@ -724,7 +724,7 @@ namespace Welririx.CDR.Planning
 				ArrayList delIds = ((GridState)ctrl).DeletedKeys;
 				if (delIds.Count == 1)
 				{
-					string delKey = ((object)delIds[0]).ToString();
+					string delKey = delIds[0].ToString();
 					try
 					{
 						appCondition.ConditionKey = (int) System.ComponentModel.TypeDescriptor.GetConverter( typeof(int) ).ConvertFromString( delKey );
@@ -767,7 +767,7 @@ namespace Welririx.CDR.Planning
 				
 				foreach( GridState.GridRow row in gridRows )
 				{
-					string selRow = ((object)row.Cells[gsCondition.PrimaryColumn].Value).ToString();
+					string selRow = row.Cells[gsCondition.PrimaryColumn].Value.ToString();
 
 					if( selRow.Length > 0 )
 					{

@@ -44,7 +44,7 @@ namespace Welririx.CDR.Planning
 			{
 				if (this.GetStateValue<UpdateMode?>("Mode") == null)
 					return UpdateMode.Select;
-				return (UpdateMode)this.GetStateValue<UpdateMode>("Mode");
+				return this.GetStateValue<UpdateMode>("Mode");
 			}
 			set
 			{
@@ -58,7 +58,7 @@ namespace Welririx.CDR.Planning
 			{
 				if (this.GetStateValue<bool?>("IsPrimary") == null)
 					return false;
-				return (bool)this.GetStateValue<bool>("IsPrimary");
+				return this.GetStateValue<bool>("IsPrimary");
 			}
 			set
 			{
@@ -84,7 +84,7 @@ namespace Welririx.CDR.Planning
 			{
 				if (this.GetStateValue<bool?>("DisableAssetControl") == null)
 					return false;
-				return (bool)this.GetStateValue<bool>("DisableAssetControl");
+				return this.GetStateValue<bool>("DisableAssetControl");
 			}
 			set { this.SaveStateValue("DisableAssetControl", value); }
 		}

@@ -1635,7 +1635,7 @@ namespace Welririx.CDR.Planning
             NewApp.Priority.Code = SourceApp.Priority.Code;
             if ((SourceApp.WorkType.Code.Trim() != "") &&
                 CDRUtils.ValidateFilterCode(CDRProductFamily.Building, CDRFilterCodeGroupType.AppTypeWorkType,
-                (string)NewApp.ApplicationType.ApplicationType, SourceApp.WorkType.Code, CurrentUser))
+                NewApp.ApplicationType.ApplicationType, SourceApp.WorkType.Code, CurrentUser))
                 NewApp.WorkType.Code = SourceApp.WorkType.Code;
             if (SourceApp.OccupancyType.Code.Trim() != "")
             {
@@ -1649,11 +1649,11 @@ namespace Welririx.CDR.Planning
                             NewApp.OccupancyType.Code = SourceApp.OccupancyType.Code;
                     }
                     else if (CDRUtils.ValidateFilterCode(CDRProductFamily.Building, CDRFilterCodeGroupType.WorkTypeOccupancyType,
-                        (string)NewApp.WorkType.Code, SourceApp.OccupancyType.Code, CurrentUser))
+                        NewApp.WorkType.Code, SourceApp.OccupancyType.Code, CurrentUser))
                         NewApp.OccupancyType.Code = SourceApp.OccupancyType.Code;
                 }
                 else if (CDRUtils.ValidateFilterCode(CDRProductFamily.Building, CDRFilterCodeGroupType.AppTypeOccupancyType,
-                     (string)NewApp.ApplicationType.ApplicationType, SourceApp.OccupancyType.Code, CurrentUser))
+                     NewApp.ApplicationType.ApplicationType, SourceApp.OccupancyType.Code, CurrentUser))
                     NewApp.OccupancyType.Code = SourceApp.OccupancyType.Code;
             }
 
@@ -2040,7 +2040,7 @@ namespace Welririx.CDR.Planning
             NewApp.Priority.Code = SourceApp.Priority.Code;
             if ((SourceApp.WorkType.Code.Trim() != "") &&
                 CDRUtils.ValidateFilterCode(CDRProductFamily.Project, CDRFilterCodeGroupType.AppTypeWorkType,
-                (string)NewApp.ApplicationType.ApplicationType, SourceApp.WorkType.Code, CurrentUser))
+                NewApp.ApplicationType.ApplicationType, SourceApp.WorkType.Code, CurrentUser))
                 NewApp.WorkType.Code = SourceApp.WorkType.Code;
             if (SourceApp.OccupancyType.Code.Trim() != "")
             {
@@ -2054,11 +2054,11 @@ namespace Welririx.CDR.Planning
                             NewApp.OccupancyType.Code = SourceApp.OccupancyType.Code;
                     }
                     else if (CDRUtils.ValidateFilterCode(CDRProductFamily.Project, CDRFilterCodeGroupType.WorkTypeOccupancyType,
-                        (string)NewApp.WorkType.Code, SourceApp.OccupancyType.Code, CurrentUser))
+                        NewApp.WorkType.Code, SourceApp.OccupancyType.Code, CurrentUser))
                         NewApp.OccupancyType.Code = SourceApp.OccupancyType.Code;
                 }
                 else if (CDRUtils.ValidateFilterCode(CDRProductFamily.Project, CDRFilterCodeGroupType.AppTypeOccupancyType,
-                     (string)NewApp.ApplicationType.ApplicationType, SourceApp.OccupancyType.Code, CurrentUser))
+                     NewApp.ApplicationType.ApplicationType, SourceApp.OccupancyType.Code, CurrentUser))
                     NewApp.OccupancyType.Code = SourceApp.OccupancyType.Code;
             }
             NewApp.Comments = SourceApp.Comments;
@@ -2583,7 +2583,7 @@ namespace Welririx.CDR.Planning
             NewApp.Priority.Code = SourceApp.Priority.Code;
             if ((SourceApp.WorkType.Code.Trim() != "") &&
                 Welririx.CDR.CDRUtils.ValidateFilterCode(CDRProductFamily.Planning, CDRFilterCodeGroupType.AppTypeWorkType,
-                (string)NewApp.ApplicationType.ApplicationType, SourceApp.WorkType.Code, CurrentUser))
+                NewApp.ApplicationType.ApplicationType, SourceApp.WorkType.Code, CurrentUser))
                 NewApp.WorkType.Code = SourceApp.WorkType.Code;
             if (SourceApp.OccupancyType.Code.Trim() != "")
             {
@@ -2597,11 +2597,11 @@ namespace Welririx.CDR.Planning
                             NewApp.OccupancyType.Code = SourceApp.OccupancyType.Code;
                     }
                     else if (Welririx.CDR.CDRUtils.ValidateFilterCode(CDRProductFamily.Planning, CDRFilterCodeGroupType.WorkTypeOccupancyType,
-                        (string)NewApp.WorkType.Code, SourceApp.OccupancyType.Code, CurrentUser))
+                        NewApp.WorkType.Code, SourceApp.OccupancyType.Code, CurrentUser))
                         NewApp.OccupancyType.Code = SourceApp.OccupancyType.Code;
                 }
                 else if (Welririx.CDR.CDRUtils.ValidateFilterCode(CDRProductFamily.Planning, CDRFilterCodeGroupType.AppTypeOccupancyType,
-                     (string)NewApp.ApplicationType.ApplicationType, SourceApp.OccupancyType.Code, CurrentUser))
+                     NewApp.ApplicationType.ApplicationType, SourceApp.OccupancyType.Code, CurrentUser))
                     NewApp.OccupancyType.Code = SourceApp.OccupancyType.Code;
             }
             NewApp.Comments = SourceApp.Comments;

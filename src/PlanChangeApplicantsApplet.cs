@@ -168,7 +168,7 @@ namespace Welririx.CDR.Planning
                                     res = objConstraint.Load(criteria);
                                     if (res.IsSuccess && !res.IsNoDataFound)
                                     {
-                                        if (((IConstraint)objConstraint).Setting == CDRConstraintsEnum.ViewHideAction)
+                                        if (objConstraint.Setting == CDRConstraintsEnum.ViewHideAction)
                                         {
                                             applicantsGrid.Visible = false;
                                         }
@@ -181,7 +181,7 @@ namespace Welririx.CDR.Planning
                                         }
 
                                         // Constraint says, "View but not update"
-                                        if (((IConstraint)objConstraint).Setting == CDRConstraintsEnum.ViewShowButDisable)
+                                        if (objConstraint.Setting == CDRConstraintsEnum.ViewShowButDisable)
                                         {
                                             applicantsGrid.Enabled = false;
                                         }
@@ -1256,7 +1256,7 @@ namespace Welririx.CDR.Planning
                                 if (result.IsSuccess && !result.IsNoDataFound)
                                 {
                                     // Constraint says, "View but not update"
-                                    if (((IConstraint)objConstraint).Setting == CDRConstraintsEnum.ViewShowButDisable)
+                                    if (objConstraint.Setting == CDRConstraintsEnum.ViewShowButDisable)
                                     {
                                         appToRemoveList.Add(application.PlanningApplicationKey);
 

@@ -1138,7 +1138,7 @@ namespace Welririx.CDR.Planning
 			VisualDelegate vd = FindChild("Welririx.Property.AddressFullApplet");
 			if (vd != null)
 			{
-				return CallChildApplet((VisualDelegate)vd, "OnValidate");
+				return CallChildApplet(vd, "OnValidate");
 			}
 
 			return result;

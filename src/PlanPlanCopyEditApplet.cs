@@ -217,7 +217,7 @@ namespace Welririx.CDR.Planning
                 String oldCode = "";
                 oPlanCopy.PlanCopyKey = CopyKey;
                 loadedPlanCopy.Clear();
-                loadedPlanCopy.PlanCopyKey = (int)CopyKey;
+                loadedPlanCopy.PlanCopyKey = CopyKey;
 
                 result += loadedPlanCopy.LoadByKey();
                 if (!result.IsSuccess)
@@ -226,10 +226,10 @@ namespace Welririx.CDR.Planning
                 if (grid.SelectedRows.Count > 1)
                     for (int i = 1; i < grid.SelectedRows.Count; i++)
                     {
-                        int checkKey = (int)(Int32.Parse(grid.SelectedRows[i].Cells["PlanCopyKey"].Value.ToString()));
+                        int checkKey = Int32.Parse(grid.SelectedRows[i].Cells["PlanCopyKey"].Value.ToString());
                         if (checkKey != CopyKey)
                         {
-                            int checkNumber = (int)(Int32.Parse(grid.SelectedRows[i].Cells["CopyNumber"].Value.ToString()));
+                            int checkNumber = Int32.Parse(grid.SelectedRows[i].Cells["CopyNumber"].Value.ToString());
                             if (loadedPlanCopy.CopyNumber == checkNumber)
                             {
                                 String doesNotMatch = "";
@@ -349,7 +349,7 @@ namespace Welririx.CDR.Planning
                         Boolean ok = true;
                         foreach (GridState.GridRow planCopy in grid.SelectedRows)
                         {
-                            Int32 CopyKey = (Int32)(Int32.Parse(planCopy.Cells["PlanCopyKey"].Value.ToString()));
+                            Int32 CopyKey = Int32.Parse(planCopy.Cells["PlanCopyKey"].Value.ToString());
                             if (CopyKey > 1)
                             {
                                 result += FindAndUpdateCopy(CopyKey, grid, true, ref ok);
@@ -361,7 +361,7 @@ namespace Welririx.CDR.Planning
                         if (ok)
                             foreach (GridState.GridRow planCopy in grid.SelectedRows)
                             {
-                                Int32 CopyKey = (Int32)(Int32.Parse(planCopy.Cells["PlanCopyKey"].Value.ToString()));
+                                Int32 CopyKey = Int32.Parse(planCopy.Cells["PlanCopyKey"].Value.ToString());
                                 if (CopyKey > 1)
                                 {
                                     result += FindAndUpdateCopy(CopyKey, grid, false, ref ok);

@@ -148,7 +148,7 @@ namespace Welririx.CDR.Planning
                     {
                         try
                         {
-                            Int32 CopyKey = (Int32)(Int32.Parse(planCopy.Cells["PlanCopyKey"].Value.ToString()));
+                            Int32 CopyKey = Int32.Parse(planCopy.Cells["PlanCopyKey"].Value.ToString());
                             if (CopyKey > 1)
                             {
                                 result += FindAndUpdateCopy(CopyKey);

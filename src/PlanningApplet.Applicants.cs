@@ -287,7 +287,7 @@ namespace Welririx.CDR.Planning {
 
         private bool EmptyPrimaryApplicant() {
             bool flag = true;
-            IDictionaryEnumerator ez = (IDictionaryEnumerator)VContext.ControlValues.GetEnumerator();
+            IDictionaryEnumerator ez = VContext.ControlValues.GetEnumerator();
             if (null != ez) {
                 while (ez.MoveNext()) {
                     string key = ez.Key.ToString();

@@ -71,7 +71,7 @@ namespace Welririx.CDR.Planning
 
 				foreach (DictionaryEntry dictProList in propList)
 				{
-					IAssociatedProperty assocSite = (IAssociatedProperty)NewComponent<IAssociatedProperty>();
+					IAssociatedProperty assocSite = NewComponent<IAssociatedProperty>();
 
 					if (assocSite != null)
 					{
@@ -416,7 +416,7 @@ namespace Welririx.CDR.Planning
 			else
 			{
 				//If no sites related to Planning App, set to site defined in CDR Settings
-				Welririx.CDR.ITemplateSetup setup = (ITemplateSetup)CompList.GetById<Welririx.CDR.ITemplateSetup>(m_TEMPLATESETUP);
+				Welririx.CDR.ITemplateSetup setup = CompList.GetById<Welririx.CDR.ITemplateSetup>(m_TEMPLATESETUP);
 
                 PrimarySite = "address";
                 if (setup.PropertyOption == ApplicationSiteOption.Address)
@@ -588,7 +588,7 @@ namespace Welririx.CDR.Planning
 					// Copy applicant
                     foreach (IApplicant currApplicant in copyApp.Applicants)
 					{
-                        IApplicant newApplicant = (IApplicant)NewComponent<IApplicant>();
+                        IApplicant newApplicant = NewComponent<IApplicant>();
                         if(newApplicant != null)
                         {
                             newApplicant.CopyFrom(currApplicant,false);

@@ -413,7 +413,7 @@ namespace Welririx.CDR.Planning
                         }
                         else if (sKey.EndsWith("cbPrimaryOnly"))
                         {
-                            sValue = (string)oControls.Value.ToString();
+                            sValue = oControls.Value.ToString();
                             if (sValue.CompareTo("True") == 0)
                             {
                                 oSearchDbOp.Add(new IDOperativeByCommonID("CDR.Planning", "PlanningApplication.Applicants.IsPrimaryApplicant", ComparisonOperator.Equal, "Y"));
@@ -1320,7 +1320,7 @@ namespace Welririx.CDR.Planning
         public Result OnApplicationStatusPopup()
         {
             Result oResult = Result.Success;
-            string sApType = ((object)GetControlValueContaining("ebApplType")).ToString();
+            string sApType = GetControlValueContaining("ebApplType").ToString();
             VContext.Session[SessionPopupSource] = VContext.SourceID;
             if (sApType != null && sApType.Length > 0)
             {

@@ -93,7 +93,7 @@ namespace Welririx.CDR.Planning
 		public SiteList AssociatedSites { get { return new SiteList(associatedProperties, false); } }
 		public SiteList LinkedSites { get { return new SiteList(associatedProperties, true); } }
 
-		public ICommonApplicationType CommonApplicationType { get { return (ICommonApplicationType)ApplicationType; } }
+		public ICommonApplicationType CommonApplicationType { get { return ApplicationType; } }
 		public ICommonApplicantCollection ContactLinks { get { return applicants; } }
 		public IEnumerable CommonApplicants { get { return applicants; } }
 
@@ -121,7 +121,7 @@ namespace Welririx.CDR.Planning
 
 		public Result GetPrimaryApplicant(ref ICommonApplicant applicant)
 		{
-			applicant = applicants.Cast<IApplicant>().FirstOrDefault(a => a.IsPrimaryApplicant) as ICommonApplicant;
+			applicant = applicants.Cast<IApplicant>().FirstOrDefault(a => a.IsPrimaryApplicant);
 			return Result.Success;
 		}
 
