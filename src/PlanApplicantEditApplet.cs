@@ -306,7 +306,7 @@ namespace Welririx.CDR.Planning
                 tmpResult = ValidateChildApplets();
                 if (tmpResult.IsSuccess == false || tmpResult.Severity == ResultSeverity.Warning)
                 {
-                    return new Result(2290971L, ResultSeverity.Warning, "ValidateChildApplet failed");
+                    return new Result((long)ResultCodes.RequiresConfirmation, ResultSeverity.Warning, "ValidateChildApplet failed");
                 }
 
                 if (tmpResult.IsSuccess && oApplicant.Contact.ContactKey > 1 && tmpResult.Code != 1274994L)
@@ -316,21 +316,21 @@ namespace Welririx.CDR.Planning
                     if (tmpResult.IsSuccess)
                     {
                         string sWindowTitle = string.Empty;
-                        switch ((int)(tmpResult.Code - 2290981L))
+                        switch ((int)(tmpResult.Code - (long)ResultCodes.BillingAccountChange))
                         {
                             case 2: //Case ConfirmAccountCheck: Two applicant exist
                                 _ChangeApplicantURL = PagePath + "/PlanPrimaryCheck.aspx";
-                                sWindowTitle = GetConfirmApplicantChangeWindowTitle(2290983L);
+                                sWindowTitle = GetConfirmApplicantChangeWindowTitle((long)ResultCodes.ApplicantChangeConfirmationMessage);
                                 break;
 
                             case 1: // Case ConfirmRespAccount:
                                 _ChangeApplicantURL = System.Text.RegularExpressions.Regex.Replace(PagePath, "([^/]+)$", "CDRCommonApplet/RespAccountHolderCheck.aspx");
-                                sWindowTitle = GetConfirmApplicantChangeWindowTitle(2290982L);
+                                sWindowTitle = GetConfirmApplicantChangeWindowTitle((long)ResultCodes.RESPBillingAccountChange);
                                 break;
 
                             case 0: //Case ConfirmPrimary: We need to switch the primary applicant
                                 _ChangeApplicantURL = System.Text.RegularExpressions.Regex.Replace(PagePath, "([^/]+)$", "CDRCommonApplet/ChangeApplicantCheck.aspx");
-                                sWindowTitle = GetConfirmApplicantChangeWindowTitle(2290981L);
+                                sWindowTitle = GetConfirmApplicantChangeWindowTitle((long)ResultCodes.BillingAccountChange);
                                 break;
                         }
 
@@ -340,13 +340,13 @@ namespace Welririx.CDR.Planning
                             tmpResult = OpenModalWindow(_ChangeApplicantURL, 600, 236, sWindowTitle);
                             if (tmpResult.IsSuccess)
                             {
-                                tmpResult = new Result(2290971L, ResultSeverity.Warning,
+                                tmpResult = new Result((long)ResultCodes.RequiresConfirmation, ResultSeverity.Warning,
                                                        "Displaying Change Applicant confirmation message box for EditApplicants.");
                             }
                         }
                     }
 
-                    if (tmpResult.IsSuccess && (tmpResult.Code != 2290971L))
+                    if (tmpResult.IsSuccess && (tmpResult.Code != (long)ResultCodes.RequiresConfirmation))
                     {
                         tmpResult = ApplicantEditSave();
                     }

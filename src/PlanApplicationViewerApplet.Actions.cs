@@ -482,7 +482,7 @@ namespace Welririx.CDR.Planning
                     {
                         GridState.GridRowCollection rgRows = null;
                         // get the last added row value from the grid
-                        if (nActionFlag == 1)
+                        if (nActionFlag == m_nActionAdd)
                             rgRows = myGrid.AddedRows;
                         else
                             rgRows = myGrid.UpdatedRows;

@@ -629,7 +629,7 @@ namespace Welririx.CDR.Planning
 					appCondition.Comments = GetGridCellData( "Comments", gridName, nAction );
 				}
 
-				if (nAction == 2 && hr.IsSuccess)
+				if (nAction == m_nActionUpd && hr.IsSuccess)
 				{ 
 					String strCondKey = GetGridCellData( "ConditionKey", gridName, nAction);
 					appCondition.ConditionKey = (int) System.ComponentModel.TypeDescriptor.GetConverter( typeof(int) ).ConvertFromString( strCondKey );
