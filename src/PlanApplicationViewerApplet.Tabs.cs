@@ -567,10 +567,10 @@ namespace Welririx.CDR.Planning
 			IPlanningApplication appModule = (IPlanningApplication) CompList.GetByID( m_APPL );
 			if ( appModule != null )
 			{
-				string val2 = GetGridCellData( "ConditionType.ConditionTypeKey", gridName, nAction);
-				int itemp = (int) System.ComponentModel.TypeDescriptor.GetConverter( typeof(int) ).ConvertFromString( val2 );
+				string strCondTypeKey = GetGridCellData( "ConditionType.ConditionTypeKey", gridName, nAction);
+				int nCondTypeKey = (int) System.ComponentModel.TypeDescriptor.GetConverter( typeof(int) ).ConvertFromString( strCondTypeKey );
 				
-				if (nAction == 2)
+				if (nAction == m_nActionUpd)
 				{
 					String strCondKey = GetGridCellData( "ConditionKey", gridName, nAction);
 					appCondition.ConditionKey = (int) System.ComponentModel.TypeDescriptor.GetConverter( typeof(int) ).ConvertFromString( strCondKey );
@@ -580,13 +580,13 @@ namespace Welririx.CDR.Planning
 					appCondition.PlanningApplication = appModule;
 				
 				appCondition.ConditionType.Code = GetGridCellData("ConditionType.Code", gridName, nAction);
-				appCondition.ConditionType.ConditionTypeKey = itemp;
+				appCondition.ConditionType.ConditionTypeKey = nCondTypeKey;
 				appCondition.ApprovalCode.Code = GetGridCellData( "ApprovalCode.Code", gridName, nAction);
 
-				string temp3 = GetGridCellData( "ApprovedDateTime", gridName, nAction);
+				string strApprovedDate = GetGridCellData( "ApprovedDateTime", gridName, nAction);
 				try
 				{
-					appCondition.ApprovedDateTime = (DateTime) System.ComponentModel.TypeDescriptor.GetConverter( typeof(DateTime) ).ConvertFromString( temp3 );
+					appCondition.ApprovedDateTime = (DateTime) System.ComponentModel.TypeDescriptor.GetConverter( typeof(DateTime) ).ConvertFromString( strApprovedDate );
 				}
 				catch(Exception ex)
 				{
@@ -616,8 +616,8 @@ namespace Welririx.CDR.Planning
 					}
 				}
 
-				String temp4 = GetGridCellData( "IsSupervisorRequired", gridName, nAction);
-				appCondition.IsSupervisorRequired = (temp4.ToString()=="Y")? true : false;
+				String strSuperReq = GetGridCellData( "IsSupervisorRequired", gridName, nAction);
+				appCondition.IsSupervisorRequired = (strSuperReq.ToString()=="Y")? true : false;
 				
 				if (hr.IsSuccess)
 				{

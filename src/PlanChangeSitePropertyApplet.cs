@@ -2458,10 +2458,10 @@ namespace Welririx.CDR.Planning
 					// Inner transaction
 					if (result.IsSuccess && planAppl != null)
 					{
-						const string BEZOFIL = "PlanChangePrimarySiteAccount";
+						const string cName = "PlanChangePrimarySiteAccount";
 
 						// Start inner trans
-						result = planAppl.BeginTransaction(BEZOFIL);
+						result = planAppl.BeginTransaction(cName);
 
 						// Do the Primary Site Update
 						if (result.IsSuccess)
@@ -2475,11 +2475,11 @@ namespace Welririx.CDR.Planning
 							}
 							if (result.IsSuccess)
 							{
-								result += planAppl.CommitTransaction(BEZOFIL);
+								result += planAppl.CommitTransaction(cName);
 							}
 							else
 							{
-								result += planAppl.RollBackTransaction(BEZOFIL);
+								result += planAppl.RollBackTransaction(cName);
 							}
 
 							if (result.IsSuccess)

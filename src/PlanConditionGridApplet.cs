@@ -121,10 +121,10 @@ namespace Welririx.CDR.Planning {
 				if (key is int) {
 					// Get Planning by ID
 					if (((int)key) > 1) {
-						IPlanningApplication obj1 = (IPlanningApplication)CompList.GetByID(m_Plan);
-						obj1.Clear();
-						obj1.PlanningApplicationKey = ((int)key);
-						r = obj1.LoadByKey();
+						IPlanningApplication oDPlan = (IPlanningApplication)CompList.GetByID(m_Plan);
+						oDPlan.Clear();
+						oDPlan.PlanningApplicationKey = ((int)key);
+						r = oDPlan.LoadByKey();
 					}
 				}
 
