@@ -765,8 +765,7 @@ namespace Welririx.CDR.Planning
                     }
                     else
                     {
-                        string disablr = "1";
-                        string context2 = "/PlanApplicantEdit.aspx?bDisable=" + disablr;
+                        string context2 = "/PlanApplicantEdit.aspx?bDisable=1";
                         this.OpenModalWindow(this.PagePath + context2, 800, 636, "Planning Applicant");
                         this.AddCurrentPage(m_PAGENAV, "PlanApplicantEdit.aspx");
                         applicant.ApplicantType = Welririx.CDR.Planning.PlanningApplicantType.ContractorLicenseHolder;

@@ -2012,8 +2012,7 @@ namespace Welririx.CDR.Planning
             string minDate;
             int strLength;
 
-            DateTime ddd = DateTime.MinValue;
-            minDate = ddd.ToString();
+            minDate = DateTime.MinValue.ToString();
             strLength = date.Length;
 
             if (strLength > 0 && minDate.IndexOf(date) == -1)
