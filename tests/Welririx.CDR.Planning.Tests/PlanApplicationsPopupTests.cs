@@ -11,8 +11,8 @@ namespace Welririx.CDR.Planning.Tests
 		public void TheViewersNumberPopupListsMatchesAndThePickedOneIsShown()
 		{
 			Host host = new Host();
-			SearchPlanApplicationsTests.SaveThroughJ1(host, 0, "Oak Street", "Smith");
-			string rez1 = SearchPlanApplicationsTests.SaveThroughJ1(host, 1, "Elm Road", "Jones"), rez2 = SearchPlanApplicationsTests.SaveThroughJ1(host, 1, "Oak Lane", "Smith");
+			SearchPlanApplicationsTests.SaveThroughTheStart(host, 0, "Oak Street", "Smith");
+			string rez1 = SearchPlanApplicationsTests.SaveThroughTheStart(host, 1, "Elm Road", "Jones"), rez2 = SearchPlanApplicationsTests.SaveThroughTheStart(host, 1, "Oak Lane", "Smith");
 			VisualApplet viewer = host.Start("Welririx.CDR.Planning.PlanApplicationViewerApplet");
 			AppletHost.Post(viewer, null, "OnApplicationNoPopup", "btnFind");
 			VisualApplet popup = host.Top;

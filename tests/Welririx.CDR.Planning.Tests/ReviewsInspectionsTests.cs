@@ -34,7 +34,7 @@ namespace Welririx.CDR.Planning.Tests
 		}
 
 		[Fact]
-		public void J20ReviewsFromTheViewerAreListedOpenOnesHoldTheApplicationAndTheirResultsAreRecorded()
+		public void ReviewsFromTheViewerAreListedOpenOnesHoldTheApplicationAndTheirResultsAreRecorded()
 		{
 			Host host = new Host();
 			PlanningApplication app = AtReview("PL-1");
@@ -72,10 +72,10 @@ namespace Welririx.CDR.Planning.Tests
 		}
 
 		[Fact]
-		public void J21AnInspectionFromASearchRowIsListedByTheViewerAndItsResultRecorded()
+		public void AnInspectionFromASearchRowIsListedByTheViewerAndItsResultRecorded()
 		{
 			Host host = new Host();
-			string number = SearchPlanApplicationsTests.SaveThroughJ1(host, 0, "Oak Street", "Smith");
+			string number = SearchPlanApplicationsTests.SaveThroughTheStart(host, 0, "Oak Street", "Smith");
 			VisualApplet search = host.Start("Welririx.CDR.Planning.SearchPlanApplicationsApplet");
 			Host.Post(search, "OnSearch");
 			Host.Post(search, "OnCreateInspection", "gdSearch", "0");

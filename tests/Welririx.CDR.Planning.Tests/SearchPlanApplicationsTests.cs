@@ -8,7 +8,7 @@ namespace Welririx.CDR.Planning.Tests
 	public class SearchPlanApplicationsTests
 	{
 		/// <summary>Saves an application through J1 as a user does: the type row picked in its popup, street and applicant typed, Save.</summary>
-		internal static string SaveThroughJ1(Host host, int typeRow, string street, string lastName)
+		internal static string SaveThroughTheStart(Host host, int typeRow, string street, string lastName)
 		{
 			VisualApplet start = host.Start("Welririx.CDR.Planning.PlanningApplet");
 			AppletHost.Post(start, null, "Rule_swpSites", null, "tpgApplSites");
@@ -30,7 +30,7 @@ namespace Welririx.CDR.Planning.Tests
 		public void CriteriaListTheMatchingApplicationsClearEmptiesAndARowOpensTheViewer()
 		{
 			Host host = new Host();
-			string sub = SaveThroughJ1(host, 0, "Oak Street", "Smith"), rez1 = SaveThroughJ1(host, 1, "Elm Road", "Jones"), rez2 = SaveThroughJ1(host, 1, "Oak Lane", "Smithers");
+			string sub = SaveThroughTheStart(host, 0, "Oak Street", "Smith"), rez1 = SaveThroughTheStart(host, 1, "Elm Road", "Jones"), rez2 = SaveThroughTheStart(host, 1, "Oak Lane", "Smithers");
 			VisualApplet search = host.Start("Welririx.CDR.Planning.SearchPlanApplicationsApplet");
 			VisualApplet address = search.FindChild("Welririx.Property.AddressSearchApplet").Target;
 

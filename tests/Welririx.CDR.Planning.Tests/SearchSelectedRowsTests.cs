@@ -12,8 +12,8 @@ namespace Welririx.CDR.Planning.Tests
 		public void ChangeAPInfoForSeveralOpensTheMultipleViewAndChangesEach()
 		{
 			Host host = new Host();
-			SearchPlanApplicationsTests.SaveThroughJ1(host, 0, "Oak Street", "Smith");
-			SearchPlanApplicationsTests.SaveThroughJ1(host, 0, "Elm Road", "Jones");
+			SearchPlanApplicationsTests.SaveThroughTheStart(host, 0, "Oak Street", "Smith");
+			SearchPlanApplicationsTests.SaveThroughTheStart(host, 0, "Elm Road", "Jones");
 			VisualApplet search = host.Start("Welririx.CDR.Planning.SearchPlanApplicationsApplet");
 			Host.Post(search, "OnSearch");
 
@@ -29,7 +29,7 @@ namespace Welririx.CDR.Planning.Tests
 		public void DeleteAsksForTheSelectedApplicationThenDeletesIt()
 		{
 			Host host = new Host();
-			string keep = SearchPlanApplicationsTests.SaveThroughJ1(host, 0, "Oak Street", "Smith"), gone = SearchPlanApplicationsTests.SaveThroughJ1(host, 1, "Elm Road", "Jones");
+			string keep = SearchPlanApplicationsTests.SaveThroughTheStart(host, 0, "Oak Street", "Smith"), gone = SearchPlanApplicationsTests.SaveThroughTheStart(host, 1, "Elm Road", "Jones");
 			VisualApplet search = host.Start("Welririx.CDR.Planning.SearchPlanApplicationsApplet");
 			Host.Post(search, "OnSearch");
 
