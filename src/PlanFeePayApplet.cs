@@ -4,7 +4,7 @@ using Welririx.Core;
 namespace Welririx.CDR.Planning
 {
 	/// <summary>
-	/// Pays a planning application's fees (J1's after-save Pay fees, the viewer's Fees tab): the
+	/// Pays a planning application's fees (the start's after-save Pay fees, the viewer's Fees tab): the
 	/// amount (at first what is unpaid), how it is paid and the receipt number, kept as its payment.
 	/// </summary>
 	public class PlanFeePayApplet : PlanApplicationPopupApplet

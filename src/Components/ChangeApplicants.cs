@@ -7,7 +7,7 @@ using Welririx.Core.Data;
 
 namespace Welririx.CDR.Planning
 {
-	/// <summary>The applicant rules of J8: applicants are kept with their application, changed and removed there.</summary>
+	/// <summary>The applicant rules of the change applicants screens: applicants are kept with their application, changed and removed there.</summary>
 	public partial interface IApplicant
 	{
 		/// <summary>Saves the applicant in its application.</summary>

@@ -6,7 +6,7 @@ using Welririx.Property;
 
 namespace Welririx.CDR.Planning
 {
-	/// <summary>The site rules of J9: the changed primary site and associated sites are saved with the application, in a transaction.</summary>
+	/// <summary>The site rules of the change site screen: the changed primary site and associated sites are saved with the application, in a transaction.</summary>
 	public partial interface IPlanningApplication
 	{
 		bool AutoLoad { get; set; }

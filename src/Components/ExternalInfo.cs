@@ -7,7 +7,7 @@ using Welririx.Core.Data.Paging;
 
 namespace Welririx.CDR.Planning
 {
-	/// <summary>The application information another module's screen shows (J18): the applications of an address or of a contractor.</summary>
+	/// <summary>The application information another module's screen shows: the applications of an address or of a contractor.</summary>
 	public partial interface IPlanningApplication
 	{
 		/// <summary>The stored applications whose primary or associated site is this application's address.</summary>

@@ -89,7 +89,7 @@ namespace Welririx.CDR.Planning
 			fee.AmountPaid = 0;
 			r = fee.Save();
 			r += AddTransaction(FeeCharged, fee, fee.Amount, 0, "");
-			r += new Fee { Application = Application.ApplicationKey }.Save(); // the common application's fee, which the host counts (J2's delete)
+			r += new Fee { Application = Application.ApplicationKey }.Save(); // the common application's fee, which the host counts (the search's delete)
 			return r + FeesChanged();
 		}
 

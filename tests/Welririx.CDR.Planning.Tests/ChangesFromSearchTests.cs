@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Welririx.CDR.Planning.Tests
 {
-	/// <summary>J6 and J7 for rows selected in the search (J2), and the milestone popup opened with no type.</summary>
+	/// <summary>The milestone change and the application information change for rows selected in the search, and the milestone popup opened with no type.</summary>
 	public class ChangesFromSearchTests
 	{
 		[Fact]

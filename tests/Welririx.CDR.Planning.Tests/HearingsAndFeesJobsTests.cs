@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Welririx.CDR.Planning.Tests
 {
-	/// <summary>J22 (create and open a hearing) and J23 (application fees), through the screens that open them.</summary>
+	/// <summary>Creating and opening a hearing, and an application's fees, through the screens that open them.</summary>
 	public class HearingsAndFeesJobsTests
 	{
 		[Fact]

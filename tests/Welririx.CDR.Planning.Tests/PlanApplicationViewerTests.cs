@@ -7,7 +7,7 @@ namespace Welririx.CDR.Planning.Tests
 {
 	public class PlanApplicationViewerTests
 	{
-		/// <summary>An application saved as J1 saves it: type, status, primary applicant, site and job description.</summary>
+		/// <summary>An application saved as the start saves it: type, status, primary applicant, site and job description.</summary>
 		private static PlanningApplication Saved(string lastName, string street)
 		{
 			PlanningApplication a = new PlanningApplication { Comments = "Two-storey extension" };

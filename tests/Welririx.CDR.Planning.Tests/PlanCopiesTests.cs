@@ -8,7 +8,7 @@ namespace Welririx.CDR.Planning.Tests
 {
 	public class PlanCopiesTests
 	{
-		/// <summary>An application saved through J1 with two plan copies, as the viewer loads it.</summary>
+		/// <summary>An application saved through the start with two plan copies, as the viewer loads it.</summary>
 		private static PlanningApplication SavedApplication(Host host)
 		{
 			PlanningApplication app = new PlanningApplication { ApplicationNumber = StartPlanningApplicationTests.Start(host, "Baker").ApplicationNumber };

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Welririx.CDR.Planning.Tests
 {
-	/// <summary>J12's planning conditions (add from the type list, edit, change status) and J24's application details, from the viewer and the search.</summary>
+	/// <summary>Planning conditions (add from the type list, edit, change status) and application details, from the viewer and the search.</summary>
 	public class PlanningConditionsAndDetailsTests
 	{
 		private static VisualApplet ViewerOnTab(Host host, PlanningApplication app, string rule)

@@ -6,7 +6,7 @@ using Welririx.UI.Web.Controls;
 
 namespace Welririx.CDR.Planning.Tests
 {
-	/// <summary>Applications as J1 saves them (type, applicant, site, description), put in their type's process.</summary>
+	/// <summary>Applications as the start saves them (type, applicant, site, description), put in their type's process.</summary>
 	internal static class ProcessFixture
 	{
 		public static PlanningApplication Saved(string number, string type = "SUB")

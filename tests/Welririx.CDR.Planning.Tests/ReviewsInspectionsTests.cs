@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Welririx.CDR.Planning.Tests
 {
-	/// <summary>J20 and J21: reviews and inspections created, listed on the viewer's tabs, their results recorded, opened from Check Status.</summary>
+	/// <summary>Reviews and inspections created, listed on the viewer's tabs, their results recorded, opened from Check Status.</summary>
 	public class ReviewsInspectionsTests
 	{
 		private static VisualApplet Viewer(Host host, string number)

@@ -7,7 +7,7 @@ namespace Welririx.CDR.Planning.Tests
 {
 	public class SearchPlanApplicationsTests
 	{
-		/// <summary>Saves an application through J1 as a user does: the type row picked in its popup, street and applicant typed, Save.</summary>
+		/// <summary>Saves an application through Start Planning Application as a user does: the type row picked in its popup, street and applicant typed, Save.</summary>
 		internal static string SaveThroughTheStart(Host host, int typeRow, string street, string lastName)
 		{
 			VisualApplet start = host.Start("Welririx.CDR.Planning.PlanningApplet");

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Welririx.CDR.Planning.Tests
 {
-	/// <summary>J2's commands for the selected rows of the search grid.</summary>
+	/// <summary>The search's commands for the selected rows of the search grid.</summary>
 	public class SearchSelectedRowsTests
 	{
 		[Fact]

@@ -7,7 +7,7 @@ namespace Welririx.CDR.Planning.Tests
 {
 	public class StartPlanningApplicationTests
 	{
-		/// <summary>J1 as the site does it: the type picked in its popup, site, applicant and job description typed, Save.</summary>
+		/// <summary>Start Planning Application as the site does it: the type picked in its popup, site, applicant and job description typed, Save.</summary>
 		internal static PlanningApplication Start(Host host, string lastName)
 		{
 			VisualApplet start = host.Start("Welririx.CDR.Planning.PlanningApplet");

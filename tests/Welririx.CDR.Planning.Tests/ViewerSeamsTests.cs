@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Welririx.CDR.Planning.Tests
 {
-	/// <summary>The viewer after the screens it opens (J8, J9) have done their work.</summary>
+	/// <summary>The viewer after the screens it opens have done their work.</summary>
 	public class ViewerSeamsTests
 	{
 		[Fact]
