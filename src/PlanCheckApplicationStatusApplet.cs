@@ -345,7 +345,7 @@ namespace Welririx.CDR.Planning
             {
                 if (dr[4].ToString() == "Open Case" && dr[5].ToString() != "0")
                 {
-                    dtChild.Rows.Add(new object[] { dr[0], dr[1], dr[2], dr[3], dr[4], dr[5], dr[6], dr[7], dr[8], IsMinDate(dr[9].ToString()), dr[10] });
+                    dtChild.Rows.Add(new object[] { dr[0], dr[1], dr[2], dr[3], dr[4], dr[5], dr[6], dr[7], dr[8], BlankIfMinDate(dr[9].ToString()), dr[10] });
                 }
                 else if (dr[4].ToString() == "Open Case")
                 {
@@ -969,7 +969,7 @@ namespace Welririx.CDR.Planning
             {
                 if (dr[4].ToString() == "Hearing" && dr[5].ToString() != "0")
                 {
-                    dtChild.Rows.Add(new object[] { dr[0], dr[1], dr[2], dr[3], dr[4], dr[5], dr[6], dr[7], dr[8], IsMinDate(dr[9].ToString()), dr[10], dr[11] });
+                    dtChild.Rows.Add(new object[] { dr[0], dr[1], dr[2], dr[3], dr[4], dr[5], dr[6], dr[7], dr[8], BlankIfMinDate(dr[9].ToString()), dr[10], dr[11] });
                 }
                 else if (dr[4].ToString() == "Hearing")
                 {
@@ -1178,7 +1178,7 @@ namespace Welririx.CDR.Planning
             {
                 if (dr[4].ToString() == "Review" && dr[5].ToString() != "0")
                 {
-                    dtChild.Rows.Add(new object[] { dr[0], dr[1], dr[2], dr[3], dr[4], dr[5], dr[6], dr[7], dr[8], IsMinDate(dr[9].ToString()), dr[10], dr[11], dr[12], dr[13] });
+                    dtChild.Rows.Add(new object[] { dr[0], dr[1], dr[2], dr[3], dr[4], dr[5], dr[6], dr[7], dr[8], BlankIfMinDate(dr[9].ToString()), dr[10], dr[11], dr[12], dr[13] });
                 }
                 else if (dr[4].ToString() == "Review")
                 {
@@ -1408,7 +1408,7 @@ namespace Welririx.CDR.Planning
             {
                 foreach (DataRow dr in drow)
                 {
-                    dtChild.Rows.Add(new object[] { dr[0], dr[1], dr[2], dr[3], dr[4], dr[5], dr[6], dr[7], dr[8], IsMinDate(dr[9].ToString()), dr[10], dr[11], dr[12], dr[13] });
+                    dtChild.Rows.Add(new object[] { dr[0], dr[1], dr[2], dr[3], dr[4], dr[5], dr[6], dr[7], dr[8], BlankIfMinDate(dr[9].ToString()), dr[10], dr[11], dr[12], dr[13] });
                 }
             }
 
@@ -2006,7 +2006,7 @@ namespace Welririx.CDR.Planning
         /// </summary>
         /// <param name="date">The date text.</param>
         /// <returns>The date text, or an empty string for the minimum date.</returns>
-        private string IsMinDate(string date)
+        private string BlankIfMinDate(string date)
         {
             string result = "";
             string minDate;
