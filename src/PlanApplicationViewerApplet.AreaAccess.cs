@@ -27,7 +27,7 @@ namespace Welririx.CDR.Planning
             }
 
             // Control the access for section 1: Payment information
-            // BLD00083200: Planning's control on accessing the fee area
+            // Planning's control on accessing the fee area
             // If the application type is not null, then we can proceed with respecting new access rules
             if ( _compPlanningApplication != null && applicationType != null )
             {
@@ -206,7 +206,7 @@ namespace Welririx.CDR.Planning
         }
         #endregion SetAccessOnBondsArea
         #region SetAccessOnJobDescriptionArea
-        // CARRYFWD-351: Planning Configuration Tool: [Application Requirements] now controls Job Description fields
+        // Planning Configuration Tool: [Application Requirements] now controls Job Description fields
         private CDRConstraintsEnum GetConstraint(int milestoneKey, CDRConstraintControlEnum control)
         {
             CDRConstraintsEnum access = CDRConstraintsEnum.Optional;
@@ -232,7 +232,7 @@ namespace Welririx.CDR.Planning
             Result l_result = Result.Success;
             IPlanningApplication _compPlanningApplication = (IPlanningApplication)base.CompList.GetByID(m_APPL);
 
-            #region CARRYFWD-351:Planning Configuration Tool: [Application Requirements] now controls Job Description fields
+            #region Planning Configuration Tool: [Application Requirements] now controls Job Description fields
 
             if (_compPlanningApplication != null && _compPlanningApplication.ProcessState.ProcessStateKey > 1)
             {
@@ -459,7 +459,7 @@ namespace Welririx.CDR.Planning
                     //Check the access "Applicants > View Applicants > View Applicants" [Information Display]
                     l_result += this.ShowControl(GetDecoratedName("gApplicants") + "_Outer", base.CurrentUser.HaveAccRight("CDR/Planning/Application Types/" + applicationType + "/Application/View Application/View Applicants/View Applicants", "CDR/Planning/Status Codes/Application/View Application/View Applicants/View/Status/" + _compPlanningApplication.PlanApplicationStatus.Code));
 
-                    // PLAN-6308 Control the visibility of RESP. ACCOUNT HOLDER column
+                    // Control the visibility of RESP. ACCOUNT HOLDER column
                     l_result += ShowHideRespAccountHolderGridColumn(grdApplicants.State, (_compPlanningApplication as ICommonApplication).CommonApplicationType, PrimaryApplicantGridColumnId, RespAccountHolderGridColumnId);
                 }
             }
@@ -486,12 +486,12 @@ namespace Welririx.CDR.Planning
             // Control the access for the Sites Section
             if (_compPlanningApplication != null && applicationType != null)
             {
-                #region CREQ76-565 : Planning Application Constraints
+                #region Planning Application Constraints
                 // Get the constraints for Site Area
                 CDRConstraintsEnum linkSites = GetConstraint(_compPlanningApplication.ProcessState.ProcessStateKey, CDRConstraintControlEnum.Site);
                 CDRConstraintsEnum linkedSites = GetConstraint(_compPlanningApplication.ProcessState.ProcessStateKey, CDRConstraintControlEnum.LinkedSite);
                 bool bAfterMilestone = _compPlanningApplication.ProcessState.ProcessStateKey > 1 ? true : false;
-                #endregion CREQ76-565 : Planning Application Constraints
+                #endregion Planning Application Constraints
 
                 if (l_result.IsSuccess)
                 {
@@ -517,7 +517,7 @@ namespace Welririx.CDR.Planning
                         grdAssocProp.CanDelete = bDeleteAssocProp;
                         grdAssocProp.CanEdit = bUpdateAssocProp;
 
-                        #region CREQ76-565 : Planning Application Constraints
+                        #region Planning Application Constraints
                         // Hide the grid after the milestone when the site constraint is hidden
                         if (bAfterMilestone && linkSites == CDRConstraintsEnum.Hidden)
                         {
@@ -533,7 +533,7 @@ namespace Welririx.CDR.Planning
                         {
                             grdAssocProp.Enabled = false;
                         }
-                        #endregion CREQ76-565 : Planning Application Constraints
+                        #endregion Planning Application Constraints
                     }
 
                     // Linked sites:Check if user has an access to "View Linked Sites" [Maintain]
@@ -543,7 +543,7 @@ namespace Welririx.CDR.Planning
                         bool bCanViewAssocProp = base.CurrentUser.HasAccess("CDR", "Planning", "Application Types", applicationType, m_COMPID_Application, "View Application", "View Site Property", "View Linked Sites", "View Linked Sites") &&
                             (base.CurrentUser.HasAccess("CDR", "Planning", "Status Codes", m_COMPID_Application, "View Application", "View Site Property", "View Linked Sites", "View", "Status", SiteType));
 
-                        #region CREQ76-565 : Planning Application Constraints
+                        #region Planning Application Constraints
                         // Hide the grid after the milestone when the linked site constraint is hidden
                         if (bAfterMilestone && linkedSites == CDRConstraintsEnum.Hidden)
                         {
@@ -553,7 +553,7 @@ namespace Welririx.CDR.Planning
                         {
                             grdAssocProp.Visible = bCanViewAssocProp;
                         }
-                        #endregion CREQ76-565 : Planning Application Constraints
+                        #endregion Planning Application Constraints
                     }
                 }
             }
@@ -584,7 +584,7 @@ namespace Welririx.CDR.Planning
             {
                 Grid grdEmployees = (Grid)FindControl(GetDecoratedName("gEmployees"));
 
-                #region CREQ76-839 : Planning Employees applet constraints
+                #region Planning Employees applet constraints
                 if (grdEmployees != null)
                 {
                     // Grid is ADD if and only if access option "Employees > View Employees > Add" and applicationStatus=add are TRUE

@@ -19,11 +19,9 @@ namespace Welririx.CDR.Planning
     using UI = Welririx.UI.Web.Controls;
     public partial class PlanApplicationViewerApplet : ApplicationViewerBaseApplet
     {
-        //00308
         protected override Result SetHeaderAreaText()
         {
             Result result = Result.Success;
-            //000453
             result = base.SetHeaderAreaText();
 
             IPlanningApplication app = (IPlanningApplication)CompList.GetByID(m_APPL);
@@ -47,14 +45,13 @@ namespace Welririx.CDR.Planning
                     }
                 }
 
-                //00302
                 String stat2 = null;
                 if (app.FinalizedDateTime != NullDefault.DateTimeDefault)
                 {
                     result += LoadLocalString(ref stat2, "TTStatus2");
                     stat2 = string.Format(stat2, app.FinalizedDateTime);
                 }
-                else if (app.ProcessState.Code.Length > 0)//00303
+                else if (app.ProcessState.Code.Length > 0)
                 {
                     result += LoadLocalString(ref stat2, "TTStatusState");
                     stat2 = string.Format(stat2, app.ProcessState.Code);
@@ -81,7 +78,7 @@ namespace Welririx.CDR.Planning
                 result += LoadLocalString(ref stat3, "TTStatus3");
                 if (stat3 != null && stat3.Length > 0)
                 {
-                    stat3 = string.Format(stat3, app.Application.TotalUnpaidFees.ToString("N"));//RAMJIRA 5350 000303 000569
+                    stat3 = string.Format(stat3, app.Application.TotalUnpaidFees.ToString("N"));
                     UI.Label l = (UI.Label)FindControl(GetDecoratedName("labelAppStat3"));
                     if (l != null)
                     {
@@ -128,12 +125,10 @@ namespace Welririx.CDR.Planning
                 app.PlanningConditions.Load();
                 planCondGridState.Refresh(true);
             }
-            //00451
             if (obj.Length > 0 && obj[0] is string && ((string)obj[0]).Equals("Update"))
             {
                 result = app.ProcessNextState();
             }
-            //00453
             if (result.IsSuccess)
             {
                 result = OnApplicationReload();
@@ -168,7 +163,6 @@ namespace Welririx.CDR.Planning
             IPlanningApplication app = (IPlanningApplication)CompList.GetByID(m_APPL);
             int planningConditionKey = (int)obj[0];
 
-            //000443
             result = CallChildApplet("Welririx.CDR.Planning.PlanConditionEditorPLANApplet", new EventDelegate(ReloadPlanCondGrid), true, false, planningConditionKey, app.PlanningApplicationKey, app);
             return result;
         }
@@ -220,7 +214,6 @@ namespace Welririx.CDR.Planning
                         result = pc.LoadByKey();
                         if (result.IsSuccess && !result.IsNoDataFound)
                         {
-                            //RAMJIRA 5350 000283
                             if (pc.Status.IsConditionTextEditable)
                             {
                                 if (pc.PlanningConditionLogEntries.Count == 0)
@@ -486,7 +479,7 @@ namespace Welririx.CDR.Planning
 
                         if (result.IsSuccess)
                         {
-                            result += app.ProcessNextState(); //000484
+                            result += app.ProcessNextState();
                         }
                         if (result.IsSuccess)
                         {
@@ -545,11 +538,9 @@ namespace Welririx.CDR.Planning
             IPlanningApplication app = (IPlanningApplication)CompList.GetByID(m_APPL);
             if (app != null && app.ProcessState.ProcessStateKey > 1 && loadingPage == "PlanApplicationViewerHeader")
             {
-                //00304
-                CDRConstraintsEnum constraintOpt = GetConstraint(app.ProcessState.ProcessStateKey, CDRConstraintControlEnum.AssetViewer);//00233
+                CDRConstraintsEnum constraintOpt = GetConstraint(app.ProcessState.ProcessStateKey, CDRConstraintControlEnum.AssetViewer);
                 if (constraintOpt != CDRConstraintsEnum.Optional)
                 {
-                    //00304
                     if (constraintOpt == CDRConstraintsEnum.Required)
                     {
                         UI.EditBox eb = (UI.EditBox)FindControl(GetDecoratedName("ebAddress"));
@@ -575,7 +566,6 @@ namespace Welririx.CDR.Planning
                     }
                     else if (constraintOpt == CDRConstraintsEnum.NotVisible)
                     {
-                        //000167
                         UI.EditBox eb = (UI.EditBox)FindControl(GetDecoratedName("ebAddress"));
                         if (eb != null)
                         {
@@ -603,7 +593,6 @@ namespace Welririx.CDR.Planning
                         }
                     }
                 }
-                //00302
                 constraintOpt = GetConstraint(app.ProcessState.ProcessStateKey, CDRConstraintControlEnum.LinkPrimaryApplicant);
                 if (constraintOpt != CDRConstraintsEnum.Optional)
                 {
@@ -632,7 +621,6 @@ namespace Welririx.CDR.Planning
             }
             return result;
         }
-        //00312
         public Result OnAssetInfoViewer()
         {
             Result result = Result.Success;
@@ -647,7 +635,6 @@ namespace Welririx.CDR.Planning
                 assetKey = app.Asset.AssetKey;
                 if (assetKey > 1)
                 {
-                    //00003
                     if (app.LinearFromFeet <= 0 && app.LinearToFeet <= 0)
                     {
                         result = CallChildApplet("Welririx.AssetManagement.AssetInfoViewerApplet", null, app.Asset.AssetKey);
@@ -663,7 +650,6 @@ namespace Welririx.CDR.Planning
 
         public Result ProjectApplicationsPopup()
         {
-            //000651
             Result result = Result.Success;
             object[] arguments = new object[1];
             arguments[0] = true;
@@ -717,7 +703,6 @@ namespace Welririx.CDR.Planning
             {
                 if (planProjApp.GetInheritedPlanningConditionCount() > 0)
                 {
-                    //00451
                     SaveStateValue(m_STATE_LINKDELETETYPE, AssocApplicationTypes.Building);
                     string content = "";
                     LoadLocalString(ref content, PlanProjLinkDeleteConfirmMessageID);
@@ -734,7 +719,7 @@ namespace Welririx.CDR.Planning
             return result;
         }
 
-        public Result DeletePlanProjLink()//000651
+        public Result DeletePlanProjLink()
         {
             Result result = Result.Success;
             try
@@ -797,9 +782,9 @@ namespace Welririx.CDR.Planning
                         IPlanningProjectApplication newPPA = (IPlanningProjectApplication)NewComponent("Welririx.CDR.Planning.PlanningProjectApplication", Context.CurrentUser);
                         if (newPPA != null)
                         {
-                            newPPA.CopyFrom(planProjApp);//RAMJIRA 5038 000271
+                            newPPA.CopyFrom(planProjApp);
                             result = newPPA.LoadByID();
-                            if (result.IsSuccess && !result.IsNoDataFound)//000411
+                            if (result.IsSuccess && !result.IsNoDataFound)
                             {
                                 OpenMessageBox("Found Existing Planning Application");
                                 return result;
@@ -818,7 +803,7 @@ namespace Welririx.CDR.Planning
 
                     if (result.IsSuccess)
                     {
-                        result += planApp.ProcessNextState();//000451
+                        result += planApp.ProcessNextState();
                         CloseModalView("RefreshProjectGrid");
                     }
                 }
@@ -844,7 +829,6 @@ namespace Welririx.CDR.Planning
             {
                 result = projectGrid.Refresh(true);
             }
-            //00451
             result += ReloadPlanCondGrid();
 
             return result;

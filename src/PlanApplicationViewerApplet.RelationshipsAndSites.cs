@@ -493,7 +493,7 @@ namespace Welririx.CDR.Planning
             object[] args = new object[2]; //open popup with Expired rows filtered
             args[0] = true; //indicates we are passing a second argument
             args[1] = false; //filter Expired rows
-            SaveStateValue("PrevSource", VContext.Session[SessionPopupSource]);//Issue : 12773, used for calling back individual applets
+            SaveStateValue("PrevSource", VContext.Session[SessionPopupSource]);//used for calling back individual applets
             VContext.Session[SessionPopupSource] = VContext.SourceID;
             myResult = CallChildApplet("Welririx.CDR.Planning.PlanApplicationsPopupApplet", new EventDelegate(PopupClosed), args);
             return myResult;
@@ -512,7 +512,7 @@ namespace Welririx.CDR.Planning
                     {
                         PrevSessionPopupSource = GetStateValue("PrevSource").ToString();
                         if (PrevSessionPopupSource.Trim().Length > 0)
-                            VContext.Session[SessionPopupSource] = PrevSessionPopupSource;//Issue : 12773, this is used for calling back individual window
+                            VContext.Session[SessionPopupSource] = PrevSessionPopupSource;//this is used for calling back individual window
                         SaveStateValue("PrevSource", ""); //clears the state value
                     }
                     GridState popupgs = info[0] as GridState;

@@ -96,7 +96,7 @@ namespace Welririx.CDR.Planning
 				// otherwise, we will just use the boolean value in
 				// the session to determine anything.
 				// *** we don't do it every time because accessing
-				// *** asset table is fairly expensive (IPT 41284)
+				// *** asset table is fairly expensive
 
 				if (oHasAsset == null)
 				{
@@ -180,11 +180,10 @@ namespace Welririx.CDR.Planning
 
 		protected override void ChangeAccount()
 		{
-			// see IPT 44143
 			ISupervisorApproval _supApp = (ISupervisorApproval)CompList.GetByID(m_SUPOVR);
 			if (_supApp != null)
 			{
-				// Clear will not allow the password to be null - IPT 44182
+				// Clear will not allow the password to be null
 				_supApp.Clear();
 			}
 			
@@ -427,7 +426,6 @@ namespace Welririx.CDR.Planning
 				SetControlValue("Label12", sMessage);
 			}
 
-			//IPT 34532
 			else if (sCurrentPage.CompareTo("PlanPrimaryChkBillAcctChng.aspx") == 0)
 			{
 				if (!TransferRequiresApproval())
@@ -452,7 +450,7 @@ namespace Welririx.CDR.Planning
 						}
 					}
 
-					//IPT 36526 - move the group box up
+					//move the group box up
 					GroupBox gbowner = (GroupBox)FindControl("gbComments");
 					if (gbowner != null)
 					{
@@ -504,7 +502,7 @@ namespace Welririx.CDR.Planning
 				{
 					if (PrimarySiteDisplayOnly)
 					{
-						// make address control a display only control - IPT 36510
+						// make address control a display only control
 						AddressControl ownerAddress	= (AddressControl)FindControl(GetDecoratedName("uccPlanApplicationAddress"));
 						if(ownerAddress != null)
 						{
@@ -689,7 +687,7 @@ namespace Welririx.CDR.Planning
 
 							case ApplicationSiteOption.Asset:
 
-								// make sure linear is not duplicate - IPT 40022
+								// make sure linear is not duplicate
 								if (oAssocProp.Asset.AssetKey == planningApplication.Asset.AssetKey && 
 									oAssocProp.BuildingFloor.FloorDetailKey == planningApplication.BuildingFloor.FloorDetailKey &&
 									oAssocProp.BuildingRoom.RoomDetailKey == planningApplication.BuildingRoom.RoomDetailKey &&
@@ -969,7 +967,7 @@ namespace Welririx.CDR.Planning
 			object[] oArgs = new object[1];
 			oArgs[0] = true;
 
-			//IPT 40182 - VContext.SourceID of launch point is 'InstanceID_Text' in PlanLookupApplication and gives an error (SRN #77216)
+			//VContext.SourceID of launch point is 'InstanceID_Text' in PlanLookupApplication and gives an error
 			VContext.Session[SessionPopupSource] = VContext.SourceID;
 
 			tempResult = CallChildApplet("Welririx.CDR.Planning.PlanApplicationsPopupApplet", new EventDelegate(PopupClosed), oArgs);
@@ -1074,7 +1072,6 @@ namespace Welririx.CDR.Planning
 				}
 				else
 				{
-					//#32277
 					//if a child is deleted before parent, new parent is found but the child records are still in the database
 					result = ClearLinkedLocation();
 				}
@@ -1208,7 +1205,7 @@ namespace Welririx.CDR.Planning
 
 				if (siteType == "address")
 				{
-					ClearChildAsset(); //#40189- and #34663 - only clear asset control
+					ClearChildAsset(); //only clear asset control
 
 					PrimarySite = "address";
 
@@ -1229,7 +1226,7 @@ namespace Welririx.CDR.Planning
 
 					if (siteType == "parcel")
 					{
-						ClearChildAsset();	//#40189- and #34663
+						ClearChildAsset();
 
 						PrimarySite = "parcel";
 
@@ -1246,7 +1243,7 @@ namespace Welririx.CDR.Planning
 					}
 					else if (siteType == "property")
 					{
-						ClearChildAsset();	//#40189- and #34663
+						ClearChildAsset();
 
 						PrimarySite = "property";
 
@@ -1368,7 +1365,6 @@ namespace Welririx.CDR.Planning
 				string path = Utilities.UrlCombine(PagePath, "InfoAsset.ascx");
 				result = this.SwapView("ctlInfo", path);
 			}
-			//IPT 34288
 			else if (PrimarySite == "blank")
 			{
 				result = result + this.SwapView("ctlInfo", PagePath + "/PlanDetailBlankPage.ascx");
@@ -1670,7 +1666,7 @@ namespace Welririx.CDR.Planning
 							break;
 
 						case ApplicationSiteOption.Asset:
-							// make sure linear is not duplicate - IPT 40022
+							// make sure linear is not duplicate
 							if (planAppl.Asset.AssetKey == oProp.Asset.AssetKey &&
 								planAppl.BuildingFloor.FloorDetailKey == oProp.BuildingFloor.FloorDetailKey &&
 								planAppl.BuildingRoom.RoomDetailKey == oProp.BuildingRoom.RoomDetailKey &&
@@ -1743,7 +1739,7 @@ namespace Welririx.CDR.Planning
 						IAssociatedProperty oOriginalAssociatedProperty = NewComponent<IAssociatedProperty>();
 						result = _applan.AssociatedProperties.FindByKey(appl.AssociatedPropertyKey, ref oOriginalAssociatedProperty);
 
-						//IPT 42095- update associated property properly in the grid, not just 'append'
+						//update associated property properly in the grid, not just 'append'
 						oOriginalAssociatedProperty.Type = appl.Type;
 						oOriginalAssociatedProperty.SiteRelationship = appl.SiteRelationship;
 						oOriginalAssociatedProperty.SiteStatus = appl.SiteStatus;

@@ -50,7 +50,7 @@ namespace Welririx.CDR.Planning
 			return result;
 		}
 
-		//###2007/07/29-OnR2024-Added to address the problem of preserving the applet values in the popup page.--Starts
+		//Added to address the problem of preserving the applet values in the popup page.--Starts
 
 		/// <summary>
 		/// Retrieves the state values stored in the session and assignes values to the applet properties.
@@ -94,7 +94,7 @@ namespace Welririx.CDR.Planning
 			base.VContext.Session.Remove(this.SessionPopupSource);
 		}
 
-		//###2007/07/29-OnR2024-Added to address the problem of preserving the applet values in the popup page.--Ends
+		//Added to address the problem of preserving the applet values in the popup page.--Ends
 		
 
 		protected override Result InitialLoad()

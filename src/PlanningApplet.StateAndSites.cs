@@ -734,7 +734,7 @@ namespace Welririx.CDR.Planning
 
             try
             {
-                //XPI-NT- 859080 - Clear the flag
+                //Clear the flag
                 IsDetailTabClicked = false;
                 IPlanningApplication iPlanning = (IPlanningApplication)CompList.GetByID(m_CDRPlanning);
                 IApplicant iPrimaryApplicant = (IApplicant)CompList.GetByID(m_COMPID_PRIMARYAPPLICANT);
@@ -800,13 +800,13 @@ namespace Welririx.CDR.Planning
                 }
                 else
                 {
-                    // Start XPI-NT-559973/JIRA-100564 Show Relative Address, Address Description
+                    // Start Show Relative Address, Address Description
                     VisualDelegate AddressAdapterApplet = FindChild("Welririx.Property.AddressFullApplet");
                     if (AddressAdapterApplet != null)
                     {
                         result += CallChildApplet(AddressAdapterApplet, "LoadAddressAdapter", 0);
                     }
-                    // End XPI-NT-559973/JIRA-100564 Show Relative Address, Address Description
+                    // End Show Relative Address, Address Description
                     VisualDelegate ociDelegate = FindChild("Welririx.Resources.ContactControlApplet");
                     if (ociDelegate != null)
                     {
@@ -833,7 +833,7 @@ namespace Welririx.CDR.Planning
                 // Re-apply the constraints on controls to ensure all controls are cleared
                 APTypeChanged(iPlanning);
 
-                result += base.Page.AddCommand(new Welririx.UI.Web.Controls.CmdSetActionButtonAttribute("btnSave", true, "enabled", "false"));//SAVEDISABLED code was added as a fix for XPI-551747;we should wait until updated save method from asset applet is invoked
+                result += base.Page.AddCommand(new Welririx.UI.Web.Controls.CmdSetActionButtonAttribute("btnSave", true, "enabled", "false"));//SAVEDISABLED code was added;we should wait until updated save method from asset applet is invoked
 
                 PerformToWindow = true;
             }
