@@ -97,8 +97,8 @@ namespace Welririx.CDR.Planning
 				string sEndMessage		= (string) GetStateValue ("EndMessage");
 
 				string sZoomMoniker		= (string) GetStateValue ("ZoomMoniker");
-				int objKey				= GetStateValue ("TheKey") != null ? (int) GetStateValue ("TheKey") : 0;
-				int objZoomKey			= GetStateValue ("ZoomKey") != null ? (int) GetStateValue ("ZoomKey") : 0;
+				int objKey				= (int?)   GetStateValue ("TheKey") ?? 0;
+				int objZoomKey			= (int?)   GetStateValue ("ZoomKey") ?? 0;
 
 				TextButton tbBegin		= (TextButton) FindControl ("tbBeginMsg");
 				TextButton tbEnd		= (TextButton) FindControl ("tbEndMsg");
