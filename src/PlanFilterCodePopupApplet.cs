@@ -16,7 +16,7 @@ namespace Welririx.CDR.Planning
 	{
 		private const string m_GRID = "gdCodes";
 
-		protected override string PageUrl { get { return PagePath + "/PlanFilterCodePopup.ascx"; } }
+		protected override string PageUrl { get { return PagePath + "/PlanFilterCodePopup.aspx"; } }
 
 		/// <summary>The codes of the group allowed under the parent code: work types of an application type, occupancy types of a work type or of an application type.</summary>
 		public Result InitView(CDRFilterCodeGroupType group, string parentCode, string currentCode)

@@ -14,6 +14,7 @@ namespace Welririx.CDR.Planning.Tests
 
 			ProcessFixture.Post(change, "OnWorkTypePopup", "WorkTypeEditBox");
 			VisualApplet lookup = host.Top;
+			Assert.EndsWith("/PlanFilterCodePopup.aspx", lookup.ViewPage);
 			Assert.Equal(new[] { "NEW", "ALT" }, ProcessFixture.Column(lookup, "gdCodes", "gcCode"));
 
 			Host.Post(lookup, "OnSelect", "gdCodes", "");

@@ -1,4 +1,6 @@
-<%@ Control Language="C#" Inherits="System.Web.UI.UserControl" %>
+<%@ Page Language="C#" Inherits="Welririx.UI.Web.Controls.Page" %>
+<html><head><title>Codes</title><link rel="stylesheet" href="<%= ResolveUrl("~/Host/site.css") %>"></head>
+<body><form id="form1" runat="server">
 <h2><wx:Label id="lblCriteria" runat="server" /></h2>
 <wx:Grid id="gdCodes" Caption="Codes" Event="OnSelect" EventText="Select" runat="server">
 <wx:GridColumn id="gcCode" Bind="FilterCode.Code" Header="Code" Key="true" runat="server" />
@@ -6,3 +8,4 @@
 </wx:Grid>
 <p><wx:Button id="btnSelect" Text="Select" Event="OnSelect" runat="server" />
 <wx:Button id="btnCancel" Text="Cancel" Event="OnCancel" runat="server" /></p>
+</form></body></html>
