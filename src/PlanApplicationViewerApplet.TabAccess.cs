@@ -526,7 +526,7 @@ namespace Welririx.CDR.Planning
 
         if (!bShow) 
         {
-            Page.AddCommand(new CmdShowTab("tpApplInfo", title, bShow));
+            Page.AddCommand(new CmdShowTab(TabDecorator + "tpApplInfo", title, bShow));
         }
         return myResult;
     }//end AddInfoViewerTab
