@@ -739,7 +739,7 @@ namespace Welririx.CDR.Planning
                                 {
                                     if (CurrentUser.HasAccess("CDR", "Planning", "Status Codes", "Application Detail", "Delete", "Status", appDetail.PlanningApplication.PlanApplicationStatus.Code))
                                     {
-                                        ret += base.DeleteGridRows(gs);
+                                        ret += appDetail.Delete();
                                         continue;
                                     }
                                 }
